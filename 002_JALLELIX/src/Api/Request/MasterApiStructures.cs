@@ -1,0 +1,5 @@
+using JALLELIX.Api;
+
+namespace JALLELIX.Api.Request
+{
+}

@@ -1,0 +1,22 @@
+using UnityEngine;
+
+namespace JALLELIX
+{
+	public class BombPin : PinBase
+	{
+		protected override void Awake ()
+		{
+			base.Awake ();
+		}
+
+		protected override void Start ()
+		{
+			base.Start ();
+		}
+
+		protected override void Update ()
+		{
+
+		}
+	}
+}

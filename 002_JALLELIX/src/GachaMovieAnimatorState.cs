@@ -1,0 +1,5 @@
+using UnityEngine;
+
+// StateMachieのステートスクリプト
+public class GachaMovieAnimatorState : StateMachineBehaviour {
+}

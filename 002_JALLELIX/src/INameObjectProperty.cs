@@ -1,0 +1,7 @@
+/// <summary>
+/// A single settable int ID. This interface enforces no range.
+/// </summary>
+public interface INameObjectProperty
+{
+	int NameID { get; set; }
+}
