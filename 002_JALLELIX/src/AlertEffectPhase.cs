@@ -25,7 +25,7 @@ namespace JALLELIX
 			// The step is changed before StartTerop, so a callback that fires at once sets END and
 			// isn't overwritten.
 			step = (int)STEP.ENTER_ALERT;
-			next = (int)BattleManager.BATTLE_PHASE.BOSS_ENTER;
+			next = (int)BattleManager.BATTLE_PHASE.ENEMY_ENTER;
 		}
 
 		public override bool Process()

@@ -95,12 +95,50 @@ public class AssetBundleManager : SingletonMonoBehaviour<AssetBundleManager>
 
 	private Queue<LoadRequest> RequestQueue = new Queue<LoadRequest>();
 
-	public abstract class LoadStatus : IDisposable
+	public class LoadStatus : IDisposable
 	{
 		public bool IsDone { get; protected set; }
 		public string BundleName { get; protected set; }
 		public AssetBundle AssetBundle { get; protected set; }
-		public abstract void Dispose();
+		public AssetBundle assetBundle { get { return AssetBundle; } }
+		// The queued load that a status made with new follows (see the static LoadAsync).
+		private LoadStatus request;
+		public virtual void Dispose()
+		{
+			if (AssetBundle != null)
+			{
+				AssetBundle.Unload(false);
+			}
+		}
+
+		internal bool Follow(string bundleName)
+		{
+			if (request == null)
+			{
+				request = SingletonMonoBehaviour<AssetBundleManager>.Instance.LoadAsync(bundleName);
+			}
+			BundleName = request.BundleName;
+			AssetBundle = request.AssetBundle;
+			IsDone = request.IsDone;
+			return IsDone;
+		}
+	}
+
+	/// <summary>
+	/// Starts the load of a bundle into the given status on the first call, and tells on each
+	/// call whether it has finished (then status.assetBundle holds the bundle).
+	/// </summary>
+	public static bool LoadAsync(string bundleName, LoadStatus status)
+	{
+		return status.Follow(bundleName);
+	}
+
+	/// <summary>
+	/// The bundle that holds an asset path "bundle@asset" (or "bundle@" for all its assets).
+	/// </summary>
+	public static string GetAssetBundleName(string assetPath)
+	{
+		return assetPath.Split('@')[0];
 	}
 
 	private class LoadRequest : LoadStatus

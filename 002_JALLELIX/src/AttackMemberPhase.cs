@@ -29,7 +29,7 @@ namespace JALLELIX
 
 			// This phase also runs Process without calling base.Process.
 			step = (int)STEP.PIN_EFFECT;
-			next = (int)BattleManager.BATTLE_PHASE.GO_NEXT_WAVE;
+			next = (int)BattleManager.BATTLE_PHASE.ATTACK_ENEMY;
 
 			//全滅時の記録を予約していたら
 			if(Context.CriticalEffect != null)

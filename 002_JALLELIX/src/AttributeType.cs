@@ -1,11 +1,22 @@
 using System;
 
+namespace JALLELIX
+{
 /// <summary>
 /// オセロ属性列挙
 /// </summary>
+	/// <summary>
+	/// Unlike the global AttributeType, these are plain sequential values, not flags. None is 0 and
+	/// Num is 4.
+	/// </summary>
 [Flags]
 public enum AttributeType
 {
+		None = 0,
+		Arts = 1,
+		Science = 2,
+		Physical = 3,
+		Num	= 4,
     /// <summary>
     /// NONE has its own bit rather than zero. For example, RED | BLUE is 6.
     /// </summary>
@@ -15,4 +26,5 @@ public enum AttributeType
     GREEN = 8,
     YELLOW = 16,
     PURPLE = 32
+}
 }

@@ -90,7 +90,7 @@ namespace JALLELIX
         private IEnumerator EndBattle()
         {
             BattleApi api = this.gameObject.GetComponent<BattleApi>();
-            using(ApiRequest<BattleClear> req = api.EndBattle(SingletonMonoBehaviour<GameManager>.Instance.BattleData.StageId,
+            using(ApiRequest<Api.Response.BattleClear> req = api.EndBattle(SingletonMonoBehaviour<GameManager>.Instance.BattleData.StageId,
                                                               SingletonMonoBehaviour<BattleManager>.Instance.CreateBattleClearData()))
             {
             yield return req;
@@ -124,7 +124,7 @@ namespace JALLELIX
         /// Network failures offer a retry; server codes 207 and 1007 force a return to Title;
         /// anything else goes to the request's default handling.
         /// </summary>
-        private IEnumerator OnErrorEndBattle(ApiRequest<BattleClear> req)
+        private IEnumerator OnErrorEndBattle(ApiRequest<Api.Response.BattleClear> req)
         {
             ApiError apiError = null;
 
@@ -187,7 +187,7 @@ namespace JALLELIX
         private IEnumerator RetireBattle(int _wave_no)
         {
             BattleApi api = this.gameObject.GetComponent<BattleApi>();
-            using(ApiRequest<BattleRetire> req = api.RetireBattle(SingletonMonoBehaviour<GameManager>.Instance.BattleData.StageId,
+            using(ApiRequest<Api.Response.BattleRetire> req = api.RetireBattle(SingletonMonoBehaviour<GameManager>.Instance.BattleData.StageId,
                                                                   _wave_no))
             {
             yield return req;

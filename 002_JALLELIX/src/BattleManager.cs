@@ -429,14 +429,14 @@ namespace JALLELIX
       {
         switch ((DropItemType)i)
         {
-         case DropItemType.Bronze: countPrize.Add(prizes.Where((_value) => _value.rarity == (int)Master.ItemRarity.BRONZE).Sum((_value) => _value.amount)); break;
-         case DropItemType.Silver: countPrize.Add(prizes.Where((_value) => _value.rarity == (int)Master.ItemRarity.SILVER).Sum((_value) => _value.amount)); break;
-         case DropItemType.Gold: countPrize.Add(prizes.Where((_value) => (_value.rarity == (int)Master.ItemRarity.GOLD || _value.rarity == (int)Master.ItemRarity.PURPLE)).Sum((_value) => _value.amount)); break;
+         case DropItemType.Bronze: countPrize.Add(prizes.Where((_value) => _value.rarity == (int)Rarity.Normal).Sum((_value) => _value.amount)); break;
+         case DropItemType.Silver: countPrize.Add(prizes.Where((_value) => _value.rarity == (int)Rarity.Rare).Sum((_value) => _value.amount)); break;
+         case DropItemType.Gold: countPrize.Add(prizes.Where((_value) => (_value.rarity == (int)Rarity.SuperRare || _value.rarity == (int)Rarity.SuperSpecialRare)).Sum((_value) => _value.amount)); break;
         }
       }
       // The first argument is the crystal ticket total across the selected prizes, counted
       // separately from the rarity buckets.
-      this.GetController<MenuController>().SetResumeNumber(prizes.Where((_value) => _value.category == (int)Master.ItemCategory.CLYSTAL_TICKET).Sum((_value) => _value.amount), countPrize);
+      this.GetController<MenuController>().SetResumeNumber(prizes.Where((_value) => _value.category == (int)RewardCategory.GameMoney).Sum((_value) => _value.amount), countPrize);
     }
 
     /// <summary>

@@ -2,9 +2,6 @@ using System;
 using System.Text;
 using UnityEngine;
 
-using Cute;
-using Live2D.Cubism;
-using Live2D.Cubism.Rendering;
 
 namespace JALLELIX
 {

@@ -109,7 +109,7 @@ public class BattleTutorialStart : SceneBehaviour
             
             switch (error.error_code)
             {
-            case Definitions.TUTORIAL_SKIPPED://(1005) チュートリアルスキップ済み
+            case Api.ErrorCode.FRAUD_TUTORIAL_QUEST://(1005) チュートリアルスキップ済み
                	// The server reports that the tutorial was already skipped, so only the local
                	// status is updated and the game goes home.
                	StartCoroutine(this.UpdateBattleTutorial());
@@ -164,7 +164,7 @@ public class BattleTutorialStart : SceneBehaviour
 				{
 				// The tutorial was already skipped, so the resume data is cleared and the game
 				// goes straight home without updating the status.
-				case Definitions.TUTORIAL_SKIPPED://(1005) チュートリアルスキップ済み
+				case Api.ErrorCode.FRAUD_TUTORIAL_QUEST://(1005) チュートリアルスキップ済み
                     SingletonMonoBehaviour<GameManager>.Instance.DeleteBattleResumeData();
                     ChangeScene("HomeTop", false);
                     break;

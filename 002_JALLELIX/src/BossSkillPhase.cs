@@ -41,7 +41,7 @@ namespace JALLELIX
 				NextStep((int)STEP.START_PIN_ATTACK);
 			}
 
-			next = (int)BattleManager.BATTLE_PHASE.EVENT_ENTER;
+			next = (int)BattleManager.BATTLE_PHASE.TURN_END;
 		}
 
 		public override bool Process()
@@ -93,7 +93,7 @@ namespace JALLELIX
 					// instead of EVENT_ENTER.
 					if (Context.IsBossWave && Controller<EnemyController>().IsEnemysDead && Context.WaveCount == Context.MaxWaveNum)
 					{
-						next = (int)BattleManager.BATTLE_PHASE.AUTO_SHOOT;
+						next = (int)BattleManager.BATTLE_PHASE.TURN_END;
 					}
 					return true;
 			}

@@ -301,7 +301,7 @@ namespace JALLELIX
 			}
 
 			// レア素材が含まれていたら
-			var result = builderStartController.SelectedMaterialCardList.Any( p => p.Rarity >= Data.CardMaster.RARITY.SR );
+			var result = builderStartController.SelectedMaterialCardList.Any( p => p.Rarity >= Rarity.SuperRare );
 			if(result)
 			{
 				message = JallelixStringList.GetString(JallelixStringList.Category.Popup, 83);

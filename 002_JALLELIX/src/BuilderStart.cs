@@ -93,7 +93,7 @@ namespace JALLELIX
 					// Only network, timeout and these three error codes get the merge-failure
 					// dialog; every other code goes to the default error handling.
 					if( req.IsNetworkError == true || req.IsTimeOut == true ||
-						req.ErrorCode == ErrorCode.LimitBreak || req.ErrorCode == ErrorCode.NoSe || req.ErrorCode == ErrorCode.MaxExp )
+						req.ErrorCode == Api.ErrorCode.CARD_MATERIAL || req.ErrorCode == Api.ErrorCode.CARD_MIX_UNDESIRABLE || req.ErrorCode == Api.ErrorCode.CARD_FRAUD_PARAM )
 					{
 						yield return StartCoroutine( Error_Coroutine( req ) );	// エラー処理
 					}

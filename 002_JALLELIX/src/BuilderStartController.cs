@@ -45,12 +45,12 @@ namespace JALLELIX
 		/// <summary>
 		/// 選択されたベースカードを返す
 		/// </summary>
-		public Card SelectedBaseCard { get; private set; }
+		public Data.Card SelectedBaseCard { get; private set; }
 
 		/// <summary>
 		/// 選択された素材カードリストを返す
 		/// </summary>
-		public List<Card> SelectedMaterialCardList { get; private set; }
+		public List<Data.Card> SelectedMaterialCardList { get; private set; }
 
 		/// <summary>
 		/// ステータスデータを取得
@@ -65,7 +65,7 @@ namespace JALLELIX
 			base.Awake();
 			
 			// 変数
-			SelectedMaterialCardList = new List<Card>();
+			SelectedMaterialCardList = new List<Data.Card>();
 			StatusData = new BuilderStatusData();
 
 			// コモンメニュー
@@ -126,7 +126,7 @@ namespace JALLELIX
 						}
 					}
 					// The list is copied because builderData.Clear below would otherwise empty it.
-					SelectedMaterialCardList = new List<Card>( builderData.SelectedMaterialCardList );
+					SelectedMaterialCardList = new List<Data.Card>( builderData.SelectedMaterialCardList );
 				}
 
 				// ステータス
@@ -169,7 +169,7 @@ namespace JALLELIX
 							builderData.SelectedMaterialSelectCardList.RemoveAt( i );
 						}
 					}
-					builderMaterialSelectController.SelectedCardList = new List<Card>( builderData.SelectedMaterialSelectCardList );
+					builderMaterialSelectController.SelectedCardList = new List<Data.Card>( builderData.SelectedMaterialSelectCardList );
 				}
 
 				// クリア
@@ -267,7 +267,7 @@ namespace JALLELIX
 		/// カードを選択
 		/// </summary>
 		/// <param name="card"></param>
-		private void OnSelectedCard( Card card )
+		private void OnSelectedCard( Data.Card card )
 		{
 			SelectedBaseCard = card;
 			// Picking a new base discards any earlier preview.
@@ -318,7 +318,7 @@ namespace JALLELIX
 				// "BuilderResult".
 				if( SelectedMaterialCardList != null )
 				{
-					builderData.SelectedMaterialCardList = new List<Card>( SelectedMaterialCardList );
+					builderData.SelectedMaterialCardList = new List<Data.Card>( SelectedMaterialCardList );
 				}
 
 				// ステータス
@@ -330,7 +330,7 @@ namespace JALLELIX
 				// 選択カードリスト
 				if( builderMaterialSelectController.SelectedCardList != null )
 				{
-					builderData.SelectedMaterialSelectCardList = new List<Card>( builderMaterialSelectController.SelectedCardList );
+					builderData.SelectedMaterialSelectCardList = new List<Data.Card>( builderMaterialSelectController.SelectedCardList );
 				}
 			}
 		}

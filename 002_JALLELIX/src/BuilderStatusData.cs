@@ -22,7 +22,7 @@ namespace JALLELIX
 		/// 初期化
 		/// </summary>
 		/// <param name="baseCard"></param>
-		public BuilderStatusData( Card baseCard )
+		public BuilderStatusData( Data.Card baseCard )
 		{
 			// A fresh preview with no materials: new values equal current ones and the gain is
 			// zero.
@@ -107,7 +107,7 @@ namespace JALLELIX
 		/// 初期化
 		/// </summary>
 		/// <param name="baseCard"></param>
-		public void Initialize( Card baseCard )
+		public void Initialize( Data.Card baseCard )
 		{
 			CurrentLv = baseCard.Lv;
 			CurrentMaxLv = baseCard.MaxLv;
@@ -137,7 +137,7 @@ namespace JALLELIX
 		/// <param name="baseCard"></param>
 		/// <param name="nextLv"></param>
 		/// <param name="limitBreakNum"></param>
-		public void Initialize( Card baseCard, int nextLv, int limitBreakNum )
+		public void Initialize( Data.Card baseCard, int nextLv, int limitBreakNum )
 		{
 			CurrentLv = baseCard.Lv;
 			CurrentMaxLv = baseCard.MaxLv;
@@ -168,7 +168,7 @@ namespace JALLELIX
 		/// 初期化
 		/// </summary>
 		/// <param name="baseCard"></param>
-		public void Initialize( Card baseCard, Card newCard, int limitBreakNum )
+		public void Initialize( Data.Card baseCard, Data.Card newCard, int limitBreakNum )
 		{
 			// This overload takes the post-merge card, so every "New" value comes from the server
 			// result.

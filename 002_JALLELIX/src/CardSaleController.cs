@@ -246,7 +246,7 @@ namespace JALLELIX
 				var data = SingletonMonoBehaviour<GameManager>.Instance.Player.CardSaleRestoreData;
 				// A copy is stored so later changes to the live list do not change the saved
 				// selection.
-				data.SelectedSaleCardList = new List<Card>(m_SaleListController.SelectedCardList);
+				data.SelectedSaleCardList = new List<Data.Card>(m_SaleListController.SelectedCardList);
 			}
 		}
 	}

@@ -281,7 +281,7 @@ namespace JALLELIX
 				{
 					// Any card above Jack rarity swaps in the warning text for the confirmation
 					// body.
-					isHighRarity = this.SelectedCardList.Any( p => p.Rarity > Card.RARITY.Jack );
+					isHighRarity = this.SelectedCardList.Any( p => p.Rarity > Rarity.Rare );
 				}
 
 				if( isHighRarity )

@@ -155,7 +155,7 @@ namespace JALLELIX {
 
 			cardObject.SetCardEffectEnebled(true);
 
-			animator.PlayAnimation("in", 0);
+			animator.PlayAnimation("in", 0, 0f);
 			// The select button stays disabled until the "in" animation stops.
 			animator.OnStop += new System.Action<GameObject>(OnCardInStoped);
 		}
@@ -241,7 +241,7 @@ namespace JALLELIX {
 		{
 			SingletonMonoBehaviour<DialogManager>.Instance.CloseDialog();
 			// ダイアログの向こうでソートされていた場合はアイコンを更新
-			if ((int)_result == (int)DialogManager.DIALOG_RESULT.DETERMINED )
+			if ((int)_result == (int)DialogManager.DIALOG_RESULT.OK )
 			{
 				cardIconListControl.Initialize(
 				CardIconListControl.FilterType.Select,

@@ -2,7 +2,6 @@ namespace JALLELIX {
 	using UnityEngine;
 	using JALLELIX.Api;
 	using JALLELIX.Api.Request;
-	using JALLELIX.Social;
 	using System;
 	using System.Collections;
 	using System.Linq;

@@ -714,7 +714,7 @@ namespace JALLELIX
 		/// <summary>
 		/// ステージ選択
 		/// </summary>
-		void OnStagePlate(Stage _data)
+		void OnStagePlate(Data.Stage _data)
 		{
 			// スタミナ
 			int useStamina = _data.Data.use_stamina;

@@ -1,8 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Cute;
-using Live2D.Cubism;
-using Live2D.Cubism.Rendering;
 
 namespace JALLELIX
 {

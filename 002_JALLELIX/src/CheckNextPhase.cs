@@ -43,7 +43,7 @@ namespace JALLELIX
 					else
 					{
 						//ボス出現アラート
-						next = (int)BattleManager.BATTLE_PHASE.WAVE_ROUTINE_ALERT_EFFECT;
+						next = (int)BattleManager.BATTLE_PHASE.ALERT_EFFECT;
 					}
 				}
 

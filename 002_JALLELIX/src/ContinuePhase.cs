@@ -23,7 +23,7 @@ namespace JALLELIX
 			base.Begin(_context);
 
 			NextStep((int)STEP.APLLY);
-			next = (int)BattleManager.BATTLE_PHASE.AUTO_SHOOT;
+			next = (int)BattleManager.BATTLE_PHASE.TURN_END;
 		}
 
 		public override bool Process()

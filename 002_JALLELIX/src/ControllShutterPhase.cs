@@ -30,10 +30,10 @@ namespace JALLELIX
 				case BattleManager.BATTLE_PHASE.USE_SKILL:
 				case BattleManager.BATTLE_PHASE.BOSS_SKILL:
 				case BattleManager.BATTLE_PHASE.UPDATE_DISPLAY:
-					next = (int)BattleManager.BATTLE_PHASE.AUTO_SHOOT;
+					next = (int)BattleManager.BATTLE_PHASE.TURN_END;
 					break;
 				case BattleManager.BATTLE_PHASE.RELOCATE_BLOCK:
-					next = (int)BattleManager.BATTLE_PHASE.MEMBER_CHANGE;
+					next = (int)BattleManager.BATTLE_PHASE.PLAY_SLINGSHOT;
 					break;
 				default:break;
 			}

@@ -114,7 +114,7 @@ namespace JALLELIX
 		/// <param name="_data">Data.</param>
 		public void SetParam(
 			int _id, Data.Costume _data,
-			Action<GameObject> _tapCallback, Action<GameObject> _holdCallback, bool exist = false)
+			Action<GameObject> _tapCallback = null, Action<GameObject> _holdCallback = null, bool exist = false)
 		{
 			this.index = _id;
 			this.data = _data;

@@ -32,7 +32,7 @@ namespace JALLELIX
 			base.Begin(_context);
 
 			NextStep((int)STEP.COMB);
-			next = (int)BattleManager.BATTLE_PHASE.PIN_EFFECT_ATTACK;
+			next = (int)BattleManager.BATTLE_PHASE.ATTACK_MEMBER;
 
 			// Combo counts are reset when the phase begins, so each shot starts from zero.
 			for (int i = 0; i < Context.BattleParty.Members.Count; ++i)

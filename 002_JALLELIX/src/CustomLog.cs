@@ -4,6 +4,7 @@ namespace JALLELIX
     using System.Diagnostics;
     using System.Text;
     using UnityEngine;
+    using Debug = UnityEngine.Debug;
 
     // カスタムログ
     public class CustomLog

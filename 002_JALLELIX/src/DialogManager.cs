@@ -162,7 +162,7 @@ namespace JALLELIX {
 		/// <summary>
 		/// ダイアログ追加
 		/// </summary>
-		public DialogBase AddDialog( DIALOG_TYPE _type, DIALOG_BUTTON_TYPE _buttonType, string _header, string _body ) {
+		public DialogBase AddDialog( DIALOG_TYPE _type, DIALOG_BUTTON_TYPE _buttonType, string _header = "", string _body = "" ) {
 			return AddDialog( _type, _buttonType, _header, _body, null );
 		}
 		

@@ -3,7 +3,6 @@ using System.Collections;
 using JALLELIX;
 using JALLELIX.Api;
 using JALLELIX.Api.Response;
-using JALLELIX.Service.Request;
 
 namespace JALLELIX
 {

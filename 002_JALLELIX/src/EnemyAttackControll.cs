@@ -206,7 +206,7 @@ namespace JALLELIX
 			};
 			// The damage always targets the first enemy in the list.
 			this.Controller<EffectController>().Add(EffectUtility.EnemyPinAttackQueue(Context.EnemyList[0], Context.PinAttackValue, 1f, _pin_correction, 1));
-			this.Controller<EffectController>().ApplyEffect(applyKororinEffect: true);
+			this.Controller<EffectController>().ApplyEffect(_is_parallel: true);
 			while (!this.Controller<EffectController>().IsDone)
 			{
 				yield return null;

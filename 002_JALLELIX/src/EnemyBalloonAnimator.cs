@@ -4,7 +4,6 @@ namespace JALLELIX
 
     using UnityEngine;
     
-    using UI;
 
     /// <summary> 敵の吹き出しテロップの管理クラス </summary>
     public class EnemyBalloonAnimator : AnimatorControll

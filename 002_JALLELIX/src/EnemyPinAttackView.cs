@@ -22,7 +22,7 @@ namespace JALLELIX
 		{
 			// The offset is reset each time before moving, so every flight starts from the same
 			// lift of 0.5 on y.
-			Initialize(vectorOffset: new Vector3(0, 0.5f, 0));
+			Initialize(null, null, null, null, null, new Vector3(0, 0.5f, 0));
 
 			base.GuidedMove(_target_pos, _on_complete);
 		}

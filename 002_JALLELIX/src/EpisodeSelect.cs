@@ -101,7 +101,7 @@ namespace JALLELIX {
         {
             // Returns null when there is no controller or no current model, so callers must check
             // the result.
-            Live2DModelController controller = JALLELIX.SingletonMonoBehaviour<Live2DModelController>.Instance;
+            Live2DModelController controller = SingletonMonoBehaviour<Live2DModelController>.Instance;
             if (controller != null)
             {
                 var model = controller.CurrentModel;

@@ -1,6 +1,4 @@
 using JALLELIX;
-using JALLELIX.Battle;
-using JALLELIX.Battle.Multi;
 using UnityEngine;
 
 namespace JALLELIX

@@ -58,18 +58,18 @@ namespace JALLELIX
             // 進化前のパネル
             beforePabel.Initialize(card, OnHoldedSmallCard);
             // 進化後のパネル
-            var card2 = new Card(card.ID, card.EvolutionStep + 1);
+            var card2 = new Data.Card(card.ID, card.EvolutionStep + 1);
             afterPanel.Initialize(card2);
 
             // 必要素材
             var necessaryMeterial = Singleton<JALLELIX.Data.Master>.Instance.GetEvolutionMatrialListFromCardDetailId(card.DetailID);
             // This assumes the material list has a GameMoney entry. If it has none, FirstOrDefault
             // returns null and reading amount throws.
-            necessaryGameMoney = necessaryMeterial.FirstOrDefault(p => p.category == (int)EvolutionMatrialCategory.GameMoney).amount;
+            necessaryGameMoney = necessaryMeterial.FirstOrDefault(p => p.category == (int)JALLELIX.Data.Master.CategoryType.GameMoney).amount;
             necessaryGameMoneyLabel.text = necessaryGameMoney.ToString();
             // The GameMoney entry is taken out of the list, so material slot i matches the i-th
             // non-money entry.
-            var meterialOnly = necessaryMeterial.Where(p => p.category != (int)EvolutionMatrialCategory.GameMoney).ToList();
+            var meterialOnly = necessaryMeterial.Where(p => p.category != (int)JALLELIX.Data.Master.CategoryType.GameMoney).ToList();
             for (int i = 0; i < necessaryMaterilalList.Count; i++)
             {
                 if (i < meterialOnly.Count)
@@ -101,7 +101,7 @@ namespace JALLELIX
 
             // 必要レベル
             necessaryLvLabel.text = card.MaxLimitLv.ToString();
-            commonMenu.SetTitleLabel(TitleStringId.TitleId.EVOLUTION_CHECK_TITLE);
+            commonMenu.SetTitleLabel(JallelixStringList.Info.EVOLUTION_CONFIRMATION_TITLE);
         }
 
         private void OnTapedBackButton(GameObject sender)

@@ -43,7 +43,7 @@ namespace JALLELIX
             smallCard.Clear();
         }
 
-		public void Initialize(Card card, Action<GameObject> holdedSmallCard = null)
+		public void Initialize(Data.Card card, Action<GameObject> holdedSmallCard = null)
         {
             hpLabel.text = card.HP.ToString();
             attackLabel.text = card.Attack.ToString();

@@ -46,7 +46,7 @@ namespace JALLELIX
                     itemObjectList[i].Initialize(itemId, itemNum);
                 }
             }
-            commonMenu.SetTitleLabel(TitleStringId.TitleId.EVOLUTION_ITEM_TITLE);
+            commonMenu.SetTitleLabel(JallelixStringList.Info.EVOLUTION_MATERIAL_SELECT_TITLE);
         }
 
         //戻るボタンをタップ

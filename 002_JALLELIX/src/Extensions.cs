@@ -15,6 +15,14 @@ public static class GameObjectExtensions
         // is filtered out, so the result holds all descendants, not just direct children.
         return _self.GetComponentsInChildren<Transform>(_includeInactive).Where(c => c != _self.transform).Select(c => c.gameObject).ToArray();
     }
+
+    /// <summary>
+    /// 子要素を追加する (the child keeps its world pose when _worldPositionStays is true)
+    /// </summary>
+    public static void SetParent(this GameObject _self, GameObject _child, bool _worldPositionStays)
+    {
+        _child.transform.SetParent(_self.transform, _worldPositionStays);
+    }
 }
 
 /// <summary>

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using JALLELIX.Api;
 
 using UnityEngine;
 
@@ -255,7 +256,7 @@ namespace JALLELIX
 
 			if (!is_complete) {
 				if (m_TweenController != null) {
-					m_TweenController.Play(true, null);
+					m_TweenController.Play(true);
 				}
 				if (m_controller != null) {
 					m_controller.SetFriendList(friends);
@@ -419,7 +420,7 @@ namespace JALLELIX
 
 			// トゥイーンアニメーションをスライドアウト
 			if (m_TweenController != null) {
-				m_TweenController.Play(false, null);
+				m_TweenController.Play(false);
 			}
 
 			// ユーザー選択の無効化

@@ -81,7 +81,7 @@ namespace JALLELIX
 				
 			if(m_CommonMenu != null)
 			{
-				m_CommonMenu.SetTitleLabel(TEXT_INDEX.FRIEND_SEARCH);
+				m_CommonMenu.SetTitleLabel(JallelixStringList.Info.FRIEND_SEARCH_TITLE);
 			}
 
 			m_seq = SEQ.Load;

@@ -85,7 +85,7 @@ namespace JALLELIX
 				
 			if(m_CommonMenu != null)
 			{
-				m_CommonMenu.SetTitleLabel(TEXT_INDEX.FRIEND_TOP);
+				m_CommonMenu.SetTitleLabel(JallelixStringList.Info.FRIEND_TOP_TITLE);
 				m_CommonMenu.IsFooterEnabled = false;
 			}
 			

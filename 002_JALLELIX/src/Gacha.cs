@@ -591,16 +591,16 @@ namespace JALLELIX {
 
 		private void SuccessExecuteGachaApi(GachaCardList result, Player player) {
 			if(result != null && player != null) {
-				System.Collections.Generic.IEnumerator<Card> get_list = null;
+				System.Collections.Generic.IEnumerator<Api.Response.Card> get_list = null;
 				if(result.gacha_cards != null) {
-					var list = new System.Collections.Generic.List<Card>();
+					var list = new System.Collections.Generic.List<Api.Response.Card>();
 					if(list != null) {
 						foreach(var get in result.gacha_cards) {
 							if(get != null) {
 								list.Add(get.card);
 							}
 						}
-						get_list = ((System.Collections.Generic.IEnumerable<Card>)list).GetEnumerator();
+						get_list = ((System.Collections.Generic.IEnumerable<Api.Response.Card>)list).GetEnumerator();
 					}
 				}
 

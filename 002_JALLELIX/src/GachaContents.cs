@@ -8,8 +8,8 @@ namespace JALLELIX {
 	/// the cost shown on each. Taps are reported through the three actions.
 	/// </summary>
 	public class GachaContents : JallelixBehaviour {
-		public System.Action<Gacha>                    TapedSingleGachaButton { get; set; }	// 単発ガチャボタン押下通知
-		public System.Action<Gacha>                    TapedMultiGachaButton { get; set; }  // 連続ガチャボタン押下通知
+		public System.Action<Api.Response.Gacha>                    TapedSingleGachaButton { get; set; }	// 単発ガチャボタン押下通知
+		public System.Action<Api.Response.Gacha>                    TapedMultiGachaButton { get; set; }  // 連続ガチャボタン押下通知
 		public System.Action<string, GachaType>        TapedDetailGachaButton { get; set; }   // ガチャ詳細ボタン押下通知
 		[HeaderAttribute("バナーオブジェクト")]
 		[SerializeField]
@@ -42,14 +42,14 @@ namespace JALLELIX {
 		[SerializeField]
 		private string m_FriendPointCreditText          = "消費　{0}Pt";                // フレンドポイントガチャ消費テキスト
 		// レスポンスのガチャデータ
-		private Gacha m_single_data                     = null;                          // 単発ガチャデータ
-		private Gacha m_multi_data                      = null;                          // 連続ガチャデータ
+		private Api.Response.Gacha m_single_data                     = null;                          // 単発ガチャデータ
+		private Api.Response.Gacha m_multi_data                      = null;                          // 連続ガチャデータ
 		private GachaType    type;
 		protected override void Start() {
 			base.Start();
 		}
 		// ガチャボタンのリストをもとに初期化
-		public void Initialize(List<Gacha> datas) {
+		public void Initialize(List<Api.Response.Gacha> datas) {
 			m_single_data = null;
 			m_multi_data = null;
 			// ガチャデータ設定
@@ -210,7 +210,7 @@ namespace JALLELIX {
 		}
 
 		// エビポイントからマルチガチャ回数を取得
-		private int CalcFriendMultiNum(Gacha gacha) {
+		private int CalcFriendMultiNum(Api.Response.Gacha gacha) {
 			int num = 0;
 			if(gacha != null) {
 				GameManager  gameMgr	= SingletonMonoBehaviour<GameManager>.Instance;
@@ -256,7 +256,7 @@ namespace JALLELIX {
 			}
 		}
 		// ガチャデータを取得する
-		public Gacha GetGachaData() {
+		public Api.Response.Gacha GetGachaData() {
 			if(m_single_data != null) {
 				return m_single_data;
 			}

@@ -8,7 +8,6 @@ using JALLELIX;
 using JALLELIX.Data;
 using JALLELIX.Api.Request;
 using JALLELIX.Api.Response;
-using CustomExtensions;
 
 namespace JALLELIX
 {

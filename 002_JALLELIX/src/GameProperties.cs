@@ -1,5 +1,4 @@
 using UnityEngine;
-using JALLELIX.Unity.Among;
 
 namespace JALLELIX
 {

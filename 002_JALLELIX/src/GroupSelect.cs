@@ -111,7 +111,7 @@ namespace JALLELIX
                 
                 // Helper lists are cleared only after the battle data is built, so a failed start
                 // keeps them.
-                JALLELIX.SingletonMonoBehaviour<JALLELIX.GameManager>.Instance.Player.ClearHelperIDList();
+                SingletonMonoBehaviour<JALLELIX.GameManager>.Instance.Player.ClearHelperIDList();
 
                 //友人削除
                 SingletonMonoBehaviour<GameManager>.Instance.Player.DeleteHelperFromList();

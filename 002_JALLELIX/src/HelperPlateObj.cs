@@ -122,7 +122,7 @@ namespace JALLELIX
                 
             }
             // カードの設定
-            iconObj.GetComponent<CardIconButton>().Initialize(view, card, CardIcon.Type.Friend);
+            iconObj.GetComponent<CardIconButton>().Initialize(view, card, CardIcon.Type.Friend, 0);
             
             // HoldEventを受け取る
             iconObj.GetComponent<CardIconButton>().Holded += OnHoldIcon;

@@ -77,7 +77,7 @@ namespace JALLELIX
 			// nor the scenario.
 			Button.SetFlickEvent(
 				(GameObject _sender, FLICK_DIRECTION _dir) =>{return;}, 
-				NGUIButtonBase.FLICK_TYPE.LEFT_RIGHT, 
+				NGUIButtonBase.FLICK_TYPE.HORIZON, 
 				10
 			);
 			// Starts disabled until a caller sets Enable.

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using DIALOG_RESULT = DialogManager.DIALOG_RESULT;
+using DIALOG_RESULT = JALLELIX.DialogManager.DIALOG_RESULT;
 
 namespace JALLELIX
 {

@@ -404,6 +404,99 @@ public static class JallelixStringList
     }
     
     /// <summary>
+    /// Keys of the Default category by use; each names the key of the Default table above.
+    /// </summary>
+    public enum DefaultTable
+    {
+        CULTURE_INFO = Default.CULTURE_CODE,
+    }
+
+    /// <summary>
+    /// Keys of the Error category by use (maintenance and server answers); each names the key of
+    /// the Error table above.
+    /// </summary>
+    public enum ErrorTable
+    {
+        A_4 = Error.COMMUNICATION_ERROR_CAPTION,
+        A_5 = Error.NEW_RESOURCE_CONTENT,
+        A_11 = Error.MAINTENANCE_DIALOG_CAPTION,
+        A_12 = Error.MAINTENANCE_DIALOG_CONTENT,
+        A_14 = Error.EMERGENCY_MAINTENANCE_DIALOG_CONTENT,
+        A_15 = Error.MAINTENANCE_DIALOG_CAPTION,
+        A_16 = Error.EMERGENCY_MAINTENANCE_DIALOG_CONTENT,
+    }
+
+    /// <summary>
+    /// Keys of the Error category for the common error dialogs; each names the key of the Error
+    /// table above.
+    /// </summary>
+    public enum CommonError
+    {
+        Title = Error.UNKNOWN_ERROR_CAPTION,
+        Message = Error.UNKNOWN_ERROR_CONTENT,
+        EvolutionCondition = Error.UNKNOWN_ERROR_CONTENT,
+        TimeoutTitle = Error.COMMUNICATION_ERROR_CAPTION,
+        TimeoutMessage = Error.COMMUNICATION_FAILURE_CONTENT,
+        NotExistsAccountTitle = Error.COMMUNICATION_ERROR_CAPTION,
+        NotExistsAccountMessage = Error.NOT_FOUND_USER_CONTENT,
+        StaminaShortageTitle = Error.STAMINA_SHORTAGE_CAPTION,
+        StaminaShortageMessage = Error.EPISODE_STAMINA_SHORTAGE_CONTENT,
+        CardReceiptErrorTitle = Error.ARMAMENT_FRAME_OVER_CAPTION,
+        CardReceiptErrorMessage = Error.ARMAMENT_FRAME_OVER_CONTENT,
+    }
+
+    /// <summary>
+    /// Keys of the Popup category by use (friend, login bonus and rank-up dialogs); each names the
+    /// key of the Popup table above.
+    /// </summary>
+    public enum PopupTable
+    {
+        A_35 = Popup.FRIEND_APPLICATION_SEND_CONTENT,
+        A_38 = Popup.EPISODE_RELEASE_CONTENT,
+        A_42 = Popup.RANK_LEVEL_UP_BONUS_CONTENT,
+        A_43 = Popup.RANK_FAVORABILITY_LEVEL_UP_CAPTION,
+        A_44 = Popup.FAVORABILITY_LEVEL_UP_CONTENT,
+        A_45 = Popup.RANK_PLAYER_LEVEL_UP_CAPTION,
+        A_46 = Popup.RANK_PLAYER_LEVEL_UP_CONTENT,
+        A_47 = Popup.RANK_PLAYER_LEVEL_UP_BONUS_CONTENT,
+        A_77 = Popup.FRIEND_APPLICATION_CONFIRM_CONTENT,
+        A_78 = Popup.FRIEND_APPLICATION_CONFIRM_CAPTION,
+        A_80 = Popup.FRIEND_PROCESSED_POINT_CAPTION,
+        A_81 = Popup.FRIEND_PROCESSED_POINT_CONTENT,
+        A_127 = Popup.SUCCESSION_LOGIN_BONUS_ACCEPTANCE_CONTENT,
+        A_128 = Popup.CUMULATIVE_LOGIN_BONUS_NOTICE_CONTENT,
+        A_129 = Popup.CUMULATIVE_LOGIN_BONUS_ACCEPTANCE_CONTENT,
+    }
+
+    /// <summary>
+    /// Keys of the Popup category for a received mission reward.
+    /// </summary>
+    public enum PopupLine
+    {
+        MISSION_REWARD_GET_TITLE = Popup.PLEASE_MISSION_ACHIEVEMENT_CAPTION,
+        MISSION_REWARD_GET = Popup.REMUNERATION_RECEIPT_CONTENT,
+    }
+
+    /// <summary>
+    /// Keys of the Popup category for the evolution confirmation.
+    /// </summary>
+    public enum EvolutionStartPopup
+    {
+        Caption = Popup.EVOLUTION_CONFIRMATION_CAPTION,
+        Message = Popup.EVOLUTION_CONFIRMATION_CONTENT,
+    }
+
+    /// <summary>
+    /// Keys of the Popup category for why a card cannot evolve yet.
+    /// </summary>
+    public enum EvolutionWarning
+    {
+        LevelShortage = Popup.LV_NOT_ENOUGH_CONTENT,
+        MeterialShortage = Popup.MATERIAL_NOT_ENOUGH_CONTENT,
+        GameMoneyShortage = Popup.MONEY_NOT_ENOUGH_CONTENT,
+    }
+
+    /// <summary>
     /// One dictionary per category, indexed by the Category value. It stays null until a load
     /// method runs.
     /// </summary>

@@ -176,7 +176,7 @@ namespace JALLELIX
 				{
 					// In card mode everything is closed; elsewhere only the age dialog is closed
 					// and the hidden host dialog comes back.
-					if (Mode == MODE_UI_TYPE.CARD)
+					if (Mode == ShopController.MODE.SHOP)
 					{
 						SingletonMonoBehaviour<DialogManager>.Instance.CloseAll();
 					}else
@@ -195,7 +195,7 @@ namespace JALLELIX
 		
 		private void OnTapedSpecifiedCommercialTransactionLawButton(GameObject sender)
 		{
-			if (Mode != MODE_UI_TYPE.CARD && Dialog != null)
+			if (Mode != ShopController.MODE.SHOP && Dialog != null)
 			{
 				Dialog.TemporarilyCloseDialog();
 			}
@@ -210,7 +210,7 @@ namespace JALLELIX
 		private void DialogResult(DialogManager.DIALOG_RESULT _result)
 		{
 			SingletonMonoBehaviour<DialogManager>.Instance.CloseDialog();
-			if (Mode != MODE_UI_TYPE.CARD && Dialog != null)
+			if (Mode != ShopController.MODE.SHOP && Dialog != null)
 			{
 				Dialog.TemporarilyOpenDialog();
 			}

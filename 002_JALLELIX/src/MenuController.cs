@@ -242,7 +242,7 @@ namespace JALLELIX
 		private void OnChangeTouchEnable(bool _enable)
         {
             // During the result phase the button stays off whatever the touch state is.
-            if (Context.BattlePhase == (int)BattlePhase.BATTLE_RESULT)
+            if (Context.BattlePhase == (int)BattleManager.BATTLE_PHASE.GAME_CLEAR)
             {
                 ChangeMenuButtonState(false);
             }

@@ -468,7 +468,7 @@ namespace JALLELIX
         /// Only the named callbacks are set to null; invoking one afterwards from a subclass would
         /// throw.
         /// </summary>
-        public void ClearTapEvent(bool _release, bool _press = false, bool _hold = false, bool _cancel = false)
+        public void ClearTapEvent(bool _release = true, bool _press = false, bool _hold = false, bool _cancel = false)
         {
             if (_release)
             {

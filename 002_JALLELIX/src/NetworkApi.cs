@@ -335,7 +335,7 @@ namespace JALLELIX
 		/// Each helper prefixes ApiURL and sends the current UUID and session, so a session stored
 		/// by an earlier response is used automatically.
 		/// </summary>
-		protected ApiRequest< T > GetRequest<T>( string api, Dictionary< string, string > args ) where T : class
+		protected ApiRequest< T > GetRequest<T>( string api, Dictionary< string, string > args = null ) where T : class
 		{
 			WWW www = SingletonMonoBehaviour<NetworkManager>.Instance.GetRequest( SingletonMonoBehaviour< GameManager >.Instance.JallelixHost.ApiURL + api,
 													 					SingletonMonoBehaviour<GameManager>.Instance.UUID,
@@ -343,7 +343,7 @@ namespace JALLELIX
 													 					args );
 			return new ApiRequest<T>( www );
 		}
-		protected ApiRequest< T > PostRequest<T>( string api, object entity ) where T : class
+		protected ApiRequest< T > PostRequest<T>( string api, object entity = null ) where T : class
 		{
 			WWW www = SingletonMonoBehaviour<NetworkManager>.Instance.PostRequest( SingletonMonoBehaviour< GameManager >.Instance.JallelixHost.ApiURL + api, 
 																					   											SingletonMonoBehaviour<GameManager>.Instance.UUID,
@@ -351,7 +351,7 @@ namespace JALLELIX
 																					   											entity );
 			return new ApiRequest<T>( www );
 		}
-		protected ApiRequest< T > PutRequest<T>( string api, object entity ) where T : class
+		protected ApiRequest< T > PutRequest<T>( string api, object entity = null ) where T : class
 		{
 			WWW www = SingletonMonoBehaviour<NetworkManager>.Instance.PutRequest( SingletonMonoBehaviour< GameManager >.Instance.JallelixHost.ApiURL + api, 
 																					   											SingletonMonoBehaviour<GameManager>.Instance.UUID,
@@ -359,7 +359,7 @@ namespace JALLELIX
 																					   											entity );
 			return new ApiRequest<T>( www );
 		}
-		protected ApiRequest< T > PatchRequest<T>( string api, object entity ) where T : class
+		protected ApiRequest< T > PatchRequest<T>( string api, object entity = null ) where T : class
 		{
 			WWW www = SingletonMonoBehaviour<NetworkManager>.Instance.PatchRequest( SingletonMonoBehaviour< GameManager >.Instance.JallelixHost.ApiURL + api, 
 																					   											SingletonMonoBehaviour<GameManager>.Instance.UUID,
@@ -367,7 +367,7 @@ namespace JALLELIX
 																					   											entity );
 			return new ApiRequest<T>( www );
 		}
-		protected ApiRequest< T > DeleteRequest<T>( string api, object entity ) where T : class
+		protected ApiRequest< T > DeleteRequest<T>( string api, object entity = null ) where T : class
 		{
 			WWW www = SingletonMonoBehaviour<NetworkManager>.Instance.DeleteRequest( SingletonMonoBehaviour< GameManager >.Instance.JallelixHost.ApiURL + api, 
 																					   											SingletonMonoBehaviour<GameManager>.Instance.UUID,
@@ -377,7 +377,7 @@ namespace JALLELIX
 		}
 
 
-		protected ApiRequest GetRequest( string api, Dictionary< string, string > args )
+		protected ApiRequest GetRequest( string api, Dictionary< string, string > args = null )
 		{
 			WWW www = SingletonMonoBehaviour<NetworkManager>.Instance.GetRequest( SingletonMonoBehaviour< GameManager >.Instance.JallelixHost.ApiURL + api,
 				SingletonMonoBehaviour<GameManager>.Instance.UUID,
@@ -385,7 +385,7 @@ namespace JALLELIX
 				args );
 			return new ApiRequest( www );
 		}
-		protected ApiRequest PostRequest( string api, object entity )
+		protected ApiRequest PostRequest( string api, object entity = null )
 		{
 			WWW www = SingletonMonoBehaviour<NetworkManager>.Instance.PostRequest( SingletonMonoBehaviour< GameManager >.Instance.JallelixHost.ApiURL + api, 
 				SingletonMonoBehaviour<GameManager>.Instance.UUID,
@@ -393,7 +393,7 @@ namespace JALLELIX
 				entity );
 			return new ApiRequest( www );
 		}
-		protected ApiRequest PutRequest( string api, object entity )
+		protected ApiRequest PutRequest( string api, object entity = null )
 		{
 			WWW www = SingletonMonoBehaviour<NetworkManager>.Instance.PutRequest( SingletonMonoBehaviour< GameManager >.Instance.JallelixHost.ApiURL + api, 
 				SingletonMonoBehaviour<GameManager>.Instance.UUID,
@@ -401,7 +401,7 @@ namespace JALLELIX
 				entity );
 			return new ApiRequest( www );
 		}
-		protected ApiRequest PatchRequest( string api, object entity )
+		protected ApiRequest PatchRequest( string api, object entity = null )
 		{
 			WWW www = SingletonMonoBehaviour<NetworkManager>.Instance.PatchRequest( SingletonMonoBehaviour< GameManager >.Instance.JallelixHost.ApiURL + api, 
 				SingletonMonoBehaviour<GameManager>.Instance.UUID,
@@ -409,7 +409,7 @@ namespace JALLELIX
 				entity );
 			return new ApiRequest( www );
 		}
-		protected ApiRequest DeleteRequest( string api, object entity )
+		protected ApiRequest DeleteRequest( string api, object entity = null )
 		{
 			WWW www = SingletonMonoBehaviour<NetworkManager>.Instance.DeleteRequest( SingletonMonoBehaviour< GameManager >.Instance.JallelixHost.ApiURL + api, 
 				SingletonMonoBehaviour<GameManager>.Instance.UUID,

@@ -4,7 +4,7 @@ namespace JALLELIX
 {
 	public static class ParseUtility
 	{
-        public static string[] ParseArgs(string text)
+        public static string[] ParseArgs(this string text)
 		{
 			// Splits on spaces and tabs, dropping empty entries, so repeated blanks do not make
 			// empty arguments.

@@ -3,7 +3,6 @@ namespace JALLELIX
     using System;
 
     using UnityEngine;
-    using UI;
   
     ///<summary>
     /// 引っ張り操作とカメラ操作の当たり範囲を管理するクラス

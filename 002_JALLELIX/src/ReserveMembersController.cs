@@ -383,7 +383,7 @@ namespace JALLELIX
         {
             // Diary mode shows Normal cards and clears the reserve selection; any other mode shows
             // CardChange cards.
-            if (organizationController.CurrentMode == OrganizationController.Mode.Diary)
+            if (organizationController.CurrentMode == OrganizationController.Mode.Top)
             {
                 SetAllSmallCatdType(SmallCardObject.Type.Normal);
                 CancelSelectedCard();

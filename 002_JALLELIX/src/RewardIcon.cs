@@ -112,7 +112,7 @@ namespace JALLELIX
                         Evolution = cardData.evolution_step;
                     }
                     cardIcon.gameObject.SetActive(true);
-                    cardIcon.Initialize(rewardData.value, Evolution, CardIcon.Type.Reward);
+                    cardIcon.Initialize(rewardData.value, Evolution, CardIcon.Type.Reward, 0);
                     cardIcon.SetEnabled(enebled);
                     itemIconName += " " + cardIcon.Data.CardName;
                     break;

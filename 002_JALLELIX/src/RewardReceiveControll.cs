@@ -262,7 +262,7 @@ namespace JALLELIX
             // afterwards through FavoriteInfo instead.
             foreach (Api.Response.UserMissionPrize prize in missionInfo.ReceivedPrize.prizes)
             {
-                if (prize.category != (int)UserPrize.CATEGORY.FEELING_UP)
+                if (prize.category != (int)RewardCategory.GoodFeel)
                 {
                     receivedFlg = true;
                     showReward.category = prize.category;
@@ -385,7 +385,7 @@ namespace JALLELIX
             // affection.
             foreach (Data.MissionPrize prize in mission.PrizeList)
             {
-                if (prize.Category == (int)Data.Mission.CATEGORY.FEELING_UP)
+                if (prize.Category == (int)RewardCategory.GoodFeel)
                     return prize.Amount;
             }
 

@@ -212,7 +212,7 @@ namespace JALLELIX
 			saveData = new EpisodeSaveData();
 			// Clearing the save also turns off the resume flag so the episode is not offered for
 			// resume.
-			SingletonMonoBehaviour<GameManager>.Instance.GameState.episode_resume_flg = (int)GameState.EpisodeResumeFlg.OFF;
+			SingletonMonoBehaviour<GameManager>.Instance.GameState.episode_resume_flg = 0;
 		}
 
 		public static void DeleteSaveDataFile()

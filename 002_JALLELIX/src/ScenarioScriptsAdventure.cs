@@ -202,7 +202,7 @@ namespace JALLELIX
 			base.TapEvent(_touch_id, _sender);
 
 			// While a popup is active any tap only reshows the UI and is not passed on.
-			if (uiController.State != PopUpBase.ActiveState.None)
+			if (uiController.State != EpisodeUIController.UIState.Visible)
 			{
 				uiController.Show();
 				return;
@@ -410,14 +410,14 @@ namespace JALLELIX
         {
             DialogBase dialog;
 
-            dialog = SingletonMonoBehaviour<DialogManager>.Instance.AddDialog(global::DialogManager.DIALOG_TYPE.COMMON, global::DialogManager.DIALOG_BUTTON_TYPE.YES_NO, JallelixStringList.GetString(JallelixStringList.Category.Popup, 68), JallelixStringList.GetString(JallelixStringList.Category.Popup, 69));
+            dialog = SingletonMonoBehaviour<DialogManager>.Instance.AddDialog(global::JALLELIX.DialogManager.DIALOG_TYPE.COMMON, global::JALLELIX.DialogManager.DIALOG_BUTTON_TYPE.YES_NO, JallelixStringList.GetString(JallelixStringList.Category.Popup, 68), JallelixStringList.GetString(JallelixStringList.Category.Popup, 69));
 
             while (dialog.IsFinished == false)
             {
                 yield return null;
             }
 
-            if (dialog.Result == global::DialogManager.DIALOG_RESULT.YES)
+            if (dialog.Result == global::JALLELIX.DialogManager.DIALOG_RESULT.YES)
             {
                 OnEndScripts(context, false);
             }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using JALLELIX;
-using TouchEvent;
 
 namespace JALLELIX
 {

@@ -27,7 +27,7 @@ namespace JALLELIX
         IEnumerator PlayVFXProcess(BattlePerson _target, BattlePerson _caster, EffectType _type, EffectSource _source)
         {
             // State effects have no visual, so the coroutine ends at once.
-            if(_source == EffectSource.State)
+            if(_source == EffectSource.None)
             {
                 yield break;
             }

@@ -72,7 +72,7 @@ namespace JALLELIX
 		Vector3 pos;
 		bool active;
 
-		public InitPos( ScenarioContext _context, GameObject _target, Vector3 _pos, bool _active )  : base( _context ) {
+		public InitPos( ScenarioContext _context, GameObject _target, Vector3 _pos, bool _active = false )  : base( _context ) {
 			target = _target;
 			pos = _pos;
 			active = _active;
@@ -103,7 +103,7 @@ namespace JALLELIX
 		Vector3 scale;
 		bool active;
 
-		public InitScale( ScenarioContext _context, GameObject _target, Vector3 _scale, bool _active )  : base( _context ) {
+		public InitScale( ScenarioContext _context, GameObject _target, Vector3 _scale, bool _active = false )  : base( _context ) {
 			target = _target;
 			scale = _scale;
 			active = _active;
@@ -129,7 +129,7 @@ namespace JALLELIX
 		float alpha;
 		bool active;
 
-		public InitAlpha( ScenarioContext _context, GameObject _target, float _alpha, bool _active )  : base( _context ) {
+		public InitAlpha( ScenarioContext _context, GameObject _target, float _alpha, bool _active = false )  : base( _context ) {
 			target = _target;
 			alpha = _alpha;
 			active = _active;

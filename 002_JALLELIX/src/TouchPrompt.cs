@@ -1,6 +1,6 @@
 using System.Collections;
 using UnityEngine;
-using ScenarioScriptsAdventure;
+using static JALLELIX.ScenarioScriptsAdventure;
 
 namespace JALLELIX
 {

@@ -56,6 +56,12 @@ namespace UnityEngine
 			get { return Folder("data"); }
 		}
 
+		/// <summary>The folder of files that ship with the player (on a phone, inside the package).</summary>
+		public static string streamingAssetsPath
+		{
+			get { return Folder("StreamingAssets"); }
+		}
+
 		public static string persistentDataPath
 		{
 			get { return Folder("persistent"); }
@@ -84,7 +90,7 @@ namespace UnityEngine
 
 		internal static void Log(string condition, string stackTrace, LogType type)
 		{
-			Console.WriteLine("[" + type + "] " + condition);
+			Console.WriteLine("[" + type + "] " + condition + (type == LogType.Exception ? "\n" + stackTrace : string.Empty));
 			logMessageReceived?.Invoke(condition, stackTrace, type);
 		}
 	}

@@ -76,6 +76,7 @@ namespace UnityEngine
 			ActiveScene = new SceneData { name = string.Empty, isLoaded = true };
 			Resources.s_Loaded.Clear();
 			PlayerPrefs.Reload();
+			Input.SetTouches();
 			Time.Reset();
 		}
 
@@ -91,6 +92,7 @@ namespace UnityEngine
 					Send(mb, "Update");
 				}
 			}
+			RunAnimators();
 			RunInvokes();
 			RunCoroutines(false);
 			foreach (MonoBehaviour mb in Behaviours())
@@ -224,6 +226,21 @@ namespace UnityEngine
 			else
 			{
 				Sleep(mb);
+			}
+		}
+
+		/// <summary>Animators advance their state's time after Update, as in Unity.</summary>
+		static void RunAnimators()
+		{
+			foreach (GameObject go in s_Objects.ToArray())
+			{
+				foreach (Component c in go.m_Components.ToArray())
+				{
+					if (c is Animator a && !a.m_Destroyed && a.isActiveAndEnabled)
+					{
+						a.Advance(Time.deltaTime * Time.timeScale);
+					}
+				}
 			}
 		}
 
@@ -599,6 +616,7 @@ namespace UnityEngine
 					{
 						((Behaviour)cc).enabled = b.enabled;
 					}
+					CopyEngineState(c, cc);
 				}
 			}
 			foreach (Transform child in original.transform.m_Children)
@@ -606,6 +624,27 @@ namespace UnityEngine
 				CloneTree(child.gameObject, t, map);
 			}
 			return copy;
+		}
+
+		/// <summary>Copies what an engine component (camera, renderer, collider, animator, ...) keeps; arrays and dictionaries are copied, not shared.</summary>
+		static void CopyEngineState(Component from, Component to)
+		{
+			for (Type t = from.GetType(); t.Assembly == typeof(Component).Assembly && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
+			{
+				foreach (FieldInfo f in t.GetFields(AnyInstance | BindingFlags.DeclaredOnly))
+				{
+					object value = f.GetValue(from);
+					if (value is Array array)
+					{
+						value = array.Clone();
+					}
+					else if (value is IDictionary)
+					{
+						value = Activator.CreateInstance(value.GetType(), value);
+					}
+					f.SetValue(to, value);
+				}
+			}
 		}
 
 		/// <summary>Copies the fields Unity serializes (public or [SerializeField]), pointing references inside the copied hierarchy at the copies.</summary>

@@ -105,9 +105,12 @@ namespace UnityEngine
 		{
 			foreach (RequireComponent required in componentType.GetCustomAttributes(typeof(RequireComponent), true))
 			{
-				if (GetComponent(required.m_Type0) == null)
+				foreach (Type t in new[] { required.m_Type0, required.m_Type1 })
 				{
-					AddComponent(required.m_Type0);
+					if (t != null && GetComponent(t) == null)
+					{
+						AddComponent(t);
+					}
 				}
 			}
 			Component c = (Component)Activator.CreateInstance(componentType, true);

@@ -133,7 +133,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>A blank stand-in for art and prefabs that do not ship: an empty asset of that type, or an inactive prefab holding the component asked for.</summary>
-		static Object Placeholder(Type type, string name)
+		internal static Object Placeholder(Type type, string name)
 		{
 			if (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
 			{

@@ -1,4 +1,3 @@
-using JALLELIX.QAJsonFx.Serialization;
 
 namespace JALLELIX.Data
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using JALLELIXLib;
 
 namespace JALLELIX.Data
 {
@@ -14,6 +13,22 @@ namespace JALLELIX.Data
     {
         #region 定数
         public const bool USE_CRYPT_FILE = true;
+
+        /// <summary>
+        /// The category of an evolution material or a reward (the "category" column); the values
+        /// are those of RewardCategory, with the point, sealed buff and ticket kinds besides.
+        /// </summary>
+        public enum CategoryType
+        {
+            GameMoney = 1,
+            Point = 2,
+            Card = 3,
+            Item = 4,
+            Transform = 5,
+            Episode = 7,
+            SealedBuff = 8,
+            BarCurrency = 99,
+        }
         #endregion
 
         #region マスタテーブル

@@ -546,7 +546,7 @@ namespace JALLELIX.Data
         /// </summary>
         public Dictionary<int, Member> GetJallelixMemberList()
         {
-            var list = from p in memberList.Values where p.Data.member_type_id == (int)Member.Type.Heroine && p.ID != 0 select p;
+            var list = from p in memberList.Values where p.Data.member_type_id == (int)MemberType.Jallelix && p.ID != 0 select p;
             return list.ToDictionary(p => p.ID);
         }
         /// <summary>
@@ -693,7 +693,7 @@ namespace JALLELIX.Data
         /// For scripts played directly by file name. The extension is stripped before the path is
         /// built, and the episode id is set to -1.
         /// </summary>
-        public void SetScriptFileName(string filename, string nextScene, string storyNo, string title)
+        public void SetScriptFileName(string filename, string nextScene, string storyNo = "", string title = "")
         {
             SelectedScriptFileName = System.IO.Path.GetFileNameWithoutExtension(filename);
             SelectedScriptFilePath = SelectedScriptFileName + "@" + SelectedScriptFileName + ".txt.bytes";
