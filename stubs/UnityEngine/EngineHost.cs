@@ -41,6 +41,7 @@ namespace UnityEngine
 		static readonly List<PendingLoad> s_Loads = new List<PendingLoad>();
 		static readonly Dictionary<string, Action> s_SceneBuilders = new Dictionary<string, Action>();
 		static readonly List<string> s_SceneOrder = new List<string>();
+		static Func<string, GameObject> s_Prefabs;
 		static readonly Dictionary<string, MethodInfo> s_Methods = new Dictionary<string, MethodInfo>();
 
 		internal static SceneData DontDestroyScene = new SceneData { name = "DontDestroyOnLoad", isLoaded = true };
@@ -54,6 +55,31 @@ namespace UnityEngine
 				s_SceneOrder.Add(name);
 			}
 			s_SceneBuilders[name] = builder;
+		}
+
+		/// <summary>Registers what the prefabs hold: the builder makes the prefab of a Resources path (with NewPrefab), or gives null for a blank placeholder.</summary>
+		public static void RegisterPrefabs(Func<string, GameObject> builder)
+		{
+			s_Prefabs = builder;
+		}
+
+		internal static GameObject BuildPrefab(string path)
+		{
+			return s_Prefabs == null ? null : s_Prefabs(path);
+		}
+
+		/// <summary>A prefab: an object outside every scene that gets no messages until it is instantiated.</summary>
+		public static GameObject NewPrefab(string name)
+		{
+			return new GameObject(name, true);
+		}
+
+		/// <summary>A child object, part of a prefab when the parent is one.</summary>
+		public static GameObject NewChild(GameObject parent, string name)
+		{
+			GameObject child = new GameObject(name, parent.m_IsAsset);
+			child.transform.SetParent(parent.transform, false);
+			return child;
 		}
 
 		/// <summary>Destroys every object and forgets all scenes, coroutines and timers (a new run).</summary>
@@ -73,6 +99,7 @@ namespace UnityEngine
 			s_Loads.Clear();
 			s_SceneBuilders.Clear();
 			s_SceneOrder.Clear();
+			s_Prefabs = null;
 			ActiveScene = new SceneData { name = string.Empty, isLoaded = true };
 			Resources.s_Loaded.Clear();
 			PlayerPrefs.Reload();
@@ -105,20 +132,6 @@ namespace UnityEngine
 			RunCoroutines(true);
 			RunDestroys();
 			RunSceneLoads();
-		}
-
-		/// <summary>Runs frames until the condition holds or the frame limit passes; tells whether it held.</summary>
-		public static bool StepUntil(Func<bool> condition, int maxFrames)
-		{
-			for (int i = 0; i < maxFrames; i++)
-			{
-				if (condition())
-				{
-					return true;
-				}
-				Step();
-			}
-			return condition();
 		}
 
 		//============================== objects

@@ -129,6 +129,14 @@ namespace UnityEngine
 			{
 				return file == null ? null : new TextAsset(File.ReadAllBytes(file));
 			}
+			if (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
+			{
+				GameObject prefab = EngineHost.BuildPrefab(path);
+				if (prefab != null)
+				{
+					return type == typeof(Object) || type == typeof(GameObject) ? prefab : (Object)prefab.GetComponent(type);
+				}
+			}
 			return Placeholder(type, Path.GetFileName(path));
 		}
 

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -20,15 +21,53 @@ public sealed class GameRun : IDisposable
 		GameBoot.Start(DataRoot);
 	}
 
+	/// <summary>Starts the game again on the same device (its saved data stays) and the same server.</summary>
+	public void Restart()
+	{
+		GameBoot.Start(DataRoot);
+	}
+
+	/// <summary>Runs frames until the title takes taps, and taps to start.</summary>
+	public static void TapToStart()
+	{
+		StepUntil(() => ActiveScene == SceneName.Title);
+		// The title logo's tween starts when the title takes taps.
+		StepUntil(() => GameObject.Find("tweenScale").GetComponent<TweenScale>().enabled);
+		Tap(GameObject.Find("TapToStart"));
+	}
+
 	public static string ActiveScene
 	{
 		get { return SceneManager.GetActiveScene().name; }
 	}
 
-	/// <summary>Runs frames until the condition holds; fails the test past the frame limit.</summary>
-	public static void StepUntil(Func<bool> condition, int maxFrames = 2000)
+	/// <summary>Runs frames until the condition holds; fails the test past the frame limit. Each frame lets a
+	/// millisecond pass, so the server stand-in answers within the game's time-outs, which count frame time.</summary>
+	public static void StepUntil(Func<bool> condition, int maxFrames = 3000)
 	{
-		Assert.True(EngineHost.StepUntil(condition, maxFrames), "the condition did not hold within " + maxFrames + " frames (scene " + ActiveScene + ")");
+		for (int i = 0; i < maxFrames && !condition(); i++)
+		{
+			EngineHost.Step();
+			Thread.Sleep(1);
+		}
+		Assert.True(condition(), "the condition did not hold within " + maxFrames + " frames (scene " + ActiveScene + ")");
+	}
+
+	/// <summary>A tap on a button as NGUI's camera delivers it (press, release, click), once the button takes taps.</summary>
+	public static void Tap(GameObject button)
+	{
+		JALLELIX.NGUIButtonBase buttonBase = button.GetComponent<JALLELIX.NGUIButtonBase>();
+		StepUntil(() => buttonBase == null || buttonBase.Enable);
+		button.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		button.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		button.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+	}
+
+	/// <summary>Runs frames until an object of the type is there, and gives it.</summary>
+	public static T WaitFor<T>() where T : UnityEngine.Object
+	{
+		StepUntil(() => UnityEngine.Object.FindObjectOfType<T>() != null);
+		return UnityEngine.Object.FindObjectOfType<T>();
 	}
 
 	public void Dispose()
