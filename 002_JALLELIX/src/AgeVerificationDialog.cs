@@ -48,7 +48,7 @@ namespace JALLELIX
         {
             // This cast assumes Tag holds an int, and the three buttons set above all do.
             LimitValue = (int)sender.GetComponent<UISpriteButton>().Tag;
-            Result = DialogManager.DIALOG_RESULT.OK;
+            Result = DialogManager.DIALOG_RESULT.YES;
             CloseDialog();
         }
 

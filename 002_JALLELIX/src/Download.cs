@@ -177,7 +177,7 @@ namespace JALLELIX
                         if(type != null)
                         {
                             Array table = MasterApi.GetMasterTable(req, type);
-                            if(!JallelixUtility.CSVWriter(table, type))
+                            if(!JallelixUtility.CSVWriter(table, type, Data.Master.USE_CRYPT_FILE))
                             {
                                 m_IsError = true;
                                 yield return StartCoroutine(OnError(false, false, true));

@@ -1,4 +1,4 @@
-// Stand-in for CRI ADX2's CriAtom component and CriAtomCueSheet: keeps the loaded cue sheets (name, files, cue lengths read from the .acb) in one list shared by every CriAtom; makes no sound.
+// Stand-in for CRI ADX2's CriAtom component and CriAtomCueSheet: keeps the added cue sheets (name, files, whether the .acb exists) in one list shared by every CriAtom; makes no sound.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -95,11 +95,8 @@ public class CriAtomCueSheet
 	public string awbFile;
 
 	/// <summary>
-	/// Cue id to length in seconds, from the .acb's cue table. Null when the file was found but its
-	/// table could not be read: then every cue id is taken and none has a known length.
+	/// True when the .acb file exists; nothing reads its contents, so a loaded sheet takes any cue id.
 	/// </summary>
-	private readonly Dictionary<int, float?> cueLengths;
-
 	internal bool isLoaded { get; private set; }
 
 	internal CriAtomCueSheet(string name, string acbFile, string awbFile)
@@ -108,42 +105,7 @@ public class CriAtomCueSheet
 		this.acbFile = acbFile;
 		this.awbFile = awbFile;
 		var path = CriStreamingPath.Resolve(acbFile);
-		if (string.IsNullOrEmpty(path) || !File.Exists(path))
-		{
-			return;
-		}
-		isLoaded = true;
-		var header = CriUtfTable.Read(File.ReadAllBytes(path), 0);
-		var cues = header == null ? null : header.GetTable(0, "CueTable");
-		if (cues == null)
-		{
-			return;
-		}
-		cueLengths = new Dictionary<int, float?>();
-		for (int row = 0; row < cues.RowCount; row++)
-		{
-			var id = cues.GetNumber(row, "CueId");
-			var length = cues.GetNumber(row, "Length");
-			if (id.HasValue)
-			{
-				// A length of 0 or all bits set (a looping cue) is no known length.
-				bool known = length.HasValue && length.Value > 0 && length.Value < uint.MaxValue;
-				cueLengths[(int)id.Value] = known ? (float)(length.Value / 1000.0) : (float?)null;
-			}
-		}
-	}
-
-	/// <summary>
-	/// False when the sheet is not loaded or has no cue with that id.
-	/// </summary>
-	internal bool TryGetCue(int cueId, out float? length)
-	{
-		length = null;
-		if (!isLoaded)
-		{
-			return false;
-		}
-		return cueLengths == null || cueLengths.TryGetValue(cueId, out length);
+		isLoaded = !string.IsNullOrEmpty(path) && File.Exists(path);
 	}
 }
 

@@ -1,4 +1,4 @@
-// Stand-in for CRI ADX2's CriAtomSource: plays a cue of a loaded cue sheet by id, keeping the cue, volume and status; the status goes Prep, Playing, then PlayEnd after the cue's length (or Stop when stopped) as the frames pass; no sound is made.
+// Stand-in for CRI ADX2's CriAtomSource: plays a cue of a loaded cue sheet by id, keeping the cue, volume and status; the status goes Prep, then Playing on the next frame until Stop (no cue length is known, as nothing reads the sheet); no sound is made.
 using UnityEngine;
 
 public class CriAtomSource : MonoBehaviour
@@ -8,7 +8,6 @@ public class CriAtomSource : MonoBehaviour
 		Stop,
 		Prep,
 		Playing,
-		PlayEnd,
 		Error,
 	}
 
@@ -16,8 +15,6 @@ public class CriAtomSource : MonoBehaviour
 	public float volume = 1.0f;
 
 	private readonly CriAtomExPlayer exPlayer = new CriAtomExPlayer();
-	private float? cueLength;
-	private float playedTime;
 
 	public CriAtomExPlayer player
 	{
@@ -32,23 +29,14 @@ public class CriAtomSource : MonoBehaviour
 	public int cueId { get; private set; } = -1;
 
 	/// <summary>
-	/// Starts the cue from the sheet named by cueSheet. A sheet that is not loaded, or has no such cue,
-	/// gives the Error status, as the middleware does.
+	/// Starts the cue from the sheet named by cueSheet. A sheet that is not loaded gives the Error
+	/// status, as the middleware does.
 	/// </summary>
 	public void Play(int cueId)
 	{
 		this.cueId = cueId;
-		playedTime = 0;
 		var sheet = CriAtom.FindCueSheet(cueSheet);
-		float? length;
-		if (sheet == null || !sheet.TryGetCue(cueId, out length))
-		{
-			cueLength = null;
-			status = Status.Error;
-			return;
-		}
-		cueLength = length;
-		status = Status.Prep;
+		status = sheet != null && sheet.isLoaded ? Status.Prep : Status.Error;
 	}
 
 	public void Stop()
@@ -56,23 +44,11 @@ public class CriAtomSource : MonoBehaviour
 		status = Status.Stop;
 	}
 
-	/// <summary>
-	/// A cue starts on the frame after Play and ends once its length has passed; a cue whose length the
-	/// sheet does not give (looping, or an unreadable cue table) plays until stopped.
-	/// </summary>
 	private void Update()
 	{
 		if (status == Status.Prep)
 		{
 			status = Status.Playing;
-		}
-		else if (status == Status.Playing && cueLength.HasValue)
-		{
-			playedTime += Time.deltaTime;
-			if (playedTime >= cueLength.Value)
-			{
-				status = Status.PlayEnd;
-			}
 		}
 	}
 }

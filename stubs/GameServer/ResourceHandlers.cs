@@ -28,12 +28,17 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// The server keeps no resource files, so the list is empty.
+		/// The resource files: the manifest bundle, beside which DownloadManager finds every
+		/// bundle it lists (Server.AssetPrefix).
 		/// </summary>
 		private static object ResourceUrls( Call c )
 		{
+			var manifest = new ResourceUrl();
+			manifest.url = c.Server.Url.TrimEnd( '/' ) + Server.AssetPrefix + Bundles.ManifestName;
+			manifest.revision = Bundles.Revision;
+			manifest.file = Bundles.ManifestName;
 			var list = new ResourceUrlList();
-			list.resource_urls = new ResourceUrl[0];
+			list.resource_urls = new[] { manifest };
 			return list;
 		}
 

@@ -21,6 +21,10 @@ namespace GameServer
 	public class Server : IDisposable
 	{
 		public const string ApiPrefix = "/v1";
+		/// <summary>
+		/// Where the asset bundles lie, outside the API: /assets/{bundle name}.
+		/// </summary>
+		public const string AssetPrefix = "/assets/";
 
 		private readonly HttpListener listener = new HttpListener();
 		private readonly Routes routes = new Routes();
@@ -31,6 +35,7 @@ namespace GameServer
 		public string Url { get { return "http://127.0.0.1:" + Port + "/"; } }
 		public MasterData Master { get; private set; }
 		public Store Store { get; private set; }
+		public Bundles Bundles { get; private set; }
 		/// <summary>
 		/// While set, every call but GET /maintenance answers error 10, and GET /maintenance tells
 		/// this.
@@ -49,12 +54,14 @@ namespace GameServer
 		/// </summary>
 		public TextWriter Log { get; set; }
 
-		/// <param name="dataFolder">The master tables; by default GameServerData beside the program.</param>
+		/// <param name="dataFolder">The master tables and asset bundles; by default GameServerData beside the program.</param>
 		public Server( int port, string dataFolder = null )
 		{
 			Port = port;
-			Master = new MasterData( dataFolder ?? Path.Combine( AppContext.BaseDirectory, "GameServerData" ) );
+			dataFolder = dataFolder ?? Path.Combine( AppContext.BaseDirectory, "GameServerData" );
+			Master = new MasterData( dataFolder );
 			Store = new Store( Master );
+			Bundles = new Bundles( dataFolder );
 			Clock = () => DateTime.Now;
 
 			UserHandlers.Register( routes );
@@ -152,6 +159,12 @@ namespace GameServer
 				call.Body = body.ToArray();
 			}
 
+			if( call.Method == "GET" && call.Path.StartsWith( AssetPrefix ) )
+			{
+				ServeBundle( context.Response, call.Path.Substring( AssetPrefix.Length ) );
+				return;
+			}
+
 			object answer;
 			string status = "200";
 			try
@@ -194,6 +207,21 @@ namespace GameServer
 			response.OutputStream.Write( bytes, 0, bytes.Length );
 			response.OutputStream.Close();
 			WriteLog( call.Method + " " + call.Path + " -> " + status + ( status == "200" ? string.Empty : " (error " + ( (ApiError)answer ).error_code + ")" ) );
+		}
+
+		/// <summary>
+		/// A bundle as a web server hands out a file: its bytes, or HTTP 404 when there is none.
+		/// </summary>
+		private void ServeBundle( HttpListenerResponse response, string name )
+		{
+			byte[] bytes = Bundles.Get( name );
+			response.StatusCode = bytes != null ? 200 : 404;
+			bytes = bytes ?? new byte[0];
+			response.ContentType = "application/octet-stream";
+			response.ContentLength64 = bytes.Length;
+			response.OutputStream.Write( bytes, 0, bytes.Length );
+			response.OutputStream.Close();
+			WriteLog( "GET " + AssetPrefix + name + " -> " + response.StatusCode );
 		}
 
 		/// <summary>

@@ -172,21 +172,6 @@ namespace UnityEngine
 			Application.Log(exception.GetType().Name + ": " + exception.Message, exception.StackTrace, LogType.Exception);
 		}
 
-		public static void LogFormat(string format, params object[] args)
-		{
-			Log(string.Format(format, args));
-		}
-
-		public static void LogErrorFormat(string format, params object[] args)
-		{
-			LogError(string.Format(format, args));
-		}
-
-		public static void LogWarningFormat(string format, params object[] args)
-		{
-			LogWarning(string.Format(format, args));
-		}
-
 		public static void Assert(bool condition, object message = null)
 		{
 			if (!condition)
@@ -195,21 +180,5 @@ namespace UnityEngine
 			}
 		}
 
-		public static void DrawLine(Vector3 start, Vector3 end, Color color)
-		{
-		}
-
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color)
-		{
-		}
-
-		public static void Break()
-		{
-		}
-
-		public static bool isDebugBuild
-		{
-			get { return true; }
-		}
 	}
 }

@@ -31,11 +31,6 @@ namespace UnityEngine
 			set { m_GameObject.tag = value; }
 		}
 
-		public bool CompareTag(string tag)
-		{
-			return m_GameObject.CompareTag(tag);
-		}
-
 		public T GetComponent<T>()
 		{
 			return m_GameObject.GetComponent<T>();
@@ -86,10 +81,6 @@ namespace UnityEngine
 			m_GameObject.SendMessage(methodName, value, options);
 		}
 
-		public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			m_GameObject.BroadcastMessage(methodName, parameter, options);
-		}
 	}
 
 	public class Behaviour : Component
@@ -121,8 +112,6 @@ namespace UnityEngine
 		internal bool m_Started;
 		internal bool m_EnableSent;
 
-		public bool useGUILayout { get; set; }
-
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			return EngineHost.StartCoroutine(this, routine, null);
@@ -149,39 +138,10 @@ namespace UnityEngine
 			EngineHost.StopCoroutines(this, c => c.m_MethodName == methodName);
 		}
 
-		public void StopAllCoroutines()
-		{
-			EngineHost.StopCoroutines(this, c => true);
-		}
-
 		public void Invoke(string methodName, float time)
 		{
-			EngineHost.AddInvoke(this, methodName, time, -1f);
+			EngineHost.AddInvoke(this, methodName, time);
 		}
 
-		public void InvokeRepeating(string methodName, float time, float repeatRate)
-		{
-			EngineHost.AddInvoke(this, methodName, time, repeatRate);
-		}
-
-		public void CancelInvoke()
-		{
-			EngineHost.CancelInvoke(this, null);
-		}
-
-		public void CancelInvoke(string methodName)
-		{
-			EngineHost.CancelInvoke(this, methodName);
-		}
-
-		public bool IsInvoking(string methodName)
-		{
-			return EngineHost.IsInvoking(this, methodName);
-		}
-
-		public static void print(object message)
-		{
-			Debug.Log(message);
-		}
 	}
 }

@@ -22,7 +22,6 @@ namespace UnityEngine
 			public MonoBehaviour target;
 			public string method;
 			public float time;
-			public float repeat;
 		}
 
 		class PendingLoad
@@ -405,19 +404,14 @@ namespace UnityEngine
 
 		//============================== Invoke
 
-		internal static void AddInvoke(MonoBehaviour target, string method, float time, float repeat)
+		internal static void AddInvoke(MonoBehaviour target, string method, float time)
 		{
-			s_Invokes.Add(new InvokeEntry { target = target, method = method, time = Time.time + time, repeat = repeat });
+			s_Invokes.Add(new InvokeEntry { target = target, method = method, time = Time.time + time });
 		}
 
 		internal static void CancelInvoke(MonoBehaviour target, string method)
 		{
 			s_Invokes.RemoveAll(i => i.target == target && (method == null || i.method == method));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour target, string method)
-		{
-			return s_Invokes.Any(i => i.target == target && i.method == method);
 		}
 
 		static void RunInvokes()
@@ -433,14 +427,7 @@ namespace UnityEngine
 				{
 					continue;
 				}
-				if (i.repeat > 0f)
-				{
-					i.time += i.repeat;
-				}
-				else
-				{
-					s_Invokes.Remove(i);
-				}
+				s_Invokes.Remove(i);
 				Call(i.target, i.method, null);
 			}
 		}

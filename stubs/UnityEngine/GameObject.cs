@@ -70,8 +70,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isStatic { get; set; }
-
 		public UnityEngine.SceneManagement.Scene scene
 		{
 			get { return new UnityEngine.SceneManagement.Scene(m_Transform.root.gameObject.m_Scene); }
@@ -89,11 +87,6 @@ namespace UnityEngine
 			{
 				EngineHost.ActiveChanged(this, !was);
 			}
-		}
-
-		public bool CompareTag(string tag)
-		{
-			return this.tag == tag;
 		}
 
 		public T AddComponent<T>() where T : Component
@@ -245,15 +238,6 @@ namespace UnityEngine
 			SendMessage(methodName, null, options);
 		}
 
-		public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			SendMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
-			foreach (Transform child in m_Transform.m_Children.ToArray())
-			{
-				child.gameObject.BroadcastMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
-			}
-		}
-
 		public static GameObject Find(string name)
 		{
 			string[] path = name.TrimStart('/').Split('/');
@@ -280,20 +264,6 @@ namespace UnityEngine
 			return !rooted || t == null;
 		}
 
-		public static GameObject FindWithTag(string tag)
-		{
-			return FindGameObjectsWithTag(tag).FirstOrDefault();
-		}
-
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			return FindWithTag(tag);
-		}
-
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			return EngineHost.LiveObjects().Where(go => go.activeInHierarchy && go.tag == tag).ToArray();
-		}
 	}
 
 	public enum SendMessageOptions

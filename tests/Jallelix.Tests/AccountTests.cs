@@ -1,7 +1,11 @@
+using System;
+using System.Collections;
 using System.Linq;
 using JALLELIX;
+using JALLELIX.Api;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
 public class AccountTests
 {
@@ -15,6 +19,40 @@ public class AccountTests
 		GameRun.Tap(input.transform.Find("OkButton1").gameObject);
 		GameRun.StepUntil(() => Object.FindObjectOfType<DialogButton>() != null);
 		GameRun.Tap(Object.FindObjectsOfType<DialogButton>().First(b => b.Result == DialogManager.DIALOG_RESULT.YES).gameObject);
+	}
+
+	/// <summary>Taps the button of the open dialog that gives this result, and runs frames until the game has closed
+	/// it; gives the dialog's text.</summary>
+	static string TapDialog(DialogManager.DIALOG_RESULT result)
+	{
+		DialogManager.DialogInfo info = null;
+		DialogButton button = null;
+		GameRun.StepUntil(() =>
+		{
+			info = SingletonMonoBehaviour<DialogManager>.Instance.GetDialogInfo();
+			DialogBase dialog = info != null && info.DialogObject != null ? info.DialogObject.GetComponent<DialogBase>() : null;
+			button = dialog == null || dialog.IsFinished ? null : dialog.GetComponentsInChildren<DialogButton>().FirstOrDefault(b => b.Result == result);
+			return button != null;
+		});
+		GameRun.Tap(button.gameObject);
+		// The game closes the dialog once it has read the result.
+		GameRun.StepUntil(() => SingletonMonoBehaviour<DialogManager>.Instance.GetDialogInfo() != info);
+		return info.Body;
+	}
+
+	/// <summary>Waits for a request in a coroutine of the behaviour that sends it, as the game's callers do.</summary>
+	static T Send<T>(MonoBehaviour sender, T request) where T : ApiRequest
+	{
+		bool answered = false;
+		sender.StartCoroutine(Wait(request, () => answered = true));
+		GameRun.StepUntil(() => answered);
+		return request;
+	}
+
+	static IEnumerator Wait(ApiRequest request, Action answered)
+	{
+		yield return request;
+		answered();
 	}
 
 	[Fact]
@@ -36,6 +74,162 @@ public class AccountTests
 			Assert.Null(Object.FindObjectOfType<InputNameDialog>());
 			Assert.Equal(uuid, LocalSave.GetString(LocalSaveKey.UUID));
 			Assert.Single(run.Server.Store.Users);
+		}
+	}
+
+	/// <summary>UserApi.Begin_MoveUser gives a pass code on the first device; the title's take-over dialog on a new
+	/// device moves the account there, and the first device's saved password no longer logs in.</summary>
+	[Fact]
+	public void MoveTheAccountToANewDeviceByPassCode()
+	{
+		using (GameRun run = new GameRun())
+		{
+			CreateUser("Mover");
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.Download);
+			string uuid = LocalSave.GetString(LocalSaveKey.UUID);
+			string firstDevice = run.DataRoot;
+			UserApi api = new GameObject("UserApi").AddComponent<UserApi>();
+			UserMoving moving;
+			using (ApiRequest<UserMoving> begin = Send(api, api.Begin_MoveUser()))
+			{
+				Assert.True(begin.IsSuccess);
+				moving = begin.Response;
+			}
+
+			run.NewDevice();
+			GameRun.WaitForTitle();
+			GameRun.Tap(GameObject.Find("InheritingBtn"));
+			TakeOverDialog takeOver = GameRun.WaitFor<TakeOverDialog>();
+			takeOver.InputUserId = moving.support_id;
+			takeOver.InputPassword = moving.moving_code;
+			GameRun.Tap(takeOver.transform.Find("m_TakeOverButton").gameObject);
+			TapDialog(DialogManager.DIALOG_RESULT.OK);
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.Download);
+			Assert.Equal(uuid, LocalSave.GetString(LocalSaveKey.UUID));
+			Assert.Equal(moving.support_id, SingletonMonoBehaviour<GameManager>.Instance.SupportID);
+			Assert.Single(run.Server.Store.Users);
+
+			// The move gave the account a new password: the first device's login is refused (105) and it stays at the title.
+			run.Restart(firstDevice);
+			GameRun.TapToStart();
+			Assert.Equal(JallelixStringList.GetStringFormat(JallelixStringList.Category.Error, 59, 105), TapDialog(DialogManager.DIALOG_RESULT.OK));
+			Assert.Equal(SceneName.Title, GameRun.ActiveScene);
+			Assert.Null(SingletonMonoBehaviour<GameManager>.Instance.GameState);
+		}
+	}
+
+	/// <summary>The title's delete button, confirmed twice, deletes the user on the server and the saved account.</summary>
+	[Fact]
+	public void DeleteLocalDataFromTheTitle()
+	{
+		using (GameRun run = new GameRun())
+		{
+			CreateUser("Leaver");
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.Download);
+			run.Restart();
+			GameRun.WaitForTitle();
+			GameObject delete = GameObject.Find("UserClearBtn");
+			GameRun.Tap(delete);
+			TapDialog(DialogManager.DIALOG_RESULT.YES);
+			TapDialog(DialogManager.DIALOG_RESULT.YES);
+			TapDialog(DialogManager.DIALOG_RESULT.OK);
+			Assert.Empty(run.Server.Store.Users);
+			Assert.Equal(string.Empty, LocalSave.GetString(LocalSaveKey.UUID));
+			Assert.False(delete.activeSelf);
+		}
+	}
+
+	/// <summary>The name dialog takes no empty name: its OK button is off and a tap on it does nothing. A blank name gets past
+	/// it; the server refuses it (104), and the title says so and asks for the name again.</summary>
+	[Fact]
+	public void AnEmptyNameIsRefused()
+	{
+		using (GameRun run = new GameRun())
+		{
+			GameRun.TapToStart();
+			GameRun.Tap(GameRun.WaitFor<UserPolicyDialog>().transform.Find("OkButton").gameObject);
+			InputNameDialog input = GameRun.WaitFor<InputNameDialog>();
+			GameObject ok = input.transform.Find("OkButton1").gameObject;
+			// Once the dialog has opened, its buttons take taps; the next frame turns OK off while the name is empty.
+			GameRun.StepUntil(() => input.transform.Find("CancelButton").GetComponent<UISpriteButton>().Enable);
+			EngineHost.Step();
+			Assert.False(ok.GetComponent<UISpriteButton>().Enable);
+			ok.SendMessage("OnClick");
+			EngineHost.Step();
+			Assert.False(input.IsFinished);
+
+			input.InputText = " ";
+			GameRun.Tap(ok);
+			TapDialog(DialogManager.DIALOG_RESULT.YES);
+			Assert.Equal(JallelixStringList.GetString(JallelixStringList.Category.Error, 15), TapDialog(DialogManager.DIALOG_RESULT.OK));
+			GameRun.WaitFor<InputNameDialog>();
+			Assert.Equal(JallelixStringList.GetString(JallelixStringList.Category.Default, 4), SingletonMonoBehaviour<DialogManager>.Instance.GetDialogInfo().Body);
+			Assert.Empty(run.Server.Store.Users);
+		}
+	}
+
+	/// <summary>A request the server refuses for a session it no longer knows (2103): UpdateUser, the scene after the
+	/// download, shows the error and goes back to the title.</summary>
+	[Fact]
+	public void AnEndedSessionShowsTheErrorAndGoesBackToTheTitle()
+	{
+		using (GameRun run = new GameRun())
+		{
+			CreateUser("Sleeper");
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.Download);
+			run.Server.Store.Find(LocalSave.GetString(LocalSaveKey.UUID)).Session = null;
+			SingletonMonoBehaviour<GameManager>.Instance.LoadLevel(SceneName.UpdateUser);
+			Assert.Equal(JallelixStringList.GetStringFormat(JallelixStringList.Category.Error, 5, 2103), TapDialog(DialogManager.DIALOG_RESULT.OK));
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.Title);
+		}
+	}
+
+	/// <summary>A request that gets no answer (nothing listens on the port): UpdateUser asks whether to retry, and the
+	/// retry, with the server back, gets the user's data.</summary>
+	[Fact]
+	public void ANetworkErrorAsksToRetry()
+	{
+		using (GameRun run = new GameRun())
+		{
+			CreateUser("Traveller");
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.Download);
+			Environment.SetEnvironmentVariable("JALLELIX_SERVER", "http://127.0.0.1:" + GameServer.Server.FreePort());
+			SingletonMonoBehaviour<GameManager>.Instance.LoadLevel(SceneName.UpdateUser);
+			GameRun.StepUntil(() => SingletonMonoBehaviour<DialogManager>.Instance.GetDialogInfo() != null);
+			Environment.SetEnvironmentVariable("JALLELIX_SERVER", run.Server.Url.TrimEnd('/'));
+			Assert.Equal(JallelixStringList.GetString(JallelixStringList.Category.Error, 52), TapDialog(DialogManager.DIALOG_RESULT.YES));
+			GameRun.StepUntil(() => SingletonMonoBehaviour<GameManager>.Instance.Player.SupportID == LocalSave.GetString(LocalSaveKey.SUPPORT_ID));
+			Assert.Equal("Traveller", SingletonMonoBehaviour<GameManager>.Instance.Player.NickName);
+		}
+	}
+
+	/// <summary>The profile's name button opens InputNameDialog; the name entered and confirmed goes to the server with
+	/// UpdateUserName, and the profile shows it.</summary>
+	[Fact(Skip = "Profile runs on what the Download scene brings first: the glossary bundle (Info 20, Popup 151 and 6), the bundles of bg@bg01_1 and the leader's card sprite, and the master tables; the server stand-in serves no bundles yet")]
+	public void RenameInTheProfile()
+	{
+		using (GameRun run = new GameRun())
+		{
+			CreateUser("Namer");
+			// Download, then UpdateUser, which fills the player.
+			GameManager game = SingletonMonoBehaviour<GameManager>.Instance;
+			GameRun.StepUntil(() => game.Player.SupportID == game.SupportID && GameRun.ActiveScene != SceneName.UpdateUser, 10000);
+			game.LoadLevel(SceneName.Profile);
+			Transform user = GameRun.WaitFor<Profile>().transform.Find("m_UserController");
+			// The profile takes taps once it has slid in.
+			GameRun.StepUntil(() =>
+			{
+				GameRun.Tap(user.Find("m_UserNameRegistButton").gameObject);
+				return Object.FindObjectOfType<InputNameDialog>() != null;
+			});
+			InputNameDialog input = GameRun.WaitFor<InputNameDialog>();
+			input.InputText = "Renamed";
+			GameRun.Tap(input.transform.Find("OkButton2").gameObject);
+			TapDialog(DialogManager.DIALOG_RESULT.YES);
+			TapDialog(DialogManager.DIALOG_RESULT.OK);
+			Assert.Equal("Renamed", run.Server.Store.Find(game.UUID).Name);
+			Assert.Equal("Renamed", user.Find("m_UserNameLabel").GetComponent<UILabel>().text);
+			Assert.Equal("Renamed", game.Player.NickName);
 		}
 	}
 }

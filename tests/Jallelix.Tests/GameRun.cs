@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Threading;
 using UnityEngine;
@@ -11,29 +12,46 @@ using Xunit;
 public sealed class GameRun : IDisposable
 {
 	public readonly GameServer.Server Server;
-	public readonly string DataRoot = Path.Combine(Path.GetTempPath(), "jallelix-test-" + Guid.NewGuid().ToString("N"));
+	/// <summary>The data folder of the device the game runs on now; each device has its own.</summary>
+	public string DataRoot { get; private set; }
+	readonly List<string> devices = new List<string>();
 
 	public GameRun()
 	{
 		Server = new GameServer.Server(GameServer.Server.FreePort());
 		Server.Start();
 		Environment.SetEnvironmentVariable("JALLELIX_SERVER", Server.Url.TrimEnd('/'));
+		NewDevice();
+	}
+
+	/// <summary>Starts the game on a new device (a fresh data folder) against the same server.</summary>
+	public void NewDevice()
+	{
+		DataRoot = Path.Combine(Path.GetTempPath(), "jallelix-test-" + Guid.NewGuid().ToString("N"));
+		devices.Add(DataRoot);
 		GameBoot.Start(DataRoot);
 	}
 
-	/// <summary>Starts the game again on the same device (its saved data stays) and the same server.</summary>
-	public void Restart()
+	/// <summary>Starts the game again on the same device, or on a device used before (its saved data stays), and the same server.</summary>
+	public void Restart(string device = null)
 	{
+		DataRoot = device ?? DataRoot;
 		GameBoot.Start(DataRoot);
 	}
 
 	/// <summary>Runs frames until the title takes taps, and taps to start.</summary>
 	public static void TapToStart()
 	{
+		WaitForTitle();
+		Tap(GameObject.Find("TapToStart"));
+	}
+
+	/// <summary>Runs frames until the title takes taps.</summary>
+	public static void WaitForTitle()
+	{
 		StepUntil(() => ActiveScene == SceneName.Title);
 		// The title logo's tween starts when the title takes taps.
 		StepUntil(() => GameObject.Find("tweenScale").GetComponent<TweenScale>().enabled);
-		Tap(GameObject.Find("TapToStart"));
 	}
 
 	public static string ActiveScene
@@ -74,6 +92,12 @@ public sealed class GameRun : IDisposable
 	{
 		EngineHost.Reset();
 		Server.Dispose();
-		Directory.Delete(DataRoot, true);
+		foreach (string device in devices)
+		{
+			if (Directory.Exists(device))
+			{
+				Directory.Delete(device, true);
+			}
+		}
 	}
 }

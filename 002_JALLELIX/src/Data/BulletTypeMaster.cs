@@ -6,5 +6,6 @@ namespace JALLELIX.Data
 	public class BulletTypeMaster
 	{
 		public int ball_type_id { get; set; }
+		public string name { get; set; }
 	}
 }

@@ -31,10 +31,6 @@ namespace UnityEngine.SceneManagement
 			get { return m_Data != null && m_Data.isLoaded; }
 		}
 
-		public bool IsValid()
-		{
-			return m_Data != null;
-		}
 	}
 
 	public static class SceneManager

@@ -1,0 +1,66 @@
+// The player's part for the start example and the tests: taps delivered as NGUI's camera delivers them, and frames run
+// until the game shows what the player waits for.
+using System;
+using System.Linq;
+using System.Threading;
+using JALLELIX;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static class PlayerInput
+{
+	public static string ActiveScene
+	{
+		get { return SceneManager.GetActiveScene().name; }
+	}
+
+	/// <summary>Runs frames until the condition holds or the frame limit passes; tells whether it held. Each frame lets a
+	/// millisecond pass, so the server answers within the game's time-outs, which count frame time.</summary>
+	public static bool StepUntil(Func<bool> condition, int maxFrames = 3000)
+	{
+		for (int i = 0; i < maxFrames && !condition(); i++)
+		{
+			EngineHost.Step();
+			Thread.Sleep(1);
+		}
+		return condition();
+	}
+
+	/// <summary>A tap on a button (press, release, click), once the button takes taps.</summary>
+	public static void Tap(GameObject button)
+	{
+		NGUIButtonBase buttonBase = button.GetComponent<NGUIButtonBase>();
+		StepUntil(() => buttonBase == null || buttonBase.Enable);
+		button.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		button.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		button.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+	}
+
+	/// <summary>Runs frames until an object of the type is there, and gives it (null past the frame limit).</summary>
+	public static T WaitFor<T>() where T : UnityEngine.Object
+	{
+		StepUntil(() => UnityEngine.Object.FindObjectOfType<T>() != null);
+		return UnityEngine.Object.FindObjectOfType<T>();
+	}
+
+	/// <summary>Runs frames until the title takes taps, and taps to start.</summary>
+	public static void TapToStart()
+	{
+		StepUntil(() => ActiveScene == SceneName.Title);
+		// The title logo's tween starts when the title takes taps.
+		StepUntil(() => GameObject.Find("tweenScale").GetComponent<TweenScale>().enabled);
+		Tap(GameObject.Find("TapToStart"));
+	}
+
+	/// <summary>On a device with no account: accepts the user policy, enters the name and confirms it.</summary>
+	public static void CreateUser(string name)
+	{
+		TapToStart();
+		Tap(WaitFor<UserPolicyDialog>().transform.Find("OkButton").gameObject);
+		InputNameDialog input = WaitFor<InputNameDialog>();
+		input.InputText = name;
+		Tap(input.transform.Find("OkButton1").gameObject);
+		StepUntil(() => UnityEngine.Object.FindObjectOfType<DialogButton>() != null);
+		Tap(UnityEngine.Object.FindObjectsOfType<DialogButton>().First(b => b.Result == DialogManager.DIALOG_RESULT.YES).gameObject);
+	}
+}

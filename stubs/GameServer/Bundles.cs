@@ -1,0 +1,76 @@
+// Stand-in for the game's server: the asset bundles it hands out, zip archives built from the folders of its data folder's AssetBundles.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
+
+namespace GameServer
+{
+	/// <summary>
+	/// Each folder AssetBundles/name is the bundle "name" in the engine's format: a zip archive
+	/// whose entries are the folder's files by their relative path ("common.txt" a text asset,
+	/// "Sprite/bg01_1.png" a sprite). The manifest bundle "Android" lists every bundle with the
+	/// MD5 of its archive as its hash, so a changed bundle is downloaded again.
+	/// </summary>
+	public class Bundles
+	{
+		/// <summary>
+		/// The name of the manifest bundle, as DownloadManager knows it.
+		/// </summary>
+		public const string ManifestName = "Android";
+
+		/// <summary>
+		/// The revision of the resource files; a client with an older one checks them all.
+		/// </summary>
+		public const int Revision = 1;
+
+		private readonly SortedDictionary< string, byte[] > files = new SortedDictionary< string, byte[] >( StringComparer.Ordinal );
+
+		public Bundles( string folder )
+		{
+			string root = Path.Combine( folder, "AssetBundles" );
+			var manifest = new StringBuilder();
+			foreach( string dir in Directory.Exists( root ) ? Directory.GetDirectories( root ).OrderBy( d => d, StringComparer.Ordinal ) : Enumerable.Empty< string >() )
+			{
+				string name = Path.GetFileName( dir );
+				byte[] bundle = Zip( Directory.GetFiles( dir, "*", SearchOption.AllDirectories ).ToDictionary( f => Path.GetRelativePath( dir, f ).Replace( '\\', '/' ), File.ReadAllBytes ) );
+				files[name] = bundle;
+				manifest.Append( name ).Append( ' ' ).Append( Convert.ToHexString( MD5.HashData( bundle ) ).ToLowerInvariant() ).Append( '\n' );
+			}
+			files[ManifestName] = Zip( new Dictionary< string, byte[] > { { "AssetBundleManifest/AssetBundleManifest", Encoding.UTF8.GetBytes( manifest.ToString() ) } } );
+		}
+
+		/// <summary>
+		/// The archive of a bundle by its name, or null.
+		/// </summary>
+		public byte[] Get( string name )
+		{
+			byte[] bundle;
+			return files.TryGetValue( name, out bundle ) ? bundle : null;
+		}
+
+		private static byte[] Zip( Dictionary< string, byte[] > entries )
+		{
+			using( var stream = new MemoryStream() )
+			{
+				using( var zip = new ZipArchive( stream, ZipArchiveMode.Create ) )
+				{
+					foreach( var entry in entries.OrderBy( e => e.Key, StringComparer.Ordinal ) )
+					{
+						ZipArchiveEntry file = zip.CreateEntry( entry.Key );
+						// A fixed time keeps the archive, and so its hash, the same from run to run.
+						file.LastWriteTime = new DateTimeOffset( 2000, 1, 1, 0, 0, 0, TimeSpan.Zero );
+						using( Stream s = file.Open() )
+						{
+							s.Write( entry.Value, 0, entry.Value.Length );
+						}
+					}
+				}
+				return stream.ToArray();
+			}
+		}
+	}
+}
