@@ -201,6 +201,11 @@ namespace UnityEngine
 			return (T)target;
 		}
 
+		public static void FromJsonOverwrite(string json, object objectToOverwrite)
+		{
+			SerializedJson.Overwrite(json, objectToOverwrite);
+		}
+
 	}
 
 	/// <summary>The serialized fields of an object (as Unity picks them) to and from JSON.</summary>
