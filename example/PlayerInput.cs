@@ -43,12 +43,17 @@ public static class PlayerInput
 		return UnityEngine.Object.FindObjectOfType<T>();
 	}
 
+	/// <summary>Runs frames until the title takes taps.</summary>
+	public static bool WaitForTitle()
+	{
+		// The title logo's tween starts when the title takes taps.
+		return StepUntil(() => ActiveScene == SceneName.Title) && StepUntil(() => GameObject.Find("tweenScale").GetComponent<TweenScale>().enabled);
+	}
+
 	/// <summary>Runs frames until the title takes taps, and taps to start.</summary>
 	public static void TapToStart()
 	{
-		StepUntil(() => ActiveScene == SceneName.Title);
-		// The title logo's tween starts when the title takes taps.
-		StepUntil(() => GameObject.Find("tweenScale").GetComponent<TweenScale>().enabled);
+		WaitForTitle();
 		Tap(GameObject.Find("TapToStart"));
 	}
 

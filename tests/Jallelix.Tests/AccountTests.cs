@@ -9,18 +9,6 @@ using Object = UnityEngine.Object;
 
 public class AccountTests
 {
-	/// <summary>Through the title's own flow: accept the policy, enter a name, confirm it.</summary>
-	static void CreateUser(string name)
-	{
-		GameRun.TapToStart();
-		GameRun.Tap(GameRun.WaitFor<UserPolicyDialog>().transform.Find("OkButton").gameObject);
-		InputNameDialog input = GameRun.WaitFor<InputNameDialog>();
-		input.InputText = name;
-		GameRun.Tap(input.transform.Find("OkButton1").gameObject);
-		GameRun.StepUntil(() => Object.FindObjectOfType<DialogButton>() != null);
-		GameRun.Tap(Object.FindObjectsOfType<DialogButton>().First(b => b.Result == DialogManager.DIALOG_RESULT.YES).gameObject);
-	}
-
 	/// <summary>Taps the button of the open dialog that gives this result, and runs frames until the game has closed
 	/// it; gives the dialog's text.</summary>
 	static string TapDialog(DialogManager.DIALOG_RESULT result)
@@ -60,7 +48,7 @@ public class AccountTests
 	{
 		using (GameRun run = new GameRun())
 		{
-			CreateUser("Tester");
+			PlayerInput.CreateUser("Tester");
 			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.Download);
 			GameManager game = SingletonMonoBehaviour<GameManager>.Instance;
 			string uuid = LocalSave.GetString(LocalSaveKey.UUID);
@@ -84,7 +72,7 @@ public class AccountTests
 	{
 		using (GameRun run = new GameRun())
 		{
-			CreateUser("Mover");
+			PlayerInput.CreateUser("Mover");
 			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.Download);
 			string uuid = LocalSave.GetString(LocalSaveKey.UUID);
 			string firstDevice = run.DataRoot;
@@ -124,7 +112,7 @@ public class AccountTests
 	{
 		using (GameRun run = new GameRun())
 		{
-			CreateUser("Leaver");
+			PlayerInput.CreateUser("Leaver");
 			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.Download);
 			run.Restart();
 			GameRun.WaitForTitle();
@@ -175,7 +163,7 @@ public class AccountTests
 	{
 		using (GameRun run = new GameRun())
 		{
-			CreateUser("Sleeper");
+			PlayerInput.CreateUser("Sleeper");
 			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.Download);
 			run.Server.Store.Find(LocalSave.GetString(LocalSaveKey.UUID)).Session = null;
 			SingletonMonoBehaviour<GameManager>.Instance.LoadLevel(SceneName.UpdateUser);
@@ -191,7 +179,7 @@ public class AccountTests
 	{
 		using (GameRun run = new GameRun())
 		{
-			CreateUser("Traveller");
+			PlayerInput.CreateUser("Traveller");
 			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.Download);
 			Environment.SetEnvironmentVariable("JALLELIX_SERVER", "http://127.0.0.1:" + GameServer.Server.FreePort());
 			SingletonMonoBehaviour<GameManager>.Instance.LoadLevel(SceneName.UpdateUser);
@@ -210,7 +198,7 @@ public class AccountTests
 	{
 		using (GameRun run = new GameRun())
 		{
-			CreateUser("Namer");
+			PlayerInput.CreateUser("Namer");
 			// Download, then UpdateUser, which fills the player.
 			GameManager game = SingletonMonoBehaviour<GameManager>.Instance;
 			GameRun.StepUntil(() => game.Player.SupportID == game.SupportID && GameRun.ActiveScene != SceneName.UpdateUser, 10000);

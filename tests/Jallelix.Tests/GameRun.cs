@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Threading;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -24,10 +22,15 @@ public sealed class GameRun : IDisposable
 		NewDevice();
 	}
 
-	/// <summary>Starts the game on a new device (a fresh data folder) against the same server.</summary>
+	/// <summary>Starts the game on a new device (a fresh data folder) against the same server. The folders are the same in
+	/// every run of a test process, emptied first, as the game keeps some paths once it has read them.</summary>
 	public void NewDevice()
 	{
-		DataRoot = Path.Combine(Path.GetTempPath(), "jallelix-test-" + Guid.NewGuid().ToString("N"));
+		DataRoot = Path.Combine(Path.GetTempPath(), "jallelix-test-" + Environment.ProcessId + "-" + (devices.Count + 1));
+		if (Directory.Exists(DataRoot))
+		{
+			Directory.Delete(DataRoot, true);
+		}
 		devices.Add(DataRoot);
 		GameBoot.Start(DataRoot);
 	}
@@ -49,43 +52,31 @@ public sealed class GameRun : IDisposable
 	/// <summary>Runs frames until the title takes taps.</summary>
 	public static void WaitForTitle()
 	{
-		StepUntil(() => ActiveScene == SceneName.Title);
-		// The title logo's tween starts when the title takes taps.
-		StepUntil(() => GameObject.Find("tweenScale").GetComponent<TweenScale>().enabled);
+		Assert.True(PlayerInput.WaitForTitle(), "the title did not take taps (scene " + ActiveScene + ")");
 	}
 
 	public static string ActiveScene
 	{
-		get { return SceneManager.GetActiveScene().name; }
+		get { return PlayerInput.ActiveScene; }
 	}
 
-	/// <summary>Runs frames until the condition holds; fails the test past the frame limit. Each frame lets a
-	/// millisecond pass, so the server stand-in answers within the game's time-outs, which count frame time.</summary>
+	/// <summary>Runs frames until the condition holds; fails the test past the frame limit.</summary>
 	public static void StepUntil(Func<bool> condition, int maxFrames = 3000)
 	{
-		for (int i = 0; i < maxFrames && !condition(); i++)
-		{
-			EngineHost.Step();
-			Thread.Sleep(1);
-		}
-		Assert.True(condition(), "the condition did not hold within " + maxFrames + " frames (scene " + ActiveScene + ")");
+		Assert.True(PlayerInput.StepUntil(condition, maxFrames), "the condition did not hold within " + maxFrames + " frames (scene " + ActiveScene + ")");
 	}
 
-	/// <summary>A tap on a button as NGUI's camera delivers it (press, release, click), once the button takes taps.</summary>
 	public static void Tap(GameObject button)
 	{
-		JALLELIX.NGUIButtonBase buttonBase = button.GetComponent<JALLELIX.NGUIButtonBase>();
-		StepUntil(() => buttonBase == null || buttonBase.Enable);
-		button.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-		button.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-		button.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		PlayerInput.Tap(button);
 	}
 
 	/// <summary>Runs frames until an object of the type is there, and gives it.</summary>
 	public static T WaitFor<T>() where T : UnityEngine.Object
 	{
-		StepUntil(() => UnityEngine.Object.FindObjectOfType<T>() != null);
-		return UnityEngine.Object.FindObjectOfType<T>();
+		T found = PlayerInput.WaitFor<T>();
+		Assert.True(found != null, "no " + typeof(T).Name + " appeared (scene " + ActiveScene + ")");
+		return found;
 	}
 
 	public void Dispose()

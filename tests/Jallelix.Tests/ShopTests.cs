@@ -9,14 +9,7 @@ public class ShopTests
 	/// <summary>A new user, logged in from the title, in the shop once it has finished connecting; gives the user on the server.</summary>
 	static GameServer.User EnterShop(GameRun run)
 	{
-		// A new user through the title's own flow, as in AccountTests.
-		GameRun.TapToStart();
-		GameRun.Tap(GameRun.WaitFor<UserPolicyDialog>().transform.Find("OkButton").gameObject);
-		InputNameDialog input = GameRun.WaitFor<InputNameDialog>();
-		input.InputText = "Shopper";
-		GameRun.Tap(input.transform.Find("OkButton1").gameObject);
-		GameRun.StepUntil(() => Object.FindObjectOfType<DialogButton>() != null);
-		GameRun.Tap(Object.FindObjectsOfType<DialogButton>().First(b => b.Result == DialogManager.DIALOG_RESULT.YES).gameObject);
+		PlayerInput.CreateUser("Shopper");
 		GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.Download);
 
 		SingletonMonoBehaviour<GameManager>.Instance.LoadLevel(SceneName.Shop);
