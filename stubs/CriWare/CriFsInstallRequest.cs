@@ -4,6 +4,7 @@ using System.IO;
 using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
+using UnityEngine;
 
 public static class CriFsUtility
 {
@@ -68,22 +69,6 @@ public class CriFsInstallRequest : IDisposable
 		cancel.Cancel();
 	}
 
-	/// <summary>
-	/// The URL with scheme, host and port replaced by JALLELIX_SERVER when it is set, the rule of the
-	/// engine stand-in's WWW, so installs reach the same server as the game's other requests.
-	/// </summary>
-	private static string Redirect(string url)
-	{
-		string server = Environment.GetEnvironmentVariable("JALLELIX_SERVER");
-		int scheme = url.IndexOf("://", StringComparison.Ordinal);
-		if (string.IsNullOrEmpty(server) || scheme < 0)
-		{
-			return url;
-		}
-		int path = url.IndexOfAny(new[] { '/', '?', '#' }, scheme + 3);
-		return server.TrimEnd('/') + (path < 0 ? string.Empty : url.Substring(path));
-	}
-
 	private async Task Copy(CancellationToken token)
 	{
 		try
@@ -93,7 +78,7 @@ public class CriFsInstallRequest : IDisposable
 			long total;
 			if (sourcePath.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || sourcePath.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
 			{
-				response = await http.GetAsync(Redirect(sourcePath), HttpCompletionOption.ResponseHeadersRead, token);
+				response = await http.GetAsync(EngineHost.Redirect(sourcePath), HttpCompletionOption.ResponseHeadersRead, token);
 				response.EnsureSuccessStatusCode();
 				total = response.Content.Headers.ContentLength ?? -1;
 				input = await response.Content.ReadAsStreamAsync(token);

@@ -56,6 +56,19 @@ namespace UnityEngine
 			s_SceneBuilders[name] = builder;
 		}
 
+		/// <summary>The URL with scheme, host and port replaced by JALLELIX_SERVER when it is set.</summary>
+		public static string Redirect(string url)
+		{
+			string server = Environment.GetEnvironmentVariable("JALLELIX_SERVER");
+			int scheme = url.IndexOf("://", StringComparison.Ordinal);
+			if (string.IsNullOrEmpty(server) || scheme < 0)
+			{
+				return url;
+			}
+			int path = url.IndexOfAny(new[] { '/', '?', '#' }, scheme + 3);
+			return server.TrimEnd('/') + (path < 0 ? string.Empty : url.Substring(path));
+		}
+
 		/// <summary>Registers what the prefabs hold: the builder makes the prefab of a Resources path (with NewPrefab), or gives null for a blank placeholder.</summary>
 		public static void RegisterPrefabs(Func<string, GameObject> builder)
 		{

@@ -33,7 +33,7 @@ namespace UnityEngine
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			this.url = url;
-			Send(Redirect(url), postData, headers ?? new Dictionary<string, string>());
+			Send(EngineHost.Redirect(url), postData, headers ?? new Dictionary<string, string>());
 		}
 
 		WWW(string url, byte[] cached, Action<byte[]> onSuccess)
@@ -47,7 +47,7 @@ namespace UnityEngine
 			}
 			else
 			{
-				Send(Redirect(url), null, new Dictionary<string, string>());
+				Send(EngineHost.Redirect(url), null, new Dictionary<string, string>());
 			}
 		}
 
@@ -55,19 +55,6 @@ namespace UnityEngine
 		public static WWW LoadFromCacheOrDownload(string url, Hash128 hash)
 		{
 			return new WWW(url, Caching.Read(url, hash), data => Caching.Store(url, hash, data));
-		}
-
-		/// <summary>The URL with scheme, host and port replaced by JALLELIX_SERVER when it is set.</summary>
-		static string Redirect(string url)
-		{
-			string server = Environment.GetEnvironmentVariable("JALLELIX_SERVER");
-			int scheme = url.IndexOf("://", StringComparison.Ordinal);
-			if (string.IsNullOrEmpty(server) || scheme < 0)
-			{
-				return url;
-			}
-			int path = url.IndexOfAny(new[] { '/', '?', '#' }, scheme + 3);
-			return server.TrimEnd('/') + (path < 0 ? string.Empty : url.Substring(path));
 		}
 
 		void Send(string target, byte[] body, Dictionary<string, string> headers)
