@@ -276,8 +276,8 @@ namespace JALLELIX
         } // method LoadSingle_Coroutine
 
         /// <summary>
-        /// Each asset is cached under its own name as given by GetAllAssetNames, not under the
-        /// wildcard ID, so IsDone cannot find the wildcard ID itself.
+        /// Each asset is cached as "bundle@name", its name as given by GetAllAssetNames, and the
+        /// wildcard ID is cached last with no asset, so IsDone finds it once all are loaded.
         /// </summary>
         IEnumerator LoadAll_Coroutine( LoadRequest loadReq )
         {
@@ -291,7 +291,7 @@ namespace JALLELIX
 				}
 				
 				string[]	bundleAssets	= loadStatus.assetBundle.GetAllAssetNames();
-				string[]	assetNames		= bundleAssets.Where( e => e.StartsWith(filter) ).ToArray();
+				string[]	assetNames		= bundleAssets.Where( e => (bundleName + "@" + e).StartsWith(filter) ).ToArray();
 				for ( int i = 0 ; i < assetNames.Length ; ++i )
 				{
 					string						assetName	= assetNames[i];
@@ -302,8 +302,9 @@ namespace JALLELIX
 						yield return null;
 					}
 				
-					AddObject( assetName, request.asset, loadReq.ResourceGroup );
+					AddObject( bundleName + "@" + assetName, request.asset, loadReq.ResourceGroup );
 				}
+				AddObject( loadReq.ID, null, loadReq.ResourceGroup );
 			}
         } // method LoadAll_Coroutine
 

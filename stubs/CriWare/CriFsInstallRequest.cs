@@ -53,7 +53,18 @@ public class CriFsInstallRequest : IDisposable
 	{
 		sourcePath = srcPath;
 		destinationPath = dstPath;
-		task = Task.Run(() => Copy(cancel.Token));
+		EngineHost.TransferStarted();
+		task = Task.Run(async () =>
+		{
+			try
+			{
+				await Copy(cancel.Token);
+			}
+			finally
+			{
+				EngineHost.TransferEnded();
+			}
+		});
 	}
 
 	/// <summary>

@@ -5,6 +5,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 
 namespace UnityEngine
 {
@@ -41,6 +42,7 @@ namespace UnityEngine
 		static readonly Dictionary<string, Action> s_SceneBuilders = new Dictionary<string, Action>();
 		static readonly List<string> s_SceneOrder = new List<string>();
 		static Func<string, GameObject> s_Prefabs;
+		static int s_Transfers;
 		static readonly Dictionary<string, MethodInfo> s_Methods = new Dictionary<string, MethodInfo>();
 
 		internal static SceneData DontDestroyScene = new SceneData { name = "DontDestroyOnLoad", isLoaded = true };
@@ -119,9 +121,25 @@ namespace UnityEngine
 			Time.Reset();
 		}
 
+		/// <summary>A transfer (an HTTP request, a file copy) that runs in real time has started; while one is under way each
+		/// frame lasts its time for real, as on a device, so the game's time-outs, which count frame time, count real time.</summary>
+		public static void TransferStarted()
+		{
+			Interlocked.Increment(ref s_Transfers);
+		}
+
+		public static void TransferEnded()
+		{
+			Interlocked.Decrement(ref s_Transfers);
+		}
+
 		/// <summary>Runs one frame.</summary>
 		public static void Step()
 		{
+			if (Volatile.Read(ref s_Transfers) > 0)
+			{
+				Thread.Sleep((int)(Time.deltaTime * 1000f));
+			}
 			Time.Advance();
 			RunStarts();
 			foreach (MonoBehaviour mb in Behaviours())

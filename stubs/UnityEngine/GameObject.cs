@@ -243,7 +243,7 @@ namespace UnityEngine
 			string[] path = name.TrimStart('/').Split('/');
 			foreach (GameObject go in EngineHost.LiveObjects())
 			{
-				if (go.activeInHierarchy && go.name == path[path.Length - 1] && MatchesPath(go.m_Transform, path, name.StartsWith("/")))
+				if (go.name == path[path.Length - 1] && MatchesPath(go.m_Transform, path, name.StartsWith("/")))
 				{
 					return go;
 				}
@@ -251,11 +251,12 @@ namespace UnityEngine
 			return null;
 		}
 
+		/// <summary>Only the object of the path's first name must be active: below it a path finds inactive objects too, as Unity's does.</summary>
 		static bool MatchesPath(Transform t, string[] path, bool rooted)
 		{
 			for (int i = path.Length - 1; i >= 0; i--)
 			{
-				if (t == null || t.name != path[i])
+				if (t == null || t.name != path[i] || (i == 0 && !t.gameObject.activeInHierarchy))
 				{
 					return false;
 				}

@@ -72,7 +72,18 @@ namespace UnityEngine
 					request.Content.Headers.TryAddWithoutValidation(h.Key, h.Value);
 				}
 			}
-			Task.Run(() => Receive(request));
+			EngineHost.TransferStarted();
+			Task.Run(async () =>
+			{
+				try
+				{
+					await Receive(request);
+				}
+				finally
+				{
+					EngineHost.TransferEnded();
+				}
+			});
 		}
 
 		async Task Receive(HttpRequestMessage request)

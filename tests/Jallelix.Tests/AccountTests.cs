@@ -193,15 +193,13 @@ public class AccountTests
 
 	/// <summary>The profile's name button opens InputNameDialog; the name entered and confirmed goes to the server with
 	/// UpdateUserName, and the profile shows it.</summary>
-	[Fact(Skip = "Profile runs on what the Download scene brings first: the glossary bundle (Info 20, Popup 151 and 6), the bundles of bg@bg01_1 and the leader's card sprite, and the master tables; the server stand-in serves no bundles yet")]
+	[Fact]
 	public void RenameInTheProfile()
 	{
 		using (GameRun run = new GameRun())
 		{
-			PlayerInput.CreateUser("Namer");
-			// Download, then UpdateUser, which fills the player.
+			run.ReachHome();
 			GameManager game = SingletonMonoBehaviour<GameManager>.Instance;
-			GameRun.StepUntil(() => game.Player.SupportID == game.SupportID && GameRun.ActiveScene != SceneName.UpdateUser, 10000);
 			game.LoadLevel(SceneName.Profile);
 			Transform user = GameRun.WaitFor<Profile>().transform.Find("m_UserController");
 			// The profile takes taps once it has slid in.

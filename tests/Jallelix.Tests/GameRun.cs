@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using JALLELIX;
 using UnityEngine;
 using Xunit;
 
@@ -40,6 +41,25 @@ public sealed class GameRun : IDisposable
 	{
 		DataRoot = device ?? DataRoot;
 		GameBoot.Start(DataRoot);
+	}
+
+	/// <summary>Creates a user on the title and runs the Download scene; meanwhile the server knows the user as one who
+	/// has played the opening and the battle tutorial, so that UpdateUser leads home. Runs until the home shows the
+	/// home tutorial.</summary>
+	public GameServer.User ReachHome(Action<GameServer.User> before = null)
+	{
+		PlayerInput.CreateUser("Tester");
+		StepUntil(() => ActiveScene == SceneName.Download);
+		GameServer.User user = Server.Store.Find(LocalSave.GetString(LocalSaveKey.UUID));
+		TutorialManager tutorials = SingletonMonoBehaviour<TutorialManager>.Instance;
+		user.Tutorials.AddRange(new[] { tutorials.GetTutorialID("opening"), tutorials.GetTutorialID(Battle.TutorialEndName) });
+		if (before != null)
+		{
+			before(user);
+		}
+		StepUntil(() => ActiveScene == SceneName.HomeTop, 10000);
+		WaitFor<TutorialDialog>();
+		return user;
 	}
 
 	/// <summary>Runs frames until the title takes taps, and taps to start.</summary>

@@ -1,6 +1,4 @@
 using System;
-using System.Collections;
-using System.Threading;
 using JALLELIX;
 using JALLELIX.Data;
 using UnityEngine;
@@ -10,50 +8,14 @@ using Response = JALLELIX.Api.Response;
 public class MasterDataTests
 {
 	/// <summary>
-	/// Once the game is at its title, syncs the master tables from the server stand-in with the
-	/// calls the Download scene makes (SyncMasterTables_Coroutine): the change list, each table, its CSV
-	/// cache, then Master.LoadMasterTable.
+	/// Creates a user on the title; the Download scene that follows syncs the master tables from the
+	/// server stand-in (the change list, each table, its CSV cache, then Master.LoadMasterTable) before
+	/// it goes on to UpdateUser.
 	/// </summary>
 	static void SyncMaster()
 	{
-		GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.Title);
-		MasterApi api = new GameObject("MasterSync").AddComponent<MasterApi>();
-		bool? loaded = null;
-		api.StartCoroutine(Sync(api, result => loaded = result));
-		// The frames wait on real HTTP answers, so each gives the server a moment.
-		GameRun.StepUntil(() =>
-		{
-			Thread.Sleep(1);
-			return loaded.HasValue;
-		}, 10000);
-		Assert.True(loaded.Value, "Master.LoadMasterTable failed on the tables written from the server");
-	}
-
-	static IEnumerator Sync(MasterApi api, Action<bool> done)
-	{
-		bool written = true;
-		using (var list = api.GetChangeList(LocalSave.GetInt(LocalSaveKey.MASTER_TABLE_REVISION, 0)))
-		{
-			yield return list;
-			if (!list.IsSuccess)
-			{
-				done(false);
-				yield break;
-			}
-			foreach (Response.Resource info in list.Response.resources)
-			{
-				if (info.category == "table" && !string.IsNullOrEmpty(info.open_class))
-				{
-					using (var req = api.GetTable(info.label))
-					{
-						yield return req;
-						Type type = typeof(Master).Assembly.GetType("JALLELIX.Data." + info.open_class);
-						written &= req.IsSuccess && JallelixUtility.CSVWriter(MasterApi.GetMasterTable(req, type), type, Master.USE_CRYPT_FILE);
-					}
-				}
-			}
-		}
-		done(written && Master.Instance.LoadMasterTable());
+		PlayerInput.CreateUser("Tester");
+		GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.UpdateUser, 10000);
 	}
 
 	[Fact]
@@ -62,6 +24,7 @@ public class MasterDataTests
 		using (new GameRun())
 		{
 			SyncMaster();
+			Assert.Equal(GameServer.MasterData.Revision, LocalSave.GetInt(LocalSaveKey.MASTER_TABLE_REVISION, 0));
 			Master master = Master.Instance;
 			Assert.Equal("Aoi", master.CardTable[1001].card_name);
 			Assert.Equal(10012, master.GetCardDetailID(1001, 2));

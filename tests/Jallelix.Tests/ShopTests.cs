@@ -9,8 +9,7 @@ public class ShopTests
 	/// <summary>A new user, logged in from the title, in the shop once it has finished connecting; gives the user on the server.</summary>
 	static GameServer.User EnterShop(GameRun run)
 	{
-		PlayerInput.CreateUser("Shopper");
-		GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.Download);
+		run.ReachHome();
 
 		SingletonMonoBehaviour<GameManager>.Instance.LoadLevel(SceneName.Shop);
 		GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.Shop);

@@ -1,0 +1,92 @@
+using System;
+using System.IO;
+using System.Text.RegularExpressions;
+using JALLELIX;
+using JALLELIX.Data;
+using UnityEngine;
+using Xunit;
+
+public class HomeTests
+{
+	static string Label(string path)
+	{
+		return GameObject.Find(path).GetComponent<UILabel>().text;
+	}
+
+	[Fact]
+	public void NewUserReachesHomeWithMasterGlossaryAndPlayerData()
+	{
+		using (GameRun run = new GameRun())
+		{
+			GameServer.User user = run.ReachHome();
+
+			// Download: the master tables, and the string tables of the glossary bundle.
+			Assert.Equal("Aoi", Master.Instance.CardTable[1001].card_name);
+			Assert.Equal("Shop title", JallelixStringList.GetString(JallelixStringList.Category.Info, JallelixStringList.Info.SHOP_TITLE));
+			// UpdateUser: the player's data.
+			Player player = SingletonMonoBehaviour<GameManager>.Instance.Player;
+			Assert.Equal("Tester", player.NickName);
+			Assert.Equal(user.Cards.Count, player.CardList.Count);
+			Assert.Equal(1001, player.FirstDeckLeader.CardData.ID);
+			Assert.Equal(3, player.ItemList[1].Num);
+			// HomeTop: the home data, with the leader's name and words.
+			Assert.Equal("Aoi", Label("MetaUI/PanelRoot/MemberName/MemberNameLabel"));
+			Assert.Equal("Welcome back!", Label("MetaUI/PanelRoot/FlavorBG/FlavorText"));
+			Assert.Equal("Welcome to the local game server.", Label("MetaUI/PanelRoot/NoticeBG/ClipingPanel/InformationRoot/InformationLabel"));
+			// The home tutorial shows the pages of its bundle.
+			UILabel page = GameRun.WaitFor<TutorialDialog>().transform.Find("pageLabel").GetComponent<UILabel>();
+			GameRun.StepUntil(() => !string.IsNullOrEmpty(page.text));
+			Assert.Equal("1 / 1", page.text);
+		}
+	}
+
+	[Fact]
+	public void LoginBonusShowsOncePerGameDay()
+	{
+		using (GameRun run = new GameRun())
+		{
+			StringWriter log = new StringWriter();
+			run.Server.Log = TextWriter.Synchronized(log);
+			run.ReachHome();
+			PlayerInput.Tap(GameRun.WaitFor<TutorialDialog>().transform.Find("okButton").gameObject);
+
+			// Day 1 of the chain bonus (1000 money) and of the total bonus (5 tickets).
+			LoginBonusDialog dialog = GameRun.WaitFor<LoginBonusDialog>();
+			Assert.Equal("Succession login bonus acceptance content (Money 1000)", dialog.transform.Find("chainLoginBonusLabel").GetComponent<UILabel>().text);
+			Assert.Equal("Cumulative login bonus acceptance content (1 Jallelix ticket 5)", dialog.transform.Find("totalLoginBonusLabel").GetComponent<UILabel>().text);
+			// The day's stamp plays; no clip ships, so its end event (VFXStop) is sent as the clip would.
+			GameObject stamp = dialog.transform.Find("ChainIcon1/stampObject").gameObject;
+			GameRun.StepUntil(() => stamp.activeSelf);
+			stamp.SendMessage("VFXStop");
+			GameObject ok = dialog.transform.Find("button").gameObject;
+			GameRun.StepUntil(() => ok.activeSelf);
+			PlayerInput.Tap(ok);
+			// The home has done its start-up (the leader's balloon shows); both prizes wait in the present box.
+			GameRun.StepUntil(() => GameObject.Find("MetaUI/PanelRoot/FlavorBG").activeSelf);
+			Assert.Equal("2", Label("MetaUI/PanelRoot/PresentBoxButton/PresentNumBase/PresentNum"));
+
+			// Home again on the same game day: the bonus is taken, so the game doesn't ask for it.
+			HomeTop home = UnityEngine.Object.FindObjectOfType<HomeTop>();
+			SingletonMonoBehaviour<GameManager>.Instance.LoadLevel(SceneName.HomeTop, true);
+			GameRun.StepUntil(() => home == null && GameRun.ActiveScene == SceneName.HomeTop && GameObject.Find("MetaUI/PanelRoot/FlavorBG").activeSelf);
+			Assert.Null(UnityEngine.Object.FindObjectOfType<LoginBonusDialog>());
+			Assert.Single(Regex.Matches(log.ToString(), "/users/loginbonus/execute"));
+		}
+	}
+
+	[Fact]
+	public void StaminaRecoversOnePointPerInterval()
+	{
+		using (GameRun run = new GameRun())
+		{
+			// 303 seconds until full, with one point every 300 seconds: two points are missing.
+			run.ReachHome(user => user.StaminaFull = DateTime.Now.AddSeconds(303));
+			string stamina = "HeaderFooterRoot/Root/Header/HeaderBg/StaminaBase/StaminaNum";
+			Assert.Equal("20", Label("HeaderFooterRoot/Root/Header/HeaderBg/StaminaBase"));
+			Assert.Equal("18", Label(stamina));
+			// Once 300 seconds are left, one point has come back.
+			GameRun.StepUntil(() => Label(stamina) == "19", 20000);
+			Assert.Equal("19", Label(stamina));
+		}
+	}
+}
