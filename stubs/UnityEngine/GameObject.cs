@@ -264,7 +264,6 @@ namespace UnityEngine
 			}
 			return !rooted || t == null;
 		}
-
 	}
 
 	public enum SendMessageOptions
