@@ -99,9 +99,10 @@ namespace UnityEngine
 		/// <summary>Destroys every object and forgets all scenes, coroutines and timers (a new run).</summary>
 		public static void Reset()
 		{
-			foreach (GameObject go in s_Objects.ToArray())
+			// The scenes' objects go first and the kept ones last, as when the player quits.
+			foreach (GameObject go in s_Objects.OrderBy(o => o.m_Scene == DontDestroyScene).ToArray())
 			{
-				if (go.transform.parent == null)
+				if (go.transform.parent == null && !go.m_Destroyed)
 				{
 					DestroyNow(go);
 				}
