@@ -47,6 +47,9 @@ public class HomeTests
 		{
 			StringWriter log = new StringWriter();
 			run.Server.Log = TextWriter.Synchronized(log);
+			// One game day throughout, whatever the time of day the test runs at.
+			DateTime now = DateTime.Now;
+			run.Server.Clock = () => now;
 			run.ReachHome();
 			PlayerInput.Tap(GameRun.WaitFor<TutorialDialog>().transform.Find("okButton").gameObject);
 
@@ -79,8 +82,14 @@ public class HomeTests
 	{
 		using (GameRun run = new GameRun())
 		{
-			// 303 seconds until full, with one point every 300 seconds: two points are missing.
-			run.ReachHome(user => user.StaminaFull = DateTime.Now.AddSeconds(303));
+			// 305 seconds until full, with one point every 300 seconds: two points are missing. The server's clock stands
+			// still, so it tells 305 seconds whenever the game asks; the game counts them down on its own clock.
+			DateTime now = DateTime.Now;
+			run.ReachHome(user =>
+			{
+				run.Server.Clock = () => now;
+				user.StaminaFull = now.AddSeconds(305);
+			});
 			string stamina = "HeaderFooterRoot/Root/Header/HeaderBg/StaminaBase/StaminaNum";
 			Assert.Equal("20", Label("HeaderFooterRoot/Root/Header/HeaderBg/StaminaBase"));
 			Assert.Equal("18", Label(stamina));
