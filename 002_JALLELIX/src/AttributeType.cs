@@ -6,8 +6,8 @@ namespace JALLELIX
 /// オセロ属性列挙
 /// </summary>
 	/// <summary>
-	/// Unlike the global AttributeType, these are plain sequential values, not flags. None is 0 and
-	/// Num is 4.
+	/// None to Num are plain sequential values, not flags: None is 0 and Num is 4. NONE to PURPLE
+	/// below are the flag bits.
 	/// </summary>
 [Flags]
 public enum AttributeType
