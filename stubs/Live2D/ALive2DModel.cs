@@ -22,16 +22,6 @@ namespace live2d
 			parameters[paramID] = getParamFloat(paramID) * (1f - weight) + value * weight;
 		}
 
-		public void addToParamFloat(string paramID, float value, float weight = 1f)
-		{
-			parameters[paramID] = getParamFloat(paramID) + value * weight;
-		}
-
-		public void multParamFloat(string paramID, float mult, float weight = 1f)
-		{
-			parameters[paramID] = getParamFloat(paramID) * (1f + (mult - 1f) * weight);
-		}
-
 		// Keeps a copy of every parameter, which loadParam brings back.
 		public void saveParam()
 		{
@@ -49,13 +39,6 @@ namespace live2d
 			{
 				parameters[pair.Key] = pair.Value;
 			}
-		}
-
-		// A part never set is fully shown.
-		public float getPartsOpacity(string partsID)
-		{
-			float value;
-			return partsOpacity.TryGetValue(partsID, out value) ? value : 1f;
 		}
 
 		public void setPartsOpacity(string partsID, float opacity)

@@ -68,11 +68,6 @@ namespace live2d
 			return toString();
 		}
 
-		public int toInt()
-		{
-			return (int)toDouble();
-		}
-
 		public float toFloat()
 		{
 			return (float)toDouble();

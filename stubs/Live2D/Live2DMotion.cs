@@ -108,11 +108,6 @@ namespace live2d
 			this.loop = loop;
 		}
 
-		public bool isLoop()
-		{
-			return loop;
-		}
-
 		// Each frame lasts 1/fps, so N frames play for N/fps seconds; a motion without frames lasts 0.
 		public override int getDurationMSec()
 		{
