@@ -14,9 +14,12 @@ public sealed class GameRun : IDisposable
 	/// <summary>The data folder of the device the game runs on now; each device has its own.</summary>
 	public string DataRoot { get; private set; }
 	readonly List<string> devices = new List<string>();
+	/// <summary>The exceptions that the engine stand-in logged during the run (a behaviour's message or a coroutine threw).</summary>
+	public readonly List<string> Exceptions = new List<string>();
 
 	public GameRun()
 	{
+		Application.logMessageReceived += OnLog;
 		Server = new GameServer.Server(GameServer.Server.FreePort());
 		Server.Start();
 		Environment.SetEnvironmentVariable("JALLELIX_SERVER", Server.Url.TrimEnd('/'));
@@ -99,9 +102,18 @@ public sealed class GameRun : IDisposable
 		return found;
 	}
 
+	void OnLog(string condition, string stackTrace, LogType type)
+	{
+		if (type == LogType.Exception)
+		{
+			Exceptions.Add(condition + "\n" + stackTrace);
+		}
+	}
+
 	public void Dispose()
 	{
 		EngineHost.Reset();
+		Application.logMessageReceived -= OnLog;
 		Server.Dispose();
 		foreach (string device in devices)
 		{
@@ -110,5 +122,6 @@ public sealed class GameRun : IDisposable
 				Directory.Delete(device, true);
 			}
 		}
+		Assert.True(Exceptions.Count == 0, "the game logged exceptions:\n" + string.Join("\n", Exceptions));
 	}
 }
