@@ -36,6 +36,25 @@ public static class PlayerInput
 		button.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 	}
 
+	/// <summary>A drag on a widget as NGUI's camera delivers it, the finger staying over the widget: press, drag start, the
+	/// finger moved by the given amount over the frames (one move a frame), and on release drag out (to the widget under
+	/// the finger), drag end and release.</summary>
+	public static void Drag(GameObject widget, Vector2 by, int frames = 10)
+	{
+		UICamera.currentTouch.current = widget;
+		widget.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		EngineHost.Step();
+		widget.SendMessage("OnDragStart", SendMessageOptions.DontRequireReceiver);
+		for (int i = 0; i < frames; i++)
+		{
+			widget.SendMessage("OnDrag", by / frames, SendMessageOptions.DontRequireReceiver);
+			EngineHost.Step();
+		}
+		widget.SendMessage("OnDragOut", widget, SendMessageOptions.DontRequireReceiver);
+		widget.SendMessage("OnDragEnd", SendMessageOptions.DontRequireReceiver);
+		widget.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+	}
+
 	/// <summary>Runs frames until an object of the type is there, and gives it (null past the frame limit).</summary>
 	public static T WaitFor<T>() where T : UnityEngine.Object
 	{

@@ -30,7 +30,7 @@ namespace JALLELIX
 			battleContext.ClearEnemy();
 
 			NextStep((int)STEP.START_ENTER);
-			next = (int)BattleManager.BATTLE_PHASE.COUNT_COMBO;
+			next = (int)BattleManager.BATTLE_PHASE.START_TURN;
 		}
 
 		public override bool Process()

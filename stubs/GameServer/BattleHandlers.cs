@@ -166,6 +166,14 @@ namespace GameServer
 			background.camera_down = stage.camera_down;
 			background.camera_left = stage.camera_left;
 			background.camera_right = stage.camera_right;
+			// The board that the pins stand on: a pin that leaves this box has dropped.
+			background.collider_type = Catalog.Board[0];
+			background.collider_position_x = Catalog.Board[1];
+			background.collider_position_y = Catalog.Board[2];
+			background.collider_position_z = Catalog.Board[3];
+			background.collider_parameter1 = Catalog.Board[4];
+			background.collider_parameter2 = Catalog.Board[5];
+			background.collider_parameter3 = Catalog.Board[6];
 			var table = new PinTable();
 			table.pin_table_id = w;
 			table.file = "pin_table_" + w.ToString( "D3" );
@@ -175,6 +183,7 @@ namespace GameServer
 			wave.wave_no = w;
 			wave.pin_table_group = new PinTableGroup();
 			wave.pin_table_group.pin_table_group_id = w;
+			wave.pin_table_group.select_type = 1;
 			wave.pin_table_group.pin_tables = new[] { table };
 			wave.enemies = new[] { enemy };
 			wave.atk = enemy.attack;

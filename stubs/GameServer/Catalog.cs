@@ -160,6 +160,10 @@ namespace GameServer
 		/// </summary>
 		public const int ContinuePrice = 5;
 		/// <summary>
+		/// The board of every battle background: { collider type (1 a box), centre x, y, z, size x, y, z }.
+		/// </summary>
+		public static readonly int[] Board = { 1, 0, 1, 0, 10, 4, 30 };
+		/// <summary>
 		/// An episode counts as cleared from this score.
 		/// </summary>
 		public const int EpisodeClearPoint = 1;

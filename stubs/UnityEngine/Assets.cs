@@ -18,7 +18,9 @@ namespace UnityEngine
 	/// <summary>
 	/// A bundle is a zip archive: an entry "Type/name.ext" is an asset of that UnityEngine type (Sprite, Texture2D, Material,
 	/// GameObject, ...), an entry with no folder a TextAsset; the manifest bundle holds "AssetBundleManifest/AssetBundleManifest",
-	/// one line "bundleName hash" per bundle. Art comes back as a blank asset of its type (a PNG's size is read).
+	/// one line "bundleName hash" per bundle. Art comes back as a blank asset of its type (a PNG's size is read); a GameObject
+	/// "GameObject/x.prefab" of bundle b is the prefab the host registers as "b@x" (a blank one if none); an entry whose folder
+	/// names a ScriptableObject class of the game ("PinTable/x.asset") holds that asset's serialized fields as JSON.
 	/// </summary>
 	public sealed class AssetBundle : Object
 	{
@@ -41,7 +43,7 @@ namespace UnityEngine
 					foreach (ZipArchiveEntry entry in zip.Entries.Where(e => !e.FullName.EndsWith("/")))
 					{
 						int slash = entry.FullName.IndexOf('/');
-						Type type = slash < 0 ? typeof(TextAsset) : typeof(Object).Assembly.GetType("UnityEngine." + entry.FullName.Substring(0, slash)) ?? typeof(Object);
+						Type type = slash < 0 ? typeof(TextAsset) : typeof(Object).Assembly.GetType("UnityEngine." + entry.FullName.Substring(0, slash)) ?? GameType(entry.FullName.Substring(0, slash));
 						MemoryStream bytes = new MemoryStream();
 						using (Stream s = entry.Open())
 						{
@@ -60,6 +62,20 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>A ScriptableObject class of that name in the game's assemblies, or Object.</summary>
+		static Type GameType(string name)
+		{
+			foreach (System.Reflection.Assembly assembly in AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic))
+			{
+				Type type = assembly.GetExportedTypes().FirstOrDefault(t => t.Name == name && typeof(ScriptableObject).IsAssignableFrom(t));
+				if (type != null)
+				{
+					return type;
+				}
+			}
+			return typeof(Object);
+		}
+
 		public string[] GetAllAssetNames()
 		{
 			return m_Entries.Select(e => e.Key).ToArray();
@@ -76,7 +92,8 @@ namespace UnityEngine
 			Object asset;
 			if (!m_Loaded.TryGetValue(entry.Key, out asset))
 			{
-				asset = Make(entry.Value.Key, entry.Value.Value);
+				asset = entry.Value.Key == typeof(GameObject) ? EngineHost.BuildPrefab(Path.GetFileName(name.Split('?')[0]) + "@" + Path.GetFileNameWithoutExtension(entry.Key)) : null;
+				asset = asset ?? Make(entry.Value.Key, entry.Value.Value);
 				if (asset != null)
 				{
 					asset.name = Path.GetFileNameWithoutExtension(entry.Key);
@@ -103,6 +120,12 @@ namespace UnityEngine
 			if (type == typeof(Sprite))
 			{
 				return Sprite.FromImage(data);
+			}
+			if (typeof(ScriptableObject).IsAssignableFrom(type))
+			{
+				ScriptableObject so = (ScriptableObject)Activator.CreateInstance(type, true);
+				SerializedJson.Overwrite(Encoding.UTF8.GetString(data), so);
+				return so;
 			}
 			return Resources.Placeholder(type, string.Empty);
 		}

@@ -143,6 +143,7 @@ namespace UnityEngine
 			}
 			Time.Advance();
 			RunStarts();
+			Physics.Simulate(Time.deltaTime);
 			foreach (MonoBehaviour mb in Behaviours())
 			{
 				if (mb.m_Started && mb.isActiveAndEnabled)

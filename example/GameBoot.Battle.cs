@@ -1,0 +1,129 @@
+// The Battle scene and the battle's prefabs: the scene holds Battle (with its APIs) and BattleManager, whose children are
+// the battle's controllers, each with blank children for its serialized fields.
+using System;
+using System.Linq;
+using JALLELIX;
+using UnityEngine;
+
+public static partial class GameBoot
+{
+	/// <summary>The battle's controllers, one object each under the battle manager.</summary>
+	static readonly Type[] BattleControllers =
+	{
+		typeof(BgController), typeof(BulletController), typeof(CombController), typeof(DropItemController), typeof(EffectController),
+		typeof(EnemyAttackControll), typeof(EnemyBalloonControll), typeof(EnemyController), typeof(EnemyHpController),
+		typeof(MemberAttackVFXControll), typeof(MenuController), typeof(PartyController), typeof(PartyHpViewController),
+		typeof(PinController), typeof(PowerChargeController), typeof(PowerGaugeControll), typeof(PullHitAreaController),
+		typeof(ShootControll), typeof(ShootTargetController), typeof(ShutterController), typeof(SkillViewControll),
+		typeof(SkipPlayerTurnRoot), typeof(SlingController), typeof(SlingshotCameraController), typeof(SlingshotController),
+		typeof(SlingshotUIController), typeof(StageController), typeof(TeropController), typeof(UIRootController),
+	};
+
+	static void BuildBattle(GameObject root)
+	{
+		root.AddComponent<BattleApi>();
+		root.AddComponent<TutorialApi>();
+		Battle battle = root.AddComponent<Battle>();
+		GameObject managerObject = EngineHost.NewChild(root, "BattleManager");
+		foreach (Type type in BattleControllers)
+		{
+			Fill(EngineHost.NewChild(managerObject, type.Name).AddComponent(type), 0);
+		}
+		BattleManager manager = managerObject.AddComponent<BattleManager>();
+		Set(manager, "battleScene", battle);
+		Set(manager, "battleParameter", Resources.Load<BattleParameter>("Battle/Parameter/Prefab/BattleParameter"));
+		Fill(manager, 0);
+		// The slingshot stands behind the board (the stage's floor), facing the shot's target beyond it.
+		managerObject.transform.Find("SlingController").localPosition = new Vector3(0f, 0.15f, 2f);
+		// The parts the controllers take from their own object or find there.
+		managerObject.transform.Find("SlingshotCameraController").gameObject.AddComponent<Camera>();
+		managerObject.transform.Find("SlingshotCameraController/warpLine").gameObject.AddComponent<ParticleSystem>();
+		MenuController menu = managerObject.GetComponentInChildren<MenuController>(true);
+		Set(menu, "itemLabel", Enumerable.Range(0, 3).Select(i => EngineHost.NewChild(menu.gameObject, "ItemLabel" + i).AddComponent<UILabel>()).ToList());
+		Set(menu, "itemSprite", Enumerable.Range(0, 3).Select(i => EngineHost.NewChild(menu.gameObject, "ItemSprite" + i).AddComponent<UISprite>()).ToList());
+		foreach (TriggerButton button in managerObject.transform.Find("PullHitAreaController").GetComponentsInChildren<TriggerButton>(true))
+		{
+			button.gameObject.AddComponent<UI2DSprite>();
+		}
+	}
+
+	/// <summary>A party member's view: the card icon (a trigger button), reload count, skill count and skill button.</summary>
+	static GameObject MemberTemplate()
+	{
+		GameObject prefab = Prefab("MemberTemplate");
+		GameObject icon = EngineHost.NewChild(prefab, "cardIcon");
+		icon.AddComponent<UISprite>();
+		icon.AddComponent<TriggerButton>();
+		CardIconParts(icon);
+		GameObject reload = With(EngineHost.NewChild(prefab, "reloadCount"), typeof(UILabel), "Count");
+		UILabel skillCount = EngineHost.NewChild(prefab, "skillCountLabel").AddComponent<UILabel>();
+		skillCount.text = "0";
+		MemberView view = prefab.AddComponent<MemberView>();
+		Set(view, "cardIcon", icon.GetComponent<CardIcon>());
+		Set(view, "reloadCount", reload.AddComponent<ReloadCountIcon>());
+		Set(view, "skillCountLabel", skillCount);
+		Fill(view, 0);
+		return prefab;
+	}
+
+	/// <summary>A view that the battle loads from Resources, with its component; an animated one plays a clip of one second.</summary>
+	static GameObject BattleView(string name, Type component)
+	{
+		GameObject prefab = Prefab(name, component);
+		if (typeof(AnimatorControll).IsAssignableFrom(component))
+		{
+			prefab.AddComponent<ClipEnd>();
+		}
+		return prefab;
+	}
+
+	/// <summary>A pin or a bullet: a body with a sphere collider of the radius.</summary>
+	static GameObject Body(string name, string tag, float radius)
+	{
+		GameObject prefab = Prefab(name, typeof(Rigidbody), typeof(SphereCollider));
+		prefab.tag = tag;
+		prefab.GetComponent<SphereCollider>().radius = radius;
+		return prefab;
+	}
+
+	/// <summary>A stage: the board's floor, its top at height 0, from the slingshot to the edge (z = 0) that the pins drop from.</summary>
+	static GameObject StagePrefab(string name)
+	{
+		GameObject prefab = Prefab(name, typeof(Stage));
+		BoxCollider floor = EngineHost.NewChild(prefab, "Floor").AddComponent<BoxCollider>();
+		floor.center = new Vector3(0f, -0.5f, 1.75f);
+		floor.size = new Vector3(2f, 1f, 3.5f);
+		return prefab;
+	}
+}
+
+/// <summary>Stands for a prefab's animation clip (none ships): one second long, its last frame sends the end event
+/// VFXStop, as the clips of the battle's telops and views do.</summary>
+public class ClipEnd : MonoBehaviour
+{
+	float played;
+	bool sent;
+
+	void OnEnable()
+	{
+		played = 0f;
+		sent = false;
+	}
+
+	void Update()
+	{
+		Animator animator = GetComponent<Animator>();
+		if (animator == null || !animator.enabled)
+		{
+			played = 0f;
+			sent = false;
+			return;
+		}
+		played += Time.deltaTime;
+		if (!sent && played >= 1f)
+		{
+			sent = true;
+			SendMessage("VFXStop");
+		}
+	}
+}

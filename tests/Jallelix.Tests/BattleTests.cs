@@ -1,0 +1,59 @@
+using System.Linq;
+using JALLELIX;
+using JALLELIX.Api;
+using UnityEngine;
+using Xunit;
+
+public class BattleTests
+{
+	/// <summary>Starts the battle of a stage as GroupSelect does: BattleApi's start with deck 1 and a guest helper, then the
+	/// Battle scene through Loading; gives the battle manager.</summary>
+	static BattleManager StartBattle(int stage)
+	{
+		GameManager game = SingletonMonoBehaviour<GameManager>.Instance;
+		JALLELIX.Api.Request.HelperData helper = new JALLELIX.Api.Request.HelperData { helper_id = 1, helper_card_id = 1005, helper_card_lv = 10, helper_card_evolution_step = 1 };
+		ApiRequest<JALLELIX.Api.Response.BattleStart> req = Object.FindObjectOfType<BattleApi>().StartBattle(stage, 1, helper);
+		GameRun.StepUntil(() => !req.keepWaiting);
+		Assert.True(req.IsSuccess);
+		game.Player.SetUserData(req.Response.user_data);
+		game.BattleData = new BattleData(stage, req.Response);
+		game.LoadLevel(SceneName.Battle, true);
+		return GameRun.WaitFor<BattleManager>();
+	}
+
+	/// <summary>Runs frames until the battle is in the phase; stops at once if the game logged an exception.</summary>
+	static void WaitForPhase(GameRun run, BattleManager.BATTLE_PHASE phase, int maxFrames = 3000)
+	{
+		GameRun.StepUntil(() => run.Exceptions.Count > 0 || (BattleManager.Instance != null && BattleManager.Instance.Context.BattlePhase == (int)phase), maxFrames);
+		Assert.Empty(run.Exceptions);
+	}
+
+	/// <summary>The player's shot: the slingshot's area pulled down to its limit and let go.</summary>
+	static void Shoot()
+	{
+		PlayerInput.Drag(Object.FindObjectOfType<PullHitAreaController>().transform.Find("pullButton").gameObject, new Vector2(0f, -300f));
+	}
+
+	[Fact]
+	public void ShotHitsPins()
+	{
+		using (GameRun run = new GameRun())
+		{
+			run.ReachHome();
+			BattleManager manager = StartBattle(1);
+			WaitForPhase(run, BattleManager.BATTLE_PHASE.PLAY_SLINGSHOT, 5000);
+			PinController pins = Object.FindObjectOfType<PinController>();
+			Assert.Equal(5, pins.PinList.Count);
+			Assert.All(pins.PinList, p => Assert.True(p.gameObject.activeSelf));
+
+			// The bullet flies along the line of enemy pins and pushes them off the board's edge: each dropped enemy pin
+			// gives a combo to the members of its attribute.
+			Shoot();
+			WaitForPhase(run, BattleManager.BATTLE_PHASE.ATTACK_MEMBER, 1000);
+			BattleMember[] members = manager.Context.BattleParty.Members.ToArray();
+			int[] dropped = pins.PinList.OfType<EnemyPin>().Where(p => !p.gameObject.activeSelf).Select(p => (int)p.Attribute).ToArray();
+			Assert.NotEmpty(dropped);
+			Assert.Equal(members.Select(m => dropped.Count(a => a == (int)m.BattleCard.Card.attribute)), members.Select(m => m.ComboCount));
+		}
+	}
+}
