@@ -175,6 +175,17 @@ namespace JALLELIX
 			}
 		}
 
+		/// <summary>
+		/// Sent by the adventure script's touch scene: the hit areas take touches only while it waits for one.
+		/// </summary>
+		private void SetHitEnable(bool _enable)
+		{
+			foreach (IButtonProperty button in hitArea.GetComponentsInChildren<IButtonProperty>(true))
+			{
+				button.Enable = _enable;
+			}
+		}
+
 		public void Terminate()
 		{
 			motionManager.stopAllMotions();

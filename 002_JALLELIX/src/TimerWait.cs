@@ -13,8 +13,7 @@ namespace JALLELIX
 
         public override IEnumerator Run()
         {
-            // A duration of zero or less never finishes on its own. It loops until the task is
-            // stopped from outside.
+            // A duration of zero or less has no time limit: it waits until a touch.
             if(duration > 0)
             {
                 float time = this.duration;
@@ -43,7 +42,7 @@ namespace JALLELIX
             }
             else
             {
-                while(true){
+                while(!this.isTouched()){
                     yield return null;
                 }
             }

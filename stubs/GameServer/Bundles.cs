@@ -14,6 +14,8 @@ namespace GameServer
 	/// whose entries are the folder's files by their relative path ("common.txt" a text asset,
 	/// "Sprite/bg01_1.png" a sprite). The manifest bundle "Android" lists every bundle with the
 	/// MD5 of its archive as its hash, so a changed bundle is downloaded again.
+	/// Each adventure script Scripts/Name.txt is the bundle "name" holding "Name.txt.bytes",
+	/// encrypted with the game's own Crypt and keys, as the game's script player reads it.
 	/// </summary>
 	public class Bundles
 	{
@@ -38,7 +40,15 @@ namespace GameServer
 				string name = Path.GetFileName( dir );
 				byte[] bundle = Zip( Directory.GetFiles( dir, "*", SearchOption.AllDirectories ).ToDictionary( f => Path.GetRelativePath( dir, f ).Replace( '\\', '/' ), File.ReadAllBytes ) );
 				files[name] = bundle;
-				manifest.Append( name ).Append( ' ' ).Append( Convert.ToHexString( MD5.HashData( bundle ) ).ToLowerInvariant() ).Append( '\n' );
+			}
+			foreach( string script in Directory.Exists( Path.Combine( folder, "Scripts" ) ) ? Directory.GetFiles( Path.Combine( folder, "Scripts" ), "*.txt" ) : new string[0] )
+			{
+				byte[] text = Crypt.EncryptText( File.ReadAllText( script ), JALLELIX.JallelixProperty.CryptKey1, JALLELIX.JallelixProperty.CryptKey2 );
+				files[Path.GetFileNameWithoutExtension( script ).ToLowerInvariant()] = Zip( new Dictionary< string, byte[] > { { Path.GetFileName( script ) + ".bytes", text } } );
+			}
+			foreach( var bundle in files )
+			{
+				manifest.Append( bundle.Key ).Append( ' ' ).Append( Convert.ToHexString( MD5.HashData( bundle.Value ) ).ToLowerInvariant() ).Append( '\n' );
 			}
 			files[ManifestName] = Zip( new Dictionary< string, byte[] > { { "AssetBundleManifest/AssetBundleManifest", Encoding.UTF8.GetBytes( manifest.ToString() ) } } );
 		}

@@ -1,0 +1,136 @@
+// What the adventure scenes hold (Episode and its prefabs): the script engine with the objects its commands name by
+// number (AdventureObjectName), the episode's UI controller, the Live2D controller and the settings the scene gives.
+using System;
+using System.Collections.Generic;
+using JALLELIX;
+using UnityEngine;
+
+public static partial class GameBoot
+{
+	/// <summary>A widget of the episode's screen: a child holding the components, numbered in the script engine's object
+	/// table. Their serialized fields stay empty (a button's notify target and link are set by the script's tasks).</summary>
+	static GameObject Part(ScenarioScripts engine, GameObject parent, string name, int id, params Type[] components)
+	{
+		GameObject part = EngineHost.NewChild(parent, name);
+		foreach (Type type in components)
+		{
+			Component c = part.AddComponent(type);
+			if (c is Widget)
+			{
+				Set(c, "nameID", id);
+			}
+		}
+		if (id != 0)
+		{
+			engine.Objects.SetValue(id, part);
+			engine.Objects.Apply();
+		}
+		return part;
+	}
+
+	static void BuildEpisode(GameObject root)
+	{
+		root.AddComponent<EpisodeApi>();
+		GameObject live2D = EngineHost.NewChild(root, "Live2DModelController");
+		live2D.AddComponent<Live2DModelController>();
+		GameObject engineObject = EngineHost.NewChild(root, "ScriptEngine");
+		ScenarioScriptsAdventure engine = engineObject.AddComponent<ScenarioScriptsAdventure>();
+		// The scene's settings: the Live2D and NGUI character slots, the standing places (centre, left, right), a black fade.
+		AdventureScriptsSetting setting = ScriptableObject.CreateInstance<AdventureScriptsSetting>();
+		JsonUtility.FromJsonOverwrite("{ \"fadeColor\": [ { \"r\": 0, \"g\": 0, \"b\": 0, \"a\": 1 } ], \"postPos\": { \"x\": -400, \"y\": 0, \"z\": 0 }, \"postInTime\": 0.3, \"postOutTime\": 0.3,"
+			+ " \"live2DObjectIndex\": [ 100, 200 ], \"nguiObjectIndex\": [ 500, 600 ], \"charaBasePosition\": [ { \"x\": 0, \"y\": 0, \"z\": 0 }, { \"x\": -200, \"y\": 0, \"z\": 0 }, { \"x\": 200, \"y\": 0, \"z\": 0 } ],"
+			+ " \"charaFadeTime\": 0.2, \"textBoxOutPos\": { \"x\": 0, \"y\": -400, \"z\": 0 }, \"textBoxMoveTime\": 0.2, \"modelIconOn\": [], \"modelIconOff\": [] }", setting);
+		Set(engine, "setting", setting);
+
+		GameObject ui = EngineHost.NewChild(engineObject, "UI");
+		ui.AddComponent<UIWidget>();
+		Part(engine, ui, "BG", AdventureObjectName.BG_Image, typeof(UI2DSprite), typeof(ImageUI2DSpriteButton));
+		Part(engine, ui, "Live2DChara1", AdventureObjectName.Chr_Live2D_1_Image, typeof(UITexture), typeof(ImageTexture));
+		Part(engine, ui, "Live2DChara2", AdventureObjectName.Chr_Live2D_2_Image, typeof(UITexture), typeof(ImageTexture));
+		Part(engine, ui, "NGUIChara1", AdventureObjectName.Chr_NGUI_1_Image, typeof(UI2DSprite), typeof(ImageUI2DSprite));
+		Part(engine, ui, "NGUIChara2", AdventureObjectName.Chr_NGUI_2_Image, typeof(UI2DSprite), typeof(ImageUI2DSprite));
+		GameObject message = Part(engine, ui, "Message", AdventureObjectName.Message, typeof(ImageSprite));
+		Part(engine, message, "MessageText", AdventureObjectName.Message_Text, typeof(UILabel), typeof(MessageLabelButton));
+		Part(engine, message, "MessagePrompt", AdventureObjectName.Message_Prompt, typeof(ImageSprite)).SetActive(false);
+		GameObject name = Part(engine, ui, "Name", AdventureObjectName.Name, typeof(ImageSprite));
+		Part(engine, name, "NameText", AdventureObjectName.Name_Text, typeof(UILabel), typeof(MessageLabel));
+		GameObject location = Part(engine, ui, "Location", AdventureObjectName.Location, typeof(ImageSprite));
+		Part(engine, location, "LocationText", AdventureObjectName.Location_Text, typeof(UILabel), typeof(MessageLabel));
+		GameObject hide = Part(engine, ui, "HideButton", AdventureObjectName.HideButton, typeof(ImageSprite));
+		Part(engine, hide, "HideButtonImage", AdventureObjectName.HideButton_Image, typeof(ImageSpriteButton));
+		GameObject home = Part(engine, ui, "HomeButton", AdventureObjectName.Home_Button, typeof(ImageSpriteButton), typeof(TweenAlpha));
+		Set(home.AddComponent<HomeButton>(), "tweener", home.GetComponent<TweenAlpha>());
+		GameObject skip = Part(engine, ui, "SkipButton", AdventureObjectName.Skip_Button, typeof(ImageSpriteButton), typeof(TweenAlpha));
+		Set(skip.AddComponent<SkipButton>(), "tweener", skip.GetComponent<TweenAlpha>());
+		home.SetActive(false);
+		skip.SetActive(false);
+		List<GameObject> choosers = new List<GameObject>();
+		for (int i = 0; i < 4; i++)
+		{
+			GameObject select = Part(engine, ui, "Select" + (i + 1), AdventureObjectName.Select1 + i * 100, typeof(ImageSprite));
+			Part(engine, select, "Window", AdventureObjectName.Select1_Window + i * 100, typeof(ImageSprite));
+			Part(engine, select, "Text", AdventureObjectName.Select1_Text + i * 100, typeof(UILabel), typeof(MessageLabelButton));
+			choosers.Add(select);
+		}
+		Part(engine, ui, "EmotionIcon", AdventureObjectName.EmotionIcon, typeof(UIWidget), typeof(CriManaPlayer)).SetActive(false);
+		Part(engine, ui, "Fade", AdventureObjectName.Fade_Image, typeof(ImageSprite));
+
+		GameObject timer = Part(engine, ui, "TimerGauge", 0, typeof(ImageSprite), typeof(TimerGauge));
+		Fill(timer.GetComponent<TimerGauge>(), 0);
+		timer.SetActive(false);
+		GameObject prompt = Part(engine, ui, "TouchPrompt", 0, typeof(UIWidget), typeof(TweenAlpha));
+		TouchPrompt touchPrompt = prompt.AddComponent<TouchPrompt>();
+		Set(touchPrompt, "holdIcon", EngineHost.NewChild(prompt, "HoldIcon").AddComponent<HoldIcon>());
+		StrokeIcon strokeIcon = EngineHost.NewChild(prompt, "StrokeIcon").AddComponent<StrokeIcon>();
+		Set(strokeIcon, "hand", With(strokeIcon.gameObject, typeof(TweenRotation), "hand").transform.Find("hand").gameObject);
+		Set(touchPrompt, "strokeIcon", strokeIcon);
+		Set(touchPrompt, "ringGauge", With(prompt, typeof(UISprite), "RingGauge").transform.Find("RingGauge").gameObject);
+		foreach (string sprite in new[] { "successSprite", "failSprite" })
+		{
+			With(prompt, typeof(UISprite), sprite);
+			With(prompt, typeof(TweenPosition), sprite);
+			Set(touchPrompt, sprite, With(prompt, typeof(TweenAlpha), sprite).transform.Find(sprite).gameObject);
+		}
+		prompt.SetActive(false);
+		GameObject vfx = Prefab("TouchAreaVFX", typeof(ParticleSystem), typeof(ParticleDrawControll), typeof(TouchAreaVFX));
+		GameObject insert = With(Prefab("InsertTitle", typeof(UIWidget), typeof(AnimatorControll)), typeof(UILabel), "EpisodenumberLabel", "EpisodeTitleLabel");
+		GameObject insertTitle = EngineHost.NewChild(ui, "InsertTitle");
+		insertTitle.AddComponent<UIWidget>();
+		Set(insertTitle.AddComponent<InsertTitle>(), "prefab", insert);
+		insertTitle.SetActive(false);
+		EpisodeUIController controller = ui.AddComponent<EpisodeUIController>();
+		Set(controller, "scriptEngine", engine);
+		Set(controller, "nameWindow", name);
+		Set(controller, "messageWindow", message);
+		Set(controller, "choosers", choosers.ToArray());
+		Set(controller, "homeButton", home.GetComponent<HomeButton>());
+		Set(controller, "skipButton", skip.GetComponent<SkipButton>());
+		Set(controller, "timerGauge", timer.GetComponent<TimerGauge>());
+		Set(controller, "touchPropmpt", touchPrompt);
+		Set(controller, "insertTitle", insertTitle.GetComponent<InsertTitle>());
+		Set(controller, "touchAreaVFXPrefab", vfx);
+		Set(controller, "perfect", Part(engine, ui, "Perfect", 0, typeof(UIWidget), typeof(Perfect)).GetComponent<Perfect>());
+		Fill(controller, 0);
+		Set(engine, "uiController", controller);
+
+		Set(root.AddComponent<Episode>(), "scriptEngine", engine);
+	}
+
+	/// <summary>The Live2D character's hit areas (Episode/HitAreaNGUI): a button for each body part, named by the part.</summary>
+	static GameObject HitAreaPrefab()
+	{
+		GameObject prefab = EngineHost.NewPrefab("HitAreaNGUI");
+		foreach (string part in new[] { "HEAD", "FACE", "BODY", "HAND_R", "HAND_L" })
+		{
+			GameObject area = EngineHost.NewChild(prefab, "HitArea." + part);
+			area.AddComponent<ImageSpriteButton>();
+		}
+		return prefab;
+	}
+
+	/// <summary>The stroke effect (Episode/Effect/Prefabs/JallelixTouch).</summary>
+	static GameObject TouchEffectPrefab()
+	{
+		return Prefab("JallelixTouch", typeof(ParticleSystem), typeof(ParticleDrawControll));
+	}
+}
