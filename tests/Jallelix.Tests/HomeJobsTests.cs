@@ -1,0 +1,73 @@
+using System;
+using System.Linq;
+using JALLELIX;
+using JALLELIX.Data;
+using UnityEngine;
+using Xunit;
+
+public class HomeJobsTests
+{
+	/// <summary>A new user at home once the home takes taps (its tutorial read, today's login bonus taken before).</summary>
+	static GameServer.User Home(GameRun run, Action<GameServer.User> before = null)
+	{
+		DateTime now = DateTime.Now;
+		run.Server.Clock = () => now;
+		GameServer.User user = run.ReachHome(u =>
+		{
+			u.BonusDay = run.Server.GameDate(now);
+			if (before != null)
+			{
+				before(u);
+			}
+		});
+		GameRun.Tap(GameRun.WaitFor<TutorialDialog>().transform.Find("okButton").gameObject);
+		GameRun.StepUntil(() => GameObject.Find("MetaUI/PanelRoot/FlavorBG").activeSelf);
+		return user;
+	}
+
+	static string Label(string path)
+	{
+		return GameObject.Find(path).GetComponent<UILabel>().text;
+	}
+
+	/// <summary>Taps the OK of the dialog on top and runs frames until it is gone; gives what it said.</summary>
+	static string Ok()
+	{
+		GameRun.StepUntil(() => DialogManager.Instance.GetDialogInfo() != null && UnityEngine.Object.FindObjectOfType<DialogButton>() != null);
+		string body = DialogManager.Instance.GetDialogInfo().Body;
+		GameRun.Tap(UnityEngine.Object.FindObjectOfType<DialogButton>().gameObject);
+		GameRun.StepUntil(() => UnityEngine.Object.FindObjectOfType<DialogButton>() == null);
+		return body;
+	}
+
+	[Fact]
+	public void PresentBoxListsThePresentsAndReceivesThemAll()
+	{
+		using (GameRun run = new GameRun())
+		{
+			GameServer.User user = Home(run, u =>
+			{
+				GameServer.PresentHandlers.Add(null, u, new[] { (int)RewardCategory.GameMoney, 0, 500 }, "For you");
+				GameServer.PresentHandlers.Add(null, u, new[] { (int)RewardCategory.JallelixTicket, 0, 3 }, "Thanks");
+			});
+			Assert.Equal("2", Label("MetaUI/PanelRoot/PresentBoxButton/PresentNumBase/PresentNum"));
+			GameRun.Tap(GameObject.Find("MetaUI/PanelRoot/PresentBoxButton"));
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.Present && Label("PanelRoot/PresentLimitPanel/PresentLimit/PresentNumLabel") == "2/100");
+			Assert.Equal(new[] { "Thanks", "For you" }, new[] { 0, 1 }.Select(i => Label("PresentPlate" + i + "/TitleLabel")));
+
+			Player player = SingletonMonoBehaviour<GameManager>.Instance.Player;
+			int money = player.GameMoney;
+			GameRun.Tap(GameObject.Find("PanelRoot/ListRoot/AllReceiveButton"));
+			Assert.Equal("Somepresent receipt content (2)", Ok());
+			Assert.Empty(user.Presents);
+			Assert.Equal(money + 500, player.GameMoney);
+			Assert.Equal(money + 500, user.Point.money);
+			Assert.True(GameObject.Find("PanelRoot/ListRoot/PresentEmptyLabel").activeSelf);
+
+			// Back home, the count is gone.
+			GameRun.Tap(GameObject.Find("HeaderFooterRoot/Root/Header/Title/BackButton"));
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.HomeTop && GameObject.Find("MetaUI/PanelRoot/FlavorBG").activeSelf);
+			Assert.False(GameObject.Find("MetaUI/PanelRoot/PresentBoxButton/PresentNumBase").activeSelf);
+		}
+	}
+}
