@@ -13,7 +13,7 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// Every group, chapter and stage of the master with its QuestPlayState: a stage is 0 not
+		/// Every group and chapter of the master and their open stages, with the QuestPlayState: a stage is 0 not
 		/// open, 1 new, 2 played or 9 cleared; a chapter or group is 9 when all its stages are, 0
 		/// when none is open, 2 when one was played, else 1.
 		/// </summary>
@@ -40,6 +40,8 @@ namespace GameServer
 						return stage;
 					} ).ToArray();
 					chapter.status = Summary( chapter.stages.Select( s => s.status ).ToArray() );
+					// The game draws a plate for each stage it is sent, with no locked look: a stage not open is left out.
+					chapter.stages = chapter.stages.Where( s => s.status != 0 ).ToArray();
 					return chapter;
 				} ).ToArray();
 				group.status = Summary( group.chapters.Select( ch => ch.status ).ToArray() );

@@ -1,0 +1,46 @@
+// Does Unity's part for the quest selection: what the scenes ChapterSelect, HelperSelect and GroupSelect hold, and the
+// prefabs they load from Resources (stage plates).
+using JALLELIX;
+using UnityEngine;
+
+public static partial class GameBoot
+{
+	/// <summary>The chapter screen: chapter plates in a scroll view per chapter group, each chapter's stage plates below.</summary>
+	static void BuildChapterSelect(GameObject root)
+	{
+		root.AddComponent<ChapterApi>();
+		ChapterControll chapters = EngineHost.NewChild(root, "ChapterControll").AddComponent<ChapterControll>();
+		Set(chapters, "chapterScrollViewPrefab", Prefab("ChapterScrollView", typeof(UIPanel), typeof(UIScrollView), typeof(UIGrid), typeof(UICenterOnChild)));
+		Set(chapters, "chapterPrefab", Prefab("ChapterPlateObj", typeof(ChapterPlateObj), typeof(UIDragScrollView)));
+		Set(chapters, "stageViewPrefab", StageViewPrefab());
+		Set(chapters, "modeChangeButton", EngineHost.NewChild(chapters.gameObject, "ModeChangeButton").AddComponent<UISpriteButton>().gameObject);
+		// One background for each of the two groups that the mode button switches between.
+		Set(chapters, "bgObjList", new System.Collections.Generic.List<GameObject> { EngineHost.NewChild(chapters.gameObject, "BG0"), EngineHost.NewChild(chapters.gameObject, "BG1") });
+		Fill(chapters, 0);
+		Set(root.AddComponent<ChapterSelect>(), "chapterControllRoot", chapters);
+	}
+
+	/// <summary>A chapter's stage view: a scroll view whose grid holds the stage plates.</summary>
+	static GameObject StageViewPrefab()
+	{
+		GameObject view = EngineHost.NewPrefab("StageScrollView");
+		GameObject scroll = With(EngineHost.NewChild(view, "ScrollView"), typeof(UIGrid), "Grid");
+		scroll.AddComponent<UIPanel>();
+		scroll.AddComponent<UIScrollView>();
+		scroll.AddComponent<ScrollListControl>();
+		StageScrollView stages = view.AddComponent<StageScrollView>();
+		Set(stages, "scrollObj", scroll);
+		Set(stages, "gridObj", scroll.transform.Find("Grid").gameObject);
+		Fill(stages, 0);
+		return view;
+	}
+
+	static GameObject StagePlatePrefab()
+	{
+		GameObject plate = Prefab("StagePlateObj", typeof(UISpriteButton), typeof(UIDragScrollView));
+		StagePlateObj stage = plate.AddComponent<StagePlateObj>();
+		Set(stage, "spriteButton", plate.GetComponent<UISpriteButton>());
+		Fill(stage, 0);
+		return plate;
+	}
+}

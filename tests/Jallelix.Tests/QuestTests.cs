@@ -1,0 +1,52 @@
+using System;
+using System.Linq;
+using JALLELIX;
+using UnityEngine;
+using Xunit;
+
+public class QuestTests
+{
+	/// <summary>Reaches the home (its tutorial read, today's login bonus taken, the server's clock held still) and taps the
+	/// quest button; runs until the chapter screen shows its stage plates.</summary>
+	static GameServer.User EnterChapterSelect(GameRun run, Action<GameServer.User> before = null)
+	{
+		DateTime now = DateTime.Now;
+		run.Server.Clock = () => now;
+		GameServer.User user = run.ReachHome(u =>
+		{
+			u.BonusDay = run.Server.GameDate(now);
+			if (before != null)
+			{
+				before(u);
+			}
+		});
+		GameRun.Tap(GameRun.WaitFor<TutorialDialog>().transform.Find("okButton").gameObject);
+		GameRun.StepUntil(() => GameObject.Find("MetaUI/PanelRoot/FlavorBG").activeSelf);
+		GameRun.Tap(GameObject.Find("MetaUI/PanelRoot/BattleButton"));
+		GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.ChapterSelect && !SingletonMonoBehaviour<GameManager>.Instance.IsFade() && UnityEngine.Object.FindObjectOfType<StagePlateObj>() != null);
+		return user;
+	}
+
+	static StagePlateObj Plate(int stageId)
+	{
+		return UnityEngine.Object.FindObjectsOfType<StagePlateObj>().SingleOrDefault(p => p.ID == stageId);
+	}
+
+	[Fact]
+	public void TheQuestButtonShowsTheChaptersAndTheOpenStagesWithTheirState()
+	{
+		using (GameRun run = new GameRun())
+		{
+			EnterChapterSelect(run, u => u.Stages[1] = 9);
+
+			// The first group's two chapters; its first chapter's stages as the server tells them: 1 cleared, 2 new, 3 not open.
+			Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<ChapterPlateObj>().Length);
+			Assert.True(Plate(1).transform.Find("clearMarkObj").gameObject.activeSelf);
+			Assert.False(Plate(1).transform.Find("newMarkObj").gameObject.activeSelf);
+			Assert.True(Plate(2).transform.Find("newMarkObj").gameObject.activeSelf);
+			Assert.Equal("The road", Plate(2).transform.Find("stageNameLabel").GetComponent<UILabel>().text);
+			Assert.Equal("5", Plate(2).transform.Find("staminaParamLabel").GetComponent<UILabel>().text);
+			Assert.Null(Plate(3));
+		}
+	}
+}
