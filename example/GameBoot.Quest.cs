@@ -1,5 +1,5 @@
 // Does Unity's part for the quest selection: what the scenes ChapterSelect, HelperSelect and GroupSelect hold, and the
-// prefabs they load from Resources (stage plates).
+// prefabs they load from Resources (stage plates, card icon buttons).
 using JALLELIX;
 using UnityEngine;
 
@@ -42,5 +42,38 @@ public static partial class GameBoot
 		Set(stage, "spriteButton", plate.GetComponent<UISpriteButton>());
 		Fill(stage, 0);
 		return plate;
+	}
+
+	/// <summary>The helper screen: the helper plates in a scroll view, under the menus' header.</summary>
+	static void BuildHelperSelect(GameObject root)
+	{
+		root.AddComponent<ChapterApi>();
+		HeaderFooter(root);
+		HelperSelectControll helpers = EngineHost.NewChild(root, "HelperSelectControll").AddComponent<HelperSelectControll>();
+		Set(helpers, "helperPlatePrefab", HelperPlatePrefab());
+		GameObject scroll = With(EngineHost.NewChild(helpers.gameObject, "ScrollView"), typeof(UIGrid), "Grid");
+		scroll.AddComponent<UIPanel>();
+		scroll.AddComponent<UIScrollView>();
+		scroll.AddComponent<ScrollListControl>();
+		Set(helpers, "scrollView", scroll);
+		Fill(helpers, 0);
+		Set(root.AddComponent<HelperSelect>(), "helperSelectControll", helpers);
+	}
+
+	/// <summary>A helper's plate: the player's name, the leader card's icon and numbers, the friend mark.</summary>
+	static GameObject HelperPlatePrefab()
+	{
+		GameObject plate = Prefab("HelperPlateObj", typeof(UISpriteButton));
+		Fill(plate.AddComponent<HelperPlateObj>(), 0);
+		return plate;
+	}
+
+	/// <summary>A card icon that takes taps, with the parts CardIcon finds by name.</summary>
+	static GameObject CardIconButtonPrefab()
+	{
+		GameObject icon = With(Prefab("CardIconButton", typeof(UISprite), typeof(TriggerButton), typeof(UIDragScrollView)), typeof(UISprite), "AlignmentFrame", "BulletTypeIcon", "RarityIcon", "CheckIcon", "LimitBreakIcon", "EvolutionIcon", "NewIcon", "SelectedIcon", "LockIcon", "DisableBG", "IconBG", "ReleaseKey");
+		With(With(icon, typeof(UILabel), "ValueLabel", "EquipmentLabel"), typeof(EvolutionObject), "EvolutionFrame");
+		Fill(icon.AddComponent<CardIconButton>(), 0);
+		return icon;
 	}
 }

@@ -49,4 +49,30 @@ public class QuestTests
 			Assert.Null(Plate(3));
 		}
 	}
+
+	[Fact]
+	public void AStageLeadsToTheHelpersAndThePartyAndTheBattleStartsOnTheServer()
+	{
+		using (GameRun run = new GameRun())
+		{
+			GameServer.User friend = null;
+			GameServer.User user = EnterChapterSelect(run, u =>
+			{
+				friend = run.Server.Store.Create("Friend", DateTime.Now);
+				u.Friends.Add(friend.Id);
+				friend.Friends.Add(u.Id);
+			});
+			GameRun.Tap(Plate(1).gameObject);
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.HelperSelect && UnityEngine.Object.FindObjectOfType<HelperPlateObj>() != null);
+
+			// The friend's leader first, then the guests of the server in a random order.
+			HelperPlateObj[] helpers = UnityEngine.Object.FindObjectsOfType<HelperPlateObj>().OrderBy(p => p.Index).ToArray();
+			Assert.Equal(new[] { friend.Id, 1, 2 }, helpers.Take(1).Concat(helpers.Skip(1).OrderBy(h => h.UserID)).Select(h => h.UserID));
+			Assert.Equal("Friend", helpers[0].transform.Find("nameLabel").GetComponent<UILabel>().text);
+			Assert.True(helpers[0].transform.Find("friendIconObj").gameObject.activeSelf);
+			Assert.False(helpers[1].transform.Find("friendIconObj").gameObject.activeSelf);
+			GameRun.Tap(helpers[0].gameObject);
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.GroupSelect);
+		}
+	}
 }
