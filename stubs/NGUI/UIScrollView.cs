@@ -153,8 +153,10 @@ public class UICenterOnChild : MonoBehaviour
 
 	public OnCenterCallback onCenter;
 	public OnFinished onFinished;
+	bool springing;
 
-	// Scrolls the panel above so that the target sits at the centre of its clip area, at once.
+	// Scrolls the panel above so that the target sits at the centre of its clip area, at once; the spring that moves it
+	// finishes on the next frame.
 	public void CenterOn(Transform target)
 	{
 		UIPanel panel = GetComponentInParent<UIPanel>();
@@ -182,9 +184,18 @@ public class UICenterOnChild : MonoBehaviour
 		{
 			onCenter(target.gameObject);
 		}
-		if (onFinished != null)
+		springing = true;
+	}
+
+	void Update()
+	{
+		if (springing)
 		{
-			onFinished();
+			springing = false;
+			if (onFinished != null)
+			{
+				onFinished();
+			}
 		}
 	}
 }
