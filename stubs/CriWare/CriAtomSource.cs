@@ -1,4 +1,4 @@
-// Stand-in for CRI ADX2's CriAtomSource: plays a cue of a loaded cue sheet by id, keeping the cue, volume and status; the status goes Prep, then Playing on the next frame until Stop (no cue length is known, as nothing reads the sheet); no sound is made.
+// Stand-in for CRI ADX2's CriAtomSource: plays a cue of a loaded cue sheet by id, keeping the cue, volume and status; the status goes Prep, then Playing on the next frame, then PlayEnd after a nominal length (or Stop when stopped); no sound is made.
 using UnityEngine;
 
 public class CriAtomSource : MonoBehaviour
@@ -8,13 +8,20 @@ public class CriAtomSource : MonoBehaviour
 		Stop,
 		Prep,
 		Playing,
+		PlayEnd,
 		Error,
 	}
+
+	/// <summary>
+	/// Nothing reads the sheet, so a cue's real length is unknown: every cue plays a nominal 2 seconds.
+	/// </summary>
+	private const float NominalLength = 2f;
 
 	public string cueSheet = string.Empty;
 	public float volume = 1.0f;
 
 	private readonly CriAtomExPlayer exPlayer = new CriAtomExPlayer();
+	private float playedTime;
 
 	public CriAtomExPlayer player
 	{
@@ -35,6 +42,7 @@ public class CriAtomSource : MonoBehaviour
 	public void Play(int cueId)
 	{
 		this.cueId = cueId;
+		playedTime = 0f;
 		var sheet = CriAtom.FindCueSheet(cueSheet);
 		status = sheet != null && sheet.isLoaded ? Status.Prep : Status.Error;
 	}
@@ -49,6 +57,10 @@ public class CriAtomSource : MonoBehaviour
 		if (status == Status.Prep)
 		{
 			status = Status.Playing;
+		}
+		else if (status == Status.Playing && (playedTime += Time.unscaledDeltaTime) >= NominalLength)
+		{
+			status = Status.PlayEnd;
 		}
 	}
 }

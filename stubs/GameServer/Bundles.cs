@@ -1,4 +1,4 @@
-// Stand-in for the game's server: the asset bundles it hands out, zip archives built from the folders of its data folder's AssetBundles.
+// Stand-in for the game's server: the asset bundles it hands out, zip archives built from the folders of its data folder's AssetBundles, and the plain files of its data folder's Files.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -29,6 +29,12 @@ namespace GameServer
 
 		private readonly SortedDictionary< string, byte[] > files = new SortedDictionary< string, byte[] >( StringComparer.Ordinal );
 
+		/// <summary>
+		/// The plain files (Files/Common/BGM_SE_VC.acb is "Common/BGM_SE_VC.acb"), handed out as they are, each a
+		/// resource that the game keeps by that name in its cache folder.
+		/// </summary>
+		public readonly List< string > Plain = new List< string >();
+
 		public Bundles( string folder )
 		{
 			string root = Path.Combine( folder, "AssetBundles" );
@@ -40,11 +46,18 @@ namespace GameServer
 				files[name] = bundle;
 				manifest.Append( name ).Append( ' ' ).Append( Convert.ToHexString( MD5.HashData( bundle ) ).ToLowerInvariant() ).Append( '\n' );
 			}
+			string plain = Path.Combine( folder, "Files" );
+			foreach( string file in Directory.Exists( plain ) ? Directory.GetFiles( plain, "*", SearchOption.AllDirectories ).OrderBy( f => f, StringComparer.Ordinal ) : Enumerable.Empty< string >() )
+			{
+				string name = Path.GetRelativePath( plain, file ).Replace( '\\', '/' );
+				files[name] = File.ReadAllBytes( file );
+				Plain.Add( name );
+			}
 			files[ManifestName] = Zip( new Dictionary< string, byte[] > { { "AssetBundleManifest/AssetBundleManifest", Encoding.UTF8.GetBytes( manifest.ToString() ) } } );
 		}
 
 		/// <summary>
-		/// The archive of a bundle by its name, or null.
+		/// The archive of a bundle or a plain file by its name, or null.
 		/// </summary>
 		public byte[] Get( string name )
 		{

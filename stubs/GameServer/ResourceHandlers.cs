@@ -29,7 +29,7 @@ namespace GameServer
 
 		/// <summary>
 		/// The resource files: the manifest bundle, beside which DownloadManager finds every
-		/// bundle it lists (Server.AssetPrefix).
+		/// bundle it lists (Server.AssetPrefix), and the plain files there (the audio data).
 		/// </summary>
 		private static object ResourceUrls( Call c )
 		{
@@ -38,7 +38,14 @@ namespace GameServer
 			manifest.revision = Bundles.Revision;
 			manifest.file = Bundles.ManifestName;
 			var list = new ResourceUrlList();
-			list.resource_urls = new[] { manifest };
+			list.resource_urls = new[] { manifest }.Concat( c.Server.Bundles.Plain.Select( name =>
+			{
+				var file = new ResourceUrl();
+				file.url = c.Server.Url.TrimEnd( '/' ) + Server.AssetPrefix + name;
+				file.revision = Bundles.Revision;
+				file.file = name;
+				return file;
+			} ) ).ToArray();
 			return list;
 		}
 

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine's Application, Time and Debug: an Android player whose folders lie in the run's folder,
+// Stand-in for the Unity engine's Application, Time and Debug: an Android player whose data folders lie in the run's folder
+// and whose streaming assets ship beside the program,
 // a clock that advances with the host's frames, and logs to the console.
 using System;
 using System.IO;
@@ -56,10 +57,11 @@ namespace UnityEngine
 			get { return Folder("data"); }
 		}
 
-		/// <summary>The folder of files that ship with the player (on a phone, inside the package).</summary>
+		/// <summary>The folder of files that ship with the player (on a phone, inside the package): the StreamingAssets
+		/// folder beside the running program, where the game's streaming assets are copied; read only.</summary>
 		public static string streamingAssetsPath
 		{
-			get { return Folder("StreamingAssets"); }
+			get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); }
 		}
 
 		public static string persistentDataPath

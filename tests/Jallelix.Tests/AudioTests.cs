@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using JALLELIX;
 using UnityEngine;
@@ -16,8 +17,7 @@ public class AudioTests
 	{
 		using (new GameRun())
 		{
-			// AudioManager adds the TITLE sheet from the streaming assets when it starts.
-			File.WriteAllBytes(Path.Combine(Application.streamingAssetsPath, "TITLE.acb"), new byte[0]);
+			// AudioManager adds the TITLE sheet from the streaming assets that ship with the game when it starts.
 			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.Logo, 5);
 			AudioManager audio = AudioManager.Instance;
 			audio.PlayBGM(AtomCueList.BGM_SE_VC.BGM_TITLE);
@@ -34,6 +34,40 @@ public class AudioTests
 			EngineHost.Step();
 			Assert.Equal(CriAtomSource.Status.Stop, Source("BGM_Player").status);
 			Assert.Equal(CriAtomSource.Status.Stop, Source("SE_Player").status);
+		}
+	}
+
+	[Fact]
+	public void AfterLoginTheServedCueTableNamesTheCuesOfTheCommonSheet()
+	{
+		List<string> criWarnings = new List<string>();
+		Application.LogCallback onLog = (condition, stackTrace, type) =>
+		{
+			if (condition.StartsWith("[CRIWARE]"))
+			{
+				criWarnings.Add(condition);
+			}
+		};
+		Application.logMessageReceived += onLog;
+		try
+		{
+			using (GameRun run = new GameRun())
+			{
+				run.ReachHome();
+				AudioManager audio = AudioManager.Instance;
+				Assert.Equal(AtomCueList.BGM_SE_VC.SE_BOSS_IN, audio.CueEntity.GetCueID(CueType.BGM_SE_VC, "SE_BOSS_IN"));
+				Assert.Equal(-1, audio.CueEntity.GetCueID(CueType.VOICE, "SE_BOSS_IN"));
+				audio.PlaySE("SE_PIN_ZAKO_SHOT");
+				EngineHost.Step();
+				Assert.Equal("BGM_SE_VC", Source("SE_Player").cueSheet);
+				Assert.Equal(AtomCueList.BGM_SE_VC.SE_PIN_ZAKO_SHOT, Source("SE_Player").cueId);
+				Assert.True(audio.IsSEPlaying);
+				Assert.Empty(criWarnings);
+			}
+		}
+		finally
+		{
+			Application.logMessageReceived -= onLog;
 		}
 	}
 
@@ -76,24 +110,20 @@ public class AudioTests
 	}
 
 	[Fact]
-	public void GetCueInfoFindsTheAcfFileInAFolder()
+	public void GetCueInfoFindsTheAcfFileInTheStreamingAssets()
 	{
-		string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "jallelix-acf-" + Guid.NewGuid().ToString("N"))).FullName;
 		try
 		{
-			File.WriteAllBytes(Path.Combine(folder, "TITLE.acb"), new byte[0]);
-			File.WriteAllBytes(Path.Combine(folder, "JALLELIX.acf"), new byte[0]);
 			CriAtomAcfInfo.acfInfo = null;
-			Assert.True(CriAtomAcfInfo.GetCueInfo(true, folder));
+			Assert.True(CriAtomAcfInfo.GetCueInfo(true, Application.streamingAssetsPath));
 			Assert.Equal("JALLELIX", CriAtomAcfInfo.acfInfo.name);
 			Assert.Equal("JALLELIX.acf", CriAtomAcfInfo.acfInfo.acfPath);
-			Assert.Equal(Path.Combine(folder, "JALLELIX.acf"), CriAtomAcfInfo.acfInfo.acfFilePath);
+			Assert.Equal(Path.Combine(Application.streamingAssetsPath, "JALLELIX.acf"), CriAtomAcfInfo.acfInfo.acfFilePath);
 			Assert.Empty(CriAtomAcfInfo.acfInfo.acbInfoList);
 		}
 		finally
 		{
 			CriAtomAcfInfo.acfInfo = null;
-			Directory.Delete(folder, true);
 		}
 	}
 
@@ -103,7 +133,6 @@ public class AudioTests
 		string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "jallelix-acf-" + Guid.NewGuid().ToString("N"))).FullName;
 		try
 		{
-			File.WriteAllBytes(Path.Combine(folder, "TITLE.acb"), new byte[0]);
 			CriAtomAcfInfo.acfInfo = null;
 			Assert.False(CriAtomAcfInfo.GetCueInfo(true, folder));
 			Assert.Null(CriAtomAcfInfo.acfInfo);
