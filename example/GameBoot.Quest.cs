@@ -1,5 +1,6 @@
 // Does Unity's part for the quest selection: what the scenes ChapterSelect, HelperSelect and GroupSelect hold, and the
 // prefabs they load from Resources (stage plates, card icon buttons).
+using System.Linq;
 using JALLELIX;
 using UnityEngine;
 
@@ -50,7 +51,7 @@ public static partial class GameBoot
 		root.AddComponent<ChapterApi>();
 		HeaderFooter(root);
 		HelperSelectControll helpers = EngineHost.NewChild(root, "HelperSelectControll").AddComponent<HelperSelectControll>();
-		Set(helpers, "helperPlatePrefab", HelperPlatePrefab());
+		Set(helpers, "helperPlatePrefab", HelperPlate(EngineHost.NewPrefab("HelperPlateObj")));
 		GameObject scroll = With(EngineHost.NewChild(helpers.gameObject, "ScrollView"), typeof(UIGrid), "Grid");
 		scroll.AddComponent<UIPanel>();
 		scroll.AddComponent<UIScrollView>();
@@ -61,9 +62,9 @@ public static partial class GameBoot
 	}
 
 	/// <summary>A helper's plate: the player's name, the leader card's icon and numbers, the friend mark.</summary>
-	static GameObject HelperPlatePrefab()
+	static GameObject HelperPlate(GameObject plate)
 	{
-		GameObject plate = Prefab("HelperPlateObj", typeof(UISpriteButton));
+		plate.AddComponent<UISpriteButton>();
 		Fill(plate.AddComponent<HelperPlateObj>(), 0);
 		return plate;
 	}
@@ -75,5 +76,58 @@ public static partial class GameBoot
 		With(With(icon, typeof(UILabel), "ValueLabel", "EquipmentLabel"), typeof(EvolutionObject), "EvolutionFrame");
 		Fill(icon.AddComponent<CardIconButton>(), 0);
 		return icon;
+	}
+
+	/// <summary>The party screen: the stage's name, the chosen helper's plate, the player's decks (SelectDeckController) and the
+	/// sortie button; GroupSelect on the scene's object starts the battle.</summary>
+	static void BuildGroupSelect(GameObject root)
+	{
+		root.AddComponent<BattleApi>();
+		HeaderFooter(root);
+		GameObject group = With(root, null, "MetaUI/PanelRoot/GroupSelectRoot").transform.Find("MetaUI/PanelRoot/GroupSelectRoot").gameObject;
+		GameObject decks = QuestDecks(group);
+		GroupSelectControll control = group.AddComponent<GroupSelectControll>();
+		Set(control, "deckSelectObj", decks);
+		Set(control, "sortieButtonObj", EngineHost.NewChild(group, "SortieButton").AddComponent<UISpriteButton>().gameObject);
+		Set(control, "helperPlateObj", HelperPlate(EngineHost.NewChild(group, "HelperPlate")));
+		Fill(control, 0);
+		Fill(root.AddComponent<GroupSelect>(), 0);
+	}
+
+	/// <summary>The decks: a page of four small cards for each deck, the radio buttons and arrows that turn the pages.</summary>
+	static GameObject QuestDecks(GameObject parent)
+	{
+		GameObject decks = EngineHost.NewChild(parent, "SelectDeckController");
+		With(decks, typeof(UISpriteButton), "SelectDeckPanel/LeftButton", "SelectDeckPanel/RightButton");
+		With(decks, typeof(UILabel), "SelectDeckPanel/DeckNumBase/DeckNum");
+		foreach (System.Type type in new[] { typeof(UIPanel), typeof(UIScrollView), typeof(UICenterOnChild) })
+		{
+			With(decks, type, "ScrollView");
+		}
+		for (int i = 1; i <= JallelixProperty.DeckNum; i++)
+		{
+			With(decks, typeof(UISpriteButton), "SelectDeckPanel/RadioButtonRoot/Grid/RadioButton" + i);
+			GameObject deck = With(decks, null, "ScrollView/Deck" + i).transform.Find("ScrollView/Deck" + i).gameObject;
+			deck.AddComponent<TriggerButton>();
+			With(deck, typeof(UILabel), "Deck/TotalHpBase/TotalHP");
+			foreach (System.Type type in new[] { typeof(UISprite), typeof(TweenAlpha), typeof(TweenScale), typeof(SelectFrameControl) })
+			{
+				With(deck, type, "Deck/SelectedFrame");
+			}
+			QuestRadioButtons(deck, "Deck/TotalHpBase/ChangeTypeRoot", 2);
+			Fill(deck.AddComponent<DeckControl>(), 0);
+		}
+		QuestRadioButtons(decks, "SelectDeckPanel/RadioButtonRoot", 0);
+		Fill(decks.AddComponent<SelectDeckController>(), 0);
+		return decks;
+	}
+
+	/// <summary>A radio button controller at the path, with the given number of its own buttons.</summary>
+	static void QuestRadioButtons(GameObject parent, string path, int count)
+	{
+		GameObject radio = With(parent, typeof(UIGrid), path).transform.Find(path).gameObject;
+		RadioButtonController controller = radio.AddComponent<RadioButtonController>();
+		Set(controller, "grid", radio.GetComponent<UIGrid>());
+		Set(controller, "buttonList", Enumerable.Range(0, count).Select(i => EngineHost.NewChild(radio, "Button" + i).AddComponent<UISpriteButton>()).ToList());
 	}
 }

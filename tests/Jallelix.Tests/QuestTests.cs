@@ -56,6 +56,7 @@ public class QuestTests
 		using (GameRun run = new GameRun())
 		{
 			GameServer.User friend = null;
+			run.Server.Log = System.IO.TextWriter.Synchronized(new System.IO.StreamWriter("/tmp/quest-log.txt") { AutoFlush = true }); UnityEngine.Application.logMessageReceived += (c, st, t) => System.IO.File.AppendAllText("/tmp/quest-unity.txt", t + " " + c + "\n");
 			GameServer.User user = EnterChapterSelect(run, u =>
 			{
 				friend = run.Server.Store.Create("Friend", DateTime.Now);
@@ -72,7 +73,17 @@ public class QuestTests
 			Assert.True(helpers[0].transform.Find("friendIconObj").gameObject.activeSelf);
 			Assert.False(helpers[1].transform.Find("friendIconObj").gameObject.activeSelf);
 			GameRun.Tap(helpers[0].gameObject);
-			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.GroupSelect);
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.GroupSelect && GameObject.Find("MetaUI/PanelRoot/GroupSelectRoot/stageTitleLabel").GetComponent<UILabel>().text != string.Empty);
+
+			// The party: the stage's name, the helper, the first deck; the sortie starts the battle on the server.
+			Assert.Equal("First steps", GameObject.Find("MetaUI/PanelRoot/GroupSelectRoot/stageTitleLabel").GetComponent<UILabel>().text);
+			Assert.Equal("Friend", GameObject.Find("MetaUI/PanelRoot/GroupSelectRoot/HelperPlate/nameLabel").GetComponent<UILabel>().text);
+			GameRun.Tap(GameObject.Find("MetaUI/PanelRoot/GroupSelectRoot/SortieButton"));
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.Loading);
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.Battle);
+			Assert.Equal(1, user.Battle.StageId);
+			Assert.Equal(1, user.Battle.DeckNo);
+			Assert.Equal(friend.Id, user.Battle.Helper.user_id);
 		}
 	}
 }
