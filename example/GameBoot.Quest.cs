@@ -1,6 +1,5 @@
 // Does Unity's part for the quest selection: what the scenes ChapterSelect, HelperSelect and GroupSelect hold, and the
 // prefabs they load from Resources (stage plates, card icon buttons).
-using System.Linq;
 using JALLELIX;
 using UnityEngine;
 
@@ -84,7 +83,7 @@ public static partial class GameBoot
 	{
 		root.AddComponent<BattleApi>();
 		HeaderFooter(root);
-		GameObject group = With(root, null, "MetaUI/PanelRoot/GroupSelectRoot").transform.Find("MetaUI/PanelRoot/GroupSelectRoot").gameObject;
+		GameObject group = Child(root, "MetaUI/PanelRoot/GroupSelectRoot");
 		GameObject decks = QuestDecks(group);
 		GroupSelectControll control = group.AddComponent<GroupSelectControll>();
 		Set(control, "deckSelectObj", decks);
@@ -107,27 +106,17 @@ public static partial class GameBoot
 		for (int i = 1; i <= JallelixProperty.DeckNum; i++)
 		{
 			With(decks, typeof(UISpriteButton), "SelectDeckPanel/RadioButtonRoot/Grid/RadioButton" + i);
-			GameObject deck = With(decks, null, "ScrollView/Deck" + i).transform.Find("ScrollView/Deck" + i).gameObject;
-			deck.AddComponent<TriggerButton>();
+			GameObject deck = Child(decks, "ScrollView/Deck" + i, typeof(TriggerButton));
 			With(deck, typeof(UILabel), "Deck/TotalHpBase/TotalHP");
 			foreach (System.Type type in new[] { typeof(UISprite), typeof(TweenAlpha), typeof(TweenScale), typeof(SelectFrameControl) })
 			{
 				With(deck, type, "Deck/SelectedFrame");
 			}
-			QuestRadioButtons(deck, "Deck/TotalHpBase/ChangeTypeRoot", 2);
+			RadioButtons(deck, "Deck/TotalHpBase/ChangeTypeRoot", 2);
 			Fill(deck.AddComponent<DeckControl>(), 0);
 		}
-		QuestRadioButtons(decks, "SelectDeckPanel/RadioButtonRoot", 0);
+		RadioButtons(decks, "SelectDeckPanel/RadioButtonRoot", 0);
 		Fill(decks.AddComponent<SelectDeckController>(), 0);
 		return decks;
-	}
-
-	/// <summary>A radio button controller at the path, with the given number of its own buttons.</summary>
-	static void QuestRadioButtons(GameObject parent, string path, int count)
-	{
-		GameObject radio = With(parent, typeof(UIGrid), path).transform.Find(path).gameObject;
-		RadioButtonController controller = radio.AddComponent<RadioButtonController>();
-		Set(controller, "grid", radio.GetComponent<UIGrid>());
-		Set(controller, "buttonList", Enumerable.Range(0, count).Select(i => EngineHost.NewChild(radio, "Button" + i).AddComponent<UISpriteButton>()).ToList());
 	}
 }

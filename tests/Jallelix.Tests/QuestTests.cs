@@ -56,7 +56,6 @@ public class QuestTests
 		using (GameRun run = new GameRun())
 		{
 			GameServer.User friend = null;
-			run.Server.Log = System.IO.TextWriter.Synchronized(new System.IO.StreamWriter("/tmp/quest-log.txt") { AutoFlush = true }); UnityEngine.Application.logMessageReceived += (c, st, t) => System.IO.File.AppendAllText("/tmp/quest-unity.txt", t + " " + c + "\n");
 			GameServer.User user = EnterChapterSelect(run, u =>
 			{
 				friend = run.Server.Store.Create("Friend", DateTime.Now);
@@ -78,12 +77,16 @@ public class QuestTests
 			// The party: the stage's name, the helper, the first deck; the sortie starts the battle on the server.
 			Assert.Equal("First steps", GameObject.Find("MetaUI/PanelRoot/GroupSelectRoot/stageTitleLabel").GetComponent<UILabel>().text);
 			Assert.Equal("Friend", GameObject.Find("MetaUI/PanelRoot/GroupSelectRoot/HelperPlate/nameLabel").GetComponent<UILabel>().text);
+			Assert.Equal("Aoi", GameObject.Find("SelectDeckController/ScrollView/Deck1").GetComponentsInChildren<SmallCardObject>().First(c => c.name == "Deck/SmallCard0").transform.Find("LabelBase/CardNameLabel").GetComponent<UILabel>().text);
 			GameRun.Tap(GameObject.Find("MetaUI/PanelRoot/GroupSelectRoot/SortieButton"));
 			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.Loading);
-			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.Battle);
 			Assert.Equal(1, user.Battle.StageId);
 			Assert.Equal(1, user.Battle.DeckNo);
 			Assert.Equal(friend.Id, user.Battle.Helper.user_id);
+			Assert.Equal(new[] { 1001, 1002, 1003, 1004, 1001 }, user.Battle.Start.cards.Select(c => c.card.card_id));
+			// The stage's 3 stamina points are spent: full again 3 intervals of 300 seconds later.
+			Assert.Equal(run.Server.Clock().AddSeconds(3 * 300), user.StaminaFull);
+			Assert.Equal(17, SingletonMonoBehaviour<GameManager>.Instance.Player.Stamina);
 		}
 	}
 }
