@@ -1,4 +1,4 @@
-// Stand-in for the game's server: the asset bundles it hands out, zip archives built from the folders of its data folder's AssetBundles.
+// Stand-in for the game's server: the asset bundles it hands out, zip archives built from the folders of its data folder's AssetBundles, and the plain files of its data folder's Files.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -14,6 +14,8 @@ namespace GameServer
 	/// whose entries are the folder's files by their relative path ("common.txt" a text asset,
 	/// "Sprite/bg01_1.png" a sprite). The manifest bundle "Android" lists every bundle with the
 	/// MD5 of its archive as its hash, so a changed bundle is downloaded again.
+	/// Each adventure script Scripts/Name.txt is the bundle "name" holding "Name.txt.bytes",
+	/// encrypted with the game's own Crypt and keys, as the game's script player reads it.
 	/// </summary>
 	public class Bundles
 	{
@@ -29,6 +31,12 @@ namespace GameServer
 
 		private readonly SortedDictionary< string, byte[] > files = new SortedDictionary< string, byte[] >( StringComparer.Ordinal );
 
+		/// <summary>
+		/// The plain files (Files/Common/BGM_SE_VC.acb is "Common/BGM_SE_VC.acb"), handed out as they are, each a
+		/// resource that the game keeps by that name in its cache folder.
+		/// </summary>
+		public readonly List< string > Plain = new List< string >();
+
 		public Bundles( string folder )
 		{
 			string root = Path.Combine( folder, "AssetBundles" );
@@ -38,13 +46,28 @@ namespace GameServer
 				string name = Path.GetFileName( dir );
 				byte[] bundle = Zip( Directory.GetFiles( dir, "*", SearchOption.AllDirectories ).ToDictionary( f => Path.GetRelativePath( dir, f ).Replace( '\\', '/' ), File.ReadAllBytes ) );
 				files[name] = bundle;
-				manifest.Append( name ).Append( ' ' ).Append( Convert.ToHexString( MD5.HashData( bundle ) ).ToLowerInvariant() ).Append( '\n' );
+			}
+			foreach( string script in Directory.Exists( Path.Combine( folder, "Scripts" ) ) ? Directory.GetFiles( Path.Combine( folder, "Scripts" ), "*.txt" ) : new string[0] )
+			{
+				byte[] text = Crypt.EncryptText( File.ReadAllText( script ), JALLELIX.JallelixProperty.CryptKey1, JALLELIX.JallelixProperty.CryptKey2 );
+				files[Path.GetFileNameWithoutExtension( script ).ToLowerInvariant()] = Zip( new Dictionary< string, byte[] > { { Path.GetFileName( script ) + ".bytes", text } } );
+			}
+			foreach( var bundle in files )
+			{
+				manifest.Append( bundle.Key ).Append( ' ' ).Append( Convert.ToHexString( MD5.HashData( bundle.Value ) ).ToLowerInvariant() ).Append( '\n' );
+			}
+			string plain = Path.Combine( folder, "Files" );
+			foreach( string file in Directory.Exists( plain ) ? Directory.GetFiles( plain, "*", SearchOption.AllDirectories ).OrderBy( f => f, StringComparer.Ordinal ) : Enumerable.Empty< string >() )
+			{
+				string name = Path.GetRelativePath( plain, file ).Replace( '\\', '/' );
+				files[name] = File.ReadAllBytes( file );
+				Plain.Add( name );
 			}
 			files[ManifestName] = Zip( new Dictionary< string, byte[] > { { "AssetBundleManifest/AssetBundleManifest", Encoding.UTF8.GetBytes( manifest.ToString() ) } } );
 		}
 
 		/// <summary>
-		/// The archive of a bundle by its name, or null.
+		/// The archive of a bundle or a plain file by its name, or null.
 		/// </summary>
 		public byte[] Get( string name )
 		{
