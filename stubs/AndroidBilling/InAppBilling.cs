@@ -41,7 +41,7 @@ namespace AndroidBilling
 		public static string mReceipt = string.Empty;
 		public static string mSignature = string.Empty;
 
-		/// <summary>A new app process: registers this class and UnityPlayer with the engine's Java bridge, with nothing set up yet.</summary>
+		/// <summary>A new app process: registers this class, UnityPlayer and the activity's class with the engine's Java bridge, with nothing set up yet.</summary>
 		public static void Register()
 		{
 			s_PublicKey = null;
@@ -55,6 +55,7 @@ namespace AndroidBilling
 			UnityPlayer.currentActivity = new Activity();
 			AndroidJavaClass.Register("com.unity.androidnative.InAppBilling", typeof(InAppBilling));
 			AndroidJavaClass.Register("com.unity3d.player.UnityPlayer", typeof(UnityPlayer));
+			AndroidJavaClass.Register("com.unity.exactivity.ExActivity", typeof(Activity));
 		}
 
 		/// <summary>For tests only: the next purchase of a product set here is paid.</summary>

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Java class com.unity3d.player.UnityPlayer: its currentActivity, which keeps the listener the game sets on it and passes it the results of the screens started for one.
+// Stand-in for Unity's Java class com.unity3d.player.UnityPlayer: its currentActivity, which keeps the listener the game sets on it and passes it the results of the screens started for one; and for the activity's class com.unity.exactivity.ExActivity, which keeps the query of a link that opened the app.
 using UnityEngine;
 
 namespace AndroidBilling
@@ -13,6 +13,25 @@ namespace AndroidBilling
 	{
 		readonly object m_ApplicationContext = new object();
 		AndroidJavaProxy m_Listener;
+		string m_DeepLinkQuery = string.Empty;
+
+		/// <summary>A link to the app was opened from outside: Android hands the activity its intent, and the activity keeps the link's query.</summary>
+		public void OpenLink(string url)
+		{
+			int query = url.IndexOf('?');
+			m_DeepLinkQuery = query < 0 ? string.Empty : url.Substring(query + 1);
+		}
+
+		/// <summary>The query of the link that opened the app; empty when none.</summary>
+		public static string GetDeepLinkQuery()
+		{
+			return UnityPlayer.currentActivity.m_DeepLinkQuery;
+		}
+
+		public static void DeleteDeepLinkQuery()
+		{
+			UnityPlayer.currentActivity.m_DeepLinkQuery = string.Empty;
+		}
 
 		public object getApplicationContext()
 		{

@@ -7,7 +7,7 @@ using Xunit;
 
 public class HomeJobsTests
 {
-	/// <summary>A new user at home once the home takes taps (its tutorial read, today's login bonus taken before).</summary>
+	/// <summary>A new user at home, its tutorial read (today's login bonus taken before), once the home takes taps or shows a dialog.</summary>
 	static GameServer.User Home(GameRun run, Action<GameServer.User> before = null)
 	{
 		DateTime now = DateTime.Now;
@@ -21,7 +21,7 @@ public class HomeJobsTests
 			}
 		});
 		GameRun.Tap(GameRun.WaitFor<TutorialDialog>().transform.Find("okButton").gameObject);
-		GameRun.StepUntil(() => GameObject.Find("MetaUI/PanelRoot/FlavorBG").activeSelf);
+		GameRun.StepUntil(() => GameObject.Find("MetaUI/PanelRoot/FlavorBG").activeSelf || UnityEngine.Object.FindObjectOfType<DialogButton>() != null);
 		return user;
 	}
 
@@ -68,6 +68,29 @@ public class HomeJobsTests
 			GameRun.Tap(GameObject.Find("HeaderFooterRoot/Root/Header/Title/BackButton"));
 			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.HomeTop && GameObject.Find("MetaUI/PanelRoot/FlavorBG").activeSelf);
 			Assert.False(GameObject.Find("MetaUI/PanelRoot/PresentBoxButton/PresentNumBase").activeSelf);
+		}
+	}
+
+	[Fact]
+	public void ASerialCodeFromALinkIsRedeemedAtHomeOnce()
+	{
+		using (GameRun run = new GameRun())
+		{
+			AndroidBilling.Activity phone = AndroidBilling.UnityPlayer.currentActivity;
+			GameServer.User user = Home(run, u => phone.OpenLink("jallelix://serial?code=WELCOME"));
+			Assert.Equal("Get deep link reward", Ok());
+			Assert.Equal(new[] { (int)RewardCategory.JallelixTicket, (int)RewardCategory.GameMoney }, user.Presents.Select(p => p.category));
+			Assert.Equal(string.Empty, AndroidBilling.Activity.GetDeepLinkQuery());
+			GameRun.StepUntil(() => GameObject.Find("MetaUI/PanelRoot/FlavorBG").activeSelf);
+
+			// The same link again: home (by way of the present box) redeems nothing and shows no dialog.
+			phone.OpenLink("jallelix://serial?code=WELCOME");
+			GameRun.Tap(GameObject.Find("MetaUI/PanelRoot/PresentBoxButton"));
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.Present && Label("PanelRoot/PresentLimitPanel/PresentLimit/PresentNumLabel") == "2/100");
+			GameRun.Tap(GameObject.Find("HeaderFooterRoot/Root/Header/Title/BackButton"));
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.HomeTop && GameObject.Find("MetaUI/PanelRoot/FlavorBG").activeSelf);
+			Assert.Equal(string.Empty, AndroidBilling.Activity.GetDeepLinkQuery());
+			Assert.Equal(2, user.Presents.Count);
 		}
 	}
 }
