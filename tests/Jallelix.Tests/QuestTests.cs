@@ -72,7 +72,21 @@ public class QuestTests
 			Assert.True(helpers[0].transform.Find("friendIconObj").gameObject.activeSelf);
 			Assert.False(helpers[1].transform.Find("friendIconObj").gameObject.activeSelf);
 			GameRun.Tap(helpers[0].gameObject);
-			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.GroupSelect);
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.GroupSelect && GameObject.Find("MetaUI/PanelRoot/GroupSelectRoot/stageTitleLabel").GetComponent<UILabel>().text != string.Empty);
+
+			// The party: the stage's name, the helper, the first deck; the sortie starts the battle on the server.
+			Assert.Equal("First steps", GameObject.Find("MetaUI/PanelRoot/GroupSelectRoot/stageTitleLabel").GetComponent<UILabel>().text);
+			Assert.Equal("Friend", GameObject.Find("MetaUI/PanelRoot/GroupSelectRoot/HelperPlate/nameLabel").GetComponent<UILabel>().text);
+			Assert.Equal("Aoi", GameObject.Find("SelectDeckController/ScrollView/Deck1").GetComponentsInChildren<SmallCardObject>().First(c => c.name == "Deck/SmallCard0").transform.Find("LabelBase/CardNameLabel").GetComponent<UILabel>().text);
+			GameRun.Tap(GameObject.Find("MetaUI/PanelRoot/GroupSelectRoot/SortieButton"));
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.Loading);
+			Assert.Equal(1, user.Battle.StageId);
+			Assert.Equal(1, user.Battle.DeckNo);
+			Assert.Equal(friend.Id, user.Battle.Helper.user_id);
+			Assert.Equal(new[] { 1001, 1002, 1003, 1004, 1001 }, user.Battle.Start.cards.Select(c => c.card.card_id));
+			// The stage's 3 stamina points are spent: full again 3 intervals of 300 seconds later.
+			Assert.Equal(run.Server.Clock().AddSeconds(3 * 300), user.StaminaFull);
+			Assert.Equal(17, SingletonMonoBehaviour<GameManager>.Instance.Player.Stamina);
 		}
 	}
 }
