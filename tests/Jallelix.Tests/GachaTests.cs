@@ -1,0 +1,98 @@
+using System;
+using System.Linq;
+using JALLELIX;
+using JALLELIX.Data;
+using UnityEngine;
+using Xunit;
+
+public class GachaTests
+{
+	/// <summary>A new user, at home with the tutorial read and the day's login bonus taken, taps the footer's gacha
+	/// button and reads the gacha's tutorial; gives the user on the server.</summary>
+	static GameServer.User EnterGacha(GameRun run, Action<GameServer.User> before = null)
+	{
+		DateTime now = DateTime.Now;
+		GameServer.User user = run.ReachHome(u =>
+		{
+			run.Server.Clock = () => now;
+			u.BonusDay = run.Server.GameDate(now);
+			if (before != null)
+			{
+				before(u);
+			}
+		});
+		GameRun.Tap(GameRun.WaitFor<TutorialDialog>().transform.Find("okButton").gameObject);
+		GameRun.StepUntil(() => GameObject.Find("MetaUI/PanelRoot/FlavorBG").activeSelf);
+		GameRun.Tap(GameObject.Find("HeaderFooterRoot/Root/Footer/GachaButton"));
+		GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.Gacha);
+		// The gacha's tutorial shows the first time.
+		TutorialDialog tutorial = GameRun.WaitFor<TutorialDialog>();
+		UILabel page = tutorial.transform.Find("pageLabel").GetComponent<UILabel>();
+		GameRun.StepUntil(() => !string.IsNullOrEmpty(page.text));
+		GameRun.Tap(tutorial.transform.Find("okButton").gameObject);
+		GameRun.StepUntil(() => tutorial == null);
+		return user;
+	}
+
+	static string Label(Component parent, string path)
+	{
+		return parent.transform.Find(path).GetComponent<UILabel>().text;
+	}
+
+	[Fact]
+	public void ATicketDrawGivesTheCardShownOnTheResult()
+	{
+		using (GameRun run = new GameRun())
+		{
+			GameServer.GachaHandlers.Seed(run.Server, 1);
+			GameServer.User user = EnterGacha(run);
+			int[] before = user.Cards.Keys.ToArray();
+			GachaResourceDispControll tickets = UnityEngine.Object.FindObjectOfType<GachaResourceDispControll>();
+			Assert.Equal("50", Label(tickets, "numberLabel"));
+			GachaContents contents = UnityEngine.Object.FindObjectOfType<GachaContents>();
+			Assert.Equal("消費　5枚", Label(contents, "m_SingleCreditLabel"));
+			Assert.Equal("消費　45枚", Label(contents, "m_MultiCreditLabel"));
+
+			// The single draw, confirmed.
+			GameRun.Tap(contents.transform.Find("m_SingleGachaButton").gameObject);
+			GameRun.StepUntil(() => UnityEngine.Object.FindObjectsOfType<DialogButton>().Length == 2);
+			GameRun.Tap(UnityEngine.Object.FindObjectsOfType<DialogButton>().First(b => b.Result == DialogManager.DIALOG_RESULT.YES).gameObject);
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.GachaMovie);
+			Assert.Equal(45, GameServer.Points.Tickets(user));
+			JALLELIX.Api.Response.Card drawn = user.Cards.Values.Single(c => !before.Contains(c.user_card_id));
+
+			// The movie: the door shows (its animator reaches the door's fade state), the player's touch opens it, the
+			// camera turns to the locker, the locker opens, and the card's dialog shows.
+			GachaMovieTouchController touch = GameRun.WaitFor<GachaMovieTouchController>();
+			Animator doors = touch.GetComponent<Animator>();
+			GameRun.StepUntil(() => doors.enabled);
+			doors.Play("FadeControll_00_BLUE");
+			// A little past the state's end, so that the door has seen its fade end.
+			GameRun.StepUntil(() => doors.GetCurrentAnimatorStateInfo(0).normalizedTime >= 1.1f);
+			UISpriteButton door = touch.transform.Find("m_TapSpriteButton").GetComponent<UISpriteButton>();
+			GameRun.Tap(door.gameObject);
+			Assert.False(door.Enable);
+			touch.SendMessage("EndDoorAnimation");
+			AnimatorControll camera = GameObject.Find("GachaMovie/m_CameraAnimator").GetComponent<AnimatorControll>();
+			GameRun.StepUntil(() => camera.Animator.enabled);
+			camera.VFXStop();
+			AnimatorControll locker = GameObject.Find("GachaMovie/m_controller/Locker1/Blue").GetComponent<AnimatorControll>();
+			GameRun.StepUntil(() => locker.Animator.enabled);
+			locker.VFXStop();
+			WeaponCardDialog card = GameRun.WaitFor<WeaponCardDialog>();
+			Assert.Equal(Master.Instance.CardTable[drawn.card_id].card_name + "を獲得しました！", Label(card, "messageLabel"));
+			GameRun.Tap(card.transform.Find("okButton").gameObject);
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.GachaResult);
+
+			// The result shows the card, which the game's card list holds; held, it opens the card's detail.
+			Assert.Equal(drawn.card_id, SingletonMonoBehaviour<GameManager>.Instance.Player.CardList[drawn.user_card_id].ID);
+			CardIconButton icon = GameRun.WaitFor<GachaResultController>().transform.Find("CardIcon1").GetComponent<CardIconButton>();
+			GameRun.StepUntil(() => icon.Data != null);
+			Assert.Equal(drawn.card_id, icon.Data.ID);
+			Assert.False(icon.transform.parent.Find("CardIcon2").gameObject.activeSelf);
+			icon.SendMessage("OnPress", true);
+			GachaResult result = UnityEngine.Object.FindObjectOfType<GachaResult>();
+			GameRun.StepUntil(() => result.NextSceneName == SceneName.CardDetail);
+		}
+	}
+}
