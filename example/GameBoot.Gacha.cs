@@ -117,14 +117,9 @@ public static partial class GameBoot
 
 	static CardIconButton GachaCardIcon(GameObject parent, string name)
 	{
-		GameObject icon = With(EngineHost.NewChild(parent, name), typeof(UISprite), "AlignmentFrame", "BulletTypeIcon", "RarityIcon", "CheckIcon", "LimitBreakIcon", "EvolutionIcon", "NewIcon", "SelectedIcon", "LockIcon", "DisableBG", "IconBG", "ReleaseKey");
-		With(With(icon, typeof(UILabel), "ValueLabel", "EquipmentLabel"), typeof(EvolutionObject), "EvolutionFrame");
-		icon.AddComponent<UISprite>();
-		icon.AddComponent<TriggerButton>();
-		icon.AddComponent<UIDragScrollView>();
-		CardIconButton button = icon.AddComponent<CardIconButton>();
-		Fill(button, 1);
-		return button;
+		GameObject icon = Object.Instantiate(CardIconButtonPrefab(), parent.transform);
+		icon.name = name;
+		return icon.GetComponent<CardIconButton>();
 	}
 
 	/// <summary>The dialog of a card drawn: the card, its rarity, the new mark and the OK button.</summary>
