@@ -50,7 +50,7 @@ public static partial class GameBoot
 		root.AddComponent<ChapterApi>();
 		HeaderFooter(root);
 		HelperSelectControll helpers = EngineHost.NewChild(root, "HelperSelectControll").AddComponent<HelperSelectControll>();
-		Set(helpers, "helperPlatePrefab", HelperPlatePrefab());
+		Set(helpers, "helperPlatePrefab", HelperPlate(EngineHost.NewPrefab("HelperPlateObj")));
 		GameObject scroll = With(EngineHost.NewChild(helpers.gameObject, "ScrollView"), typeof(UIGrid), "Grid");
 		scroll.AddComponent<UIPanel>();
 		scroll.AddComponent<UIScrollView>();
@@ -61,9 +61,9 @@ public static partial class GameBoot
 	}
 
 	/// <summary>A helper's plate: the player's name, the leader card's icon and numbers, the friend mark.</summary>
-	static GameObject HelperPlatePrefab()
+	static GameObject HelperPlate(GameObject plate)
 	{
-		GameObject plate = Prefab("HelperPlateObj", typeof(UISpriteButton));
+		plate.AddComponent<UISpriteButton>();
 		Fill(plate.AddComponent<HelperPlateObj>(), 0);
 		return plate;
 	}
@@ -75,5 +75,48 @@ public static partial class GameBoot
 		With(With(icon, typeof(UILabel), "ValueLabel", "EquipmentLabel"), typeof(EvolutionObject), "EvolutionFrame");
 		Fill(icon.AddComponent<CardIconButton>(), 0);
 		return icon;
+	}
+
+	/// <summary>The party screen: the stage's name, the chosen helper's plate, the player's decks (SelectDeckController) and the
+	/// sortie button; GroupSelect on the scene's object starts the battle.</summary>
+	static void BuildGroupSelect(GameObject root)
+	{
+		root.AddComponent<BattleApi>();
+		HeaderFooter(root);
+		GameObject group = Child(root, "MetaUI/PanelRoot/GroupSelectRoot");
+		GameObject decks = QuestDecks(group);
+		GroupSelectControll control = group.AddComponent<GroupSelectControll>();
+		Set(control, "deckSelectObj", decks);
+		Set(control, "sortieButtonObj", EngineHost.NewChild(group, "SortieButton").AddComponent<UISpriteButton>().gameObject);
+		Set(control, "helperPlateObj", HelperPlate(EngineHost.NewChild(group, "HelperPlate")));
+		Fill(control, 0);
+		Fill(root.AddComponent<GroupSelect>(), 0);
+	}
+
+	/// <summary>The decks: a page of four small cards for each deck, the radio buttons and arrows that turn the pages.</summary>
+	static GameObject QuestDecks(GameObject parent)
+	{
+		GameObject decks = EngineHost.NewChild(parent, "SelectDeckController");
+		With(decks, typeof(UISpriteButton), "SelectDeckPanel/LeftButton", "SelectDeckPanel/RightButton");
+		With(decks, typeof(UILabel), "SelectDeckPanel/DeckNumBase/DeckNum");
+		foreach (System.Type type in new[] { typeof(UIPanel), typeof(UIScrollView), typeof(UICenterOnChild) })
+		{
+			With(decks, type, "ScrollView");
+		}
+		for (int i = 1; i <= JallelixProperty.DeckNum; i++)
+		{
+			With(decks, typeof(UISpriteButton), "SelectDeckPanel/RadioButtonRoot/Grid/RadioButton" + i);
+			GameObject deck = Child(decks, "ScrollView/Deck" + i, typeof(TriggerButton));
+			With(deck, typeof(UILabel), "Deck/TotalHpBase/TotalHP");
+			foreach (System.Type type in new[] { typeof(UISprite), typeof(TweenAlpha), typeof(TweenScale), typeof(SelectFrameControl) })
+			{
+				With(deck, type, "Deck/SelectedFrame");
+			}
+			RadioButtons(deck, "Deck/TotalHpBase/ChangeTypeRoot", 2);
+			Fill(deck.AddComponent<DeckControl>(), 0);
+		}
+		RadioButtons(decks, "SelectDeckPanel/RadioButtonRoot", 0);
+		Fill(decks.AddComponent<SelectDeckController>(), 0);
+		return decks;
 	}
 }
