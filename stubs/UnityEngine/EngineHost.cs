@@ -119,6 +119,7 @@ namespace UnityEngine
 			Resources.s_Loaded.Clear();
 			PlayerPrefs.Reload();
 			Input.SetTouches();
+			GUI.s_Clicked = null;
 			Time.Reset();
 		}
 
@@ -132,6 +133,12 @@ namespace UnityEngine
 		public static void TransferEnded()
 		{
 			Interlocked.Decrement(ref s_Transfers);
+		}
+
+		/// <summary>The player clicks the immediate-mode GUI button (GUI.Button) of this text: the next one drawn is pressed.</summary>
+		public static void ClickGUIButton(string text)
+		{
+			GUI.s_Clicked = text;
 		}
 
 		/// <summary>Runs one frame.</summary>
@@ -161,6 +168,13 @@ namespace UnityEngine
 				}
 			}
 			RunCoroutines(true);
+			foreach (MonoBehaviour mb in Behaviours())
+			{
+				if (mb.m_Started && mb.isActiveAndEnabled)
+				{
+					Send(mb, "OnGUI");
+				}
+			}
 			RunDestroys();
 			RunSceneLoads();
 		}

@@ -367,10 +367,18 @@ namespace UnityEngine
 
 	public static class GUI
 	{
-		/// <summary>Nothing is drawn and nothing is clicked: the button is never pressed.</summary>
+		/// <summary>The text of the button the host has clicked (EngineHost.ClickGUIButton), until a button of that text is drawn.</summary>
+		internal static string s_Clicked;
+
+		/// <summary>Nothing is drawn; the button is pressed once when the host has clicked a button of its text.</summary>
 		public static bool Button(Rect position, string text)
 		{
-			return false;
+			if (s_Clicked == null || s_Clicked != text)
+			{
+				return false;
+			}
+			s_Clicked = null;
+			return true;
 		}
 	}
 }

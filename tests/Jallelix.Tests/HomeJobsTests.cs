@@ -93,4 +93,35 @@ public class HomeJobsTests
 			Assert.Equal(2, user.Presents.Count);
 		}
 	}
+
+	[Fact]
+	public void DebugMenuRecoversStaminaWithTicketsAndGoesHome()
+	{
+		using (GameRun run = new GameRun())
+		{
+			GameServer.User user = Home(run);
+			DateTime now = DateTime.Now;
+			run.Server.Clock = () => now;
+			user.StaminaFull = now.AddSeconds(305);
+			int tickets = user.Point.v_currency_free;
+			SingletonMonoBehaviour<GameManager>.Instance.LoadLevel(SceneName.DebugMenu);
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.DebugMenu);
+
+			EngineHost.ClickGUIButton("スタミナ回復");
+			GameRun.StepUntil(() => user.StaminaFull <= now);
+			Assert.Equal(tickets - GameServer.Catalog.PointItem(GameServer.Catalog.PointStamina).price, user.Point.v_currency_free);
+
+			// Without tickets the server refuses, and the menu stays as it was, with no dialog.
+			user.StaminaFull = now.AddSeconds(305);
+			user.Point.v_currency_free = 0;
+			EngineHost.ClickGUIButton("スタミナ回復");
+			GameRun.StepUntil(() => UnityEngine.Object.FindObjectOfType<UserApi>() != null);
+			GameRun.StepUntil(() => UnityEngine.Object.FindObjectOfType<UserApi>() == null);
+			Assert.Equal(now.AddSeconds(305), user.StaminaFull);
+			Assert.Null(UnityEngine.Object.FindObjectOfType<DialogButton>());
+
+			EngineHost.ClickGUIButton("ホームへ戻る");
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.HomeTop && GameObject.Find("MetaUI/PanelRoot/FlavorBG").activeSelf);
+		}
+	}
 }
