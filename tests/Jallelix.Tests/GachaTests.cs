@@ -54,9 +54,8 @@ public class GachaTests
 			Assert.Equal("消費　45枚", Label(contents, "m_MultiCreditLabel"));
 
 			// The single draw, confirmed.
-			GameRun.Tap(contents.transform.Find("m_SingleGachaButton").gameObject);
-			GameRun.StepUntil(() => UnityEngine.Object.FindObjectsOfType<DialogButton>().Length == 2);
-			GameRun.Tap(UnityEngine.Object.FindObjectsOfType<DialogButton>().First(b => b.Result == DialogManager.DIALOG_RESULT.YES).gameObject);
+			Assert.Equal(new[] { "ガチャする", "やめる" }, TapDraw("m_SingleGachaButton"));
+			TapDialogButton(0);
 			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.GachaMovie);
 			Assert.Equal(45, GameServer.Points.Tickets(user));
 			JALLELIX.Api.Response.Card drawn = user.Cards.Values.Single(c => !before.Contains(c.user_card_id));
@@ -93,6 +92,67 @@ public class GachaTests
 			icon.SendMessage("OnPress", true);
 			GachaResult result = UnityEngine.Object.FindObjectOfType<GachaResult>();
 			GameRun.StepUntil(() => result.NextSceneName == SceneName.CardDetail);
+		}
+	}
+
+	/// <summary>Taps a draw button of the gacha list and gives the captions of the dialog's buttons, in order.</summary>
+	static string[] TapDraw(string button)
+	{
+		GameRun.Tap(UnityEngine.Object.FindObjectOfType<GachaContents>().transform.Find(button).gameObject);
+		GameRun.StepUntil(() => UnityEngine.Object.FindObjectOfType<DialogBase>() != null);
+		return UnityEngine.Object.FindObjectOfType<DialogBase>().GetComponentsInChildren<DialogButton>().Select(b => b.transform.Find("CaptionLabel").GetComponent<UILabel>().text).ToArray();
+	}
+
+	static void TapDialogButton(int index)
+	{
+		GameRun.Tap(UnityEngine.Object.FindObjectOfType<DialogBase>().GetComponentsInChildren<DialogButton>()[index].gameObject);
+	}
+
+	[Fact]
+	public void TooFewTicketsLeadToTheShopWithoutADraw()
+	{
+		using (GameRun run = new GameRun())
+		{
+			GameServer.User user = EnterGacha(run, u => u.Point.v_currency_free = 3);
+			Assert.Equal(new[] { "ショップへ", "キャンセル" }, TapDraw("m_SingleGachaButton"));
+			TapDialogButton(0);
+			Gacha gacha = UnityEngine.Object.FindObjectOfType<Gacha>();
+			GameRun.StepUntil(() => gacha.NextSceneName == SceneName.Shop);
+			Assert.Equal(3, GameServer.Points.Tickets(user));
+			Assert.Equal(4, user.Cards.Count);
+		}
+	}
+
+	[Fact]
+	public void AFullCardBoxStopsTheDrawAndLeadsToTheOrganisation()
+	{
+		using (GameRun run = new GameRun())
+		{
+			GameServer.User user = EnterGacha(run, u => u.MaxCardNum = u.Cards.Count);
+			Assert.Equal(new[] { "ショップへ", "編成へ", "閉じる" }, TapDraw("m_SingleGachaButton"));
+			TapDialogButton(1);
+			Gacha gacha = UnityEngine.Object.FindObjectOfType<Gacha>();
+			GameRun.StepUntil(() => gacha.NextSceneName == SceneName.CardTop);
+			Assert.Equal(50, GameServer.Points.Tickets(user));
+		}
+	}
+
+	[Fact]
+	public void ADrawTheCardBoxCannotHoldIsRefusedByTheServer()
+	{
+		using (GameRun run = new GameRun())
+		{
+			// Room for one card: the game lets the ten-card draw go; the server refuses it (301), and the game tells so
+			// and stays on the list.
+			GameServer.User user = EnterGacha(run, u => u.MaxCardNum = u.Cards.Count + 1);
+			TapDraw("m_MultiGachaButton");
+			TapDialogButton(0);
+			GameRun.StepUntil(() => UnityEngine.Object.FindObjectsOfType<DialogButton>().Length == 1);
+			TapDialogButton(0);
+			GameRun.StepUntil(() => UnityEngine.Object.FindObjectOfType<DialogBase>() == null);
+			Assert.Equal(SceneName.Gacha, GameRun.ActiveScene);
+			Assert.Equal(50, GameServer.Points.Tickets(user));
+			Assert.Equal(4, user.Cards.Count);
 		}
 	}
 }
