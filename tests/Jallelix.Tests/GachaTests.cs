@@ -114,6 +114,17 @@ public class GachaTests
 		using (GameRun run = new GameRun())
 		{
 			GameServer.User user = EnterGacha(run, u => u.Point.v_currency_free = 3);
+			// The friend tab shows the friend points and the friend gacha, which waits for enough points.
+			GameRun.Tap(GameObject.Find("Gacha/m_controller/FriendTab/button"));
+			Assert.Equal("0", Label(UnityEngine.Object.FindObjectOfType<GachaResourceDispControll>(), "numberLabel"));
+			GameRun.StepUntil(() => UnityEngine.Object.FindObjectsOfType<GachaContents>().Length == 1);
+			GachaContents friend = UnityEngine.Object.FindObjectOfType<GachaContents>();
+			Assert.Equal("消費　200Pt", Label(friend, "m_SingleCreditLabel"));
+			Assert.False(friend.transform.Find("m_SingleGachaButton").GetComponent<UISpriteButton>().Enable);
+			GameRun.Tap(GameObject.Find("Gacha/m_controller/TicketTab/button"));
+			Assert.Equal("3", Label(UnityEngine.Object.FindObjectOfType<GachaResourceDispControll>(), "numberLabel"));
+			GameRun.StepUntil(() => UnityEngine.Object.FindObjectsOfType<GachaContents>().Length == 1);
+
 			Assert.Equal(new[] { "ショップへ", "キャンセル" }, TapDraw("m_SingleGachaButton"));
 			TapDialogButton(0);
 			Gacha gacha = UnityEngine.Object.FindObjectOfType<Gacha>();
