@@ -45,9 +45,8 @@ public static partial class GameBoot
 	{
 		GachaMovie movie = root.AddComponent<GachaMovie>();
 		GameObject doors = EngineHost.NewChild(root, "m_TouchController");
-		Set(doors.AddComponent<Animator>().gameObject.AddComponent<AnimatorControll>(), "isAutoDeactive", false);
 		GachaMovieTouchController touch = doors.AddComponent<GachaMovieTouchController>();
-		Set(touch, "m_AnimatorControll", doors.GetComponent<AnimatorControll>());
+		Set(touch, "m_AnimatorControll", StoppedAnimator(doors));
 		Set(touch, "m_DoorObject", Enumerable.Range(1, 3).Select(i => EngineHost.NewChild(doors, "Door" + i)).ToArray());
 		Fill(touch, 1);
 		Set(movie, "m_TouchController", touch);

@@ -60,8 +60,9 @@ public class GachaTests
 			Assert.Equal(45, GameServer.Points.Tickets(user));
 			JALLELIX.Api.Response.Card drawn = user.Cards.Values.Single(c => !before.Contains(c.user_card_id));
 
-			// The movie: the door shows (its animator reaches the door's fade state), the player's touch opens it, the
-			// camera turns to the locker, the locker opens, and the card's dialog shows.
+			// The movie: the door shows, the player's touch opens it, the camera turns to the locker, the locker opens, and
+			// the card's dialog shows. No animator controller or clip ships, so the door's fade state is played and the
+			// clips' end events are sent as they would.
 			GachaMovieTouchController touch = GameRun.WaitFor<GachaMovieTouchController>();
 			Animator doors = touch.GetComponent<Animator>();
 			GameRun.StepUntil(() => doors.enabled);
