@@ -41,10 +41,51 @@ public static partial class GameBoot
 		MenuController menu = managerObject.GetComponentInChildren<MenuController>(true);
 		Set(menu, "itemLabel", Enumerable.Range(0, 3).Select(i => EngineHost.NewChild(menu.gameObject, "ItemLabel" + i).AddComponent<UILabel>()).ToList());
 		Set(menu, "itemSprite", Enumerable.Range(0, 3).Select(i => EngineHost.NewChild(menu.gameObject, "ItemSprite" + i).AddComponent<UISprite>()).ToList());
+		foreach (AnimatorControll animated in managerObject.GetComponentsInChildren<AnimatorControll>(true))
+		{
+			animated.gameObject.AddComponent<ClipEnd>();
+		}
 		foreach (TriggerButton button in managerObject.transform.Find("PullHitAreaController").GetComponentsInChildren<TriggerButton>(true))
 		{
 			button.gameObject.AddComponent<UI2DSprite>();
 		}
+	}
+
+	/// <summary>The result of a cleared battle: its controller with the character, the rewards (a box for each drop), the
+	/// battle's targets, the next button and the helper's dialog.</summary>
+	static void BuildBattleResult(GameObject root)
+	{
+		Fill(root.AddComponent<BattleResult>(), 0);
+		GameObject result = With(EngineHost.NewChild(root, "BattleResultControll"), typeof(UILabel), "Title/Label");
+		BattleRewardControll rewards = EngineHost.NewChild(result, "rewardControll").AddComponent<BattleRewardControll>();
+		GameObject box = Prefab("RewardBox");
+		RewardBoxControll boxes = box.AddComponent<RewardBoxControll>();
+		foreach (string rank in new[] { "copperBoxPrefab", "silverBoxPrefab", "goldBoxPrefab" })
+		{
+			RewardBox opened = Prefab(rank).AddComponent<RewardBox>();
+			Set(opened, "rewardIconPrefab", RewardIconPrefab());
+			Fill(opened, 0);
+			Set(boxes, rank, opened.gameObject);
+		}
+		Set(rewards, "rewardBoxPrefab", box);
+		Fill(rewards, 0);
+		BattleTargetControll targets = EngineHost.NewChild(result, "targetControll").AddComponent<BattleTargetControll>();
+		Set(targets, "gridObj", With(targets.gameObject, typeof(UIGrid), "gridObj").transform.Find("gridObj").gameObject);
+		GameObject info = With(With(With(Prefab("TargetInfo"), typeof(UILabel), "sentenceObj"), typeof(UISprite), "starMarkObj"), typeof(TweenScale), "checkMarkObj");
+		info.transform.Find("checkMarkObj").gameObject.AddComponent<TweenAlpha>();
+		BattleTargetInfo target = info.AddComponent<BattleTargetInfo>();
+		foreach (string part in new[] { "sentenceObj", "starMarkObj", "checkMarkObj" })
+		{
+			Set(target, part, info.transform.Find(part).gameObject);
+		}
+		Fill(target, 0);
+		Set(targets, "targetInfoPrefab", info);
+		Fill(targets, 0);
+		BattleResultControll controll = result.AddComponent<BattleResultControll>();
+		Set(controll, "rewardControll", rewards);
+		Set(controll, "targetControll", targets);
+		Set(controll, "nextButtonObj", With(result, typeof(UISpriteButton), "nextButtonObj").transform.Find("nextButtonObj").gameObject);
+		Fill(controll, 0);
 	}
 
 	/// <summary>A party member's view: the card icon (a trigger button), reload count, skill count and skill button.</summary>
@@ -69,7 +110,17 @@ public static partial class GameBoot
 	/// <summary>A view that the battle loads from Resources, with its component; an animated one plays a clip of one second.</summary>
 	static GameObject BattleView(string name, Type component)
 	{
-		GameObject prefab = Prefab(name, component);
+		GameObject prefab = Prefab(name);
+		if (typeof(ParticleControll).IsAssignableFrom(component))
+		{
+			prefab.AddComponent<ParticleSystem>();
+			prefab.AddComponent<ParticlePlay>();
+		}
+		Fill(prefab.AddComponent(component), 0);
+		foreach (ParticleDrawControll particle in prefab.GetComponentsInChildren<ParticleDrawControll>(true))
+		{
+			particle.gameObject.AddComponent<ParticleSystem>();
+		}
 		if (typeof(AnimatorControll).IsAssignableFrom(component))
 		{
 			prefab.AddComponent<ClipEnd>();
@@ -97,28 +148,60 @@ public static partial class GameBoot
 	}
 }
 
-/// <summary>Stands for a prefab's animation clip (none ships): one second long, its last frame sends the end event
-/// VFXStop, as the clips of the battle's telops and views do.</summary>
-public class ClipEnd : MonoBehaviour
+/// <summary>Stands for the settings of a prefab's particle system (none ships): it plays on awake for one second.</summary>
+public class ParticlePlay : MonoBehaviour
 {
 	float played;
-	bool sent;
 
 	void OnEnable()
 	{
 		played = 0f;
-		sent = false;
+		GetComponent<ParticleSystem>().Play();
+	}
+
+	void Update()
+	{
+		played += Time.deltaTime;
+		if (played >= 1f)
+		{
+			GetComponent<ParticleSystem>().Stop();
+		}
+	}
+}
+
+/// <summary>Stands for a prefab's animation clips (none ships): each state played lasts one second, and its last frame
+/// sends the end event VFXStop, as the clips of the battle's telops and views do.</summary>
+public class ClipEnd : MonoBehaviour
+{
+	float played;
+	bool sent, wasPlaying;
+	int state;
+	float lastTime;
+
+	void OnEnable()
+	{
+		wasPlaying = false;
 	}
 
 	void Update()
 	{
 		Animator animator = GetComponent<Animator>();
-		if (animator == null || !animator.enabled)
+		bool playing = animator != null && animator.enabled;
+		if (!playing)
+		{
+			wasPlaying = false;
+			return;
+		}
+		AnimatorStateInfo info = animator.GetCurrentAnimatorStateInfo(0);
+		// A new play: the animator has just been enabled, or another state (or the same one from its start) is playing.
+		if (!wasPlaying || info.fullPathHash != state || info.normalizedTime < lastTime)
 		{
 			played = 0f;
 			sent = false;
-			return;
 		}
+		wasPlaying = true;
+		state = info.fullPathHash;
+		lastTime = info.normalizedTime;
 		played += Time.deltaTime;
 		if (!sent && played >= 1f)
 		{

@@ -50,8 +50,8 @@ namespace JALLELIX
 			}
 			else
 			{
-				// While enemies remain, the battle returns to combo counting for the next shot.
-				next = (int)BattleManager.BATTLE_PHASE.COUNT_COMBO;
+				// While enemies remain, the turn ends (through the boss skill when a boss pin is left).
+				next = (int)BattleManager.BATTLE_PHASE.BOSS_SKILL;
 			}
 
 			// 次のフェーズを参照するためにフェーズ終了を待つ.

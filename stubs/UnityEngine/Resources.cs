@@ -273,7 +273,8 @@ namespace UnityEngine
 				list.CopyTo(array, 0);
 				return array;
 			}
-			object nested = Activator.CreateInstance(type, true);
+			// As Unity does, a serializable class without a parameterless constructor is made without running one.
+			object nested = type.IsValueType || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null ? Activator.CreateInstance(type, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
 			Fill(value, nested);
 			return nested;
 		}

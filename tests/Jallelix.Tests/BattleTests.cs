@@ -56,4 +56,47 @@ public class BattleTests
 			Assert.Equal(members.Select(m => dropped.Count(a => a == (int)m.BattleCard.Card.attribute)), members.Select(m => m.ComboCount));
 		}
 	}
+
+	/// <summary>Shoots at each turn until the battle leaves the Battle scene; fails at an exception.</summary>
+	static void PlayToTheEnd(GameRun run, int maxFrames = 15000)
+	{
+		int last = -1;
+		GameRun.StepUntil(() =>
+		{
+			int phase = BattleManager.Instance != null ? BattleManager.Instance.Context.BattlePhase : -1;
+			if (phase != last && phase == (int)BattleManager.BATTLE_PHASE.PLAY_SLINGSHOT)
+			{
+				Shoot();
+			}
+			last = phase;
+			return run.Exceptions.Count > 0 || (GameRun.ActiveScene != SceneName.Battle && GameRun.ActiveScene != SceneName.Loading);
+		}, maxFrames);
+		Assert.Empty(run.Exceptions);
+	}
+
+	[Fact]
+	public void StageClearedToItsResult()
+	{
+		using (GameRun run = new GameRun())
+		{
+			GameServer.User user = run.ReachHome();
+			int cards = user.Cards.Count;
+			StartBattle(1);
+			PlayToTheEnd(run);
+
+			// Two waves and the boss beaten: the server granted the stage's money and the drops, and the result shows them.
+			Assert.Equal(SceneName.BattleResult, GameRun.ActiveScene);
+			JALLELIX.Api.Response.BattleClear clear = SingletonMonoBehaviour<GameManager>.Instance.BattleData.BattleClearData;
+			Assert.Equal(9, user.Stages[1]);
+			Assert.Null(user.Battle);
+			Assert.Equal(clear.total_money.ToString(), GameObject.Find("BattleResultControll/rewardControll/rewardMoneyLabel").GetComponent<UILabel>().text);
+			Assert.Equal(clear.drop_prize.Length, GameObject.Find("BattleResultControll/rewardControll").GetComponentsInChildren<RewardBoxControll>(true).Length);
+			Assert.Equal(cards + clear.drop_prize.Where(d => d.category == (int)RewardCategory.Card).Sum(d => d.amount), user.Cards.Count);
+			JALLELIX.Data.Player player = SingletonMonoBehaviour<GameManager>.Instance.Player;
+			Assert.Equal(user.Point.money, player.GameMoney);
+			int leader = user.Decks[0][0].user_card_id;
+			Assert.Equal(clear.total_exp, GameServer.Owned.FindCard(user, leader).exp);
+			Assert.Equal(clear.total_exp, player.CardList[leader].Exp);
+		}
+	}
 }
