@@ -27,6 +27,22 @@ public class QuestTests
 		return user;
 	}
 
+	/// <summary>Taps the open dialog's button of this result and runs frames until the game has closed it; gives its text.</summary>
+	static string TapDialog(DialogManager.DIALOG_RESULT result)
+	{
+		DialogManager.DialogInfo info = null;
+		DialogButton button = null;
+		GameRun.StepUntil(() =>
+		{
+			info = DialogManager.Instance.GetDialogInfo();
+			button = info == null || info.DialogObject == null ? null : info.DialogObject.GetComponentsInChildren<DialogButton>().FirstOrDefault(b => b.Result == result);
+			return button != null;
+		});
+		GameRun.Tap(button.gameObject);
+		GameRun.StepUntil(() => DialogManager.Instance.GetDialogInfo() != info);
+		return info.Body;
+	}
+
 	static StagePlateObj Plate(int stageId)
 	{
 		return UnityEngine.Object.FindObjectsOfType<StagePlateObj>().SingleOrDefault(p => p.ID == stageId);
@@ -87,6 +103,43 @@ public class QuestTests
 			// The stage's 3 stamina points are spent: full again 3 intervals of 300 seconds later.
 			Assert.Equal(run.Server.Clock().AddSeconds(3 * 300), user.StaminaFull);
 			Assert.Equal(17, SingletonMonoBehaviour<GameManager>.Instance.Player.Stamina);
+		}
+	}
+
+	[Fact]
+	public void WithTooLittleStaminaAStageStartsNothingAndTheDialogLeadsToTheShop()
+	{
+		using (GameRun run = new GameRun())
+		{
+			// 2 points left (18 intervals until full); the first stage costs 3.
+			GameServer.User user = EnterChapterSelect(run, u => u.StaminaFull = run.Server.Clock().AddSeconds(18 * 300));
+			DateTime full = user.StaminaFull;
+			GameRun.Tap(Plate(1).gameObject);
+			Assert.Equal("Battle retire dialog content (3)", TapDialog(DialogManager.DIALOG_RESULT.NO));
+			Assert.Equal(SceneName.ChapterSelect, GameRun.ActiveScene);
+			GameRun.Tap(Plate(1).gameObject);
+			TapDialog(DialogManager.DIALOG_RESULT.YES);
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.Shop);
+			Assert.Null(user.Battle);
+			Assert.Equal(full, user.StaminaFull);
+		}
+	}
+
+	[Fact]
+	public void TheBackButtonsLeadFromThePartyToTheHelpersAndToTheChapters()
+	{
+		using (GameRun run = new GameRun())
+		{
+			EnterChapterSelect(run);
+			GameRun.Tap(Plate(1).gameObject);
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.HelperSelect && UnityEngine.Object.FindObjectOfType<HelperPlateObj>() != null);
+			GameRun.Tap(UnityEngine.Object.FindObjectOfType<HelperPlateObj>().gameObject);
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.GroupSelect && GameObject.Find("MetaUI/PanelRoot/GroupSelectRoot/stageTitleLabel").GetComponent<UILabel>().text != string.Empty);
+			CardTests.WaitForInput();
+			GameRun.Tap(GameObject.Find("MetaUI/PanelRoot/GroupSelectRoot/backButton"));
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.HelperSelect && UnityEngine.Object.FindObjectOfType<HelperPlateObj>() != null && !GameManager.Instance.IsFade());
+			GameRun.Tap(GameObject.Find("HelperSelectControll/backButton"));
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.ChapterSelect && Plate(1) != null);
 		}
 	}
 }
