@@ -48,6 +48,44 @@ public static partial class GameBoot
 		Fill(root.AddComponent<CardTop>(), 0);
 	}
 
+	/// <summary>A deck member's card chosen from the cards of its member: the list, the card's status beside the one chosen, the card.</summary>
+	static void BuildCardSelect(GameObject root)
+	{
+		HeaderFooter(root);
+		GameObject select = Child(root, "MetaUI/PanelRoot/CardSelectRoot");
+		foreach (string label in new[] { "AttackTitleLabel/AttackCurrentLabel", "AttackTitleLabel/AttackNewtLabel", "HPTitleLabel/HPCurrentLabel", "HPTitleLabel/HPNewtLabel", "SkillNameTitleLabel/SkillNameCurrentLabel", "SkillNameTitleLabel/SkillNameNewLabel", "SkillNameTitleLabel/SkillTextCurrentLabel", "SkillNameTitleLabel/SkillTextNewLabel" })
+		{
+			With(select, typeof(UILabel), "StatusRoot/" + label);
+		}
+		With(select, typeof(UISprite), "StatusRoot/BulletTypeTitleLabel/BulletTypeCurrent", "StatusRoot/BulletTypeTitleLabel/BulletTypeNew");
+		With(select, typeof(UISpriteButton), "SelectButton", "CardListRoot/SortButton");
+		CardIconList(select, "CardListRoot/ScrollView");
+		BigCard(root, "MetaUI/PanelRoot/Card");
+		Fill(select.AddComponent<CardSelectRootController>(), 0);
+		Fill(root.AddComponent<CardSelect>(), 0);
+	}
+
+	/// <summary>A scroll view at the path holding a card icon list (ListBase, its grid and the selection frame).</summary>
+	static CardIconListControl CardIconList(GameObject parent, string path)
+	{
+		GameObject view = Child(parent, path, typeof(UIPanel), typeof(UIScrollView));
+		GameObject list = Child(view, "ListBase", typeof(UIWidget));
+		Child(list, "Grid", typeof(UIGrid));
+		Child(list, "SelectedFrame", typeof(UISprite), typeof(TweenAlpha), typeof(TweenScale), typeof(SelectFrameControl));
+		CardIconListControl control = list.AddComponent<CardIconListControl>();
+		Set(control, "grid", list.transform.Find("Grid").GetComponent<UIGrid>());
+		Fill(control, 0);
+		return control;
+	}
+
+	/// <summary>A card shown large, with its sprite, its rarity effects and the animator of its in and out.</summary>
+	static CardObject BigCard(GameObject root, string path)
+	{
+		GameObject card = Child(root, path, typeof(UI2DSprite), typeof(Animator), typeof(AnimatorControll));
+		With(card, null, "EffectRoot/Effect_SR", "EffectRoot/Effect_SSR");
+		return card.AddComponent<CardObject>();
+	}
+
 	/// <summary>The object at the path under the parent (made where missing), with the components added.</summary>
 	static GameObject Child(GameObject parent, string path, params Type[] components)
 	{

@@ -23,10 +23,11 @@ namespace GameServer
 		public const int MaxFriendNum = 30;
 		public const int Stamina = 20;			// when the UserStatusMaster table has no row for the level
 		/// <summary>
-		/// The starting cards (card_id), of four different members: the first four make every deck in
-		/// this order, the first leads.
+		/// The starting cards (card_id): the first four, of four different members, make every deck
+		/// in this order, the first leads; the others wait in the card list (a second card of the
+		/// first two members, builder materials).
 		/// </summary>
-		public static readonly int[] Cards = { 1001, 1002, 1003, 1004 };
+		public static readonly int[] Cards = { 1001, 1002, 1003, 1004, 1005, 1006, 9001, 9001, 9002 };
 		/// <summary>
 		/// The starting items as item_id, num.
 		/// </summary>
