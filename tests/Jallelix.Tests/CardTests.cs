@@ -63,7 +63,7 @@ public class CardTests
 			GameRun.Tap(GameObject.Find("MetaUI/PanelRoot/ButtonsRoot/FormationButton"));
 			GameRun.Tap(DeckCard(1, 0).transform.Find("LabelBase").gameObject);
 			AnimatorControll card = GameRun.WaitFor<CardSelectRootController>().transform.parent.Find("Card").GetComponent<AnimatorControll>();
-			try { EndClip(card); } catch { foreach (string e in run.Exceptions) Console.WriteLine("DBG " + e); Console.WriteLine("DBG " + card.gameObject.activeSelf + " " + card.GetComponent<CardObject>().IsLoadComplete); throw; }
+			EndClip(card);
 			// The list holds the equipped card first, then the member's other card.
 			GameObject other = GameObject.Find("ListBase/Grid/CardIconButton1");
 			Assert.Equal(1005, other.GetComponent<CardIconButton>().Data.ID);
