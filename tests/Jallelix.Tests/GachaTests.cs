@@ -119,7 +119,7 @@ public class GachaTests
 			Gacha gacha = UnityEngine.Object.FindObjectOfType<Gacha>();
 			GameRun.StepUntil(() => gacha.NextSceneName == SceneName.Shop);
 			Assert.Equal(3, GameServer.Points.Tickets(user));
-			Assert.Equal(4, user.Cards.Count);
+			Assert.Equal(GameServer.Start.Cards.Length, user.Cards.Count);
 		}
 	}
 
@@ -152,7 +152,7 @@ public class GachaTests
 			GameRun.StepUntil(() => UnityEngine.Object.FindObjectOfType<DialogBase>() == null);
 			Assert.Equal(SceneName.Gacha, GameRun.ActiveScene);
 			Assert.Equal(50, GameServer.Points.Tickets(user));
-			Assert.Equal(4, user.Cards.Count);
+			Assert.Equal(GameServer.Start.Cards.Length, user.Cards.Count);
 		}
 	}
 }
