@@ -133,4 +133,113 @@ public static partial class GameBoot
 	{
 		return Prefab("JallelixTouch", typeof(ParticleSystem), typeof(ParticleDrawControll));
 	}
+	/// <summary>A button child with the sprite button the code sets taps on.</summary>
+	static GameObject Button(GameObject parent, string name)
+	{
+		return With(parent, typeof(UISpriteButton), name).transform.Find(name).gameObject;
+	}
+
+	/// <summary>The episode selection: the character list with its Live2D character, the menu (episodes, profile, costumes),
+	/// the episode list with its plates, the profile and the costume change, each pointing at the others as the scene does.</summary>
+	static void BuildEpisodeSelect(GameObject root)
+	{
+		root.AddComponent<EpisodeApi>();
+		root.AddComponent<UserApi>();
+		HeaderFooter(root);
+		EngineHost.NewChild(root, "Live2DModelController").AddComponent<Live2DModelController>();
+		GameObject live2D = EngineHost.NewChild(root, "Live2DTexture");
+		live2D.AddComponent<UITexture>();
+		live2D.AddComponent<ImageTexture>();
+		EpisodeSelect select = root.AddComponent<EpisodeSelect>();
+		GameObject menu = EngineHost.NewChild(root, "EpisodeMenu");
+		GameObject characters = EngineHost.NewChild(root, "CharacterList");
+		GameObject list = EngineHost.NewChild(root, "EpisodeList");
+		GameObject profile = EngineHost.NewChild(root, "CharacterProfile");
+		GameObject costumes = EngineHost.NewChild(root, "CostumeChange");
+		GameObject left = Button(root, "LeftButton");
+		GameObject right = Button(root, "RightButton");
+
+		CharacterSelectControll characterSelect = characters.AddComponent<CharacterSelectControll>();
+		Set(characterSelect, "iconRoot", With(characters, typeof(UIGrid), "IconRoot").transform.Find("IconRoot").gameObject);
+		Set(characterSelect, "leftButton", left.GetComponent<UISpriteButton>());
+		Set(characterSelect, "rightButton", right.GetComponent<UISpriteButton>());
+		GameObject icon = Prefab("CharacterSelectIcon", typeof(UISpriteButton), typeof(TweenScale), typeof(CharacterSelectIcon));
+		Set(characterSelect, "iconPrefab", icon);
+		Fill(icon.GetComponent<CharacterSelectIcon>(), 0);
+		Set(characterSelect, "live2DTexture", live2D);
+		Set(characterSelect, "loadingPrefab", Prefab("Loading"));
+		Fill(characterSelect, 0);
+
+		EpisodeMenuControll menuControll = menu.AddComponent<EpisodeMenuControll>();
+		Set(menuControll, "episodeSelect", select);
+		Set(menuControll, "episodeListObj", list);
+		Set(menuControll, "characterListObj", characters);
+		Set(menuControll, "profileObj", profile);
+		Set(menuControll, "dressListObj", costumes);
+		Set(menuControll, "leftButton", left);
+		Set(menuControll, "rightButton", right);
+		Fill(menuControll, 0);
+
+		EpisodeListControll listControll = list.AddComponent<EpisodeListControll>();
+		Set(listControll, "episodeSelect", select);
+		Set(listControll, "episodeMenu", menu);
+		GameObject plate = Prefab("EpisodePlate", typeof(UISpriteButton), typeof(EpisodePlateObj));
+		Set(plate.GetComponent<EpisodePlateObj>(), "spriteButton", plate.GetComponent<UISpriteButton>());
+		Fill(plate.GetComponent<EpisodePlateObj>(), 0);
+		Set(listControll, "episodePlatePrefab", plate);
+		GameObject scroll = With(With(list, typeof(UIPanel), "ScrollView"), typeof(UIScrollView), "ScrollView").transform.Find("ScrollView").gameObject;
+		scroll.AddComponent<ScrollListControl>();
+		Set(listControll, "scrollView", scroll.GetComponent<UIScrollView>());
+		Set(listControll, "gridObj", With(scroll, typeof(UIGrid), "Grid").transform.Find("Grid").gameObject);
+		Set(listControll, "characterListObj", characters);
+		Fill(listControll, 0);
+
+		CharacterProfile profileControll = profile.AddComponent<CharacterProfile>();
+		Set(profileControll, "episodeMenu", menu);
+		Set(profileControll, "characterSelectControll", characterSelect);
+		Fill(profileControll, 0);
+
+		CostumeChangeControll costumeControll = costumes.AddComponent<CostumeChangeControll>();
+		Set(costumeControll, "episodeSelect", select);
+		Set(costumeControll, "episodeMenu", menu);
+		Set(costumeControll, "characterSelectControll", characterSelect);
+		Set(costumeControll, "live2DTexture", live2D);
+		Set(costumeControll, "costumeIconPrefab", Prefab("CostumeIcon", typeof(UISpriteButton), typeof(CostumeIconObj)));
+		GameObject costumeScroll = With(With(costumes, typeof(UIPanel), "ScrollView"), typeof(UIScrollView), "ScrollView").transform.Find("ScrollView").gameObject;
+		costumeScroll.AddComponent<ScrollListControl>();
+		With(costumeScroll, typeof(UIGrid), "Grid");
+		Set(costumeControll, "gridObj", costumeScroll);
+		Fill(costumeControll, 0);
+
+		Set(select, "live2DTexture", live2D);
+		Set(select, "episodeListControll", listControll);
+		Set(select, "episodeMenuControll", menuControll);
+		Set(select, "costumeChangeControll", costumeControll);
+		Fill(select, 0);
+		foreach (GameObject panel in new[] { menu, list, profile, costumes })
+		{
+			panel.SetActive(false);
+		}
+	}
+
+	/// <summary>The episode's result: the stamp, the rewards' window, the character, and the screen the player taps to go on.</summary>
+	static void BuildEpisodeResult(GameObject root)
+	{
+		EngineHost.NewChild(root, "Live2DModelController").AddComponent<Live2DModelController>();
+		EpisodeResultControll controll = EngineHost.NewChild(root, "EpisodeResultControll").AddComponent<EpisodeResultControll>();
+		Set(controll, "stampPrefabList", new List<GameObject> { Prefab("StampGood", typeof(UISprite), typeof(TweenAlpha)), Prefab("StampVeryGood", typeof(UISprite), typeof(TweenColor)) });
+		Set(controll, "rewardIconPrefab", RewardIconPrefab());
+		GameObject present = EngineHost.NewChild(controll.gameObject, "presentRootObj");
+		Set(controll, "presentRootObj", present);
+		Set(controll, "presentGridObj", With(present, typeof(UIGrid), "Grid").transform.Find("Grid").gameObject);
+		GameObject live2D = EngineHost.NewChild(controll.gameObject, "live2DTexture");
+		live2D.AddComponent<UITexture>();
+		live2D.AddComponent<ImageTexture>();
+		Set(controll, "live2DTexture", live2D);
+		Fill(controll, 0);
+		// The screen's button sends its taps to the result (the scene's click event).
+		GameObject screen = EngineHost.NewChild(root, "TapScreen");
+		screen.AddComponent<TriggerButton>().SetTapEvent(sender => controll.TapEvent());
+		root.AddComponent<EpisodeResult>();
+	}
 }

@@ -10,6 +10,13 @@ namespace GameServer
 {
 	public static class EpisodeHandlers
 	{
+		/// <summary>
+		/// An episode's status, as the game's episode plates read it (EpisodePlateObj.STATUS): open and
+		/// not played, played, cleared; Playing while the user is in it.
+		/// </summary>
+		public const int New = 1;
+		public const int Played = 2;
+		public const int Cleared = 8;
 		public const int Playing = 10;
 
 		public static void Register( Routes r )
@@ -30,7 +37,7 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// The open episodes by member; new_episode_flg when one of them is not cleared yet.
+		/// The open episodes by member; new_episode_flg when one of them is not played yet.
 		/// </summary>
 		private static object List( Call c )
 		{
@@ -42,7 +49,7 @@ namespace GameServer
 				var member = new UserMemberEpisode();
 				member.member_id = g.Key;
 				member.episodes = g.OrderBy( e => e.episode_no ).Select( e => View( u, e.episode_id ) ).ToArray();
-				member.new_episode_flg = member.episodes.Any( e => e.status == 0 ) ? 1 : 0;
+				member.new_episode_flg = member.episodes.Any( e => e.status == New ) ? 1 : 0;
 				return member;
 			} ).ToArray();
 			return list;
@@ -73,7 +80,7 @@ namespace GameServer
 			Stamina.Use( c, u, episode.use_stamina );
 			if( u.EpisodeId != 0 && u.Episodes[u.EpisodeId] == Playing )
 			{
-				u.Episodes[u.EpisodeId] = 0;
+				u.Episodes[u.EpisodeId] = Played;
 			}
 			u.Episodes[episode.episode_id] = Playing;
 			u.EpisodeId = episode.episode_id;
@@ -83,7 +90,7 @@ namespace GameServer
 			return start;
 		}
 
-		private static EpisodeMaster Played( Call c )
+		private static EpisodeMaster EndPlay( Call c )
 		{
 			EpisodeMaster episode = Episode( c );
 			if( c.User.EpisodeId != episode.episode_id )
@@ -101,14 +108,14 @@ namespace GameServer
 		private static object Result( Call c )
 		{
 			User u = c.User;
-			EpisodeMaster episode = Played( c );
+			EpisodeMaster episode = EndPlay( c );
 			int point = c.Read< Req.UserEpisodeResult >().point;
 			var result = new UserEpisodeResult();
 			var prizes = new List< UserEpisodePrize >();
 			if( point >= Catalog.EpisodeClearPoint )
 			{
 				result.result = 0;
-				u.Episodes[episode.episode_id] = 1;
+				u.Episodes[episode.episode_id] = Cleared;
 				u.Count( Catalog.CountEpisodeClear );
 				prizes.Add( Give( c, u, (int)RewardCategory.GoodFeel, episode.member_id, point, 0 ) );
 				EpisodeMaster next = c.Master.Rows< EpisodeMaster >().Where( e => e.member_id == episode.member_id && e.episode_no > episode.episode_no ).OrderBy( e => e.episode_no ).FirstOrDefault();
@@ -120,7 +127,7 @@ namespace GameServer
 			else
 			{
 				result.result = 1;
-				u.Episodes[episode.episode_id] = 0;
+				u.Episodes[episode.episode_id] = Played;
 			}
 			result.user_episode_prizes = prizes.ToArray();
 			result.user = Views.UserData( c, u );
@@ -143,8 +150,8 @@ namespace GameServer
 
 		private static object Retire( Call c )
 		{
-			EpisodeMaster episode = Played( c );
-			c.User.Episodes[episode.episode_id] = 0;
+			EpisodeMaster episode = EndPlay( c );
+			c.User.Episodes[episode.episode_id] = Played;
 			return Views.UserData( c, c.User );
 		}
 

@@ -214,7 +214,7 @@ namespace GameServer
 			case RewardCategory.EpisodeUnLock:
 				if( !u.Episodes.ContainsKey( value ) )
 				{
-					u.Episodes[value] = 0;
+					u.Episodes[value] = EpisodeHandlers.New;
 				}
 				break;
 			default:

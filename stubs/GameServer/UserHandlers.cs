@@ -143,7 +143,7 @@ namespace GameServer
 			home.news = Catalog.News.Select( text => { var news = new News(); news.content = text; return news; } ).ToArray();
 			home.event_marks = new EventMark[0];
 			home.mission_count = MissionHandlers.Missions( c, u ).Count( m => m.status == MissionHandlers.Done );
-			home.episode_count = u.Episodes.Count( e => e.Value == 0 );
+			home.episode_count = u.Episodes.Count( e => e.Value == EpisodeHandlers.New );
 			home.friend_requested_count = u.FriendRequests.Count;
 			home.event_chapter_count = 0;
 			home.serif = Serif( c, u );

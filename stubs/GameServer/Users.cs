@@ -213,7 +213,7 @@ namespace GameServer
 			}
 			foreach( EpisodeMaster episode in master.Rows< EpisodeMaster >().Where( e => e.episode_no == 1 ) )
 			{
-				user.Episodes[episode.episode_id] = 0;
+				user.Episodes[episode.episode_id] = EpisodeHandlers.New;
 			}
 			foreach( int[] item in Start.Items )
 			{

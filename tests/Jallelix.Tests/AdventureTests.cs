@@ -33,7 +33,8 @@ public class AdventureTests
 	{
 		GameObject text = null;
 		GameRun.StepUntil(() => (text = FindChoice(choice)) != null);
-		for (int i = 0; i < 5; i++)
+		// The choices slide in for up to 0.55 s; the script takes a touch once the last has arrived.
+		for (int i = 0; i < 40; i++)
 		{
 			EngineHost.Step();
 		}
@@ -101,6 +102,81 @@ public class AdventureTests
 			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.BattleTutorialStart, 3000);
 			GameServer.User user = run.Server.Store.Find(LocalSave.GetString(LocalSaveKey.UUID));
 			Assert.Contains(SingletonMonoBehaviour<TutorialManager>.Instance.GetTutorialID("opening"), user.Tutorials);
+		}
+	}
+
+	/// <summary>Taps the button of the open dialog that gives this result; gives the dialog's text.</summary>
+	static string TapDialog(DialogManager.DIALOG_RESULT result)
+	{
+		DialogManager.DialogInfo info = null;
+		DialogButton button = null;
+		GameRun.StepUntil(() =>
+		{
+			info = SingletonMonoBehaviour<DialogManager>.Instance.GetDialogInfo();
+			DialogBase dialog = info != null && info.DialogObject != null ? info.DialogObject.GetComponent<DialogBase>() : null;
+			button = dialog == null || dialog.IsFinished ? null : System.Linq.Enumerable.FirstOrDefault(dialog.GetComponentsInChildren<DialogButton>(), b => b.Result == result);
+			return button != null;
+		});
+		GameRun.Tap(button.gameObject);
+		GameRun.StepUntil(() => SingletonMonoBehaviour<DialogManager>.Instance.GetDialogInfo() != info);
+		return info.Body;
+	}
+
+	/// <summary>From the ready home, the episode button, then the menu's episode button: runs until the plate of the
+	/// episode shows, and taps it.</summary>
+	static void TapEpisodePlate(int episodeId)
+	{
+		GameRun.Tap(GameObject.Find("MetaUI/PanelRoot/EpisodeButton"));
+		GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.EpisodeSelect && GameObject.Find("EpisodeMenu") != null && !SingletonMonoBehaviour<GameManager>.Instance.IsFade());
+		GameRun.Tap(GameObject.Find("EpisodeMenu/episodeButton"));
+		EpisodePlateObj plate = null;
+		GameRun.StepUntil(() => (plate = System.Linq.Enumerable.FirstOrDefault(Object.FindObjectsOfType<EpisodePlateObj>(), p => p.EpisodeID == episodeId)) != null);
+		GameRun.Tap(plate.gameObject);
+	}
+
+	[Fact]
+	public void AnEpisodeFromTheHomeButtonToItsResultWithItsRewardKept()
+	{
+		using (GameRun run = new GameRun())
+		{
+			GameServer.User user = MenuTests.ReachReadyHome(run);
+			TapEpisodePlate(11);
+			Assert.Equal("Stamina consumption confirmation content (5)", TapDialog(DialogManager.DIALOG_RESULT.YES));
+			// The server has started the episode for its stamina, and the game plays the episode's script.
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.Episode, 5000);
+			Assert.Equal(11, user.EpisodeId);
+			Assert.Equal(15, SingletonMonoBehaviour<GameManager>.Instance.Player.Stamina);
+			// The episode's insert title shows its number and title (its animation ends with the event the clip would send).
+			ScenarioScriptsAdventure engine = GameRun.WaitFor<ScenarioScriptsAdventure>();
+			InsertTitle title = engine.UIController.InsertTitle;
+			Transform titleLabel = null;
+			GameRun.StepUntil(() => (titleLabel = title.transform.Find("InsertTitle(Clone)/EpisodeTitleLabel")) != null && titleLabel.GetComponent<UILabel>().text != string.Empty);
+			Assert.Equal("Aoi episode 1", titleLabel.GetComponent<UILabel>().text);
+			title.GetComponentInChildren<AnimatorControll>().SendMessage("VFXStop");
+			// The script's tutorial page, once.
+			GameRun.Tap(GameRun.WaitFor<TutorialDialog>().transform.Find("okButton").gameObject);
+			Assert.Equal("Beni: Aoi, someone came to see you.", Read());
+			Assert.Equal("card_1002_1", Part(AdventureObjectName.Chr_NGUI_1_Image).GetComponent<UI2DSprite>().sprite2D.name);
+			// The choice worth 30 points.
+			Choose("Flowers");
+			Assert.Equal("card_1001_1", Part(AdventureObjectName.Chr_NGUI_2_Image).GetComponent<UI2DSprite>().sprite2D.name);
+			Assert.Equal("Aoi: Flowers! They are lovely.", Read());
+			// The end: the server takes the points, the result shows what it granted.
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.EpisodeResult, 5000);
+			Assert.Equal(0, user.EpisodeId);
+			Assert.Equal(30, System.Linq.Enumerable.First(user.Members, m => m.member_id == 1).feeling);
+			Assert.Equal(GameServer.EpisodeHandlers.Cleared, user.Episodes[11]);
+			Assert.Equal(GameServer.EpisodeHandlers.New, user.Episodes[12]);
+			// The result: the episode's title, and the feeling-up and the next episode opened, as reward icons.
+			EpisodeResultControll result = GameRun.WaitFor<EpisodeResultControll>();
+			Assert.Equal("Aoi episode 1", result.transform.Find("titleLabel").GetComponent<UILabel>().text);
+			Assert.Equal(2, result.transform.Find("presentRootObj/Grid").childCount);
+			GameRun.StepUntil(() => result.transform.Find("nextButtonObj").gameObject.activeSelf, 5000);
+			GameRun.Tap(GameObject.Find("TapScreen"));
+			// Back to the episode selection, where the episode the reward opened has its plate.
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.EpisodeSelect && GameObject.Find("EpisodeMenu") != null && !SingletonMonoBehaviour<GameManager>.Instance.IsFade(), 5000);
+			GameRun.Tap(GameObject.Find("EpisodeMenu/episodeButton"));
+			GameRun.StepUntil(() => System.Linq.Enumerable.Any(Object.FindObjectsOfType<EpisodePlateObj>(), p => p.EpisodeID == 12));
 		}
 	}
 }
