@@ -95,7 +95,10 @@ public class QuestTests
 			Assert.Equal("Friend", GameObject.Find("MetaUI/PanelRoot/GroupSelectRoot/HelperPlate/nameLabel").GetComponent<UILabel>().text);
 			Assert.Equal("Aoi", GameObject.Find("SelectDeckController/ScrollView/Deck1").GetComponentsInChildren<SmallCardObject>().First(c => c.name == "Deck/SmallCard0").transform.Find("LabelBase/CardNameLabel").GetComponent<UILabel>().text);
 			GameRun.Tap(GameObject.Find("MetaUI/PanelRoot/GroupSelectRoot/SortieButton"));
+			// Loading with the battle's loader, then the battle's scene: the frames stop as soon as it is active.
 			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.Loading);
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.Battle);
+			Assert.Equal(1, SingletonMonoBehaviour<GameManager>.Instance.BattleData.BattleStartData.stage_id);
 			Assert.Equal(1, user.Battle.StageId);
 			Assert.Equal(1, user.Battle.DeckNo);
 			Assert.Equal(friend.Id, user.Battle.Helper.user_id);
