@@ -145,4 +145,24 @@ public class QuestTests
 			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.ChapterSelect && Plate(1) != null);
 		}
 	}
+
+	[Fact]
+	public void AStoryStageGoesToItsEpisodeBeforeTheBattle()
+	{
+		using (GameRun run = new GameRun())
+		{
+			GameServer.User user = EnterChapterSelect(run, u => u.Stages[1] = u.Stages[2] = u.Stages[3] = 9);
+			// The second chapter's stage has an opening story.
+			GameRun.Tap(GameObject.Find("ChapterControll/rightButton"));
+			GameRun.StepUntil(() => GameManager.Instance.Player.SelectedChapterID == 2 && !GameObject.Find("ChapterControll/touchDetect").activeSelf);
+			GameRun.Tap(Plate(4).gameObject);
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.HelperSelect && UnityEngine.Object.FindObjectOfType<HelperPlateObj>() != null);
+			GameRun.Tap(UnityEngine.Object.FindObjectOfType<HelperPlateObj>().gameObject);
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.GroupSelect && GameObject.Find("MetaUI/PanelRoot/GroupSelectRoot/stageTitleLabel").GetComponent<UILabel>().text == "The prologue");
+			GameRun.Tap(GameObject.Find("MetaUI/PanelRoot/GroupSelectRoot/SortieButton"));
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.Loading);
+			Assert.Equal(SceneName.Episode, GameManager.Instance.LoadingNextSceneName);
+			Assert.Equal(4, user.Battle.StageId);
+		}
+	}
 }
