@@ -12,12 +12,12 @@ namespace GameServer
 	public static class MissionHandlers
 	{
 		/// <summary>
-		/// Mission.status: 1 running; 2 reached, prize not taken (MissionInfoPlate shows any status
-		/// but 1 as ready to take). Missions whose prize is taken, or whose prerequisite's prize is
-		/// not taken yet, are not listed.
+		/// Mission.status, as MissionInfoPlate.STATUS names them: 1 running; 9 reached, prize not
+		/// taken (the list opens its reward view for 9 only). Missions whose prize is taken, or whose
+		/// prerequisite's prize is not taken yet, are not listed.
 		/// </summary>
 		public const int Running = 1;
-		public const int Done = 2;
+		public const int Done = 9;
 
 		public static void Register( Routes r )
 		{

@@ -124,4 +124,61 @@ public class HomeJobsTests
 			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.HomeTop && GameObject.Find("MetaUI/PanelRoot/FlavorBG").activeSelf);
 		}
 	}
+
+	/// <summary>Taps the home's mission button; gives the plates of the chosen member's missions once they show.</summary>
+	static MissionInfoPlate[] Missions()
+	{
+		GameRun.Tap(GameObject.Find("MetaUI/PanelRoot/MissionButton"));
+		GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.Mission && UnityEngine.Object.FindObjectsOfType<MissionInfoPlate>().Length > 0 && !SingletonMonoBehaviour<GameManager>.Instance.IsFade());
+		return UnityEngine.Object.FindObjectsOfType<MissionInfoPlate>();
+	}
+
+	/// <summary>A part of the mission scene, shown or not.</summary>
+	static GameObject InMission(string path)
+	{
+		return GameObject.Find(SceneName.Mission).transform.Find(path).gameObject;
+	}
+
+	[Fact]
+	public void AMissionDoneGivesItsRewardAndTheMembersRankUp()
+	{
+		using (GameRun run = new GameRun())
+		{
+			GameServer.User user = Home(run, u => u.Members.First(m => m.member_id == 1).feeling = 45);
+			// Aoi's mission, a stage to clear, is not done: its plate opens its detail and nothing is given.
+			MissionInfoPlate plate = Missions().Single();
+			GameRun.Tap(GameRun.WaitFor<TutorialDialog>().transform.Find("okButton").gameObject);
+			GameRun.StepUntil(() => UnityEngine.Object.FindObjectOfType<TutorialDialog>() == null);
+			Assert.Equal("0/1", plate.transform.Find("progressLabel").GetComponent<UILabel>().text);
+			GameRun.Tap(plate.transform.Find("plateButton").gameObject);
+			GameObject detail = InMission("MissionDetail");
+			GameRun.StepUntil(() => detail.activeSelf);
+			Assert.Equal("Clear any stage once.", detail.transform.Find("targetLabel").GetComponent<UILabel>().text);
+			Assert.Empty(user.MissionsTaken);
+
+			// Once a stage is cleared, the mission is done: its reward is received.
+			GameRun.Tap(InMission("MissionList/backButton"));
+			GameRun.StepUntil(() => InMission("MissionList").activeSelf && !detail.activeSelf);
+			user.Count(GameServer.Catalog.CountStageClear);
+			GameRun.Tap(InMission("MissionList/backButton"));
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.HomeTop && GameObject.Find("MetaUI/PanelRoot/FlavorBG").activeSelf);
+			plate = Missions().Single();
+			Assert.Equal("1/1", plate.transform.Find("progressLabel").GetComponent<UILabel>().text);
+			GameRun.Tap(plate.transform.Find("plateButton").gameObject);
+			GameObject receive = InMission("RewardReceive");
+			GameRun.StepUntil(() => receive.activeSelf);
+			int money = user.Point.money;
+			GameRun.Tap(receive.transform.Find("okButton").gameObject);
+			GameRun.WaitFor<RewardIconDialog>();
+			Assert.Contains(1, user.MissionsTaken);
+			Assert.Equal(money + 1000, user.Point.money);
+			Ok();
+			// Aoi's fondness reaches rank 2: the rank-up dialog.
+			MissionRankUpDialog rankUp = GameRun.WaitFor<MissionRankUpDialog>();
+			Assert.Equal(2, SingletonMonoBehaviour<GameManager>.Instance.Player.MemberList[1].Rank);
+			GameRun.Tap(rankUp.transform.Find("okButton").gameObject);
+			GameRun.StepUntil(() => UnityEngine.Object.FindObjectsOfType<MissionInfoPlate>().Length == 0 && !receive.activeSelf);
+			Assert.Equal(money + 1000, SingletonMonoBehaviour<GameManager>.Instance.Player.GameMoney);
+		}
+	}
 }
