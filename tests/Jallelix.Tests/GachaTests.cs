@@ -60,8 +60,9 @@ public class GachaTests
 			Assert.Equal(45, GameServer.Points.Tickets(user));
 			JALLELIX.Api.Response.Card drawn = user.Cards.Values.Single(c => !before.Contains(c.user_card_id));
 
-			// The movie: the door shows (its animator reaches the door's fade state), the player's touch opens it, the
-			// camera turns to the locker, the locker opens, and the card's dialog shows.
+			// The movie: the door shows, the player's touch opens it, the camera turns to the locker, the locker opens, and
+			// the card's dialog shows. No animator controller or clip ships, so the door's fade state is played and the
+			// clips' end events are sent as they would.
 			GachaMovieTouchController touch = GameRun.WaitFor<GachaMovieTouchController>();
 			Animator doors = touch.GetComponent<Animator>();
 			GameRun.StepUntil(() => doors.enabled);
@@ -114,12 +115,23 @@ public class GachaTests
 		using (GameRun run = new GameRun())
 		{
 			GameServer.User user = EnterGacha(run, u => u.Point.v_currency_free = 3);
+			// The friend tab shows the friend points and the friend gacha, which waits for enough points.
+			GameRun.Tap(GameObject.Find("Gacha/m_controller/FriendTab/button"));
+			Assert.Equal("0", Label(UnityEngine.Object.FindObjectOfType<GachaResourceDispControll>(), "numberLabel"));
+			GameRun.StepUntil(() => UnityEngine.Object.FindObjectsOfType<GachaContents>().Length == 1);
+			GachaContents friend = UnityEngine.Object.FindObjectOfType<GachaContents>();
+			Assert.Equal("消費　200Pt", Label(friend, "m_SingleCreditLabel"));
+			Assert.False(friend.transform.Find("m_SingleGachaButton").GetComponent<UISpriteButton>().Enable);
+			GameRun.Tap(GameObject.Find("Gacha/m_controller/TicketTab/button"));
+			Assert.Equal("3", Label(UnityEngine.Object.FindObjectOfType<GachaResourceDispControll>(), "numberLabel"));
+			GameRun.StepUntil(() => UnityEngine.Object.FindObjectsOfType<GachaContents>().Length == 1);
+
 			Assert.Equal(new[] { "ショップへ", "キャンセル" }, TapDraw("m_SingleGachaButton"));
 			TapDialogButton(0);
 			Gacha gacha = UnityEngine.Object.FindObjectOfType<Gacha>();
 			GameRun.StepUntil(() => gacha.NextSceneName == SceneName.Shop);
 			Assert.Equal(3, GameServer.Points.Tickets(user));
-			Assert.Equal(4, user.Cards.Count);
+			Assert.Equal(GameServer.Start.Cards.Length, user.Cards.Count);
 		}
 	}
 
@@ -152,7 +164,7 @@ public class GachaTests
 			GameRun.StepUntil(() => UnityEngine.Object.FindObjectOfType<DialogBase>() == null);
 			Assert.Equal(SceneName.Gacha, GameRun.ActiveScene);
 			Assert.Equal(50, GameServer.Points.Tickets(user));
-			Assert.Equal(4, user.Cards.Count);
+			Assert.Equal(GameServer.Start.Cards.Length, user.Cards.Count);
 		}
 	}
 }
