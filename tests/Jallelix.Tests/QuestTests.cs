@@ -27,6 +27,22 @@ public class QuestTests
 		return user;
 	}
 
+	/// <summary>Taps the open dialog's button of this result and runs frames until the game has closed it; gives its text.</summary>
+	static string TapDialog(DialogManager.DIALOG_RESULT result)
+	{
+		DialogManager.DialogInfo info = null;
+		DialogButton button = null;
+		GameRun.StepUntil(() =>
+		{
+			info = DialogManager.Instance.GetDialogInfo();
+			button = info == null || info.DialogObject == null ? null : info.DialogObject.GetComponentsInChildren<DialogButton>().FirstOrDefault(b => b.Result == result);
+			return button != null;
+		});
+		GameRun.Tap(button.gameObject);
+		GameRun.StepUntil(() => DialogManager.Instance.GetDialogInfo() != info);
+		return info.Body;
+	}
+
 	static StagePlateObj Plate(int stageId)
 	{
 		return UnityEngine.Object.FindObjectsOfType<StagePlateObj>().SingleOrDefault(p => p.ID == stageId);
@@ -79,7 +95,10 @@ public class QuestTests
 			Assert.Equal("Friend", GameObject.Find("MetaUI/PanelRoot/GroupSelectRoot/HelperPlate/nameLabel").GetComponent<UILabel>().text);
 			Assert.Equal("Aoi", GameObject.Find("SelectDeckController/ScrollView/Deck1").GetComponentsInChildren<SmallCardObject>().First(c => c.name == "Deck/SmallCard0").transform.Find("LabelBase/CardNameLabel").GetComponent<UILabel>().text);
 			GameRun.Tap(GameObject.Find("MetaUI/PanelRoot/GroupSelectRoot/SortieButton"));
+			// Loading with the battle's loader, then the battle's scene: the frames stop as soon as it is active.
 			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.Loading);
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.Battle);
+			Assert.Equal(1, SingletonMonoBehaviour<GameManager>.Instance.BattleData.BattleStartData.stage_id);
 			Assert.Equal(1, user.Battle.StageId);
 			Assert.Equal(1, user.Battle.DeckNo);
 			Assert.Equal(friend.Id, user.Battle.Helper.user_id);
@@ -87,6 +106,63 @@ public class QuestTests
 			// The stage's 3 stamina points are spent: full again 3 intervals of 300 seconds later.
 			Assert.Equal(run.Server.Clock().AddSeconds(3 * 300), user.StaminaFull);
 			Assert.Equal(17, SingletonMonoBehaviour<GameManager>.Instance.Player.Stamina);
+		}
+	}
+
+	[Fact]
+	public void WithTooLittleStaminaAStageStartsNothingAndTheDialogLeadsToTheShop()
+	{
+		using (GameRun run = new GameRun())
+		{
+			// 2 points left (18 intervals until full); the first stage costs 3.
+			GameServer.User user = EnterChapterSelect(run, u => u.StaminaFull = run.Server.Clock().AddSeconds(18 * 300));
+			DateTime full = user.StaminaFull;
+			GameRun.Tap(Plate(1).gameObject);
+			Assert.Equal("Battle retire dialog content (3)", TapDialog(DialogManager.DIALOG_RESULT.NO));
+			Assert.Equal(SceneName.ChapterSelect, GameRun.ActiveScene);
+			GameRun.Tap(Plate(1).gameObject);
+			TapDialog(DialogManager.DIALOG_RESULT.YES);
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.Shop);
+			Assert.Null(user.Battle);
+			Assert.Equal(full, user.StaminaFull);
+		}
+	}
+
+	[Fact]
+	public void TheBackButtonsLeadFromThePartyToTheHelpersAndToTheChapters()
+	{
+		using (GameRun run = new GameRun())
+		{
+			EnterChapterSelect(run);
+			GameRun.Tap(Plate(1).gameObject);
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.HelperSelect && UnityEngine.Object.FindObjectOfType<HelperPlateObj>() != null);
+			GameRun.Tap(UnityEngine.Object.FindObjectOfType<HelperPlateObj>().gameObject);
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.GroupSelect && GameObject.Find("MetaUI/PanelRoot/GroupSelectRoot/stageTitleLabel").GetComponent<UILabel>().text != string.Empty);
+			CardTests.WaitForInput();
+			GameRun.Tap(GameObject.Find("MetaUI/PanelRoot/GroupSelectRoot/backButton"));
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.HelperSelect && UnityEngine.Object.FindObjectOfType<HelperPlateObj>() != null && !GameManager.Instance.IsFade());
+			GameRun.Tap(GameObject.Find("HelperSelectControll/backButton"));
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.ChapterSelect && Plate(1) != null);
+		}
+	}
+
+	[Fact]
+	public void AStoryStageGoesToItsEpisodeBeforeTheBattle()
+	{
+		using (GameRun run = new GameRun())
+		{
+			GameServer.User user = EnterChapterSelect(run, u => u.Stages[1] = u.Stages[2] = u.Stages[3] = 9);
+			// The second chapter's stage has an opening story.
+			GameRun.Tap(GameObject.Find("ChapterControll/rightButton"));
+			GameRun.StepUntil(() => GameManager.Instance.Player.SelectedChapterID == 2 && !GameObject.Find("ChapterControll/touchDetect").activeSelf);
+			GameRun.Tap(Plate(4).gameObject);
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.HelperSelect && UnityEngine.Object.FindObjectOfType<HelperPlateObj>() != null);
+			GameRun.Tap(UnityEngine.Object.FindObjectOfType<HelperPlateObj>().gameObject);
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.GroupSelect && GameObject.Find("MetaUI/PanelRoot/GroupSelectRoot/stageTitleLabel").GetComponent<UILabel>().text == "The prologue");
+			GameRun.Tap(GameObject.Find("MetaUI/PanelRoot/GroupSelectRoot/SortieButton"));
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.Loading);
+			Assert.Equal(SceneName.Episode, GameManager.Instance.LoadingNextSceneName);
+			Assert.Equal(4, user.Battle.StageId);
 		}
 	}
 }
