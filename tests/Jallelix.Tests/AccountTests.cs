@@ -191,17 +191,24 @@ public class AccountTests
 		}
 	}
 
-	/// <summary>The profile's name button opens InputNameDialog; the name entered and confirmed goes to the server with
-	/// UpdateUserName, and the profile shows it.</summary>
+	/// <summary>The menu's profile button: the profile shows the user's name, id, rank and leader card's image; its name
+	/// button opens InputNameDialog; the name entered and confirmed goes to the server with UpdateUserName, and the profile
+	/// shows it.</summary>
 	[Fact]
 	public void RenameInTheProfile()
 	{
 		using (GameRun run = new GameRun())
 		{
-			run.ReachHome();
+			GameServer.User account = MenuTests.ReachReadyHome(run);
 			GameManager game = SingletonMonoBehaviour<GameManager>.Instance;
-			game.LoadLevel(SceneName.Profile);
+			MenuTests.OpenMenu();
+			GameRun.Tap(MenuTests.MenuButton("ProfileButton"));
 			Transform user = GameRun.WaitFor<Profile>().transform.Find("m_UserController");
+			UI2DSprite leader = user.Find("m_CardObject").GetComponent<UI2DSprite>();
+			GameRun.StepUntil(() => leader.sprite2D != null);
+			Assert.Equal(account.SupportId, user.Find("m_UserIdLabel").GetComponent<UILabel>().text);
+			Assert.Equal("1", user.Find("m_UserRankLabel").GetComponent<UILabel>().text);
+			Assert.Equal("Tester", user.Find("m_UserNameLabel").GetComponent<UILabel>().text);
 			// The profile takes taps once it has slid in.
 			GameRun.StepUntil(() =>
 			{
