@@ -599,7 +599,7 @@ namespace JALLELIX
 				if (dialog.Result == DialogManager.DIALOG_RESULT.YES)
 				{
 					GameManager.Instance.Player.SetScriptFileName(data.episode_id);
-					GameManager.Instance.LoadLevel("Episode");
+					GameManager.Instance.LoadLevel("Episode", true);
 				}
 				else
 				{

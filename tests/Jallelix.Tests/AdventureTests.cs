@@ -179,4 +179,56 @@ public class AdventureTests
 			GameRun.StepUntil(() => System.Linq.Enumerable.Any(Object.FindObjectsOfType<EpisodePlateObj>(), p => p.EpisodeID == 12));
 		}
 	}
+
+	[Fact]
+	public void TheServerRefusingTheStartSendsThePlayerToTheTitle()
+	{
+		using (GameRun run = new GameRun())
+		{
+			GameServer.User user = MenuTests.ReachReadyHome(run);
+			TapEpisodePlate(11);
+			// Meanwhile the episode is no longer open on the server: it refuses the start (1301), and nothing is taken.
+			user.Episodes.Remove(11);
+			TapDialog(DialogManager.DIALOG_RESULT.YES);
+			Assert.Equal(JallelixStringList.GetStringFormat(JallelixStringList.Category.Error, (int)JallelixStringList.CommonError.Message, 1301), TapDialog(DialogManager.DIALOG_RESULT.OK));
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.Title);
+			Assert.Equal(0, user.EpisodeId);
+			Assert.Equal(20, SingletonMonoBehaviour<GameManager>.Instance.Player.Stamina);
+		}
+	}
+
+	[Fact]
+	public void AnEpisodeLeftAfterAChoiceIsTakenUpAgainFromTheHomeOnTheNextStart()
+	{
+		using (GameRun run = new GameRun())
+		{
+			GameServer.User user = MenuTests.ReachReadyHome(run);
+			TapEpisodePlate(11);
+			TapDialog(DialogManager.DIALOG_RESULT.YES);
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.Episode, 5000);
+			InsertTitle title = GameRun.WaitFor<ScenarioScriptsAdventure>().UIController.InsertTitle;
+			AnimatorControll titleAnimation = null;
+			GameRun.StepUntil(() => (titleAnimation = title.GetComponentInChildren<AnimatorControll>()) != null);
+			titleAnimation.SendMessage("VFXStop");
+			GameRun.Tap(GameRun.WaitFor<TutorialDialog>().transform.Find("okButton").gameObject);
+			Read();
+			// The choice (10 points) saves the place; then the game is killed.
+			Choose("Cake");
+			GameRun.StepUntil(() => Part(AdventureObjectName.Message_Prompt).activeSelf);
+
+			// The next start: the home offers to take the episode up again, and it goes on after the choice.
+			run.Restart();
+			GameRun.TapToStart();
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.HomeTop, 10000);
+			Assert.Equal(JallelixStringList.GetString(JallelixStringList.Category.Popup, 159), TapDialog(DialogManager.DIALOG_RESULT.YES));
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.Episode, 5000);
+			Assert.Equal("Aoi: Cake! Let us share it.", Read());
+			Assert.Equal("bg01_1", Part(AdventureObjectName.BG_Image).GetComponent<UI2DSprite>().sprite2D.name);
+			Assert.Equal("card_1001_1", Part(AdventureObjectName.Chr_NGUI_2_Image).GetComponent<UI2DSprite>().sprite2D.name);
+			// The end counts the points from before the restart.
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.EpisodeResult, 5000);
+			Assert.Equal(10, System.Linq.Enumerable.First(user.Members, m => m.member_id == 1).feeling);
+			Assert.Equal(GameServer.EpisodeHandlers.Cleared, user.Episodes[11]);
+		}
+	}
 }
