@@ -95,7 +95,10 @@ public class QuestTests
 			Assert.Equal("Friend", GameObject.Find("MetaUI/PanelRoot/GroupSelectRoot/HelperPlate/nameLabel").GetComponent<UILabel>().text);
 			Assert.Equal("Aoi", GameObject.Find("SelectDeckController/ScrollView/Deck1").GetComponentsInChildren<SmallCardObject>().First(c => c.name == "Deck/SmallCard0").transform.Find("LabelBase/CardNameLabel").GetComponent<UILabel>().text);
 			GameRun.Tap(GameObject.Find("MetaUI/PanelRoot/GroupSelectRoot/SortieButton"));
+			// Loading with the battle's loader, then the battle's scene: the frames stop as soon as it is active.
 			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.Loading);
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.Battle);
+			Assert.Equal(1, SingletonMonoBehaviour<GameManager>.Instance.BattleData.BattleStartData.stage_id);
 			Assert.Equal(1, user.Battle.StageId);
 			Assert.Equal(1, user.Battle.DeckNo);
 			Assert.Equal(friend.Id, user.Battle.Helper.user_id);
@@ -140,6 +143,26 @@ public class QuestTests
 			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.HelperSelect && UnityEngine.Object.FindObjectOfType<HelperPlateObj>() != null && !GameManager.Instance.IsFade());
 			GameRun.Tap(GameObject.Find("HelperSelectControll/backButton"));
 			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.ChapterSelect && Plate(1) != null);
+		}
+	}
+
+	[Fact]
+	public void AStoryStageGoesToItsEpisodeBeforeTheBattle()
+	{
+		using (GameRun run = new GameRun())
+		{
+			GameServer.User user = EnterChapterSelect(run, u => u.Stages[1] = u.Stages[2] = u.Stages[3] = 9);
+			// The second chapter's stage has an opening story.
+			GameRun.Tap(GameObject.Find("ChapterControll/rightButton"));
+			GameRun.StepUntil(() => GameManager.Instance.Player.SelectedChapterID == 2 && !GameObject.Find("ChapterControll/touchDetect").activeSelf);
+			GameRun.Tap(Plate(4).gameObject);
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.HelperSelect && UnityEngine.Object.FindObjectOfType<HelperPlateObj>() != null);
+			GameRun.Tap(UnityEngine.Object.FindObjectOfType<HelperPlateObj>().gameObject);
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.GroupSelect && GameObject.Find("MetaUI/PanelRoot/GroupSelectRoot/stageTitleLabel").GetComponent<UILabel>().text == "The prologue");
+			GameRun.Tap(GameObject.Find("MetaUI/PanelRoot/GroupSelectRoot/SortieButton"));
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.Loading);
+			Assert.Equal(SceneName.Episode, GameManager.Instance.LoadingNextSceneName);
+			Assert.Equal(4, user.Battle.StageId);
 		}
 	}
 }
