@@ -65,6 +65,27 @@ public static partial class GameBoot
 		Fill(root.AddComponent<CardSelect>(), 0);
 	}
 
+	/// <summary>A card's detail: its status, skill and sealed skill, the favourite (lock) button and the card.</summary>
+	static void BuildCardDetail(GameObject root)
+	{
+		HeaderFooter(root);
+		GameObject detail = Child(root, "MetaUI/PanelRoot/CardDetailRoot");
+		foreach (string label in new[] { "CardStatusBase/CardNameLabel", "CardStatusBase/CardLvCaptionLabel/CardLvLabel", "CardStatusBase/CardHPCaptionLabel/CardHPLabel", "CardStatusBase/CardAttackCaptionLabel/CardAttackLabel", "CardStatusBase/CardReloadCaptionLabel/CardReloadLabel", "SkillStatusBase/SkillNameLabel", "SkillStatusBase/SkillLvCaptionLabel/SkillLvLabel", "SkillStatusBase/SkillTurnCaptionLabel/SkillTurnLabel", "SkillStatusBase/SkillDescriptionLabel", "SealSkillStatusBase/SealSkillLabel", "SealSkillStatusBase/CountLabel", "SealSkillStatusBase/SkillDescriptionLabel" })
+		{
+			With(detail, typeof(UILabel), "StatusRoot/" + label);
+		}
+		With(detail, typeof(UISprite), "StatusRoot/CardStatusBase/BulletTypeIcon", "StatusRoot/CardStatusBase/RarityIcon", "StatusRoot/LockIcon", "StatusRoot/CardStatusBase/AttributeIcon");
+		With(detail, typeof(UISpriteButton), "StatusRoot/LockIcon", "CloseButton");
+		With(detail, null, "StatusRoot/CardStatusBase/EvolutionBase");
+		With(detail, typeof(TriggerButton), "OpenStatusButton");
+		With(detail, null, "StatusRoot/SealSkillStatusBase/Hidescreen");
+		Fill(Child(detail, "StatusRoot/CardStatusBase/EvolutionRoot", typeof(EvolutionObject)).GetComponent<EvolutionObject>(), 0);
+		Fill(Child(detail, "StatusRoot/CardStatusBase/LimitBreak", typeof(LimitBreakObject)).GetComponent<LimitBreakObject>(), 0);
+		BigCard(root, "MetaUI/PanelRoot/Card");
+		Fill(detail.AddComponent<CardDetailRootController>(), 0);
+		Fill(root.AddComponent<CardDetail>(), 0);
+	}
+
 	/// <summary>A scroll view at the path holding a card icon list (ListBase, its grid and the selection frame).</summary>
 	static CardIconListControl CardIconList(GameObject parent, string path)
 	{

@@ -31,6 +31,14 @@ public class CardTests
 		GameRun.StepUntil(() => !GameManager.Instance.IsFade() && !GameManager.Instance.GetEnabledLockContainer());
 	}
 
+	/// <summary>Runs frames until the scene is active, has started and has faded in.</summary>
+	public static void WaitForScene(string name)
+	{
+		GameRun.StepUntil(() => GameRun.ActiveScene == name);
+		EngineHost.Step();
+		GameRun.StepUntil(() => !GameManager.Instance.IsFade());
+	}
+
 	[Fact]
 	public void FooterLeadsToCardTopShowingTheDecks()
 	{
@@ -78,6 +86,44 @@ public class CardTests
 			Assert.Equal(1005, user.Cards[user.Decks[0][0].user_card_id].card_id);
 			Assert.Equal("Aoi (summer)", DeckCardName(1, 0));
 		}
+	}
+
+	[Fact]
+	public void TheFavouriteSetAndClearedOnCardDetailIsKeptOnTheServer()
+	{
+		using (GameRun run = new GameRun())
+		{
+			GameServer.User user = EnterCardTop(run);
+			JALLELIX.Api.Response.Card leader = user.Cards[user.Decks[0][0].user_card_id];
+			foreach (int flag in new[] { 1, 0 })
+			{
+				// The leader held: its detail; the lock icon tapped, then back to CardTop.
+				Hold(DeckCard(1, 0).transform.Find("LargeButton").gameObject);
+				WaitForScene(SceneName.CardDetail);
+				Assert.Equal("Aoi", Label("MetaUI/PanelRoot/CardDetailRoot/StatusRoot/CardStatusBase/CardNameLabel"));
+				Assert.Equal("1", Label("MetaUI/PanelRoot/CardDetailRoot/StatusRoot/CardStatusBase/CardLvCaptionLabel/CardLvLabel"));
+				// The card evolves (its next step is in the master data): the evolution mark shows.
+				Assert.True(GameObject.Find("MetaUI/PanelRoot/CardDetailRoot/StatusRoot/CardStatusBase/EvolutionBase").activeSelf);
+				GameRun.Tap(GameObject.Find("MetaUI/PanelRoot/CardDetailRoot/StatusRoot/LockIcon"));
+				Assert.Equal(flag == 1 ? "com_lock_on" : "com_lock_off", GameObject.Find("MetaUI/PanelRoot/CardDetailRoot/StatusRoot/LockIcon").GetComponent<UISprite>().spriteName);
+				GameRun.Tap(GameObject.Find("HeaderFooterRoot/Root/Header/Title/BackButton"));
+				GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.CardTop);
+				WaitForInput();
+				Assert.Equal(flag, leader.lock_flg);
+				Assert.Equal(flag == 1, GameManager.Instance.Player.CardList[leader.user_card_id].IsLock);
+			}
+		}
+	}
+
+	/// <summary>A press held until the game takes it as a hold, then released.</summary>
+	public static void Hold(GameObject button)
+	{
+		NGUIButtonBase buttonBase = button.GetComponent<NGUIButtonBase>();
+		bool held = false;
+		buttonBase.SetTapEvent(null, null, sender => held = true);
+		button.SendMessage("OnPress", true);
+		GameRun.StepUntil(() => held);
+		button.SendMessage("OnPress", false);
 	}
 
 	/// <summary>Once the game waits for the end of an animation clip, sends the clip's end event (no clip ships).</summary>
