@@ -86,6 +86,25 @@ public static partial class GameBoot
 		Fill(root.AddComponent<CardDetail>(), 0);
 	}
 
+	/// <summary>The sale: the card list to choose from, the numbers, the sum and the buttons; the controller on the header and footer.</summary>
+	static void BuildCardSale(GameObject root)
+	{
+		HeaderFooter(root);
+		root.AddComponent<CardApi>();
+		GameObject panel = Child(root, "MetaUI/PanelRoot");
+		GameObject list = Child(panel, "CardSaleList");
+		CardSaleListController listController = list.AddComponent<CardSaleListController>();
+		Set(listController, "m_CardIconListControl", CardIconList(list, "ScrollView"));
+		Fill(listController, 0);
+		CardSaleController controller = Child(panel, "CardSaleController").AddComponent<CardSaleController>();
+		Set(controller, "m_CommonMenu", root.transform.Find("HeaderFooterRoot").GetComponent<CommonMenu>());
+		Set(controller, "m_SaleListController", listController);
+		Fill(controller, 0);
+		CardSale sale = root.AddComponent<CardSale>();
+		Set(sale, "m_Controller", controller);
+		Fill(sale, 0);
+	}
+
 	/// <summary>A scroll view at the path holding a card icon list (ListBase, its grid and the selection frame).</summary>
 	static CardIconListControl CardIconList(GameObject parent, string path)
 	{

@@ -115,6 +115,65 @@ public class CardTests
 		}
 	}
 
+	[Fact]
+	public void CardsChosenOnCardSaleAreSoldOnTheServerAndADeckCardIsRefused()
+	{
+		using (GameRun run = new GameRun())
+		{
+			GameServer.User user = EnterCardTop(run);
+			GameRun.Tap(GameObject.Find("MetaUI/PanelRoot/ButtonsRoot/SaleButton"));
+			WaitForScene(SceneName.CardSale);
+			// The list takes taps once it has slid in.
+			for (int i = 0; i < 3; i++)
+			{
+				EngineHost.Step();
+			}
+			CardIconButton[] icons = UnityEngine.Object.FindObjectsOfType<CardIconButton>();
+			Func<int, CardIconButton[]> iconsOf = cardId => icons.Where(b => b.gameObject.activeSelf && b.Data.ID == cardId).ToArray();
+			UILabel selected = GameObject.Find("CardSaleList/m_SelectNumLabel").GetComponent<UILabel>();
+			// A deck's card and a favourite can't be chosen; the two builder stones can.
+			GameRun.Tap(iconsOf(1001)[0].gameObject);
+			Assert.Equal("0/20", selected.text);
+			foreach (CardIconButton stone in iconsOf(9001))
+			{
+				GameRun.Tap(stone.gameObject);
+			}
+			Assert.Equal("2/20", selected.text);
+			Assert.Equal("100", GameObject.Find("CardSaleList/m_SaleSumLabel").GetComponent<UILabel>().text);
+			GameRun.Tap(GameObject.Find("CardSaleList/m_SaleButton"));
+			GameRun.WaitFor<DialogButton>();
+			Assert.Equal("Armament sale confirmation content", DialogManager.Instance.GetDialogInfo().Body);
+			TapDialog(DialogManager.DIALOG_RESULT.YES);
+			GameRun.StepUntil(() => selected.text == "0/20");
+			Assert.Equal(10100, user.Point.money);
+			Assert.Equal(10100, GameManager.Instance.Player.GameMoney);
+			Assert.DoesNotContain(user.Cards.Values, c => c.card_id == 9001);
+			Assert.DoesNotContain(GameManager.Instance.Player.CardList.Values, c => c.ID == 9001);
+			Assert.Equal("7/100", GameObject.Find("CardSaleList/m_CardNumLabel").GetComponent<UILabel>().text);
+
+			// Meanwhile another device put the summer Aoi into deck 2: the server refuses its sale, the game tells so and
+			// goes back to the title.
+			JALLELIX.Api.Response.Card summer = user.Cards.Values.First(c => c.card_id == 1005);
+			user.Decks[1][0].user_card_id = summer.user_card_id;
+			CardIconButton summerIcon = UnityEngine.Object.FindObjectsOfType<CardIconButton>().First(b => b.gameObject.activeSelf && b.Data.ID == 1005);
+			GameRun.Tap(summerIcon.gameObject);
+			GameRun.Tap(GameObject.Find("CardSaleList/m_SaleButton"));
+			TapDialog(DialogManager.DIALOG_RESULT.YES);
+			GameRun.StepUntil(() => UnityEngine.Object.FindObjectsOfType<DialogButton>().Length == 1);
+			TapDialog(DialogManager.DIALOG_RESULT.OK);
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.Title);
+			Assert.True(user.Cards.ContainsKey(summer.user_card_id));
+			Assert.Equal(10100, user.Point.money);
+		}
+	}
+
+	/// <summary>Taps the dialog's button of the result, once it is there.</summary>
+	public static void TapDialog(DialogManager.DIALOG_RESULT result)
+	{
+		GameRun.StepUntil(() => UnityEngine.Object.FindObjectsOfType<DialogButton>().Any(b => b.Result == result));
+		GameRun.Tap(UnityEngine.Object.FindObjectsOfType<DialogButton>().First(b => b.Result == result).gameObject);
+	}
+
 	/// <summary>A press held until the game takes it as a hold, then released.</summary>
 	public static void Hold(GameObject button)
 	{
