@@ -2,6 +2,8 @@
 // objects their code finds by name.
 using System;
 using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using JALLELIX;
 using UnityEngine;
@@ -29,6 +31,65 @@ public static partial class GameBoot
 		MenuTopController controller = menu.AddComponent<MenuTopController>();
 		Set(controller, "m_MenuTop", menuTop);
 		Set(controller, "m_UserApi", userApi);
+	}
+
+	static void BuildFriendTop(GameObject root)
+	{
+		root.AddComponent<FriendApi>();
+		GameObject top = EngineHost.NewChild(root, "FriendTopController");
+		FriendTopController controller = top.AddComponent<FriendTopController>();
+		// Each button with its mark (off until the code shows it), in the order of the button types.
+		List<FriendTopController.ButtonEvent> buttons = new List<FriendTopController.ButtonEvent>();
+		foreach (FriendTopController.BUTTON_TYPE type in Enum.GetValues(typeof(FriendTopController.BUTTON_TYPE)))
+		{
+			FriendTopController.ButtonEvent button = new FriendTopController.ButtonEvent();
+			button.m_type = type;
+			button.m_button = Part<UISpriteButton>(top, type + "Button");
+			button.m_mark = EngineHost.NewChild(button.m_button.gameObject, "Mark");
+			button.m_mark.SetActive(false);
+			buttons.Add(button);
+		}
+		Set(controller, "m_ButtonEvent", buttons.ToArray());
+		Set(controller, "m_FriendNumLabel", FriendNumLabel(top));
+		FriendScene(root, root.AddComponent<FriendTop>(), controller);
+	}
+
+	static void BuildFriendSearch(GameObject root)
+	{
+		root.AddComponent<UserApi>();
+		FriendSearchController controller = EngineHost.NewChild(root, "FriendSearchController").AddComponent<FriendSearchController>();
+		Set(controller, "m_FriendNumLabel", FriendNumLabel(controller.gameObject));
+		FriendScene(root, root.AddComponent<FriendSearch>(), controller);
+	}
+
+	/// <summary>A friend scene's behaviour with the header and footer, its controller, and its blank slide and background.</summary>
+	static void FriendScene(GameObject root, MetaSceneBehaviour scene, Component controller)
+	{
+		HeaderFooter(root);
+		Set(scene, "m_CommonMenu", root.transform.Find("HeaderFooterRoot").GetComponent<CommonMenu>());
+		Set(scene, "m_controller", controller);
+		Fill(scene, 0);
+	}
+
+	/// <summary>The label of the player's friends and their limit, its text the format the code fills.</summary>
+	static UILabel FriendNumLabel(GameObject parent)
+	{
+		UILabel label = Part<UILabel>(parent, "FriendNumLabel");
+		label.text = "{0}/{1}";
+		return label;
+	}
+
+	/// <summary>The friend profile's buttons that SetApplicationMode shows one at a time: end the friendship, asked already, ask.</summary>
+	static void FriendProfileButtons(Profile profile)
+	{
+		ProfileController friend = profile.transform.Find("m_FriendController").GetComponent<ProfileController>();
+		Set(friend, "m_AppliButton", new[] { "ReleaseButton", "RequestButton", "AppliButton" }.Select(name => Part<UISpriteButton>(friend.gameObject, name)).ToArray());
+	}
+
+	/// <summary>Makes the path of objects under the parent, the last holding a new component of the type, and gives it.</summary>
+	static T Part<T>(GameObject parent, string path) where T : Component
+	{
+		return With(parent, typeof(T), path).transform.Find(path).GetComponent<T>();
 	}
 
 	/// <summary>Puts the objects in the first group of a transition, the group that slides in from the left.</summary>

@@ -11,7 +11,7 @@ public class AccountTests
 {
 	/// <summary>Taps the button of the open dialog that gives this result, and runs frames until the game has closed
 	/// it; gives the dialog's text.</summary>
-	static string TapDialog(DialogManager.DIALOG_RESULT result)
+	internal static string TapDialog(DialogManager.DIALOG_RESULT result)
 	{
 		DialogManager.DialogInfo info = null;
 		DialogButton button = null;
