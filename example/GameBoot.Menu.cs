@@ -62,6 +62,46 @@ public static partial class GameBoot
 		FriendScene(root, root.AddComponent<FriendSearch>(), controller);
 	}
 
+	static void BuildFriendList(GameObject root)
+	{
+		root.AddComponent<FriendApi>();
+		GameObject list = EngineHost.NewChild(root, "FriendListController");
+		FriendListController controller = list.AddComponent<FriendListController>();
+		// The scroll view makes its plates under its grid.
+		GameObject scroll = EngineHost.NewChild(list, "ScrollView");
+		UIGrid grid = Part<UIGrid>(scroll, "Grid");
+		scroll.AddComponent<UIPanel>();
+		scroll.AddComponent<UIScrollView>();
+		scroll.AddComponent<ScrollListControl>();
+		FriendListScrollView view = scroll.AddComponent<FriendListScrollView>();
+		Set(view, "m_HelperPlatePrefab", HelperPlatePrefab());
+		Set(view, "m_Grid", grid);
+		Fill(view, 0);
+		Set(controller, "m_ScrollView", view);
+		UILabel page = Part<UILabel>(list, "PageLabel");
+		page.text = "{0}/{1}";
+		Set(controller, "m_PageLabel", page);
+		Set(controller, "m_FriendNumLabel", FriendNumLabel(list));
+		Fill(controller, 0);
+		FriendScene(root, root.AddComponent<FriendList>(), controller);
+	}
+
+	/// <summary>The dialog with three buttons, each with its caption; a tap answers YES, NO or CANCEL by the button's place.</summary>
+	static GameObject ThreeButtonDialogPrefab()
+	{
+		GameObject prefab = Prefab("3ButtonDialog", typeof(UIWidget));
+		ThreeButtonDialog dialog = prefab.AddComponent<ThreeButtonDialog>();
+		UISpriteButton[] buttons = Enumerable.Range(0, 3).Select(i => Part<UISpriteButton>(prefab, "Button" + i)).ToArray();
+		Set(dialog, "m_ButtonList", buttons);
+		Set(dialog, "m_ButtonLabelList", buttons.Select(b => Part<UILabel>(b.gameObject, "Label")).ToArray());
+		foreach (UISpriteButton button in buttons)
+		{
+			button.gameObject.AddComponent<BoxCollider2D>();
+		}
+		Fill(dialog, 0);
+		return prefab;
+	}
+
 	/// <summary>A friend scene's behaviour with the header and footer, its controller, and its blank slide and background.</summary>
 	static void FriendScene(GameObject root, MetaSceneBehaviour scene, Component controller)
 	{

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using JALLELIX;
 using UnityEngine;
 using Xunit;
@@ -24,22 +25,27 @@ public class FriendTests
 	{
 		MenuTests.OpenMenu();
 		GameRun.Tap(MenuTests.MenuButton("FriendButton"));
-		GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.FriendTop);
-		WaitForFooter();
+		WaitForMain<FriendTop>();
 	}
 
-	/// <summary>Runs until the scene has started (it sets its title and turns the footer off) and slid in (the footer on again).</summary>
-	static void WaitForFooter()
+	/// <summary>Runs until the scene has slid in and takes taps (its sequence, m_seq, is at Main).</summary>
+	static void WaitForMain<T>() where T : MetaSceneBehaviour
 	{
-		CommonMenu menu = GameRun.WaitFor<CommonMenu>();
-		GameRun.StepUntil(() => Label("HeaderFooterRoot/Root/Header/Title/TitleLabel") != "" && menu.IsFooterEnabled && !GameManager.Instance.IsFade());
+		FieldInfo seq = typeof(T).GetField("m_seq", BindingFlags.Instance | BindingFlags.NonPublic);
+		GameRun.StepUntil(() => Object.FindObjectOfType<T>() != null && seq.GetValue(Object.FindObjectOfType<T>()).ToString() == "Main");
+	}
+
+	/// <summary>A FriendTop button (Search, List, Check): runs until the scene it leads to takes taps.</summary>
+	static void FriendTopButton<T>(string name) where T : MetaSceneBehaviour
+	{
+		GameRun.Tap(GameObject.Find("FriendTopController/" + name + "Button"));
+		WaitForMain<T>();
 	}
 
 	/// <summary>FriendTop's search button; the id typed into the search dialog and OK tapped.</summary>
 	static void Search(string id)
 	{
 		GameRun.Tap(GameObject.Find("FriendTopController/SearchButton"));
-		GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.FriendSearch);
 		InputNameDialog input = GameRun.WaitFor<InputNameDialog>();
 		input.InputText = id;
 		GameRun.Tap(input.transform.Find("OkButton1").gameObject);
@@ -60,14 +66,54 @@ public class FriendTests
 			BackHome(run, deviceA);
 			OpenFriends();
 			Search(b.SupportId);
-			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.Profile);
-			WaitForFooter();
+			WaitForMain<Profile>();
 			Assert.Equal(b.SupportId, Label("m_FriendController/m_UserIdLabel"));
 			GameRun.Tap(GameObject.Find("m_FriendController/AppliButton"));
 			AccountTests.TapDialog(DialogManager.DIALOG_RESULT.YES);
 			AccountTests.TapDialog(DialogManager.DIALOG_RESULT.OK);
 			Assert.Equal(new[] { a.Id }, b.FriendRequests);
 			Assert.True(GameObject.Find("m_FriendController/RequestButton").activeSelf);
+
+			// B: the footer's badge and FriendTop's check mark tell of a request; the requests received show A's plate.
+			BackHome(run, deviceB);
+			Assert.True(GameObject.Find("HeaderFooterRoot/Root/Footer/MenuButton/IconRoot/FriendRequestIcon").activeSelf);
+			OpenFriends();
+			Assert.True(GameObject.Find("FriendTopController/CheckButton/Mark").activeSelf);
+			FriendTopButton<FriendList>("Check");
+			HelperPlateObj plate = Object.FindObjectsOfType<HelperPlateObj>().Single();
+			Assert.Equal(a.Id, plate.UserID);
+			Assert.Equal("Tester", plate.transform.Find("nameLabel").GetComponent<UILabel>().text);
+			// B accepts: the list of requests is empty, and A and B are friends on the server.
+			GameRun.Tap(plate.gameObject);
+			GameRun.Tap(GameRun.WaitFor<ThreeButtonDialog>().transform.Find("Button0").gameObject);
+			AccountTests.TapDialog(DialogManager.DIALOG_RESULT.OK);
+			Assert.Empty(b.FriendRequests);
+			Assert.Equal(new[] { a.Id }, b.Friends);
+			Assert.Equal(new[] { b.Id }, a.Friends);
+			GameRun.StepUntil(() => !plate.gameObject.activeInHierarchy);
+			Assert.Equal("1/30", Label("FriendListController/FriendNumLabel"));
+			// Back to FriendTop, and B's friend list shows A.
+			GameRun.Tap(GameObject.Find("HeaderFooterRoot/Root/Header/Title/BackButton"));
+			WaitForMain<FriendTop>();
+			FriendTopButton<FriendList>("List");
+			Assert.Equal(a.Id, Object.FindObjectsOfType<HelperPlateObj>().Single().UserID);
+
+			// A removes B from A's friend list, through B's profile: neither has the other as a friend any more.
+			BackHome(run, deviceA);
+			OpenFriends();
+			FriendTopButton<FriendList>("List");
+			GameRun.Tap(Object.FindObjectsOfType<HelperPlateObj>().Single().gameObject);
+			WaitForMain<Profile>();
+			Assert.Equal(b.SupportId, Label("m_FriendController/m_UserIdLabel"));
+			GameRun.Tap(GameObject.Find("m_FriendController/ReleaseButton"));
+			AccountTests.TapDialog(DialogManager.DIALOG_RESULT.YES);
+			AccountTests.TapDialog(DialogManager.DIALOG_RESULT.OK);
+			Assert.Empty(a.Friends);
+			Assert.Empty(b.Friends);
+			// The profile goes back to the list, now empty.
+			WaitForMain<FriendList>();
+			Assert.Empty(Object.FindObjectsOfType<HelperPlateObj>());
+			Assert.Equal("0/30", Label("FriendListController/FriendNumLabel"));
 		}
 	}
 }
