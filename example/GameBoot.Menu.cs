@@ -74,7 +74,7 @@ public static partial class GameBoot
 		scroll.AddComponent<UIScrollView>();
 		scroll.AddComponent<ScrollListControl>();
 		FriendListScrollView view = scroll.AddComponent<FriendListScrollView>();
-		Set(view, "m_HelperPlatePrefab", HelperPlatePrefab());
+		Set(view, "m_HelperPlatePrefab", HelperPlate(EngineHost.NewPrefab("HelperPlateObj")));
 		Set(view, "m_Grid", grid);
 		Fill(view, 0);
 		Set(controller, "m_ScrollView", view);
