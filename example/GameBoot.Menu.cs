@@ -86,22 +86,6 @@ public static partial class GameBoot
 		FriendScene(root, root.AddComponent<FriendList>(), controller);
 	}
 
-	/// <summary>The dialog with three buttons, each with its caption; a tap answers YES, NO or CANCEL by the button's place.</summary>
-	static GameObject ThreeButtonDialogPrefab()
-	{
-		GameObject prefab = Prefab("3ButtonDialog", typeof(UIWidget));
-		ThreeButtonDialog dialog = prefab.AddComponent<ThreeButtonDialog>();
-		UISpriteButton[] buttons = Enumerable.Range(0, 3).Select(i => Part<UISpriteButton>(prefab, "Button" + i)).ToArray();
-		Set(dialog, "m_ButtonList", buttons);
-		Set(dialog, "m_ButtonLabelList", buttons.Select(b => Part<UILabel>(b.gameObject, "Label")).ToArray());
-		foreach (UISpriteButton button in buttons)
-		{
-			button.gameObject.AddComponent<BoxCollider2D>();
-		}
-		Fill(dialog, 0);
-		return prefab;
-	}
-
 	/// <summary>A friend scene's behaviour with the header and footer, its controller, and its blank slide and background.</summary>
 	static void FriendScene(GameObject root, MetaSceneBehaviour scene, Component controller)
 	{

@@ -85,7 +85,7 @@ public class FriendTests
 			Assert.Equal("Tester", plate.transform.Find("nameLabel").GetComponent<UILabel>().text);
 			// B accepts: the list of requests is empty, and A and B are friends on the server.
 			GameRun.Tap(plate.gameObject);
-			GameRun.Tap(GameRun.WaitFor<ThreeButtonDialog>().transform.Find("Button0").gameObject);
+			GameRun.Tap(GameRun.WaitFor<ThreeButtonDialog>().transform.Find("Button1").gameObject);
 			AccountTests.TapDialog(DialogManager.DIALOG_RESULT.OK);
 			Assert.Empty(b.FriendRequests);
 			Assert.Equal(new[] { a.Id }, b.Friends);
