@@ -86,6 +86,7 @@ public class FriendTests
 			// B accepts: the list of requests is empty, and A and B are friends on the server.
 			GameRun.Tap(plate.gameObject);
 			GameRun.Tap(GameRun.WaitFor<ThreeButtonDialog>().transform.Find("Button1").gameObject);
+			GameRun.StepUntil(() => Object.FindObjectOfType<ThreeButtonDialog>() == null);
 			AccountTests.TapDialog(DialogManager.DIALOG_RESULT.OK);
 			Assert.Empty(b.FriendRequests);
 			Assert.Equal(new[] { a.Id }, b.Friends);
