@@ -1,7 +1,9 @@
+using System;
 using System.Linq;
 using System.Reflection;
 using JALLELIX;
 using UnityEngine;
+using Object = UnityEngine.Object;
 using Xunit;
 
 public class FriendTests
@@ -51,6 +53,16 @@ public class FriendTests
 		GameRun.Tap(input.transform.Find("OkButton1").gameObject);
 	}
 
+	/// <summary>In the requests received: taps the plate of the user who asked, then a button of the three-button dialog
+	/// (Button1 accept, Button2 refuse), and runs until that dialog has closed.</summary>
+	static void Answer(GameServer.User asker, string button)
+	{
+		WaitForMain<FriendList>();
+		GameRun.Tap(Object.FindObjectsOfType<HelperPlateObj>().Single(p => p.UserID == asker.Id).gameObject);
+		GameRun.Tap(GameRun.WaitFor<ThreeButtonDialog>().transform.Find(button).gameObject);
+		GameRun.StepUntil(() => Object.FindObjectOfType<ThreeButtonDialog>() == null);
+	}
+
 	[Fact]
 	public void AUserFoundByIdIsAskedAcceptsAndIsRemoved()
 	{
@@ -84,9 +96,7 @@ public class FriendTests
 			Assert.Equal(a.Id, plate.UserID);
 			Assert.Equal("Tester", plate.transform.Find("nameLabel").GetComponent<UILabel>().text);
 			// B accepts: the list of requests is empty, and A and B are friends on the server.
-			GameRun.Tap(plate.gameObject);
-			GameRun.Tap(GameRun.WaitFor<ThreeButtonDialog>().transform.Find("Button1").gameObject);
-			GameRun.StepUntil(() => Object.FindObjectOfType<ThreeButtonDialog>() == null);
+			Answer(a, "Button1");
 			AccountTests.TapDialog(DialogManager.DIALOG_RESULT.OK);
 			Assert.Empty(b.FriendRequests);
 			Assert.Equal(new[] { a.Id }, b.Friends);
@@ -115,6 +125,45 @@ public class FriendTests
 			WaitForMain<FriendList>();
 			Assert.Empty(Object.FindObjectsOfType<HelperPlateObj>());
 			Assert.Equal("0/30", Label("FriendListController/FriendNumLabel"));
+		}
+	}
+
+	[Fact]
+	public void AnUnknownIdIsNotFoundAndRequestsPastTheLimitAreRefused()
+	{
+		using (GameRun run = new GameRun())
+		{
+			// B may have one friend (the server's data, as the game reads it at login); two users ask B.
+			GameServer.User b = MenuTests.ReachReadyHome(run, u => u.MaxFriendNum = 1);
+			GameServer.User first = run.Server.Store.Create("First", DateTime.Now);
+			GameServer.User second = run.Server.Store.Create("Second", DateTime.Now);
+			b.FriendRequests.AddRange(new[] { first.Id, second.Id });
+			OpenFriends();
+
+			// An id that no user has: the code's message, and the search dialog again; nothing changes on the server.
+			Search("12345");
+			Assert.Equal("Friend search error content", AccountTests.TapDialog(DialogManager.DIALOG_RESULT.OK));
+			GameRun.WaitFor<InputNameDialog>();
+			Assert.Equal(new[] { first.Id, second.Id }, b.FriendRequests);
+			Assert.Empty(b.Friends);
+			GameRun.Tap(GameObject.Find("HeaderFooterRoot/Root/Header/Title/BackButton"));
+			WaitForMain<FriendTop>();
+
+			// The first accepted fills B's list: accepting the second is refused by the game, with no call.
+			FriendTopButton<FriendList>("Check");
+			Answer(first, "Button1");
+			Assert.Equal("Friend permit content (First)", AccountTests.TapDialog(DialogManager.DIALOG_RESULT.OK));
+			Assert.Equal("1/1", Label("FriendListController/FriendNumLabel"));
+			Answer(second, "Button1");
+			Assert.Equal("Friend limit content", AccountTests.TapDialog(DialogManager.DIALOG_RESULT.OK));
+			Assert.Equal(new[] { second.Id }, b.FriendRequests);
+			// The second refused: the request is gone, and the two are no friends.
+			Answer(second, "Button2");
+			Assert.Equal("Friend denial content (Second)", AccountTests.TapDialog(DialogManager.DIALOG_RESULT.OK));
+			Assert.Empty(b.FriendRequests);
+			Assert.Equal(new[] { first.Id }, b.Friends);
+			Assert.Empty(second.Friends);
+			GameRun.StepUntil(() => Object.FindObjectOfType<HelperPlateObj>() == null);
 		}
 	}
 }

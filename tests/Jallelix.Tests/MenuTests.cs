@@ -14,11 +14,18 @@ public class MenuTests
 
 	/// <summary>A new user at home, its start-up done (the day's login bonus taken before, the server's clock held still);
 	/// gives the user on the server.</summary>
-	public static GameServer.User ReachReadyHome(GameRun run)
+	public static GameServer.User ReachReadyHome(GameRun run, Action<GameServer.User> before = null)
 	{
 		DateTime now = DateTime.Now;
 		run.Server.Clock = () => now;
-		GameServer.User user = run.ReachHome(u => u.BonusDay = run.Server.GameDate(now));
+		GameServer.User user = run.ReachHome(u =>
+		{
+			u.BonusDay = run.Server.GameDate(now);
+			if (before != null)
+			{
+				before(u);
+			}
+		});
 		GameRun.Tap(GameRun.WaitFor<TutorialDialog>().transform.Find("okButton").gameObject);
 		GameRun.StepUntil(() => GameObject.Find("MetaUI/PanelRoot/FlavorBG") != null && GameObject.Find("MetaUI/PanelRoot/FlavorBG").activeSelf);
 		return user;
