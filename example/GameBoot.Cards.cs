@@ -65,6 +65,46 @@ public static partial class GameBoot
 		Fill(root.AddComponent<CardSelect>(), 0);
 	}
 
+	/// <summary>A card's detail: its status, skill and sealed skill, the favourite (lock) button and the card.</summary>
+	static void BuildCardDetail(GameObject root)
+	{
+		HeaderFooter(root);
+		GameObject detail = Child(root, "MetaUI/PanelRoot/CardDetailRoot");
+		foreach (string label in new[] { "CardStatusBase/CardNameLabel", "CardStatusBase/CardLvCaptionLabel/CardLvLabel", "CardStatusBase/CardHPCaptionLabel/CardHPLabel", "CardStatusBase/CardAttackCaptionLabel/CardAttackLabel", "CardStatusBase/CardReloadCaptionLabel/CardReloadLabel", "SkillStatusBase/SkillNameLabel", "SkillStatusBase/SkillLvCaptionLabel/SkillLvLabel", "SkillStatusBase/SkillTurnCaptionLabel/SkillTurnLabel", "SkillStatusBase/SkillDescriptionLabel", "SealSkillStatusBase/SealSkillLabel", "SealSkillStatusBase/CountLabel", "SealSkillStatusBase/SkillDescriptionLabel" })
+		{
+			With(detail, typeof(UILabel), "StatusRoot/" + label);
+		}
+		With(detail, typeof(UISprite), "StatusRoot/CardStatusBase/BulletTypeIcon", "StatusRoot/CardStatusBase/RarityIcon", "StatusRoot/LockIcon", "StatusRoot/CardStatusBase/AttributeIcon");
+		With(detail, typeof(UISpriteButton), "StatusRoot/LockIcon", "CloseButton");
+		With(detail, null, "StatusRoot/CardStatusBase/EvolutionBase");
+		With(detail, typeof(TriggerButton), "OpenStatusButton");
+		With(detail, null, "StatusRoot/SealSkillStatusBase/Hidescreen");
+		Fill(Child(detail, "StatusRoot/CardStatusBase/EvolutionRoot", typeof(EvolutionObject)).GetComponent<EvolutionObject>(), 0);
+		Fill(Child(detail, "StatusRoot/CardStatusBase/LimitBreak", typeof(LimitBreakObject)).GetComponent<LimitBreakObject>(), 0);
+		BigCard(root, "MetaUI/PanelRoot/Card");
+		Fill(detail.AddComponent<CardDetailRootController>(), 0);
+		Fill(root.AddComponent<CardDetail>(), 0);
+	}
+
+	/// <summary>The sale: the card list to choose from, the numbers, the sum and the buttons; the controller on the header and footer.</summary>
+	static void BuildCardSale(GameObject root)
+	{
+		HeaderFooter(root);
+		root.AddComponent<CardApi>();
+		GameObject panel = Child(root, "MetaUI/PanelRoot");
+		GameObject list = Child(panel, "CardSaleList");
+		CardSaleListController listController = list.AddComponent<CardSaleListController>();
+		Set(listController, "m_CardIconListControl", CardIconList(list, "ScrollView"));
+		Fill(listController, 0);
+		CardSaleController controller = Child(panel, "CardSaleController").AddComponent<CardSaleController>();
+		Set(controller, "m_CommonMenu", root.transform.Find("HeaderFooterRoot").GetComponent<CommonMenu>());
+		Set(controller, "m_SaleListController", listController);
+		Fill(controller, 0);
+		CardSale sale = root.AddComponent<CardSale>();
+		Set(sale, "m_Controller", controller);
+		Fill(sale, 0);
+	}
+
 	/// <summary>A scroll view at the path holding a card icon list (ListBase, its grid and the selection frame).</summary>
 	static CardIconListControl CardIconList(GameObject parent, string path)
 	{
