@@ -49,7 +49,7 @@ public class QuestTests
 	}
 
 	[Fact]
-	public void TheQuestButtonShowsTheChaptersAndTheOpenStagesWithTheirState()
+	public void TheQuestButtonShowsTheChapterGroupsAndTheOpenStagesWithTheirState()
 	{
 		using (GameRun run = new GameRun())
 		{
@@ -63,6 +63,12 @@ public class QuestTests
 			Assert.Equal("The road", Plate(2).transform.Find("stageNameLabel").GetComponent<UILabel>().text);
 			Assert.Equal("5", Plate(2).transform.Find("staminaParamLabel").GetComponent<UILabel>().text);
 			Assert.Null(Plate(3));
+
+			// The mode button shows the other group, the events.
+			GameRun.Tap(GameObject.Find("ChapterControll/ModeChangeButton"));
+			GameRun.StepUntil(() => Plate(5) != null && Plate(1) == null);
+			Assert.Equal("The festival", Plate(5).transform.Find("stageNameLabel").GetComponent<UILabel>().text);
+			Assert.Equal(2, GameManager.Instance.Player.SelectedChapterGroup);
 		}
 	}
 
