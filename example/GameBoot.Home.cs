@@ -14,7 +14,7 @@ public static partial class GameBoot
 		HeaderFooter(root);
 		GameObject meta = With(EngineHost.NewChild(root, "MetaUI"), typeof(UI2DSprite), "BGPanel/BG_Sprite");
 		GameObject panel = EngineHost.NewChild(meta, "PanelRoot");
-		Slides(meta, panel);
+		Slide(meta.AddComponent<TransitionAnimationController>(), panel);
 		With(panel, typeof(UISpriteButton), "ListRoot/AllReceiveButton");
 		With(panel, typeof(UILabel), "PresentLimitPanel/PresentLimit/PresentNumLabel", "ListRoot/PresentEmptyLabel", "PresentLimitPanel/LimitWarningLabel");
 		With(panel, null, "ListRoot/ScroolBase");
@@ -26,19 +26,6 @@ public static partial class GameBoot
 		list.AddComponent<PresentPlateList>();
 		panel.AddComponent<PresentController>();
 		root.AddComponent<Present>();
-	}
-
-	/// <summary>The scene's transition animation, which slides the panel in and out.</summary>
-	static void Slides(GameObject meta, GameObject panel)
-	{
-		TransitionAnimationController transition = meta.AddComponent<TransitionAnimationController>();
-		Type slide = typeof(TransitionAnimationController).GetNestedType("AnimationObject", System.Reflection.BindingFlags.NonPublic);
-		object entry = Activator.CreateInstance(slide);
-		slide.GetField("targetGameObject").SetValue(entry, panel);
-		System.Collections.IList group = (System.Collections.IList)Activator.CreateInstance(typeof(System.Collections.Generic.List<>).MakeGenericType(slide));
-		group.Add(entry);
-		Set(transition, "firstObjectGroup", group);
-		Fill(transition, 0);
 	}
 
 	static GameObject PresentBarPrefab()
@@ -155,5 +142,20 @@ public static partial class GameBoot
 		Set(homing, "deathTime", 1f);
 		Fill(homing, 0);
 		return prefab;
+	}
+
+	/// <summary>The picture book: the count of cards had, and an icon for each card of the book.</summary>
+	static void BuildPictureBook(GameObject root)
+	{
+		HeaderFooter(root);
+		GameObject book = With(EngineHost.NewChild(root, "MetaUI"), null, "PanelRoot/PictureBookListRoot").transform.Find("PanelRoot/PictureBookListRoot").gameObject;
+		With(book, typeof(UILabel), "PictureBookPanel/PictureBookCount/CardNumLabel");
+		With(book, typeof(UIGrid), "ScrollBG/ScrollView/ListBase/Grid");
+		GameObject scroll = book.transform.Find("ScrollBG/ScrollView").gameObject;
+		scroll.AddComponent<UIPanel>();
+		scroll.AddComponent<UIScrollView>();
+		scroll.transform.Find("ListBase").gameObject.AddComponent<PictureBookIconList>();
+		book.AddComponent<PictureBookController>();
+		root.AddComponent<PictureBook>();
 	}
 }

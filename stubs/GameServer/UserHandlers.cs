@@ -233,16 +233,17 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// Every card detail of the master, with status 1 for those the user has had.
+		/// The card details the user has had, with status 1 (the picture book shows a card whose detail
+		/// is listed, and counts the list as the cards had).
 		/// </summary>
 		private static object PictureBook( Call c )
 		{
 			var list = new UserPictureBookList();
-			list.picture_books = c.Master.Rows< CardDetailMaster >().Select( d =>
+			list.picture_books = c.Master.Rows< CardDetailMaster >().Where( d => c.User.PictureBook.Contains( d.card_detail_id ) ).Select( d =>
 			{
 				var book = new UserPictureBook();
 				book.card_detail_id = d.card_detail_id;
-				book.status = c.User.PictureBook.Contains( d.card_detail_id ) ? 1 : 0;
+				book.status = 1;
 				return book;
 			} ).ToArray();
 			return list;

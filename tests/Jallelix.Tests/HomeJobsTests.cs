@@ -181,4 +181,27 @@ public class HomeJobsTests
 			Assert.Equal(money + 1000, SingletonMonoBehaviour<GameManager>.Instance.Player.GameMoney);
 		}
 	}
+
+	[Fact]
+	public void PictureBookShowsTheCardsHadAndHidesTheOthers()
+	{
+		using (GameRun run = new GameRun())
+		{
+			GameServer.User user = Home(run);
+			MenuTests.OpenMenu();
+			GameRun.Tap(MenuTests.MenuButton("PictureBookButton"));
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.PictureBook && GameObject.Find("PictureBookIcon0") != null);
+			// The cards the user starts with, of the fifteen of the book; Aoi's evolved card is not had yet.
+			Assert.Equal(user.PictureBook.Count + "/15", Label("PictureBookListRoot/PictureBookPanel/PictureBookCount/CardNumLabel"));
+			Transform had = GameObject.Find("PictureBookIcon0").transform;
+			Transform unknown = GameObject.Find("PictureBookIcon1").transform;
+			Assert.False(had.Find("NonPublicIcon").gameObject.activeSelf);
+			Assert.Equal(1001, had.Find("CardIconButton").GetComponent<CardIconButton>().Data.ID);
+			Assert.True(unknown.Find("NonPublicIcon").gameObject.activeSelf);
+			Assert.Null(unknown.Find("CardIconButton"));
+
+			GameRun.Tap(GameObject.Find("HeaderFooterRoot/Root/Header/Title/BackButton"));
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.MenuTop);
+		}
+	}
 }
