@@ -86,6 +86,34 @@ public static partial class GameBoot
 		FriendScene(root, root.AddComponent<FriendList>(), controller);
 	}
 
+	/// <summary>The option dialog: a slider and its value label for each volume, and the apply button.</summary>
+	static GameObject OptionDialogPrefab()
+	{
+		GameObject prefab = Prefab("OptionDialog", typeof(UIWidget), typeof(OptionDialog));
+		With(prefab, typeof(UISpriteButton), "OptionRoot/ApplyButton");
+		foreach (string volume in new[] { "BGM", "SE", "Voice" })
+		{
+			string path = "OptionRoot/Volume/" + volume;
+			UISlider slider = Part<UISlider>(prefab, path);
+			Part<UILabel>(slider.gameObject, "ValueLabel");
+			// A slider's change calls the dialog's handler with the slider and its value, as the scene's event does; the
+			// event finds the shown dialog (the copy of this prefab) that holds it.
+			EventDelegate.Add(slider.onChange, () =>
+			{
+				OptionDialog shown = UnityEngine.Object.FindObjectOfType<OptionDialog>();
+				Transform moved = shown.transform.Find(path);
+				shown.OnSliderValueChanged(moved.gameObject, moved.GetComponent<UISlider>().value);
+			});
+		}
+		return prefab;
+	}
+
+	/// <summary>The web view dialog: its close button and title label.</summary>
+	static GameObject WebViewDialogPrefab()
+	{
+		return With(With(Prefab("WebViewDialog", typeof(UIWidget), typeof(WebViewDialog)), typeof(UISpriteButton), "BG/CloseButton"), typeof(UILabel), "BG/Title/TitleLabel");
+	}
+
 	/// <summary>A friend scene's behaviour with the header and footer, its controller, and its blank slide and background.</summary>
 	static void FriendScene(GameObject root, MetaSceneBehaviour scene, Component controller)
 	{

@@ -84,4 +84,62 @@ public class ShopTests
 			}
 		}
 	}
+
+	/// <summary>A new user at home (its start-up done), then the footer's shop button: runs until the shop shows its products.</summary>
+	static GameServer.User ShopByFooter(GameRun run, System.Action<GameServer.User> before = null)
+	{
+		GameServer.User user = MenuTests.ReachReadyHome(run, before);
+		GameRun.Tap(GameObject.Find("HeaderFooterRoot/Root/Footer/ShopButton"));
+		GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.Shop);
+		// The shop fades in once it has both lists: the products, and the point items that the stamina tab prices.
+		GameRun.StepUntil(() => GameObject.Find("ShopRoot/Shop_Stamina_Window/InnerFrame/ScrollView/Grid/Stamina_Frame/Label_Syouhi/Label_Syouhi_Num").GetComponent<UILabel>().text != "" && !GameManager.Instance.IsFade());
+		return user;
+	}
+
+	[Fact]
+	public void ATicketTappedInTheFootersShopPassesTheAgeCheckAndStaysUnpaid()
+	{
+		using (GameRun run = new GameRun())
+		{
+			GameServer.User user = ShopByFooter(run);
+			PurchaseManager purchases = SingletonMonoBehaviour<PurchaseManager>.Instance;
+			GameRun.Tap(GameObject.Find("JallelixTicketButton0"));
+			GameRun.Tap(GameRun.WaitFor<AgeVerificationDialog>().transform.Find("BG/Over20Button").gameObject);
+			GameRun.StepUntil(() => purchases.IsCancel && !purchases.IsBusy && DialogManager.Instance.GetDialogInfo() == null);
+			Assert.Equal(0, user.Point.v_currency);
+			Assert.Equal(0, user.PurchaseTotal);
+		}
+	}
+
+	[Fact]
+	public void TheStaminaTabSpendsTicketsOnStaminaAndTheCardBoxAndRefusesWithTooFew()
+	{
+		using (GameRun run = new GameRun())
+		{
+			// 12 tickets, and the stamina two points short of full.
+			GameServer.User user = ShopByFooter(run, u =>
+			{
+				u.Point.v_currency_free = 12;
+				u.StaminaFull = run.Server.Clock().AddSeconds(600);
+			});
+			GameRun.Tap(GameObject.Find("ShopRoot/BGMain/Grid/ShopStaminaTab"));
+			string grid = "Shop_Stamina_Window/InnerFrame/ScrollView/Grid/";
+			GameRun.Tap(GameObject.Find(grid + "Stamina_Frame"));
+			AccountTests.TapDialog(DialogManager.DIALOG_RESULT.YES);
+			Assert.Equal("Stamina recovery completion content (18 20 12 7)", AccountTests.TapDialog(DialogManager.DIALOG_RESULT.OK));
+			Assert.Equal(7, user.Point.v_currency_free);
+			Assert.True(user.StaminaFull <= run.Server.Clock());
+			// Five tickets more extend the card box by five.
+			GameRun.Tap(GameObject.Find(grid + "Kakucho_Frame"));
+			AccountTests.TapDialog(DialogManager.DIALOG_RESULT.YES);
+			AccountTests.TapDialog(DialogManager.DIALOG_RESULT.OK);
+			Assert.Equal(105, user.MaxCardNum);
+			Assert.Equal(2, user.Point.v_currency_free);
+			// Two tickets are too few: refused, nothing sent.
+			GameRun.Tap(GameObject.Find(grid + "Kakucho_Frame"));
+			Assert.Equal("Ebichike shortage content", AccountTests.TapDialog(DialogManager.DIALOG_RESULT.OK));
+			Assert.Equal(105, user.MaxCardNum);
+			Assert.Equal(2, user.Point.v_currency_free);
+		}
+	}
 }
