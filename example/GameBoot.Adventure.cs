@@ -1,4 +1,4 @@
-// What the adventure scenes hold (Episode and its prefabs): the script engine with the objects its commands name by
+// What the adventure scenes hold (Episode, EpisodeSelect, EpisodeResult and the episode's prefabs): the script engine with the objects its commands name by
 // number (AdventureObjectName), the episode's UI controller, the Live2D controller and the settings the scene gives.
 using System;
 using System.Collections.Generic;
@@ -133,6 +133,7 @@ public static partial class GameBoot
 	{
 		return Prefab("JallelixTouch", typeof(ParticleSystem), typeof(ParticleDrawControll));
 	}
+
 	/// <summary>A button child with the sprite button the code sets taps on.</summary>
 	static GameObject Button(GameObject parent, string name)
 	{

@@ -134,6 +134,19 @@ public class AdventureTests
 		GameRun.Tap(plate.gameObject);
 	}
 
+	/// <summary>Runs until the episode plays: its insert title's animation ends (with the event its clip would send) and
+	/// the script's tutorial page is closed.</summary>
+	static InsertTitle EnterEpisode()
+	{
+		GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.Episode, 5000);
+		InsertTitle title = GameRun.WaitFor<ScenarioScriptsAdventure>().UIController.InsertTitle;
+		AnimatorControll titleAnimation = null;
+		GameRun.StepUntil(() => (titleAnimation = title.GetComponentInChildren<AnimatorControll>()) != null);
+		titleAnimation.SendMessage("VFXStop");
+		GameRun.Tap(GameRun.WaitFor<TutorialDialog>().transform.Find("okButton").gameObject);
+		return title;
+	}
+
 	[Fact]
 	public void AnEpisodeFromTheHomeButtonToItsResultWithItsRewardKept()
 	{
@@ -142,19 +155,11 @@ public class AdventureTests
 			GameServer.User user = MenuTests.ReachReadyHome(run);
 			TapEpisodePlate(11);
 			Assert.Equal("Stamina consumption confirmation content (5)", TapDialog(DialogManager.DIALOG_RESULT.YES));
-			// The server has started the episode for its stamina, and the game plays the episode's script.
-			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.Episode, 5000);
+			// The server has started the episode for its stamina, and the game plays the episode's script, titled.
+			InsertTitle title = EnterEpisode();
 			Assert.Equal(11, user.EpisodeId);
 			Assert.Equal(15, SingletonMonoBehaviour<GameManager>.Instance.Player.Stamina);
-			// The episode's insert title shows its number and title (its animation ends with the event the clip would send).
-			ScenarioScriptsAdventure engine = GameRun.WaitFor<ScenarioScriptsAdventure>();
-			InsertTitle title = engine.UIController.InsertTitle;
-			Transform titleLabel = null;
-			GameRun.StepUntil(() => (titleLabel = title.transform.Find("InsertTitle(Clone)/EpisodeTitleLabel")) != null && titleLabel.GetComponent<UILabel>().text != string.Empty);
-			Assert.Equal("Aoi episode 1", titleLabel.GetComponent<UILabel>().text);
-			title.GetComponentInChildren<AnimatorControll>().SendMessage("VFXStop");
-			// The script's tutorial page, once.
-			GameRun.Tap(GameRun.WaitFor<TutorialDialog>().transform.Find("okButton").gameObject);
+			Assert.Equal("Aoi episode 1", title.transform.Find("InsertTitle(Clone)/EpisodeTitleLabel").GetComponent<UILabel>().text);
 			Assert.Equal("Beni: Aoi, someone came to see you.", Read());
 			Assert.Equal("card_1002_1", Part(AdventureObjectName.Chr_NGUI_1_Image).GetComponent<UI2DSprite>().sprite2D.name);
 			// The choice worth 30 points.
@@ -205,12 +210,7 @@ public class AdventureTests
 			GameServer.User user = MenuTests.ReachReadyHome(run);
 			TapEpisodePlate(11);
 			TapDialog(DialogManager.DIALOG_RESULT.YES);
-			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.Episode, 5000);
-			InsertTitle title = GameRun.WaitFor<ScenarioScriptsAdventure>().UIController.InsertTitle;
-			AnimatorControll titleAnimation = null;
-			GameRun.StepUntil(() => (titleAnimation = title.GetComponentInChildren<AnimatorControll>()) != null);
-			titleAnimation.SendMessage("VFXStop");
-			GameRun.Tap(GameRun.WaitFor<TutorialDialog>().transform.Find("okButton").gameObject);
+			EnterEpisode();
 			Read();
 			// The choice (10 points) saves the place; then the game is killed.
 			Choose("Cake");
@@ -229,6 +229,20 @@ public class AdventureTests
 			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.EpisodeResult, 5000);
 			Assert.Equal(10, System.Linq.Enumerable.First(user.Members, m => m.member_id == 1).feeling);
 			Assert.Equal(GameServer.EpisodeHandlers.Cleared, user.Episodes[11]);
+		}
+	}
+
+	[Fact]
+	public void TheEpisodeTestSceneRunsIntoAPlayingEpisode()
+	{
+		using (GameRun run = new GameRun())
+		{
+			MenuTests.ReachReadyHome(run);
+			// The debug scene plays the script chosen for the player (here as Aoi's first plate chooses it), opened by hand.
+			SingletonMonoBehaviour<GameManager>.Instance.Player.SetScriptFileName(11);
+			SingletonMonoBehaviour<GameManager>.Instance.LoadLevel("EpisodeTest");
+			EnterEpisode();
+			Assert.Equal("Beni: Aoi, someone came to see you.", Read());
 		}
 	}
 }
