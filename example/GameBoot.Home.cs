@@ -1,5 +1,5 @@
-// The home's jobs, laid out as their scenes and prefabs hold them: the present box, missions, the profile and the picture
-// book (see GameBoot.cs for how a scene is built).
+// The home's jobs, laid out as their scenes and prefabs hold them: the present box, missions and the picture book (see
+// GameBoot.cs for how a scene is built).
 using System;
 using System.Linq;
 using JALLELIX;
@@ -58,7 +58,7 @@ public static partial class GameBoot
 	}
 
 	/// <summary>The missions: the members to choose from with the chosen one's Live2D model, her missions' plates, a mission's
-	/// detail, the reward to receive and the member's fondness gauge.</summary>
+	/// detail, the reward to receive, the member's fondness gauge and the panel of fondness rewards that slides up and down.</summary>
 	static void BuildMission(GameObject root)
 	{
 		root.AddComponent<MissionApi>();
@@ -121,6 +121,7 @@ public static partial class GameBoot
 		Set(reward, "favoriteInfoObj", favorite.gameObject);
 		Set(reward, "missionInfo", info);
 		Fill(reward, 0);
+		Fill(EngineHost.NewChild(root, "MissionReward").AddComponent<MissionRewardControll>(), 0);
 	}
 
 	/// <summary>A child holding the components.</summary>
