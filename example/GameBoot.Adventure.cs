@@ -1,7 +1,9 @@
-// What the adventure scenes hold (Episode, EpisodeSelect, EpisodeResult and the episode's prefabs): the script engine with the objects its commands name by
-// number (AdventureObjectName), the episode's UI controller, the Live2D controller and the settings the scene gives.
+// What the adventure scenes hold (Episode, EpisodeSelect, EpisodeResult and the episode's prefabs): the script engine
+// with the objects its commands name by number (AdventureObjectName), the episode's UI controller, the Live2D controller
+// and the settings the scene gives.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using JALLELIX;
 using UnityEngine;
 
@@ -110,6 +112,16 @@ public static partial class GameBoot
 		Set(controller, "insertTitle", insertTitle.GetComponent<InsertTitle>());
 		Set(controller, "touchAreaVFXPrefab", vfx);
 		Set(controller, "perfect", Part(engine, ui, "Perfect", 0, typeof(UIWidget), typeof(Perfect)).GetComponent<Perfect>());
+		// The feeling balloons the script names (@feeling good): an animation each, inactive until shown.
+		Type entryType = typeof(EpisodeUIController).GetNestedType("FeelingBalloonEntry", BindingFlags.NonPublic);
+		Array balloons = Array.CreateInstance(entryType, 1);
+		object entry = Activator.CreateInstance(entryType);
+		Set(entry, "Feeling", "good");
+		GameObject balloon = Part(engine, ui, "FeelingGood", 0, typeof(UIWidget), typeof(AnimatorControll));
+		balloon.SetActive(false);
+		Set(entry, "Balloon", balloon.GetComponent<AnimatorControll>());
+		balloons.SetValue(entry, 0);
+		Set(controller, "feelingBalloons", balloons);
 		Fill(controller, 0);
 		Set(engine, "uiController", controller);
 

@@ -162,8 +162,11 @@ public class AdventureTests
 			Assert.Equal("Aoi episode 1", title.transform.Find("InsertTitle(Clone)/EpisodeTitleLabel").GetComponent<UILabel>().text);
 			Assert.Equal("Beni: Aoi, someone came to see you.", Read());
 			Assert.Equal("card_1002_1", Part(AdventureObjectName.Chr_NGUI_1_Image).GetComponent<UI2DSprite>().sprite2D.name);
-			// The choice worth 30 points.
+			// The choice worth 30 points, which Aoi's good feeling balloon answers (its animation ends with the clip's event).
 			Choose("Flowers");
+			GameObject balloon = Object.FindObjectOfType<ScenarioScriptsAdventure>().UIController.transform.Find("FeelingGood").gameObject;
+			GameRun.StepUntil(() => balloon.activeSelf);
+			balloon.SendMessage("VFXStop");
 			Assert.Equal("card_1001_1", Part(AdventureObjectName.Chr_NGUI_2_Image).GetComponent<UI2DSprite>().sprite2D.name);
 			Assert.Equal("Aoi: Flowers! They are lovely.", Read());
 			// The end: the server takes the points, the result shows what it granted.
