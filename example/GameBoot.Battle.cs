@@ -107,6 +107,16 @@ public static partial class GameBoot
 		return prefab;
 	}
 
+	/// <summary>A dropped box, with a blank sprite for each rarity (bronze, silver, gold).</summary>
+	static GameObject DropBoxPrefab()
+	{
+		GameObject prefab = Prefab("JallelixDropBox", typeof(UI2DSprite), typeof(AnimatorControll), typeof(ClipEnd));
+		DropItemView view = prefab.AddComponent<DropItemView>();
+		Set(view, "sprites", Enumerable.Range(0, 3).Select(i => Resources.Load<Sprite>("Battle/UI/Atlas/DropBox" + i)).ToArray());
+		Fill(view, 0);
+		return prefab;
+	}
+
 	/// <summary>A view that the battle loads from Resources, with its component; an animated one plays a clip of one second.</summary>
 	static GameObject BattleView(string name, Type component)
 	{

@@ -145,7 +145,8 @@ namespace GameServer
 			enemy.defense = e[4];
 			enemy.boss_flag = last ? 1 : 0;
 			enemy.boss_pin_prefab = last ? "boss_pin" : string.Empty;
-			enemy.prize = Catalog.Drops.Take( last ? Catalog.Drops.Length : 1 ).Select( d =>
+			// One prize an enemy (the game shows one drop at a time): money from the waves, the card from the boss.
+			enemy.prize = Catalog.Drops.Skip( last ? 1 : 0 ).Take( 1 ).Select( d =>
 			{
 				var prize = new EnemyPrize();
 				prize.category = d[0];

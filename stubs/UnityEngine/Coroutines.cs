@@ -28,6 +28,11 @@ namespace UnityEngine
 			m_Stack.Push(routine);
 		}
 
+		internal bool WaitsOn(Coroutine other)
+		{
+			return ReferenceEquals(m_Waiting, other);
+		}
+
 		/// <summary>Tells whether what the coroutine waits on is over.</summary>
 		internal bool Ready(bool endOfFrame)
 		{
@@ -84,6 +89,11 @@ namespace UnityEngine
 				if (current is IEnumerator nested && !(current is CustomYieldInstruction))
 				{
 					m_Stack.Push(nested);
+					continue;
+				}
+				if (current is Coroutine done && done.m_Finished)
+				{
+					// As in Unity, a nested coroutine that has already finished doesn't hold its caller for a frame.
 					continue;
 				}
 				m_Waiting = current;

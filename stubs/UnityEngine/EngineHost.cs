@@ -444,9 +444,27 @@ namespace UnityEngine
 				if (!c.m_Finished && c.Ready(endOfFrame))
 				{
 					c.Advance();
+					ResumeWaiters(c);
 				}
 			}
 			s_Coroutines.RemoveAll(c => c.m_Finished);
+		}
+
+		/// <summary>As in Unity, a coroutine waiting on one that has just finished goes on at once.</summary>
+		static void ResumeWaiters(Coroutine done)
+		{
+			if (!done.m_Finished)
+			{
+				return;
+			}
+			foreach (Coroutine waiter in s_Coroutines.ToArray())
+			{
+				if (!waiter.m_Finished && waiter.WaitsOn(done))
+				{
+					waiter.Advance();
+					ResumeWaiters(waiter);
+				}
+			}
 		}
 
 		//============================== Invoke

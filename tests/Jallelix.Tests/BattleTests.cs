@@ -99,4 +99,49 @@ public class BattleTests
 			Assert.Equal(clear.total_exp, player.CardList[leader].Exp);
 		}
 	}
+
+	/// <summary>A shot pulled aside: it flies beside the line of pins and hits none.</summary>
+	static void ShootAside()
+	{
+		PlayerInput.Drag(Object.FindObjectOfType<PullHitAreaController>().transform.Find("pullButton").gameObject, new Vector2(300f, -300f));
+	}
+
+	/// <summary>Taps the dialog's button of that result.</summary>
+	static void Answer(DialogManager.DIALOG_RESULT result)
+	{
+		GameRun.StepUntil(() => Object.FindObjectsOfType<DialogButton>().Any(b => b.Result == result));
+		GameRun.Tap(Object.FindObjectsOfType<DialogButton>().First(b => b.Result == result).gameObject);
+	}
+
+	[Fact]
+	public void GameOverThenContinueThenRetire()
+	{
+		using (GameRun run = new GameRun())
+		{
+			GameServer.User user = run.ReachHome();
+			int tickets = user.Point.v_currency_free, money = user.Point.money;
+			// The trial's boss beats the party with one attack once the shot misses.
+			BattleManager manager = StartBattle(90);
+			WaitForPhase(run, BattleManager.BATTLE_PHASE.PLAY_SLINGSHOT, 5000);
+			ShootAside();
+			WaitForPhase(run, BattleManager.BATTLE_PHASE.GAME_OVER);
+			Assert.True(manager.Context.CurrentHp <= 0);
+
+			// Continue: the server spends the tickets, the party is restored and the battle goes on.
+			Answer(DialogManager.DIALOG_RESULT.YES);
+			WaitForPhase(run, BattleManager.BATTLE_PHASE.PLAY_SLINGSHOT);
+			Assert.Equal(tickets - GameServer.Catalog.ContinuePrice, user.Point.v_currency_free);
+			Assert.Equal(manager.Context.BattleParty.MaxHP, manager.Context.CurrentHp);
+			Assert.NotNull(user.Battle);
+
+			// Game over again, and retire: the server ends the battle with no reward; the player is back at the chapters.
+			ShootAside();
+			WaitForPhase(run, BattleManager.BATTLE_PHASE.GAME_OVER);
+			Answer(DialogManager.DIALOG_RESULT.NO);
+			GameRun.StepUntil(() => run.Exceptions.Count > 0 || GameRun.ActiveScene == SceneName.ChapterSelect, 5000);
+			Assert.Null(user.Battle);
+			Assert.NotEqual(9, user.Stages[90]);
+			Assert.Equal(money, user.Point.money);
+		}
+	}
 }
