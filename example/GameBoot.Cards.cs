@@ -105,6 +105,85 @@ public static partial class GameBoot
 		Fill(sale, 0);
 	}
 
+	/// <summary>The builder: the base card list, the check (materials, status to come, money) and the material choice.</summary>
+	static void BuildBuilderStart(GameObject root)
+	{
+		HeaderFooter(root);
+		GameObject panel = Child(root, "MetaUI/PanelRoot");
+		GameObject list = Child(panel, "BuilderListRoot");
+		BuilderList(list);
+		list.AddComponent<BuilderListController>();
+		GameObject check = Child(panel, "PowerupCheckRoot");
+		With(check, typeof(TriggerButton), "Icon_BG");
+		CardIconList(check, "Icon_BG");
+		With(check, typeof(UILabel), "StatusBox/Lv/NewLevelLabel", "StatusBox/Lv/NewLevelBaseLabel", "StatusBox/Hp/CurrentHpLabel", "StatusBox/Hp/NewHpLabel", "StatusBox/Atk/CurrentAttackLabel", "StatusBox/Atk/NewAttackLabel", "Warning/Warning_Label");
+		With(check, null, "StatusBox/Cursor", "StatusBox/Lv/NewSlashLabel");
+		With(check, typeof(UISpriteButton), "StatusBox/DetailButton", "PowerupCheckButton");
+		With(check, typeof(TweenScale), "PowerupCheckButton");
+		Fill(Child(check, "StatusBox", typeof(TweenPosition), typeof(BuilderStatusControl)).GetComponent<BuilderStatusControl>(), 0);
+		BigCard(check, "Card");
+		Fill(check.AddComponent<BuilderCheckController>(), 0);
+		GameObject materials = Child(panel, "BuilderMaterialSelectRoot");
+		BuilderList(Child(materials, "BuilderListRoot"));
+		With(materials, typeof(UISpriteButton), "MaterialSelectPanel/StatusBox/EnterButton", "MaterialSelectPanel/StatusBox/ClearButton");
+		With(materials, typeof(UILabel), "MaterialSelectPanel/PowerupCount/CardNumLabel", "MaterialSelectPanel/MaterialCount/SelectNumLabel", "MaterialSelectPanel/StatusBox/Exp/AddExpLabel");
+		Fill(Child(materials, "MaterialSelectPanel/StatusBox", typeof(BuilderStatusControl)).GetComponent<BuilderStatusControl>(), 0);
+		GameObject baseIcon = UnityEngine.Object.Instantiate(CardIconButtonPrefab());
+		baseIcon.name = "CardIconButton";
+		baseIcon.transform.SetParent(materials.transform.Find("MaterialSelectPanel"), false);
+		Fill(materials.AddComponent<BuilderMaterialSelectController>(), 0);
+		Fill(panel.AddComponent<BuilderStartController>(), 0);
+		Fill(root.AddComponent<BuilderStart>(), 0);
+	}
+
+	/// <summary>A card list with its sort button and card count, as the builder's base and material lists have it.</summary>
+	static void BuilderList(GameObject list)
+	{
+		With(list, typeof(UISpriteButton), "DecorationLineBase/SortButton");
+		With(list, typeof(UILabel), "PowerupPanel/PowerupCount/CardNumLabel");
+		CardIconList(list, "ScrollBG/ScrollView");
+	}
+
+	/// <summary>The fusion's movie: the base card, the materials' icons, the animators of the card, the camera and the fusion, the skip button.</summary>
+	static void BuildBuilderMovie(GameObject root)
+	{
+		HeaderFooter(root);
+		BuilderMovie movie = root.AddComponent<BuilderMovie>();
+		GameObject card = UnityEngine.Object.Instantiate(SmallCardPrefab());
+		card.name = "smallCard";
+		card.transform.SetParent(root.transform, false);
+		Set(movie, "smallCard", card.GetComponent<SmallCardObject>());
+		foreach (string animator in new[] { "cardAnimator", "cameraAnimator", "builderAnimator" })
+		{
+			Set(movie, animator, Child(root, animator, typeof(Animator), typeof(BuilderAnimatorControll)).GetComponent<BuilderAnimatorControll>());
+		}
+		Fill(movie, 0);
+	}
+
+	/// <summary>The fusion's result: the success and level-up animations, the status to come and the exp gauge, the card.</summary>
+	static void BuildBuilderResult(GameObject root)
+	{
+		HeaderFooter(root);
+		GameObject panel = Child(root, "MetaUI/PanelRoot");
+		foreach (string tween in new[] { "SuccessRoot", "GreatSuccessRoot" })
+		{
+			Child(panel, tween, typeof(TweenScale)).SetActive(false);
+		}
+		With(panel, null, "LimitBreakRoot", "LevelUpRoot", "BuilderResultRoot/StatusBox/Exp/NextLabelRoot");
+		With(panel, typeof(UISpriteButton), "BuilderResultRoot/StatusBox/ReturnButton");
+		Child(panel, "BuilderResultRoot/StatusBox/Exp/Gauge_Bg/Gauge", typeof(UIProgressBar), typeof(GaugeAnimation));
+		Fill(Child(panel, "BuilderResultRoot/StatusBox", typeof(BuilderResultStatusControl)).GetComponent<BuilderResultStatusControl>(), 0);
+		GameObject card = Child(panel, "BuilderResultRoot/Card");
+		CharacterStandImage image = card.AddComponent<CharacterStandImage>();
+		foreach (string picture in new[] { "chara1Obj", "shadowObj", "chara2Obj" })
+		{
+			Set(image, picture, Child(card, picture, typeof(UI2DSprite), typeof(CardObject)));
+		}
+		Fill(image, 0);
+		Fill(panel.AddComponent<BuilderResultController>(), 0);
+		Fill(root.AddComponent<BuilderResult>(), 0);
+	}
+
 	/// <summary>A scroll view at the path holding a card icon list (ListBase, its grid and the selection frame).</summary>
 	static CardIconListControl CardIconList(GameObject parent, string path)
 	{

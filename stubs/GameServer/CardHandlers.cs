@@ -156,7 +156,7 @@ namespace GameServer
 			}
 			target.exp += result.add_exp;
 			Owned.Refresh( target, c.Master );
-			result.success = 1;
+			result.success = 0;
 			result.builder_card = target;
 			result.delete_card_nos = ids;
 			result.user_point = Views.Point( u );

@@ -8,7 +8,7 @@ public class CardTests
 {
 	/// <summary>A new user at home, with the home's tutorial read and the day's login bonus taken, taps the footer's
 	/// organise button and waits until CardTop takes taps; gives the user on the server.</summary>
-	public static GameServer.User EnterCardTop(GameRun run)
+	public static GameServer.User EnterCardTop(GameRun run, Action<GameServer.User> before = null)
 	{
 		DateTime now = DateTime.Now;
 		run.Server.Clock = () => now;
@@ -16,6 +16,10 @@ public class CardTests
 		{
 			u.BonusDay = run.Server.GameDate(now);
 			u.Tutorials.Add(SingletonMonoBehaviour<TutorialManager>.Instance.GetTutorialID("organization01"));
+			if (before != null)
+			{
+				before(u);
+			}
 		});
 		GameRun.Tap(GameRun.WaitFor<TutorialDialog>().transform.Find("okButton").gameObject);
 		GameRun.StepUntil(() => GameObject.Find("MetaUI/PanelRoot/FlavorBG").activeSelf);
