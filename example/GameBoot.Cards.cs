@@ -149,10 +149,7 @@ public static partial class GameBoot
 	{
 		HeaderFooter(root);
 		BuilderMovie movie = root.AddComponent<BuilderMovie>();
-		GameObject card = UnityEngine.Object.Instantiate(SmallCardPrefab());
-		card.name = "smallCard";
-		card.transform.SetParent(root.transform, false);
-		Set(movie, "smallCard", card.GetComponent<SmallCardObject>());
+		Set(movie, "smallCard", SmallCard(root, "smallCard"));
 		foreach (string animator in new[] { "cardAnimator", "cameraAnimator", "builderAnimator" })
 		{
 			Set(movie, animator, Child(root, animator, typeof(Animator), typeof(BuilderAnimatorControll)).GetComponent<BuilderAnimatorControll>());
@@ -182,6 +179,83 @@ public static partial class GameBoot
 		Fill(image, 0);
 		Fill(panel.AddComponent<BuilderResultController>(), 0);
 		Fill(root.AddComponent<BuilderResult>(), 0);
+	}
+
+	/// <summary>The evolution's card list (the cards that have a next step), with its sort and item buttons.</summary>
+	static void BuildEvolutionStart(GameObject root)
+	{
+		HeaderFooter(root);
+		GameObject list = Child(root, "MetaUI/PanelRoot/EvolutionStartRoot");
+		With(list, typeof(UISpriteButton), "DecorationLineBase/SortButton", "DecorationLineBase/ItemButton");
+		CardIconList(list, "ScrollBG/ScrollView");
+		Fill(list.AddComponent<EvolutionStartController>(), 0);
+		Fill(root.AddComponent<EvolutionStart>(), 0);
+	}
+
+	/// <summary>The evolution items the player holds (the scene's name differs from its behaviour's, EvolutionItem).</summary>
+	static void BuildEvoliustionItem(GameObject root)
+	{
+		HeaderFooter(root);
+		GameObject items = Child(root, "MetaUI/PanelRoot/EvolutionItemRoot");
+		EvolutionItemController controller = items.AddComponent<EvolutionItemController>();
+		Set(controller, "itemObjectList", Enumerable.Range(1, 3).Select(i =>
+		{
+			GameObject item = Child(items, "ItemObject" + i);
+			EvolutionItemObject itemObject = item.AddComponent<EvolutionItemObject>();
+			Set(itemObject, "itemIcon", Child(item, "itemIcon", typeof(UISprite), typeof(ItemIcon)).GetComponent<ItemIcon>());
+			Fill(itemObject, 0);
+			return itemObject;
+		}).ToList());
+		Fill(root.AddComponent<EvolutionItem>(), 0);
+	}
+
+	/// <summary>The evolution's check: the card before and after, the materials and money it needs, the warning and the start button.</summary>
+	static void BuildEvolutionCheck(GameObject root)
+	{
+		HeaderFooter(root);
+		GameObject check = Child(root, "MetaUI/PanelRoot/EvolutionCheckRoot");
+		With(check, typeof(UISpriteButton), "EvolutionButton");
+		With(check, typeof(UILabel), "Warning/Warning_Label");
+		foreach (string side in new[] { "Evolution_Before", "Evolution_After" })
+		{
+			EvolutionDetailPanel panel = Child(check, side).AddComponent<EvolutionDetailPanel>();
+			Set(panel, "smallCard", SmallCard(panel.gameObject, "smallCard"));
+			Fill(panel, 0);
+		}
+		EvolutionCheckController controller = check.AddComponent<EvolutionCheckController>();
+		Set(controller, "necessaryMaterilalList", Enumerable.Range(1, 3).Select(i =>
+		{
+			NecessaryMaterilalObject material = Child(check, "Material" + i).AddComponent<NecessaryMaterilalObject>();
+			Set(material, "icon", RewardIcon(material.gameObject, "icon"));
+			Fill(material, 0);
+			return material;
+		}).ToList());
+		Fill(controller, 0);
+		Fill(root.AddComponent<EvolutionCheck>(), 0);
+	}
+
+	/// <summary>The evolution's movie: the card before (small) and after, the animators of the card, the camera and the evolution, the skip button.</summary>
+	static void BuildEvolutionMovie(GameObject root)
+	{
+		HeaderFooter(root);
+		EvolutionMovie movie = root.AddComponent<EvolutionMovie>();
+		Set(movie, "smallCard", SmallCard(root, "smallCard"));
+		Set(movie, "cardRoot", Child(root, "cardRoot", typeof(TriggerButton)));
+		Set(movie, "card", BigCard(root, "cardRoot/card"));
+		foreach (string animator in new[] { "cardAnimator", "cameraAnimator", "evolveAnimator" })
+		{
+			Set(movie, animator, Child(root, animator, typeof(Animator), typeof(EvolutionAnimatorControll)).GetComponent<EvolutionAnimatorControll>());
+		}
+		Fill(movie, 0);
+	}
+
+	/// <summary>A small card (the prefab's copy) under the parent.</summary>
+	static SmallCardObject SmallCard(GameObject parent, string name)
+	{
+		GameObject card = UnityEngine.Object.Instantiate(SmallCardPrefab());
+		card.name = name;
+		card.transform.SetParent(parent.transform, false);
+		return card.GetComponent<SmallCardObject>();
 	}
 
 	/// <summary>A scroll view at the path holding a card icon list (ListBase, its grid and the selection frame).</summary>
@@ -235,7 +309,7 @@ public static partial class GameBoot
 		With(card, null, "LabelBase/Cursor");
 		With(card, typeof(TriggerButton), "LargeButton");
 		With(card, typeof(UI2DSprite), "LargeButton");
-		With(card, typeof(EvolutionObject), "EvolutionFrame");
+		Fill(Child(card, "EvolutionFrame", typeof(EvolutionObject)).GetComponent<EvolutionObject>(), 0);
 		Fill(card.AddComponent<SmallCardObject>(), 0);
 		return card;
 	}

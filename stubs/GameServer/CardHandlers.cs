@@ -164,7 +164,8 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// Raises a card at its level cap to the next evolution step for the EvolutionMatrialMaster
+		/// Raises a card at the highest level of its step (max_limit_lv, all limits broken), as the
+		/// game's evolution check asks, to the next evolution step for the EvolutionMatrialMaster
 		/// materials of its detail (money, friend points, tickets, items, cards by card_id); it
 		/// starts again at level 1. 1401 no next step, 1402 below the cap, 1403 materials short.
 		/// </summary>
@@ -177,7 +178,7 @@ namespace GameServer
 			{
 				throw new ApiException( Err.EvolutionNotFound, "card " + card.card_id + " has no next step" );
 			}
-			if( card.lv < Owned.MaxLv( c.Master, card ) )
+			if( card.lv < detail.max_limit_lv )
 			{
 				throw new ApiException( Err.EvolutionMaxLvShortage, "the card is not at its level cap" );
 			}

@@ -42,6 +42,7 @@ public class BuilderTests
 		{
 			GameServer.User user = CardTests.EnterCardTop(run);
 			ChooseBaseAndMaterials();
+			Assert.False(GameObject.Find("PowerupCheckRoot/Warning").activeSelf);
 			GameRun.Tap(GameObject.Find("PowerupCheckRoot/PowerupCheckButton"));
 			Assert.Equal("Reinforced synthetic confirmation content (10000 9800)", DialogManager.Instance.GetDialogInfo().Body);
 			CardTests.TapDialog(DialogManager.DIALOG_RESULT.YES);
@@ -78,6 +79,84 @@ public class BuilderTests
 			Assert.False(GameObject.Find("PowerupCheckRoot/PowerupCheckButton").activeSelf);
 			Assert.Equal(100, user.Point.money);
 			Assert.Equal(GameServer.Start.Cards.Length, user.Cards.Count);
+		}
+	}
+	/// <summary>A new user whose first card has all its limits broken and is at the highest level of its step (lv 40), in
+	/// the evolution's card list.</summary>
+	static GameServer.User EnterEvolution(GameRun run, Action<GameServer.User> before = null)
+	{
+		GameServer.User user = CardTests.EnterCardTop(run, u =>
+		{
+			JALLELIX.Api.Response.Card card = u.Cards.Values.First(c => c.card_id == 1001);
+			card.limitbreak_count = 4;
+			card.exp = 7800;
+			GameServer.Owned.Refresh(card, run.Server.Master);
+			if (before != null)
+			{
+				before(u);
+			}
+		});
+		GameRun.Tap(GameObject.Find("MetaUI/PanelRoot/ButtonsRoot/EvolutionButton"));
+		CardTests.WaitForScene(SceneName.EvolutionStart);
+		// The list's icons take taps from their first frame on.
+		EngineHost.Step();
+		return user;
+	}
+
+	[Fact]
+	public void EvolutionWithItsItemsMakesTheEvolvedCard()
+	{
+		using (GameRun run = new GameRun())
+		{
+			GameServer.User user = EnterEvolution(run);
+			// The items the player holds: three evolution stones.
+			GameRun.Tap(GameObject.Find("EvolutionStartRoot/DecorationLineBase/ItemButton"));
+			CardTests.WaitForScene(SceneName.EvoliustionItem);
+			Assert.Equal("3", Label("EvolutionItemRoot/ItemObject1/numLabel"));
+			GameRun.Tap(GameObject.Find("HeaderFooterRoot/Root/Header/Title/BackButton"));
+			CardTests.WaitForScene(SceneName.EvolutionStart);
+			EngineHost.Step();
+			GameRun.Tap(Icon("EvolutionStartRoot", 1001));
+			CardTests.WaitForScene(SceneName.EvolutionCheck);
+			Assert.Equal("1000", Label("EvolutionCheckRoot/necessaryGameMoneyLabel"));
+			Assert.Equal("×1", Label("EvolutionCheckRoot/Material1/necessaryNumLabel"));
+			Assert.Equal("200", Label("EvolutionCheckRoot/Evolution_After/hpLabel"));
+			Assert.False(GameObject.Find("EvolutionCheckRoot/Warning").activeSelf);
+			GameRun.Tap(GameObject.Find("EvolutionCheckRoot/EvolutionButton"));
+			CardTests.TapDialog(DialogManager.DIALOG_RESULT.YES);
+			// The movie, skipped; the evolved card shows, and a tap on it leads to its detail.
+			CardTests.WaitForScene(SceneName.EvolutionMovie);
+			EvolutionMovie movie = GameRun.WaitFor<EvolutionMovie>();
+			GameRun.Tap(movie.transform.Find("skipButton").gameObject);
+			GameObject card = movie.transform.Find("cardRoot").gameObject;
+			GameRun.StepUntil(() => card.activeSelf);
+			GameRun.Tap(card);
+			CardTests.WaitForScene(SceneName.CardDetail);
+			Assert.Equal("1", Label("MetaUI/PanelRoot/CardDetailRoot/StatusRoot/CardStatusBase/CardLvCaptionLabel/CardLvLabel"));
+			Assert.Equal("200", Label("MetaUI/PanelRoot/CardDetailRoot/StatusRoot/CardStatusBase/CardHPCaptionLabel/CardHPLabel"));
+			// The server's evolution: the card's next step, the item and money spent; the game alike.
+			JALLELIX.Api.Response.Card evolved = user.Cards.Values.First(c => c.card_id == 1001);
+			Assert.Equal(2, evolved.evolution_step);
+			Assert.Equal(2, user.Items[1].num);
+			Assert.Equal(9000, user.Point.money);
+			Assert.Equal(2, GameManager.Instance.Player.CardList[evolved.user_card_id].EvolutionStep);
+			Assert.Equal(2, GameManager.Instance.Player.ItemList[1].Num);
+			Assert.Equal(9000, GameManager.Instance.Player.GameMoney);
+		}
+	}
+
+	[Fact]
+	public void EvolutionWithAnItemMissingIsNotOffered()
+	{
+		using (GameRun run = new GameRun())
+		{
+			GameServer.User user = EnterEvolution(run, u => u.Items.Clear());
+			GameRun.Tap(Icon("EvolutionStartRoot", 1001));
+			CardTests.WaitForScene(SceneName.EvolutionCheck);
+			Assert.Equal(JallelixStringList.GetString(JallelixStringList.Category.Popup, (int)JallelixStringList.EvolutionWarning.MeterialShortage), Label("EvolutionCheckRoot/Warning/Warning_Label"));
+			Assert.False(GameObject.Find("EvolutionCheckRoot/EvolutionButton").activeSelf);
+			Assert.Equal(1, user.Cards.Values.First(c => c.card_id == 1001).evolution_step);
+			Assert.Equal(10000, user.Point.money);
 		}
 	}
 }
