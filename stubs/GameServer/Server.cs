@@ -133,9 +133,9 @@ namespace GameServer
 				{
 					Handle( context );
 				}
-				catch( Exception e ) when( e is HttpListenerException || e is IOException )
+				catch( Exception e ) when( e is HttpListenerException || e is IOException || e is ObjectDisposedException )
 				{
-					// The client went away before the answer was written.
+					// The client went away, or the server was stopped, before the answer was written.
 					WriteLog( "reply failed: " + e.Message );
 				}
 			}
