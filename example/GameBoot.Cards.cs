@@ -105,6 +105,159 @@ public static partial class GameBoot
 		Fill(sale, 0);
 	}
 
+	/// <summary>The builder: the base card list, the check (materials, status to come, money) and the material choice.</summary>
+	static void BuildBuilderStart(GameObject root)
+	{
+		HeaderFooter(root);
+		GameObject panel = Child(root, "MetaUI/PanelRoot");
+		GameObject list = Child(panel, "BuilderListRoot");
+		BuilderList(list);
+		list.AddComponent<BuilderListController>();
+		GameObject check = Child(panel, "PowerupCheckRoot");
+		With(check, typeof(TriggerButton), "Icon_BG");
+		CardIconList(check, "Icon_BG");
+		With(check, typeof(UILabel), "StatusBox/Lv/NewLevelLabel", "StatusBox/Lv/NewLevelBaseLabel", "StatusBox/Hp/CurrentHpLabel", "StatusBox/Hp/NewHpLabel", "StatusBox/Atk/CurrentAttackLabel", "StatusBox/Atk/NewAttackLabel", "Warning/Warning_Label");
+		With(check, null, "StatusBox/Cursor", "StatusBox/Lv/NewSlashLabel");
+		With(check, typeof(UISpriteButton), "StatusBox/DetailButton", "PowerupCheckButton");
+		With(check, typeof(TweenScale), "PowerupCheckButton");
+		Fill(Child(check, "StatusBox", typeof(TweenPosition), typeof(BuilderStatusControl)).GetComponent<BuilderStatusControl>(), 0);
+		BigCard(check, "Card");
+		Fill(check.AddComponent<BuilderCheckController>(), 0);
+		GameObject materials = Child(panel, "BuilderMaterialSelectRoot");
+		BuilderList(Child(materials, "BuilderListRoot"));
+		With(materials, typeof(UISpriteButton), "MaterialSelectPanel/StatusBox/EnterButton", "MaterialSelectPanel/StatusBox/ClearButton");
+		With(materials, typeof(UILabel), "MaterialSelectPanel/PowerupCount/CardNumLabel", "MaterialSelectPanel/MaterialCount/SelectNumLabel", "MaterialSelectPanel/StatusBox/Exp/AddExpLabel");
+		Fill(Child(materials, "MaterialSelectPanel/StatusBox", typeof(BuilderStatusControl)).GetComponent<BuilderStatusControl>(), 0);
+		GameObject baseIcon = UnityEngine.Object.Instantiate(CardIconButtonPrefab());
+		baseIcon.name = "CardIconButton";
+		baseIcon.transform.SetParent(materials.transform.Find("MaterialSelectPanel"), false);
+		Fill(materials.AddComponent<BuilderMaterialSelectController>(), 0);
+		Fill(panel.AddComponent<BuilderStartController>(), 0);
+		Fill(root.AddComponent<BuilderStart>(), 0);
+	}
+
+	/// <summary>A card list with its sort button and card count, as the builder's base and material lists have it.</summary>
+	static void BuilderList(GameObject list)
+	{
+		With(list, typeof(UISpriteButton), "DecorationLineBase/SortButton");
+		With(list, typeof(UILabel), "PowerupPanel/PowerupCount/CardNumLabel");
+		CardIconList(list, "ScrollBG/ScrollView");
+	}
+
+	/// <summary>The fusion's movie: the base card, the materials' icons, the animators of the card, the camera and the fusion, the skip button.</summary>
+	static void BuildBuilderMovie(GameObject root)
+	{
+		HeaderFooter(root);
+		BuilderMovie movie = root.AddComponent<BuilderMovie>();
+		Set(movie, "smallCard", SmallCard(root, "smallCard"));
+		foreach (string animator in new[] { "cardAnimator", "cameraAnimator", "builderAnimator" })
+		{
+			Set(movie, animator, Child(root, animator, typeof(Animator), typeof(BuilderAnimatorControll)).GetComponent<BuilderAnimatorControll>());
+		}
+		Fill(movie, 0);
+	}
+
+	/// <summary>The fusion's result: the success and level-up animations, the status to come and the exp gauge, the card.</summary>
+	static void BuildBuilderResult(GameObject root)
+	{
+		HeaderFooter(root);
+		GameObject panel = Child(root, "MetaUI/PanelRoot");
+		foreach (string tween in new[] { "SuccessRoot", "GreatSuccessRoot" })
+		{
+			Child(panel, tween, typeof(TweenScale)).SetActive(false);
+		}
+		With(panel, null, "LimitBreakRoot", "LevelUpRoot", "BuilderResultRoot/StatusBox/Exp/NextLabelRoot");
+		With(panel, typeof(UISpriteButton), "BuilderResultRoot/StatusBox/ReturnButton");
+		Child(panel, "BuilderResultRoot/StatusBox/Exp/Gauge_Bg/Gauge", typeof(UIProgressBar), typeof(GaugeAnimation));
+		Fill(Child(panel, "BuilderResultRoot/StatusBox", typeof(BuilderResultStatusControl)).GetComponent<BuilderResultStatusControl>(), 0);
+		GameObject card = Child(panel, "BuilderResultRoot/Card");
+		CharacterStandImage image = card.AddComponent<CharacterStandImage>();
+		foreach (string picture in new[] { "chara1Obj", "shadowObj", "chara2Obj" })
+		{
+			Set(image, picture, Child(card, picture, typeof(UI2DSprite), typeof(CardObject)));
+		}
+		Fill(image, 0);
+		Fill(panel.AddComponent<BuilderResultController>(), 0);
+		Fill(root.AddComponent<BuilderResult>(), 0);
+	}
+
+	/// <summary>The evolution's card list (the cards that have a next step), with its sort and item buttons.</summary>
+	static void BuildEvolutionStart(GameObject root)
+	{
+		HeaderFooter(root);
+		GameObject list = Child(root, "MetaUI/PanelRoot/EvolutionStartRoot");
+		With(list, typeof(UISpriteButton), "DecorationLineBase/SortButton", "DecorationLineBase/ItemButton");
+		CardIconList(list, "ScrollBG/ScrollView");
+		Fill(list.AddComponent<EvolutionStartController>(), 0);
+		Fill(root.AddComponent<EvolutionStart>(), 0);
+	}
+
+	/// <summary>The evolution items the player holds (the scene's name differs from its behaviour's, EvolutionItem).</summary>
+	static void BuildEvoliustionItem(GameObject root)
+	{
+		HeaderFooter(root);
+		GameObject items = Child(root, "MetaUI/PanelRoot/EvolutionItemRoot");
+		EvolutionItemController controller = items.AddComponent<EvolutionItemController>();
+		Set(controller, "itemObjectList", Enumerable.Range(1, 3).Select(i =>
+		{
+			GameObject item = Child(items, "ItemObject" + i);
+			EvolutionItemObject itemObject = item.AddComponent<EvolutionItemObject>();
+			Set(itemObject, "itemIcon", Child(item, "itemIcon", typeof(UISprite), typeof(ItemIcon)).GetComponent<ItemIcon>());
+			Fill(itemObject, 0);
+			return itemObject;
+		}).ToList());
+		Fill(root.AddComponent<EvolutionItem>(), 0);
+	}
+
+	/// <summary>The evolution's check: the card before and after, the materials and money it needs, the warning and the start button.</summary>
+	static void BuildEvolutionCheck(GameObject root)
+	{
+		HeaderFooter(root);
+		GameObject check = Child(root, "MetaUI/PanelRoot/EvolutionCheckRoot");
+		With(check, typeof(UISpriteButton), "EvolutionButton");
+		With(check, typeof(UILabel), "Warning/Warning_Label");
+		foreach (string side in new[] { "Evolution_Before", "Evolution_After" })
+		{
+			EvolutionDetailPanel panel = Child(check, side).AddComponent<EvolutionDetailPanel>();
+			Set(panel, "smallCard", SmallCard(panel.gameObject, "smallCard"));
+			Fill(panel, 0);
+		}
+		EvolutionCheckController controller = check.AddComponent<EvolutionCheckController>();
+		Set(controller, "necessaryMaterilalList", Enumerable.Range(1, 3).Select(i =>
+		{
+			NecessaryMaterilalObject material = Child(check, "Material" + i).AddComponent<NecessaryMaterilalObject>();
+			Set(material, "icon", RewardIcon(material.gameObject, "icon"));
+			Fill(material, 0);
+			return material;
+		}).ToList());
+		Fill(controller, 0);
+		Fill(root.AddComponent<EvolutionCheck>(), 0);
+	}
+
+	/// <summary>The evolution's movie: the card before (small) and after, the animators of the card, the camera and the evolution, the skip button.</summary>
+	static void BuildEvolutionMovie(GameObject root)
+	{
+		HeaderFooter(root);
+		EvolutionMovie movie = root.AddComponent<EvolutionMovie>();
+		Set(movie, "smallCard", SmallCard(root, "smallCard"));
+		Set(movie, "cardRoot", Child(root, "cardRoot", typeof(TriggerButton)));
+		Set(movie, "card", BigCard(root, "cardRoot/card"));
+		foreach (string animator in new[] { "cardAnimator", "cameraAnimator", "evolveAnimator" })
+		{
+			Set(movie, animator, Child(root, animator, typeof(Animator), typeof(EvolutionAnimatorControll)).GetComponent<EvolutionAnimatorControll>());
+		}
+		Fill(movie, 0);
+	}
+
+	/// <summary>A small card (the prefab's copy) under the parent.</summary>
+	static SmallCardObject SmallCard(GameObject parent, string name)
+	{
+		GameObject card = UnityEngine.Object.Instantiate(SmallCardPrefab());
+		card.name = name;
+		card.transform.SetParent(parent.transform, false);
+		return card.GetComponent<SmallCardObject>();
+	}
+
 	/// <summary>A scroll view at the path holding a card icon list (ListBase, its grid and the selection frame).</summary>
 	static CardIconListControl CardIconList(GameObject parent, string path)
 	{
@@ -156,7 +309,7 @@ public static partial class GameBoot
 		With(card, null, "LabelBase/Cursor");
 		With(card, typeof(TriggerButton), "LargeButton");
 		With(card, typeof(UI2DSprite), "LargeButton");
-		With(card, typeof(EvolutionObject), "EvolutionFrame");
+		Fill(Child(card, "EvolutionFrame", typeof(EvolutionObject)).GetComponent<EvolutionObject>(), 0);
 		Fill(card.AddComponent<SmallCardObject>(), 0);
 		return card;
 	}
