@@ -6,19 +6,15 @@ using Xunit;
 
 public class BattleTests
 {
-	/// <summary>Starts the battle of a stage as GroupSelect does: BattleApi's start with deck 1 and a guest helper, then the
-	/// Battle scene through Loading; gives the battle manager.</summary>
-	static BattleManager StartBattle(int stage)
+	/// <summary>Reaches the home and starts the stage by the player's taps (the quest button, the chapter's plate, the
+	/// first guest, the sortie); runs until the Battle scene's manager is there.</summary>
+	static GameServer.User StartBattle(GameRun run, int stage, int group = 1, int chapter = 1)
 	{
-		GameManager game = SingletonMonoBehaviour<GameManager>.Instance;
-		JALLELIX.Api.Request.HelperData helper = new JALLELIX.Api.Request.HelperData { helper_id = 1, helper_card_id = 1005, helper_card_lv = 10, helper_card_evolution_step = 1 };
-		ApiRequest<JALLELIX.Api.Response.BattleStart> req = Object.FindObjectOfType<BattleApi>().StartBattle(stage, 1, helper);
-		GameRun.StepUntil(() => !req.keepWaiting);
-		Assert.True(req.IsSuccess);
-		game.Player.SetUserData(req.Response.user_data);
-		game.BattleData = new BattleData(stage, req.Response);
-		game.LoadLevel(SceneName.Battle, true);
-		return GameRun.WaitFor<BattleManager>();
+		GameServer.User user = QuestTests.EnterChapterSelect(run);
+		QuestTests.ShowChapter(group, chapter);
+		QuestTests.Sortie(stage, 1);
+		GameRun.WaitFor<BattleManager>();
+		return user;
 	}
 
 	/// <summary>Runs frames until the battle is in the phase; stops at once if the game logged an exception.</summary>
@@ -39,8 +35,8 @@ public class BattleTests
 	{
 		using (GameRun run = new GameRun())
 		{
-			run.ReachHome();
-			BattleManager manager = StartBattle(1);
+			StartBattle(run, 1);
+			BattleManager manager = BattleManager.Instance;
 			WaitForPhase(run, BattleManager.BATTLE_PHASE.PLAY_SLINGSHOT, 5000);
 			PinController pins = Object.FindObjectOfType<PinController>();
 			Assert.Equal(5, pins.PinList.Count);
@@ -79,9 +75,8 @@ public class BattleTests
 	{
 		using (GameRun run = new GameRun())
 		{
-			GameServer.User user = run.ReachHome();
+			GameServer.User user = StartBattle(run, 1);
 			int cards = user.Cards.Count;
-			StartBattle(1);
 			PlayToTheEnd(run);
 
 			// Two waves and the boss beaten: the server granted the stage's money and the drops, and the result shows them.
@@ -118,10 +113,10 @@ public class BattleTests
 	{
 		using (GameRun run = new GameRun())
 		{
-			GameServer.User user = run.ReachHome();
-			int tickets = user.Point.v_currency_free, money = user.Point.money;
 			// The trial's boss beats the party with one attack once the shot misses.
-			BattleManager manager = StartBattle(90);
+			GameServer.User user = StartBattle(run, 90, 2, 9);
+			int tickets = user.Point.v_currency_free, money = user.Point.money;
+			BattleManager manager = BattleManager.Instance;
 			WaitForPhase(run, BattleManager.BATTLE_PHASE.PLAY_SLINGSHOT, 5000);
 			ShootAside();
 			WaitForPhase(run, BattleManager.BATTLE_PHASE.GAME_OVER);

@@ -8,7 +8,7 @@ public class QuestTests
 {
 	/// <summary>Reaches the home (its tutorial read, today's login bonus taken, the server's clock held still) and taps the
 	/// quest button; runs until the chapter screen shows its stage plates.</summary>
-	static GameServer.User EnterChapterSelect(GameRun run, Action<GameServer.User> before = null)
+	public static GameServer.User EnterChapterSelect(GameRun run, Action<GameServer.User> before = null)
 	{
 		DateTime now = DateTime.Now;
 		run.Server.Clock = () => now;
@@ -48,6 +48,52 @@ public class QuestTests
 		return UnityEngine.Object.FindObjectsOfType<StagePlateObj>().SingleOrDefault(p => p.ID == stageId);
 	}
 
+	/// <summary>Taps the mode button if the chapter is in the other group, then the right button until the chapter shows.</summary>
+	public static void ShowChapter(int groupId, int chapterId)
+	{
+		JALLELIX.Data.Player player = GameManager.Instance.Player;
+		if (player.SelectedChapterGroup != groupId)
+		{
+			GameRun.Tap(GameObject.Find("ChapterControll/ModeChangeButton"));
+			GameRun.StepUntil(() => player.SelectedChapterGroup == groupId && !GameManager.Instance.IsFade());
+		}
+		while (player.SelectedChapterID != chapterId)
+		{
+			int shown = player.SelectedChapterID;
+			GameRun.Tap(GameObject.Find("ChapterControll/rightButton"));
+			GameRun.StepUntil(() => player.SelectedChapterID != shown && !GameObject.Find("ChapterControll/touchDetect").activeSelf);
+		}
+	}
+
+	/// <summary>Taps the stage's plate; runs until the helpers show, and gives their plates in the screen's order.</summary>
+	static HelperPlateObj[] TapPlate(int stageId)
+	{
+		GameRun.Tap(Plate(stageId).gameObject);
+		GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.HelperSelect && UnityEngine.Object.FindObjectOfType<HelperPlateObj>() != null);
+		return UnityEngine.Object.FindObjectsOfType<HelperPlateObj>().OrderBy(p => p.Index).ToArray();
+	}
+
+	/// <summary>Taps the helper; runs until the party screen shows its stage.</summary>
+	static void TapHelper(HelperPlateObj helper)
+	{
+		GameRun.Tap(helper.gameObject);
+		GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.GroupSelect && GameObject.Find("MetaUI/PanelRoot/GroupSelectRoot/stageTitleLabel").GetComponent<UILabel>().text != string.Empty);
+	}
+
+	/// <summary>Taps the sortie on the party screen; runs until the Loading scene.</summary>
+	static void TapSortie()
+	{
+		GameRun.Tap(GameObject.Find("MetaUI/PanelRoot/GroupSelectRoot/SortieButton"));
+		GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.Loading);
+	}
+
+	/// <summary>From the chapters: the stage's plate, the helper of that user, the sortie; runs until the Loading scene.</summary>
+	public static void Sortie(int stageId, int helperId)
+	{
+		TapHelper(TapPlate(stageId).First(h => h.UserID == helperId));
+		TapSortie();
+	}
+
 	[Fact]
 	public void TheQuestButtonShowsTheChapterGroupsAndTheOpenStagesWithTheirState()
 	{
@@ -65,8 +111,8 @@ public class QuestTests
 			Assert.Null(Plate(3));
 
 			// The mode button shows the other group, the events.
-			GameRun.Tap(GameObject.Find("ChapterControll/ModeChangeButton"));
-			GameRun.StepUntil(() => Plate(5) != null && Plate(1) == null);
+			ShowChapter(2, 3);
+			Assert.Null(Plate(1));
 			Assert.Equal("The festival", Plate(5).transform.Find("stageNameLabel").GetComponent<UILabel>().text);
 			Assert.Equal(2, GameManager.Instance.Player.SelectedChapterGroup);
 		}
@@ -84,25 +130,20 @@ public class QuestTests
 				u.Friends.Add(friend.Id);
 				friend.Friends.Add(u.Id);
 			});
-			GameRun.Tap(Plate(1).gameObject);
-			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.HelperSelect && UnityEngine.Object.FindObjectOfType<HelperPlateObj>() != null);
-
 			// The friend's leader first, then the guests of the server in a random order.
-			HelperPlateObj[] helpers = UnityEngine.Object.FindObjectsOfType<HelperPlateObj>().OrderBy(p => p.Index).ToArray();
+			HelperPlateObj[] helpers = TapPlate(1);
 			Assert.Equal(new[] { friend.Id, 1, 2 }, helpers.Take(1).Concat(helpers.Skip(1).OrderBy(h => h.UserID)).Select(h => h.UserID));
 			Assert.Equal("Friend", helpers[0].transform.Find("nameLabel").GetComponent<UILabel>().text);
 			Assert.True(helpers[0].transform.Find("friendIconObj").gameObject.activeSelf);
 			Assert.False(helpers[1].transform.Find("friendIconObj").gameObject.activeSelf);
-			GameRun.Tap(helpers[0].gameObject);
-			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.GroupSelect && GameObject.Find("MetaUI/PanelRoot/GroupSelectRoot/stageTitleLabel").GetComponent<UILabel>().text != string.Empty);
+			TapHelper(helpers[0]);
 
 			// The party: the stage's name, the helper, the first deck; the sortie starts the battle on the server.
 			Assert.Equal("First steps", GameObject.Find("MetaUI/PanelRoot/GroupSelectRoot/stageTitleLabel").GetComponent<UILabel>().text);
 			Assert.Equal("Friend", GameObject.Find("MetaUI/PanelRoot/GroupSelectRoot/HelperPlate/nameLabel").GetComponent<UILabel>().text);
 			Assert.Equal("Aoi", GameObject.Find("SelectDeckController/ScrollView/Deck1").GetComponentsInChildren<SmallCardObject>().First(c => c.name == "Deck/SmallCard0").transform.Find("LabelBase/CardNameLabel").GetComponent<UILabel>().text);
-			GameRun.Tap(GameObject.Find("MetaUI/PanelRoot/GroupSelectRoot/SortieButton"));
 			// Loading with the battle's loader, then the battle's scene: the frames stop as soon as it is active.
-			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.Loading);
+			TapSortie();
 			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.Battle);
 			Assert.Equal(1, SingletonMonoBehaviour<GameManager>.Instance.BattleData.BattleStartData.stage_id);
 			Assert.Equal(1, user.Battle.StageId);
@@ -140,10 +181,7 @@ public class QuestTests
 		using (GameRun run = new GameRun())
 		{
 			EnterChapterSelect(run);
-			GameRun.Tap(Plate(1).gameObject);
-			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.HelperSelect && UnityEngine.Object.FindObjectOfType<HelperPlateObj>() != null);
-			GameRun.Tap(UnityEngine.Object.FindObjectOfType<HelperPlateObj>().gameObject);
-			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.GroupSelect && GameObject.Find("MetaUI/PanelRoot/GroupSelectRoot/stageTitleLabel").GetComponent<UILabel>().text != string.Empty);
+			TapHelper(TapPlate(1)[0]);
 			CardTests.WaitForInput();
 			GameRun.Tap(GameObject.Find("MetaUI/PanelRoot/GroupSelectRoot/backButton"));
 			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.HelperSelect && UnityEngine.Object.FindObjectOfType<HelperPlateObj>() != null && !GameManager.Instance.IsFade());
@@ -159,14 +197,8 @@ public class QuestTests
 		{
 			GameServer.User user = EnterChapterSelect(run, u => u.Stages[1] = u.Stages[2] = u.Stages[3] = 9);
 			// The second chapter's stage has an opening story.
-			GameRun.Tap(GameObject.Find("ChapterControll/rightButton"));
-			GameRun.StepUntil(() => GameManager.Instance.Player.SelectedChapterID == 2 && !GameObject.Find("ChapterControll/touchDetect").activeSelf);
-			GameRun.Tap(Plate(4).gameObject);
-			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.HelperSelect && UnityEngine.Object.FindObjectOfType<HelperPlateObj>() != null);
-			GameRun.Tap(UnityEngine.Object.FindObjectOfType<HelperPlateObj>().gameObject);
-			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.GroupSelect && GameObject.Find("MetaUI/PanelRoot/GroupSelectRoot/stageTitleLabel").GetComponent<UILabel>().text == "The prologue");
-			GameRun.Tap(GameObject.Find("MetaUI/PanelRoot/GroupSelectRoot/SortieButton"));
-			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.Loading);
+			ShowChapter(1, 2);
+			Sortie(4, 1);
 			Assert.Equal(SceneName.Episode, GameManager.Instance.LoadingNextSceneName);
 			Assert.Equal(4, user.Battle.StageId);
 		}
