@@ -258,6 +258,25 @@ public static partial class GameBoot
 		return card.GetComponent<SmallCardObject>();
 	}
 
+	/// <summary>The sort dialog: the six orders, the three attribute filters and the apply button.</summary>
+	static GameObject SortDialogPrefab()
+	{
+		GameObject dialog = EngineHost.NewPrefab("SortDialog");
+		With(dialog, typeof(UISpriteButton), "BG/ApplyButton");
+		foreach (string order in new[] { "GetOrderButton", "LevelOrderButton", "RarityOrderButton", "HPOrderButton", "AttackOrderButton", "AttributeOrderButton" })
+		{
+			With(dialog, typeof(UISpriteButton), "BG/BottomLine/ButtonRoot/" + order);
+		}
+		Fill(Child(dialog, "BG/BottomLine/ButtonRoot", typeof(RadioButtonController)).GetComponent<RadioButtonController>(), 0);
+		foreach (string filter in new[] { "ArtsButton", "ScienceButton", "PhysicalButton" })
+		{
+			With(dialog, null, "BG/TopLine/ButtonRoot/" + filter + "/CheckIcon");
+			Child(dialog, "BG/TopLine/ButtonRoot/" + filter, typeof(TriggerButton), typeof(CheckBox));
+		}
+		Fill(dialog.AddComponent<SortDialog>(), 0);
+		return dialog;
+	}
+
 	/// <summary>A scroll view at the path holding a card icon list (ListBase, its grid and the selection frame).</summary>
 	static CardIconListControl CardIconList(GameObject parent, string path)
 	{

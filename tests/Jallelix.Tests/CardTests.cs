@@ -171,6 +171,29 @@ public class CardTests
 		}
 	}
 
+	[Fact]
+	public void TheSortDialogsFilterLeavesOutTheCardsOfAnAttribute()
+	{
+		using (GameRun run = new GameRun())
+		{
+			EnterCardTop(run);
+			GameRun.Tap(GameObject.Find("MetaUI/PanelRoot/ButtonsRoot/SaleButton"));
+			WaitForScene(SceneName.CardSale);
+			for (int i = 0; i < 3; i++)
+			{
+				EngineHost.Step();
+			}
+			// Arts unchecked: the list keeps the Science and Physical cards only.
+			GameRun.Tap(GameObject.Find("CardSaleList/m_SortButton"));
+			SortDialog dialog = GameRun.WaitFor<SortDialog>();
+			GameRun.Tap(dialog.transform.Find("BG/TopLine/ButtonRoot/ArtsButton").gameObject);
+			GameRun.Tap(dialog.transform.Find("BG/ApplyButton").gameObject);
+			GameRun.StepUntil(() => UnityEngine.Object.FindObjectOfType<SortDialog>() == null);
+			Assert.Equal(JALLELIX.Data.FilterType.Science | JALLELIX.Data.FilterType.Physical, GameManager.Instance.Player.SortData.FilterType);
+			Assert.Equal(new[] { 1002, 1003, 1005, 1006, 9002 }, UnityEngine.Object.FindObjectsOfType<CardIconButton>().Where(b => b.gameObject.activeSelf).Select(b => b.Data.ID).OrderBy(id => id));
+		}
+	}
+
 	/// <summary>Taps the dialog's button of the result, once it is there.</summary>
 	public static void TapDialog(DialogManager.DIALOG_RESULT result)
 	{
