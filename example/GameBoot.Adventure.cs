@@ -217,7 +217,10 @@ public static partial class GameBoot
 		Set(costumeControll, "episodeMenu", menu);
 		Set(costumeControll, "characterSelectControll", characterSelect);
 		Set(costumeControll, "live2DTexture", live2D);
-		Set(costumeControll, "costumeIconPrefab", Prefab("CostumeIcon", typeof(UISpriteButton), typeof(CostumeIconObj)));
+		GameObject costumeIcon = Prefab("CostumeIcon", typeof(UISpriteButton), typeof(CostumeIconObj));
+		// The icon's own button takes the taps (the tap's sender is the icon).
+		Set(costumeIcon.GetComponent<CostumeIconObj>(), "spriteButton", costumeIcon.GetComponent<UISpriteButton>());
+		Set(costumeControll, "costumeIconPrefab", costumeIcon);
 		GameObject costumeScroll = With(With(costumes, typeof(UIPanel), "ScrollView"), typeof(UIScrollView), "ScrollView").transform.Find("ScrollView").gameObject;
 		costumeScroll.AddComponent<ScrollListControl>();
 		With(costumeScroll, typeof(UIGrid), "Grid");

@@ -32,6 +32,10 @@ namespace GameServer
 		/// The starting items as item_id, num.
 		/// </summary>
 		public static readonly int[][] Items = { new[] { 1, 3 } };
+		/// <summary>
+		/// The costumes (costume_id) owned besides each member's first.
+		/// </summary>
+		public static readonly int[] Costumes = { 201 };
 	}
 
 	public class User
@@ -180,7 +184,7 @@ namespace GameServer
 
 		/// <summary>
 		/// A new user with the starting values: cards, deck 1, items, members with their first
-		/// costume, full stamina.
+		/// costume, other costumes, full stamina.
 		/// </summary>
 		public User Create( string name, DateTime now )
 		{
@@ -215,6 +219,10 @@ namespace GameServer
 			foreach( EpisodeMaster episode in master.Rows< EpisodeMaster >().Where( e => e.episode_no == 1 ) )
 			{
 				user.Episodes[episode.episode_id] = EpisodeHandlers.New;
+			}
+			foreach( int costume in Start.Costumes )
+			{
+				Owned.AddCostume( user, costume );
 			}
 			foreach( int[] item in Start.Items )
 			{
