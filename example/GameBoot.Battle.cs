@@ -88,6 +88,12 @@ public static partial class GameBoot
 		Fill(controll, 0);
 	}
 
+	/// <summary>A dialog of the battle (the menu, the retire's check): its buttons and labels are blank children.</summary>
+	static GameObject BattleDialogPrefab<T>() where T : DialogBase
+	{
+		return Prefab(typeof(T).Name, typeof(T));
+	}
+
 	/// <summary>A party member's view: the card icon (a trigger button), reload count, skill count and skill button.</summary>
 	static GameObject MemberTemplate()
 	{

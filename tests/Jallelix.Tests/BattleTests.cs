@@ -139,4 +139,26 @@ public class BattleTests
 			Assert.Equal(money, user.Point.money);
 		}
 	}
+
+	[Fact]
+	public void TheMenuRetiresTheBattle()
+	{
+		using (GameRun run = new GameRun())
+		{
+			GameServer.User user = StartBattle(run, 1);
+			int money = user.Point.money;
+			WaitForPhase(run, BattleManager.BATTLE_PHASE.PLAY_SLINGSHOT, 5000);
+
+			// The menu shows the stage's name; its retire, confirmed, ends the battle on the server with no reward.
+			GameRun.Tap(Object.FindObjectOfType<MenuController>().transform.Find("menuButton").gameObject);
+			BattleMenuDialog menu = GameRun.WaitFor<BattleMenuDialog>();
+			Assert.Equal("First steps", menu.transform.Find("questName").GetComponent<UILabel>().text);
+			GameRun.Tap(menu.transform.Find("retireButton").gameObject);
+			GameRun.Tap(GameRun.WaitFor<BattleRetireDialog>().transform.Find("yesButton").gameObject);
+			GameRun.StepUntil(() => run.Exceptions.Count > 0 || GameRun.ActiveScene == SceneName.ChapterSelect, 5000);
+			Assert.Null(user.Battle);
+			Assert.NotEqual(9, user.Stages[1]);
+			Assert.Equal(money, user.Point.money);
+		}
+	}
 }
