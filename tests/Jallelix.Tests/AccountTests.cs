@@ -199,7 +199,7 @@ public class AccountTests
 	{
 		using (GameRun run = new GameRun())
 		{
-			GameServer.User account = MenuTests.ReachReadyHome(run);
+			GameServer.User account = run.ReachReadyHome();
 			GameManager game = SingletonMonoBehaviour<GameManager>.Instance;
 			MenuTests.OpenMenu();
 			GameRun.Tap(MenuTests.MenuButton("ProfileButton"));

@@ -152,7 +152,7 @@ public class AdventureTests
 	{
 		using (GameRun run = new GameRun())
 		{
-			GameServer.User user = MenuTests.ReachReadyHome(run);
+			GameServer.User user = run.ReachReadyHome();
 			TapEpisodePlate(11);
 			Assert.Equal("Stamina consumption confirmation content (5)", TapDialog(DialogManager.DIALOG_RESULT.YES));
 			// The server has started the episode for its stamina, and the game plays the episode's script, titled.
@@ -193,7 +193,7 @@ public class AdventureTests
 	{
 		using (GameRun run = new GameRun())
 		{
-			GameServer.User user = MenuTests.ReachReadyHome(run);
+			GameServer.User user = run.ReachReadyHome();
 			TapEpisodePlate(11);
 			// Meanwhile the episode is no longer open on the server: it refuses the start (1301), and nothing is taken.
 			user.Episodes.Remove(11);
@@ -210,7 +210,7 @@ public class AdventureTests
 	{
 		using (GameRun run = new GameRun())
 		{
-			GameServer.User user = MenuTests.ReachReadyHome(run);
+			GameServer.User user = run.ReachReadyHome();
 			TapEpisodePlate(11);
 			TapDialog(DialogManager.DIALOG_RESULT.YES);
 			EnterEpisode();
@@ -240,7 +240,7 @@ public class AdventureTests
 	{
 		using (GameRun run = new GameRun())
 		{
-			MenuTests.ReachReadyHome(run);
+			run.ReachReadyHome();
 			// The debug scene plays the script chosen for the player (here as Aoi's first plate chooses it), opened by hand.
 			SingletonMonoBehaviour<GameManager>.Instance.Player.SetScriptFileName(11);
 			SingletonMonoBehaviour<GameManager>.Instance.LoadLevel("EpisodeTest");

@@ -10,19 +10,14 @@ public class CardTests
 	/// organise button and waits until CardTop takes taps; gives the user on the server.</summary>
 	public static GameServer.User EnterCardTop(GameRun run, Action<GameServer.User> before = null)
 	{
-		DateTime now = DateTime.Now;
-		run.Server.Clock = () => now;
-		GameServer.User user = run.ReachHome(u =>
+		GameServer.User user = run.ReachReadyHome(u =>
 		{
-			u.BonusDay = run.Server.GameDate(now);
 			u.Tutorials.Add(SingletonMonoBehaviour<TutorialManager>.Instance.GetTutorialID("organization01"));
 			if (before != null)
 			{
 				before(u);
 			}
 		});
-		GameRun.Tap(GameRun.WaitFor<TutorialDialog>().transform.Find("okButton").gameObject);
-		GameRun.StepUntil(() => GameObject.Find("MetaUI/PanelRoot/FlavorBG").activeSelf);
 		GameRun.Tap(GameObject.Find("HeaderFooterRoot/Root/Footer/OrganizeButton"));
 		GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.CardTop);
 		WaitForInput();

@@ -11,7 +11,7 @@ public class CostumeTests
 	{
 		using (GameRun run = new GameRun())
 		{
-			GameServer.User user = MenuTests.ReachReadyHome(run);
+			GameServer.User user = run.ReachReadyHome();
 			GameRun.Tap(GameObject.Find("MetaUI/PanelRoot/EpisodeButton"));
 			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.EpisodeSelect && GameObject.Find("EpisodeMenu") != null && !SingletonMonoBehaviour<GameManager>.Instance.IsFade());
 			GameRun.Tap(GameObject.Find("EpisodeMenu/dressButton"));

@@ -68,10 +68,10 @@ public class FriendTests
 	{
 		using (GameRun run = new GameRun())
 		{
-			GameServer.User a = MenuTests.ReachReadyHome(run);
+			GameServer.User a = run.ReachReadyHome();
 			string deviceA = run.DataRoot;
 			run.NewDevice();
-			GameServer.User b = MenuTests.ReachReadyHome(run);
+			GameServer.User b = run.ReachReadyHome();
 			string deviceB = run.DataRoot;
 
 			// A finds B by B's support id: B's profile, with the button to ask.
@@ -134,7 +134,7 @@ public class FriendTests
 		using (GameRun run = new GameRun())
 		{
 			// B may have one friend (the server's data, as the game reads it at login); two users ask B.
-			GameServer.User b = MenuTests.ReachReadyHome(run, u => u.MaxFriendNum = 1);
+			GameServer.User b = run.ReachReadyHome(u => u.MaxFriendNum = 1);
 			GameServer.User first = run.Server.Store.Create("First", DateTime.Now);
 			GameServer.User second = run.Server.Store.Create("Second", DateTime.Now);
 			b.FriendRequests.AddRange(new[] { first.Id, second.Id });

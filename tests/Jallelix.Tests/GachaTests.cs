@@ -11,18 +11,7 @@ public class GachaTests
 	/// button and reads the gacha's tutorial; gives the user on the server.</summary>
 	static GameServer.User EnterGacha(GameRun run, Action<GameServer.User> before = null)
 	{
-		DateTime now = DateTime.Now;
-		GameServer.User user = run.ReachHome(u =>
-		{
-			run.Server.Clock = () => now;
-			u.BonusDay = run.Server.GameDate(now);
-			if (before != null)
-			{
-				before(u);
-			}
-		});
-		GameRun.Tap(GameRun.WaitFor<TutorialDialog>().transform.Find("okButton").gameObject);
-		GameRun.StepUntil(() => GameObject.Find("MetaUI/PanelRoot/FlavorBG").activeSelf);
+		GameServer.User user = run.ReachReadyHome(before);
 		GameRun.Tap(GameObject.Find("HeaderFooterRoot/Root/Footer/GachaButton"));
 		GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.Gacha);
 		// The gacha's tutorial shows the first time.

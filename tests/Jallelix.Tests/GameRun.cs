@@ -65,6 +65,25 @@ public sealed class GameRun : IDisposable
 		return user;
 	}
 
+	/// <summary>A new user at home, its start-up done (the day's login bonus taken before, the server's clock held still);
+	/// gives the user on the server.</summary>
+	public GameServer.User ReachReadyHome(Action<GameServer.User> before = null)
+	{
+		DateTime now = DateTime.Now;
+		Server.Clock = () => now;
+		GameServer.User user = ReachHome(u =>
+		{
+			u.BonusDay = Server.GameDate(now);
+			if (before != null)
+			{
+				before(u);
+			}
+		});
+		Tap(WaitFor<TutorialDialog>().transform.Find("okButton").gameObject);
+		StepUntil(() => GameObject.Find("MetaUI/PanelRoot/FlavorBG") != null && GameObject.Find("MetaUI/PanelRoot/FlavorBG").activeSelf);
+		return user;
+	}
+
 	/// <summary>Runs frames until the title takes taps, and taps to start.</summary>
 	public static void TapToStart()
 	{

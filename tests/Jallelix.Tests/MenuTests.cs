@@ -12,25 +12,6 @@ public class MenuTests
 		return GameObject.Find(path).GetComponent<UILabel>().text;
 	}
 
-	/// <summary>A new user at home, its start-up done (the day's login bonus taken before, the server's clock held still);
-	/// gives the user on the server.</summary>
-	public static GameServer.User ReachReadyHome(GameRun run, Action<GameServer.User> before = null)
-	{
-		DateTime now = DateTime.Now;
-		run.Server.Clock = () => now;
-		GameServer.User user = run.ReachHome(u =>
-		{
-			u.BonusDay = run.Server.GameDate(now);
-			if (before != null)
-			{
-				before(u);
-			}
-		});
-		GameRun.Tap(GameRun.WaitFor<TutorialDialog>().transform.Find("okButton").gameObject);
-		GameRun.StepUntil(() => GameObject.Find("MetaUI/PanelRoot/FlavorBG") != null && GameObject.Find("MetaUI/PanelRoot/FlavorBG").activeSelf);
-		return user;
-	}
-
 	/// <summary>From a scene with the footer, its menu button: runs until the menu has slid in.</summary>
 	public static MenuTop OpenMenu()
 	{
@@ -55,7 +36,7 @@ public class MenuTests
 	{
 		using (GameRun run = new GameRun())
 		{
-			ReachReadyHome(run);
+			run.ReachReadyHome();
 			OpenMenu();
 			Assert.Equal("Other top title", Label("HeaderFooterRoot/Root/Header/Title/TitleLabel"));
 			// No friend request waits: the badges of the menu's friend button and of the footer are off.
@@ -74,7 +55,7 @@ public class MenuTests
 	{
 		using (GameRun run = new GameRun())
 		{
-			ReachReadyHome(run);
+			run.ReachReadyHome();
 			OpenMenu();
 			GameRun.Tap(MenuButton("OptionButton"));
 			OptionDialog dialog = GameRun.WaitFor<OptionDialog>();
@@ -108,7 +89,7 @@ public class MenuTests
 	{
 		using (GameRun run = new GameRun())
 		{
-			GameServer.User user = ReachReadyHome(run);
+			GameServer.User user = run.ReachReadyHome();
 			OpenMenu();
 			// The notice answered no: no code is made.
 			GameRun.Tap(MenuButton("MovingCodeButton"));
@@ -140,7 +121,7 @@ public class MenuTests
 	{
 		using (GameRun run = new GameRun())
 		{
-			ReachReadyHome(run);
+			run.ReachReadyHome();
 			OpenMenu();
 			foreach (var page in new[] { ("HelpButton", "/faq.html", "Webview qa caption"), ("FundButton", "/settlement.html", "Webview settlement caption"), ("UseSymbolAboutButton", "/agreement.html", "Webview acceptable caption"), ("PrivacyPolicyButton", "/privacy_policy.html", "Webview privacy policy caption"), ("CreditButton", "/credit.html", "Webview credit caption") })
 			{
@@ -162,7 +143,7 @@ public class MenuTests
 	{
 		using (GameRun run = new GameRun())
 		{
-			ReachReadyHome(run, u => u.Point.v_currency = 12);
+			run.ReachReadyHome(u => u.Point.v_currency = 12);
 			OpenMenu();
 			GameRun.Tap(MenuButton("PurchaseHistoryButton"));
 			Assert.Equal("Purchase history content (12 50)", AccountTests.TapDialog(DialogManager.DIALOG_RESULT.OK));
@@ -174,7 +155,7 @@ public class MenuTests
 	{
 		using (GameRun run = new GameRun())
 		{
-			ReachReadyHome(run);
+			run.ReachReadyHome();
 			foreach (var step in new[] { ("MenuButton", SceneName.MenuTop), ("GachaButton", SceneName.Gacha), ("ShopButton", SceneName.Shop), ("HomeButton", SceneName.HomeTop), ("OrganizeButton", SceneName.CardTop) })
 			{
 				// The footer takes taps once the scene has faded in and turned it on.

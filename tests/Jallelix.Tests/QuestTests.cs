@@ -10,18 +10,7 @@ public class QuestTests
 	/// quest button; runs until the chapter screen shows its stage plates.</summary>
 	public static GameServer.User EnterChapterSelect(GameRun run, Action<GameServer.User> before = null)
 	{
-		DateTime now = DateTime.Now;
-		run.Server.Clock = () => now;
-		GameServer.User user = run.ReachHome(u =>
-		{
-			u.BonusDay = run.Server.GameDate(now);
-			if (before != null)
-			{
-				before(u);
-			}
-		});
-		GameRun.Tap(GameRun.WaitFor<TutorialDialog>().transform.Find("okButton").gameObject);
-		GameRun.StepUntil(() => GameObject.Find("MetaUI/PanelRoot/FlavorBG").activeSelf);
+		GameServer.User user = run.ReachReadyHome(before);
 		GameRun.Tap(GameObject.Find("MetaUI/PanelRoot/BattleButton"));
 		GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.ChapterSelect && !SingletonMonoBehaviour<GameManager>.Instance.IsFade() && UnityEngine.Object.FindObjectOfType<StagePlateObj>() != null);
 		return user;

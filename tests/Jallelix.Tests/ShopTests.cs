@@ -88,7 +88,7 @@ public class ShopTests
 	/// <summary>A new user at home (its start-up done), then the footer's shop button: runs until the shop shows its products.</summary>
 	static GameServer.User ShopByFooter(GameRun run, System.Action<GameServer.User> before = null)
 	{
-		GameServer.User user = MenuTests.ReachReadyHome(run, before);
+		GameServer.User user = run.ReachReadyHome(before);
 		GameRun.Tap(GameObject.Find("HeaderFooterRoot/Root/Footer/ShopButton"));
 		GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.Shop);
 		// The shop fades in once it has both lists: the products, and the point items that the stamina tab prices.
