@@ -18,7 +18,7 @@ public class AdventureTests
 
 	/// <summary>Waits until the message is shown whole and the script waits for the player; gives the speaker and the
 	/// text, and taps the screen to go on.</summary>
-	static string Read()
+	internal static string Read()
 	{
 		GameObject prompt = Part(AdventureObjectName.Message_Prompt);
 		GameRun.StepUntil(() => prompt.activeSelf);
@@ -29,7 +29,7 @@ public class AdventureTests
 	}
 
 	/// <summary>Waits for the choices to come in and the script to wait for one, and taps the one that reads so.</summary>
-	static void Choose(string choice)
+	internal static void Choose(string choice)
 	{
 		GameObject text = null;
 		GameRun.StepUntil(() => (text = FindChoice(choice)) != null);
@@ -56,7 +56,7 @@ public class AdventureTests
 
 	/// <summary>Once the touch prompt shows, strokes the character's hit area of the part (pressed, dragged a frame at a
 	/// time, released) until the script has left the touch scene.</summary>
-	static void Stroke(string part)
+	internal static void Stroke(string part)
 	{
 		ScenarioScriptsAdventure engine = Object.FindObjectOfType<ScenarioScriptsAdventure>();
 		GameObject area = null;

@@ -29,7 +29,7 @@ public class BattleTests
 	}
 
 	/// <summary>The player's shot: the slingshot's area pulled down to its limit and let go.</summary>
-	static void Shoot()
+	internal static void Shoot()
 	{
 		PlayerInput.Drag(Object.FindObjectOfType<PullHitAreaController>().transform.Find("pullButton").gameObject, new Vector2(0f, -300f));
 	}
