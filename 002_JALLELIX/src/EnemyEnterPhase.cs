@@ -30,7 +30,7 @@ namespace JALLELIX
 			battleContext.ClearEnemy();
 
 			NextStep((int)STEP.START_ENTER);
-			next = (int)BattleManager.BATTLE_PHASE.START_TURN;
+			next = (int)BattleManager.BATTLE_PHASE.UPDATE_DISPLAY;
 		}
 
 		public override bool Process()

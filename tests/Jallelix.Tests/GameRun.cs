@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using JALLELIX;
 using UnityEngine;
 using Xunit;
@@ -55,7 +56,7 @@ public sealed class GameRun : IDisposable
 		StepUntil(() => ActiveScene == SceneName.Download);
 		GameServer.User user = Server.Store.Find(LocalSave.GetString(LocalSaveKey.UUID));
 		TutorialManager tutorials = SingletonMonoBehaviour<TutorialManager>.Instance;
-		user.Tutorials.AddRange(new[] { tutorials.GetTutorialID("opening"), tutorials.GetTutorialID(Battle.TutorialEndName) });
+		user.Tutorials.AddRange(new[] { "opening", Battle.TutorialEndName, "battle01", "battle02", "battle03" }.Select(tutorials.GetTutorialID));
 		if (before != null)
 		{
 			before(user);

@@ -1,3 +1,4 @@
+using System.Linq;
 using JALLELIX;
 using UnityEngine;
 using Xunit;
@@ -21,7 +22,8 @@ public class TutorialBattleTests
 			AdventureTests.Read();
 			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.BattleTutorialStart, 3000);
 
-			// Yes to the tutorial: the server starts the tutorial stage; its end is recorded on the server, and the game goes home.
+			// Yes to the tutorial: the server starts the tutorial stage; at each wave's entrance its tutorial's page shows
+			// once, and is recorded when closed; the battle's end is recorded on the server, and the game goes home.
 			TapDialog(DialogManager.DIALOG_RESULT.YES);
 			int last = -1;
 			GameRun.StepUntil(() =>
@@ -42,7 +44,8 @@ public class TutorialBattleTests
 			Assert.Empty(run.Exceptions);
 			GameServer.User user = run.Server.Store.Find(LocalSave.GetString(LocalSaveKey.UUID));
 			Assert.True(user.TutorialBattleDone);
-			Assert.Contains(SingletonMonoBehaviour<TutorialManager>.Instance.GetTutorialID("battleEnd"), user.Tutorials);
+			TutorialManager tutorials = SingletonMonoBehaviour<TutorialManager>.Instance;
+			Assert.Equal(new[] { "opening", "battle01", "battle02", "battle03", "battleEnd" }.Select(tutorials.GetTutorialID), user.Tutorials);
 		}
 	}
 
