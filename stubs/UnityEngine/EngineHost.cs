@@ -135,6 +135,12 @@ namespace UnityEngine
 			Interlocked.Decrement(ref s_Transfers);
 		}
 
+		/// <summary>Whether a transfer is still under way (its answer may still be written to the device's cache).</summary>
+		public static bool Transferring
+		{
+			get { return Volatile.Read(ref s_Transfers) > 0; }
+		}
+
 		/// <summary>The player clicks the immediate-mode GUI button (GUI.Button) of this text: the next one drawn is pressed.</summary>
 		public static void ClickGUIButton(string text)
 		{

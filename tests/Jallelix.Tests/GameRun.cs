@@ -116,6 +116,8 @@ public sealed class GameRun : IDisposable
 		EngineHost.Reset();
 		Application.logMessageReceived -= OnLog;
 		Server.Dispose();
+		// A download the game left under way writes to the device's cache when it ends.
+		System.Threading.SpinWait.SpinUntil(() => !EngineHost.Transferring, 10000);
 		foreach (string device in devices)
 		{
 			if (Directory.Exists(device))
