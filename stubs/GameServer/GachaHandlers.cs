@@ -1,7 +1,6 @@
 // Stand-in for the game's server: the gachas of the catalog and their draws (GachaApi).
 using System;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
 using JALLELIX.Api.Response;
 using JALLELIX.Data;
@@ -10,30 +9,6 @@ namespace GameServer
 {
 	public static class GachaHandlers
 	{
-		private static readonly ConditionalWeakTable< Server, Random > seeded = new ConditionalWeakTable< Server, Random >();
-
-		/// <summary>
-		/// Makes the draws of this server follow the seed, so that a test knows what it draws; an
-		/// unseeded server draws from the system's random numbers.
-		/// </summary>
-		public static void Seed( Server server, int seed )
-		{
-			seeded.AddOrUpdate( server, new Random( seed ) );
-		}
-
-		private static int Roll( Call c, int total )
-		{
-			Random random;
-			if( !seeded.TryGetValue( c.Server, out random ) )
-			{
-				return RandomNumberGenerator.GetInt32( total );
-			}
-			lock( random )
-			{
-				return random.Next( total );
-			}
-		}
-
 		public static void Register( Routes r )
 		{
 			r.Get( "/gachas", List );
@@ -99,7 +74,7 @@ namespace GameServer
 			result.gacha_cards = new GachaCard[cards];
 			for( int i = 0; i < cards; i++ )
 			{
-				int roll = Roll( c, total );
+				int roll = c.Server.GachaRandom != null ? c.Server.GachaRandom.Next( total ) : RandomNumberGenerator.GetInt32( total );
 				int[] pick = pool.First( p => ( roll -= p[1] ) < 0 );
 				CardDetailMaster detail = c.Master.Detail( pick[0], 1 );
 				var drawn = new GachaCard();

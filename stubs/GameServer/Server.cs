@@ -50,6 +50,10 @@ namespace GameServer
 		/// </summary>
 		public Func< DateTime > Clock { get; set; }
 		/// <summary>
+		/// The gacha draws follow it when set (a test seeds it to know what it draws); else they use the system's random numbers.
+		/// </summary>
+		public Random GachaRandom { get; set; }
+		/// <summary>
 		/// Gets one line per request when set.
 		/// </summary>
 		public TextWriter Log { get; set; }

@@ -373,7 +373,7 @@ namespace UnityEngine
 		/// <summary>Nothing is drawn; the button is pressed once when the host has clicked a button of its text.</summary>
 		public static bool Button(Rect position, string text)
 		{
-			if (s_Clicked == null || s_Clicked != text)
+			if (s_Clicked != text)
 			{
 				return false;
 			}

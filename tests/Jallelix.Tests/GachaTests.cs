@@ -33,7 +33,7 @@ public class GachaTests
 	{
 		using (GameRun run = new GameRun())
 		{
-			GameServer.GachaHandlers.Seed(run.Server, 1);
+			run.Server.GachaRandom = new System.Random(1);
 			GameServer.User user = EnterGacha(run);
 			int[] before = user.Cards.Keys.ToArray();
 			GachaResourceDispControll tickets = UnityEngine.Object.FindObjectOfType<GachaResourceDispControll>();
