@@ -41,6 +41,8 @@ public static partial class GameBoot
 		MenuController menu = managerObject.GetComponentInChildren<MenuController>(true);
 		Set(menu, "itemLabel", Enumerable.Range(0, 3).Select(i => EngineHost.NewChild(menu.gameObject, "ItemLabel" + i).AddComponent<UILabel>()).ToList());
 		Set(menu, "itemSprite", Enumerable.Range(0, 3).Select(i => EngineHost.NewChild(menu.gameObject, "ItemSprite" + i).AddComponent<UISprite>()).ToList());
+		// The party's icons stay shown when their damage animation ends.
+		Set(managerObject.GetComponentInChildren<PartyController>(true), "isAutoDeactive", false);
 		foreach (AnimatorControll animated in managerObject.GetComponentsInChildren<AnimatorControll>(true))
 		{
 			animated.gameObject.AddComponent<ClipEnd>();
@@ -51,8 +53,8 @@ public static partial class GameBoot
 		}
 	}
 
-	/// <summary>The result of a cleared battle: its controller with the character, the rewards (a box for each drop), the
-	/// battle's targets, the next button and the helper's dialog.</summary>
+	/// <summary>The result of a cleared battle: its controller with the leader's stand image and line, the rewards (a box for each drop), the
+	/// battle's targets, the next button and the helper's dialog (its texts, plate and buttons).</summary>
 	static void BuildBattleResult(GameObject root)
 	{
 		Fill(root.AddComponent<BattleResult>(), 0);
@@ -73,6 +75,7 @@ public static partial class GameBoot
 		Set(targets, "gridObj", With(targets.gameObject, typeof(UIGrid), "gridObj").transform.Find("gridObj").gameObject);
 		GameObject info = With(With(With(Prefab("TargetInfo"), typeof(UILabel), "sentenceObj"), typeof(UISprite), "starMarkObj"), typeof(TweenScale), "checkMarkObj");
 		info.transform.Find("checkMarkObj").gameObject.AddComponent<TweenAlpha>();
+		info.transform.Find("checkMarkObj").gameObject.AddComponent<UISprite>();
 		BattleTargetInfo target = info.AddComponent<BattleTargetInfo>();
 		foreach (string part in new[] { "sentenceObj", "starMarkObj", "checkMarkObj" })
 		{
@@ -82,9 +85,25 @@ public static partial class GameBoot
 		Set(targets, "targetInfoPrefab", info);
 		Fill(targets, 0);
 		BattleResultControll controll = result.AddComponent<BattleResultControll>();
+		BattleResultCharacterControll character = EngineHost.NewChild(result, "characterControll").AddComponent<BattleResultCharacterControll>();
+		Set(character, "characterPrefab", StandImage(EngineHost.NewPrefab("CharacterStandImage")));
+		Fill(character, 0);
+		Set(controll, "characterControll", character);
 		Set(controll, "rewardControll", rewards);
 		Set(controll, "targetControll", targets);
 		Set(controll, "nextButtonObj", With(result, typeof(UISpriteButton), "nextButtonObj").transform.Find("nextButtonObj").gameObject);
+		string[] texts = { "titleTextObj", "pointAndApplyTextObj", "pointTextObj", "applyEndTextObj" };
+		GameObject helper = With(EngineHost.NewChild(result, "helperDialog"), typeof(UILabel), texts);
+		helper.AddComponent<FriendApi>();
+		HelperInfoDialog dialog = helper.AddComponent<HelperInfoDialog>();
+		foreach (string text in texts)
+		{
+			Set(dialog, text, helper.transform.Find(text).gameObject);
+		}
+		Set(dialog, "helperPlate", HelperPlate(EngineHost.NewChild(helper, "helperPlate")).GetComponent<HelperPlateObj>());
+		Fill(dialog, 0);
+		helper.SetActive(false);
+		Set(controll, "helperDialog", helper);
 		Fill(controll, 0);
 	}
 
@@ -92,6 +111,18 @@ public static partial class GameBoot
 	static GameObject BattleDialogPrefab<T>() where T : DialogBase
 	{
 		return Prefab(typeof(T).Name, typeof(T));
+	}
+
+	/// <summary>The weapon of a held party member: its card icon, attribute, names and reload count.</summary>
+	static GameObject BattleWeaponInfoDialogPrefab()
+	{
+		GameObject prefab = EngineHost.NewPrefab("BattleWeaponInfoDialog");
+		BattleWeaponInfoDialog dialog = prefab.AddComponent<BattleWeaponInfoDialog>();
+		GameObject icon = EngineHost.NewChild(prefab, "cardIcon");
+		icon.AddComponent<UISprite>();
+		Set(dialog, "cardIcon", CardIconParts(icon).GetComponent<CardIcon>());
+		Fill(dialog, 0);
+		return prefab;
 	}
 
 	/// <summary>A party member's view: the card icon (a trigger button), reload count, skill count and skill button.</summary>

@@ -170,15 +170,21 @@ public static partial class GameBoot
 		With(panel, typeof(UISpriteButton), "BuilderResultRoot/StatusBox/ReturnButton");
 		Child(panel, "BuilderResultRoot/StatusBox/Exp/Gauge_Bg/Gauge", typeof(UIProgressBar), typeof(GaugeAnimation));
 		Fill(Child(panel, "BuilderResultRoot/StatusBox", typeof(BuilderResultStatusControl)).GetComponent<BuilderResultStatusControl>(), 0);
-		GameObject card = Child(panel, "BuilderResultRoot/Card");
+		StandImage(Child(panel, "BuilderResultRoot/Card"));
+		Fill(panel.AddComponent<BuilderResultController>(), 0);
+		Fill(root.AddComponent<BuilderResult>(), 0);
+	}
+
+	/// <summary>A card's stand image on the object: its picture, shadow and second picture.</summary>
+	static GameObject StandImage(GameObject card)
+	{
 		CharacterStandImage image = card.AddComponent<CharacterStandImage>();
 		foreach (string picture in new[] { "chara1Obj", "shadowObj", "chara2Obj" })
 		{
 			Set(image, picture, Child(card, picture, typeof(UI2DSprite), typeof(CardObject)));
 		}
 		Fill(image, 0);
-		Fill(panel.AddComponent<BuilderResultController>(), 0);
-		Fill(root.AddComponent<BuilderResult>(), 0);
+		return card;
 	}
 
 	/// <summary>The evolution's card list (the cards that have a next step), with its sort and item buttons.</summary>

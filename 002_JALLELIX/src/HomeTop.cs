@@ -538,7 +538,7 @@ namespace JALLELIX
 						// バトルデータ設定.
 						GameManager.Instance.BattleData = new BattleData(resumeData.stage_id, battleData);
 						//リプレイできる時点でフレンドは0である.
-						GameManager.Instance.LoadLevel("Battle");
+						GameManager.Instance.LoadLevel("Battle", true);
 					}
 				}
 				else

@@ -75,8 +75,8 @@ namespace JALLELIX
         }
 
         /// <summary>
-        /// Lowers every member's reload and skill counts by 1, then adds 1 to the turn number once
-        /// the effects have finished applying.
+        /// Lowers every member's reload and skill counts by 1, then adds 1 to the turn number and
+        /// shows the counts once the effects have finished applying.
         /// </summary>
         private void UpdateValue( System.Action _on_complete )
         {
@@ -87,6 +87,8 @@ namespace JALLELIX
             Controller<EffectController>().ApplyEffect(() => {
                 // ターンの更新
                 Context.CurrentTurnNum++;
+                Controller<PartyController>().RelocateReloadCount();
+                Controller<PartyController>().RelocateSkillCount();
 
                 _on_complete();
             }, true);

@@ -109,6 +109,7 @@ namespace GameServer
 			var battle = new BattleCard();
 			battle.card = card;
 			battle.skill = MasterData.Copy< CardSkill >( c.Master.Find( "SkillMaster", "skill_id", detail.skill_id ) ) ?? new CardSkill();
+			battle.skill.skill_cut_in_id = detail.skill_id == 0 ? 0 : Catalog.SkillCutIn;
 			battle.sealed_buff = MasterData.Copy< CardSealedBuff >( c.Master.Find( "SealedBuffMaster", "sealed_buff_id", detail.sealed_buff_id ) );
 			object bullet = c.Master.Find( "BulletMaster", "card_detail_id", detail.card_detail_id );
 			battle.balls = Enumerable.Range( 1, 3 ).Select( grade =>
@@ -245,6 +246,8 @@ namespace GameServer
 				Owned.Refresh( card, c.Master );
 			}
 			result.deck_cards = deck;
+			// The leader says its member's line of a clear (serif type 3).
+			result.serif_id = c.Master.Rows< MemberSerifMaster >().Where( m => m.member_id == c.Master.Card( deck[0].card_id ).member_id && m.serif_type_id == 3 ).Select( m => m.serif_id ).FirstOrDefault();
 
 			int status;
 			u.Stages.TryGetValue( stage.stage_id, out status );

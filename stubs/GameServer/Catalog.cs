@@ -127,6 +127,11 @@ namespace GameServer
 		public static readonly int[] Boss = { 10, 3, 1500, 80, 20 };
 
 		/// <summary>
+		/// The cut-in (SkillCutinMaster) that a member's skill plays.
+		/// </summary>
+		public const int SkillCutIn = 1;
+
+		/// <summary>
 		/// A defeated enemy drops this: { category, value, amount, rarity }.
 		/// </summary>
 		public static readonly int[][] Drops =

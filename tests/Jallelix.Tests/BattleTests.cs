@@ -92,6 +92,19 @@ public class BattleTests
 			int leader = user.Decks[0][0].user_card_id;
 			Assert.Equal(clear.total_exp, GameServer.Owned.FindCard(user, leader).exp);
 			Assert.Equal(clear.total_exp, player.CardList[leader].Exp);
+
+			// The leader's line of a clear; on, the guest helper's dialog tells the friend points the battle gave, as the server holds them, and offers
+			// a friend request; declined, the chapters follow.
+			GameObject next = Object.FindObjectOfType<BattleResultControll>().transform.Find("nextButtonObj").gameObject;
+			GameRun.StepUntil(() => next.activeSelf);
+			Assert.Equal("We made it!", Object.FindObjectOfType<BattleResultCharacterControll>().transform.Find("wordsBalloonLabel").GetComponent<UILabel>().text);
+			GameRun.Tap(next);
+			HelperInfoDialog helper = GameRun.WaitFor<HelperInfoDialog>();
+			string points = JallelixStringList.GetString(JallelixStringList.Category.Popup, (int)JallelixStringList.PopupTable.A_77);
+			Assert.Equal(string.Format(points, SingletonMonoBehaviour<GameManager>.Instance.BattleData.BattleStartData.add_free_point, user.Point.free_point), helper.transform.Find("pointAndApplyTextObj").GetComponent<UILabel>().text);
+			GameRun.Tap(helper.transform.Find("noButton").gameObject);
+			GameRun.StepUntil(() => run.Exceptions.Count > 0 || GameRun.ActiveScene == SceneName.ChapterSelect, 5000);
+			Assert.Equal(SceneName.ChapterSelect, GameRun.ActiveScene);
 		}
 	}
 
@@ -159,6 +172,104 @@ public class BattleTests
 			Assert.Null(user.Battle);
 			Assert.NotEqual(9, user.Stages[1]);
 			Assert.Equal(money, user.Point.money);
+		}
+	}
+	[Fact]
+	public void ABattleLeftAfterAWaveIsTakenUpFromTheHome()
+	{
+		using (GameRun run = new GameRun())
+		{
+			GameServer.User user = StartBattle(run, 1);
+			// The first wave beaten, the battle is saved as it stands; the game is then killed.
+			int last = -1;
+			GameRun.StepUntil(() =>
+			{
+				int phase = BattleManager.Instance.Context.BattlePhase;
+				if (phase != last && phase == (int)BattleManager.BATTLE_PHASE.PLAY_SLINGSHOT && BattleManager.Instance.Context.WaveIndex == 0)
+				{
+					Shoot();
+				}
+				last = phase;
+				return run.Exceptions.Count > 0 || (BattleManager.Instance.Context.WaveIndex == 1 && phase == (int)BattleManager.BATTLE_PHASE.PLAY_SLINGSHOT);
+			}, 15000);
+			Assert.Empty(run.Exceptions);
+			int hp = BattleManager.Instance.Context.CurrentHp;
+			int[] pins = BattleManager.Instance.Context.BattleParty.Members.Select(m => m.MemberScore.FallPinCount).ToArray();
+
+			// The next start: the home offers the battle, and it goes on at the second wave with the party as it was.
+			run.Restart();
+			GameRun.TapToStart();
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.HomeTop, 10000);
+			Answer(DialogManager.DIALOG_RESULT.YES);
+			WaitForPhase(run, BattleManager.BATTLE_PHASE.PLAY_SLINGSHOT, 5000);
+			Assert.Equal(1, BattleManager.Instance.Context.WaveIndex);
+			Assert.Equal(hp, BattleManager.Instance.Context.CurrentHp);
+			Assert.Equal(pins, BattleManager.Instance.Context.BattleParty.Members.Select(m => m.MemberScore.FallPinCount));
+			PlayToTheEnd(run);
+			Assert.Equal(SceneName.BattleResult, GameRun.ActiveScene);
+			Assert.Equal(9, user.Stages[1]);
+		}
+	}
+	[Fact]
+	public void ASkillChargedByTurnsHitsTheEnemies()
+	{
+		using (GameRun run = new GameRun())
+		{
+			StartBattle(run, 1);
+			BattleContext context = BattleManager.Instance.Context;
+			// Shots beside the pins let the turns pass until a member's skill is charged.
+			MemberView ready = null;
+			int last = -1;
+			GameRun.StepUntil(() =>
+			{
+				int phase = context.BattlePhase;
+				if (phase != last && phase == (int)BattleManager.BATTLE_PHASE.PLAY_SLINGSHOT)
+				{
+					ready = context.BattleParty.Members.Select(m => m.MemberView).FirstOrDefault(v => v.IsHaveSkill && v.IsSkillActive);
+					if (ready == null)
+					{
+						ShootAside();
+					}
+				}
+				last = phase;
+				return run.Exceptions.Count > 0 || ready != null;
+			}, 15000);
+			Assert.Empty(run.Exceptions);
+			BattleMember member = context.BattleParty.Members[ready.Index];
+			BattleEnemy[] enemies = context.EnemyList.ToArray();
+			int hp = enemies.Sum(e => e.HP);
+
+			// The skill's button, confirmed: its cut-in plays, it hurts the enemies and its charge starts again.
+			GameRun.Tap(ready.transform.Find("skillButton").gameObject);
+			Answer(DialogManager.DIALOG_RESULT.YES);
+			WaitForPhase(run, BattleManager.BATTLE_PHASE.USE_SKILL);
+			GameRun.StepUntil(() => context.BattlePhase != (int)BattleManager.BATTLE_PHASE.USE_SKILL);
+			Assert.Empty(run.Exceptions);
+			Assert.True(enemies.Sum(e => e.HP) < hp);
+			Assert.Equal(member.BattleCard.Skill.charge, member.SkillCount);
+			Assert.Equal(1, member.MemberScore.UseSkillCount);
+			Assert.False(ready.IsSkillActive);
+		}
+	}
+	[Fact]
+	public void AHeldMemberShowsItsWeapon()
+	{
+		using (GameRun run = new GameRun())
+		{
+			StartBattle(run, 1);
+			WaitForPhase(run, BattleManager.BATTLE_PHASE.PLAY_SLINGSHOT, 5000);
+			BattleMember member = BattleManager.Instance.Context.BattleParty.Members[1];
+			GameObject icon = member.MemberView.TriggerButton.gameObject;
+
+			// Held, the member's icon shows its weapon's card, skill and reload count; let go, the dialog closes.
+			icon.SendMessage("OnPress", true);
+			BattleWeaponInfoDialog dialog = GameRun.WaitFor<BattleWeaponInfoDialog>();
+			Assert.Equal(SingletonMonoBehaviour<GameManager>.Instance.Player.CardList[member.BattleCard.Card.user_card_id].CardName, dialog.transform.Find("weaponNameLabel").GetComponent<UILabel>().text);
+			Assert.Equal("Strike", dialog.transform.Find("skillNameLabel").GetComponent<UILabel>().text);
+			Assert.Equal(member.BattleCard.ReloadCount.ToString(), dialog.transform.Find("reloadCountLabel").GetComponent<UILabel>().text);
+			icon.SendMessage("OnPress", false);
+			GameRun.StepUntil(() => Object.FindObjectOfType<BattleWeaponInfoDialog>() == null);
+			Assert.Equal(BattleManager.BATTLE_PHASE.PLAY_SLINGSHOT, (BattleManager.BATTLE_PHASE)BattleManager.Instance.Context.BattlePhase);
 		}
 	}
 }
