@@ -34,8 +34,9 @@ namespace JALLELIX
 				//弾を補充して次ウェーブ.
 				else
 				{
-					// -1 resets the pin table for the new wave.
+					// -1 resets the pin table for the new wave, whose pins are built at its first turn.
 					Context.PinTableIndex = -1;
+					Context.RelocatePin = true;
 					if (!Context.IsBossWave)
 					{
 						next = (int)BattleManager.BATTLE_PHASE.ENEMY_ENTER;

@@ -84,7 +84,7 @@ namespace GameServer
 			start.stage_id = stage.stage_id;
 			start.add_free_point = helperPoints;
 			start.cards = u.Decks[deckNo - 1].Select( s => Owned.FindCard( u, s.user_card_id ) ).Concat( new[] { helper.leader_card } ).Select( card => BattleCard( c, card ) ).ToArray();
-			start.waves = Enumerable.Range( 1, Math.Max( 1, stage.wave_count ) ).Select( w => Wave( stage, w ) ).ToArray();
+			start.waves = Enumerable.Range( 1, Math.Max( 1, stage.wave_count ) ).Select( w => Wave( c, stage, w ) ).ToArray();
 			int status;
 			u.Stages.TryGetValue( stage.stage_id, out status );
 			u.Stages[stage.stage_id] = Math.Max( status, 2 );
@@ -108,8 +108,7 @@ namespace GameServer
 			CardDetailMaster detail = c.Master.Detail( card.card_id, card.evolution_step );
 			var battle = new BattleCard();
 			battle.card = card;
-			battle.skill = MasterData.Copy< CardSkill >( c.Master.Find( "SkillMaster", "skill_id", detail.skill_id ) ) ?? new CardSkill();
-			battle.skill.skill_cut_in_id = detail.skill_id == 0 ? 0 : Catalog.SkillCutIn;
+			battle.skill = Skill( c, detail.skill_id );
 			battle.sealed_buff = MasterData.Copy< CardSealedBuff >( c.Master.Find( "SealedBuffMaster", "sealed_buff_id", detail.sealed_buff_id ) );
 			object bullet = c.Master.Find( "BulletMaster", "card_detail_id", detail.card_detail_id );
 			battle.balls = Enumerable.Range( 1, 3 ).Select( grade =>
@@ -130,9 +129,19 @@ namespace GameServer
 		}
 
 		/// <summary>
+		/// A skill of SkillMaster with the catalog's cut-in; an empty skill for id 0.
+		/// </summary>
+		private static CardSkill Skill( Call c, int skillId )
+		{
+			CardSkill skill = MasterData.Copy< CardSkill >( c.Master.Find( "SkillMaster", "skill_id", skillId ) ) ?? new CardSkill();
+			skill.skill_cut_in_id = skillId == 0 ? 0 : Catalog.SkillCutIn;
+			return skill;
+		}
+
+		/// <summary>
 		/// Wave w meets one enemy of the catalog; the last wave meets the boss.
 		/// </summary>
-		private static BattleWave Wave( QuestStageMaster stage, int w )
+		private static BattleWave Wave( Call c, QuestStageMaster stage, int w )
 		{
 			bool last = w == Math.Max( 1, stage.wave_count );
 			int[] e = last ? Catalog.Boss : Catalog.Enemies[( w - 1 ) % Catalog.Enemies.Length];
@@ -159,7 +168,7 @@ namespace GameServer
 			enemy.enemy_cut_in = new EnemyCutIn();
 			enemy.enemy_cut_in.cut_in_id = e[0];
 			// No cut-in images: BattleLoader loads only those that are not null.
-			enemy.skills = new CardSkill[0];
+			enemy.skills = e.Length > 5 ? new[] { Skill( c, e[5] ) } : new CardSkill[0];
 
 			var background = new BattleBackground();
 			background.battle_background_id = stage.stage_id;

@@ -116,7 +116,7 @@ namespace GameServer
 
 		/// <summary>
 		/// The enemies of the stages: { enemy_id, attribute, hp, attack, defense }; a stage of
-		/// wave_count waves meets enemy (wave % count) in each, and the boss in the last.
+		/// wave_count waves meets enemy (wave % count) in each, and the boss, with its skill_id, in the last.
 		/// </summary>
 		public static readonly int[][] Enemies =
 		{
@@ -124,10 +124,10 @@ namespace GameServer
 			new[] { 2, 2, 360, 45, 12 },
 			new[] { 3, 3, 420, 50, 14 },
 		};
-		public static readonly int[] Boss = { 10, 3, 1500, 80, 20 };
+		public static readonly int[] Boss = { 10, 3, 1500, 80, 20, 3 };
 
 		/// <summary>
-		/// The cut-in (SkillCutinMaster) that a member's skill plays.
+		/// The cut-in (SkillCutinMaster) that a skill plays.
 		/// </summary>
 		public const int SkillCutIn = 1;
 

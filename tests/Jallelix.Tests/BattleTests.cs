@@ -50,6 +50,12 @@ public class BattleTests
 			int[] dropped = pins.PinList.OfType<EnemyPin>().Where(p => !p.gameObject.activeSelf).Select(p => (int)p.Attribute).ToArray();
 			Assert.NotEmpty(dropped);
 			Assert.Equal(members.Select(m => dropped.Count(a => a == (int)m.BattleCard.Card.attribute)), members.Select(m => m.ComboCount));
+
+			// The first wave is beaten by that shot: the next wave starts on a board whose pins stand again.
+			WaitForPhase(run, BattleManager.BATTLE_PHASE.PLAY_SLINGSHOT);
+			Assert.Equal(1, manager.Context.WaveIndex);
+			pins = Object.FindObjectOfType<PinController>();
+			Assert.All(pins.PinList, p => Assert.True(p.gameObject.activeSelf));
 		}
 	}
 
@@ -174,6 +180,24 @@ public class BattleTests
 			Assert.Equal(money, user.Point.money);
 		}
 	}
+	/// <summary>Shoots at the pins at each turn until the wave's first turn; fails at an exception.</summary>
+	static void ShootUntilWave(GameRun run, int wave)
+	{
+		int last = -1;
+		GameRun.StepUntil(() =>
+		{
+			int phase = BattleManager.Instance.Context.BattlePhase;
+			bool there = BattleManager.Instance.Context.WaveIndex == wave && phase == (int)BattleManager.BATTLE_PHASE.PLAY_SLINGSHOT;
+			if (phase != last && phase == (int)BattleManager.BATTLE_PHASE.PLAY_SLINGSHOT && !there)
+			{
+				Shoot();
+			}
+			last = phase;
+			return run.Exceptions.Count > 0 || there;
+		}, 15000);
+		Assert.Empty(run.Exceptions);
+	}
+
 	[Fact]
 	public void ABattleLeftAfterAWaveIsTakenUpFromTheHome()
 	{
@@ -181,18 +205,7 @@ public class BattleTests
 		{
 			GameServer.User user = StartBattle(run, 1);
 			// The first wave beaten, the battle is saved as it stands; the game is then killed.
-			int last = -1;
-			GameRun.StepUntil(() =>
-			{
-				int phase = BattleManager.Instance.Context.BattlePhase;
-				if (phase != last && phase == (int)BattleManager.BATTLE_PHASE.PLAY_SLINGSHOT && BattleManager.Instance.Context.WaveIndex == 0)
-				{
-					Shoot();
-				}
-				last = phase;
-				return run.Exceptions.Count > 0 || (BattleManager.Instance.Context.WaveIndex == 1 && phase == (int)BattleManager.BATTLE_PHASE.PLAY_SLINGSHOT);
-			}, 15000);
-			Assert.Empty(run.Exceptions);
+			ShootUntilWave(run, 1);
 			int hp = BattleManager.Instance.Context.CurrentHp;
 			int[] pins = BattleManager.Instance.Context.BattleParty.Members.Select(m => m.MemberScore.FallPinCount).ToArray();
 
@@ -270,6 +283,55 @@ public class BattleTests
 			icon.SendMessage("OnPress", false);
 			GameRun.StepUntil(() => Object.FindObjectOfType<BattleWeaponInfoDialog>() == null);
 			Assert.Equal(BattleManager.BATTLE_PHASE.PLAY_SLINGSHOT, (BattleManager.BATTLE_PHASE)BattleManager.Instance.Context.BattlePhase);
+		}
+	}
+	[Fact]
+	public void TheSidePinsHastenTheReloadAndHealTheParty()
+	{
+		using (GameRun run = new GameRun())
+		{
+			StartBattle(run, 1);
+			BattleContext context = BattleManager.Instance.Context;
+			GameObject pull = Object.FindObjectOfType<PullHitAreaController>().transform.Find("pullButton").gameObject;
+			// A missed shot: the enemies hurt the party, and the first member reloads.
+			WaitForPhase(run, BattleManager.BATTLE_PHASE.PLAY_SLINGSHOT, 5000);
+			ShootAside();
+			WaitForPhase(run, BattleManager.BATTLE_PHASE.TURN_END);
+			WaitForPhase(run, BattleManager.BATTLE_PHASE.PLAY_SLINGSHOT);
+			int reload = context.BattleParty.Members[0].ReloadCount;
+			Assert.True(reload > 0 && context.CurrentHp < context.BattleParty.MaxHP);
+
+			// The reload pin on the left takes a turn off every member's reload before the enemies attack.
+			PlayerInput.Drag(pull, new Vector2(-300f, -300f));
+			WaitForPhase(run, BattleManager.BATTLE_PHASE.ATTACK_ENEMY);
+			Assert.Equal(reload - 1, context.BattleParty.Members[0].ReloadCount);
+
+			// The recovery pin on the right gives back 30% of the party's HP, up to its most.
+			WaitForPhase(run, BattleManager.BATTLE_PHASE.PLAY_SLINGSHOT);
+			int hp = context.CurrentHp;
+			PlayerInput.Drag(pull, new Vector2(150f, -300f));
+			WaitForPhase(run, BattleManager.BATTLE_PHASE.ATTACK_ENEMY);
+			Assert.Equal(System.Math.Min(context.BattleParty.MaxHP, hp + context.BattleParty.MaxHP * 3 / 10), context.CurrentHp);
+		}
+	}
+	[Fact]
+	public void TheBossLeftStandingStrikesWithItsSkill()
+	{
+		using (GameRun run = new GameRun())
+		{
+			StartBattle(run, 1);
+			ShootUntilWave(run, 2);
+			BattleContext context = BattleManager.Instance.Context;
+
+			// A shot beside the boss's pin: after the enemies' attack the boss plays its skill's cut-in and hurts the party.
+			ShootAside();
+			WaitForPhase(run, BattleManager.BATTLE_PHASE.BOSS_SKILL);
+			Assert.True(context.IsBossSkill);
+			GameRun.WaitFor<SkillCutinAnimator>();
+			int hp = context.CurrentHp;
+			WaitForPhase(run, BattleManager.BATTLE_PHASE.TURN_END);
+			Assert.Equal("Boss crush", context.EnemyList[0].SkillName);
+			Assert.True(context.CurrentHp < hp);
 		}
 	}
 }
