@@ -38,8 +38,8 @@ public static class PlayerInput
 
 	/// <summary>A drag on a widget as NGUI's camera delivers it, the finger staying over the widget: press, drag start, the
 	/// finger moved by the given amount over the frames (one move a frame), and on release drag out (to the widget under
-	/// the finger), drag end and release.</summary>
-	public static void Drag(GameObject widget, Vector2 by, int frames = 10)
+	/// the finger), drag end and release; with a condition, the finger is held still until it holds.</summary>
+	public static void Drag(GameObject widget, Vector2 by, int frames = 10, Func<bool> letGo = null)
 	{
 		UICamera.currentTouch.current = widget;
 		widget.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
@@ -49,6 +49,10 @@ public static class PlayerInput
 		{
 			widget.SendMessage("OnDrag", by / frames, SendMessageOptions.DontRequireReceiver);
 			EngineHost.Step();
+		}
+		if (letGo != null)
+		{
+			StepUntil(letGo);
 		}
 		widget.SendMessage("OnDragOut", widget, SendMessageOptions.DontRequireReceiver);
 		widget.SendMessage("OnDragEnd", SendMessageOptions.DontRequireReceiver);

@@ -180,6 +180,7 @@ public class BattleTests
 			Assert.Equal(money, user.Point.money);
 		}
 	}
+
 	/// <summary>Shoots at the pins at each turn until the wave's first turn; fails at an exception.</summary>
 	static void ShootUntilWave(GameRun run, int wave)
 	{
@@ -223,6 +224,7 @@ public class BattleTests
 			Assert.Equal(9, user.Stages[1]);
 		}
 	}
+
 	[Fact]
 	public void ASkillChargedByTurnsHitsTheEnemies()
 	{
@@ -256,6 +258,7 @@ public class BattleTests
 			GameRun.Tap(ready.transform.Find("skillButton").gameObject);
 			Answer(DialogManager.DIALOG_RESULT.YES);
 			WaitForPhase(run, BattleManager.BATTLE_PHASE.USE_SKILL);
+			GameRun.WaitFor<SkillCutinAnimator>();
 			GameRun.StepUntil(() => context.BattlePhase != (int)BattleManager.BATTLE_PHASE.USE_SKILL);
 			Assert.Empty(run.Exceptions);
 			Assert.True(enemies.Sum(e => e.HP) < hp);
@@ -264,6 +267,7 @@ public class BattleTests
 			Assert.False(ready.IsSkillActive);
 		}
 	}
+
 	[Fact]
 	public void AHeldMemberShowsItsWeapon()
 	{
@@ -285,6 +289,7 @@ public class BattleTests
 			Assert.Equal(BattleManager.BATTLE_PHASE.PLAY_SLINGSHOT, (BattleManager.BATTLE_PHASE)BattleManager.Instance.Context.BattlePhase);
 		}
 	}
+
 	[Fact]
 	public void TheSidePinsHastenTheReloadAndHealTheParty()
 	{
@@ -314,6 +319,7 @@ public class BattleTests
 			Assert.Equal(System.Math.Min(context.BattleParty.MaxHP, hp + context.BattleParty.MaxHP * 3 / 10), context.CurrentHp);
 		}
 	}
+
 	[Fact]
 	public void TheBossLeftStandingStrikesWithItsSkill()
 	{
@@ -332,6 +338,25 @@ public class BattleTests
 			WaitForPhase(run, BattleManager.BATTLE_PHASE.TURN_END);
 			Assert.Equal("Boss crush", context.EnemyList[0].SkillName);
 			Assert.True(context.CurrentHp < hp);
+		}
+	}
+
+	[Fact]
+	public void AShotLetGoInsideTheGaugesZoneIsExcellent()
+	{
+		using (GameRun run = new GameRun())
+		{
+			StartBattle(run, 1);
+			WaitForPhase(run, BattleManager.BATTLE_PHASE.PLAY_SLINGSHOT, 5000);
+			BattleManager manager = BattleManager.Instance;
+			PowerGaugeControll gauge = manager.GetController<PowerGaugeControll>();
+			MemberScore score = manager.Context.BattleParty.Members[manager.Context.CurrentBulletIndex].MemberScore;
+
+			// Pulled to the full and held while the gauge's cursor sweeps; let go inside the strong pull's zone.
+			PlayerInput.Drag(Object.FindObjectOfType<PullHitAreaController>().transform.Find("pullButton").gameObject, new Vector2(0f, -300f), 10, () => gauge.ImpactAdjustment == 0f);
+			WaitForPhase(run, BattleManager.BATTLE_PHASE.SHOOT_BULLET);
+			Assert.Equal(1, score.StrongExcellentCount);
+			Assert.Equal(0, score.WeakExcellentCount + score.MidiumExcellentCount);
 		}
 	}
 }
