@@ -25,7 +25,8 @@ namespace JALLELIX
 		public const int ShootBullet = (int)BattleManager.BATTLE_PHASE.SHOOT_BULLET;
 		public const int UpdateValue = (int)BattleManager.BATTLE_PHASE.COUNT_COMBO;
 		public const int UseSkill = (int)BattleManager.BATTLE_PHASE.USE_SKILL;
-		public const int UpdateDisplay = (int)BattleManager.BATTLE_PHASE.UPDATE_DISPLAY;
+		// A turn skipped when no member can shoot: the enemies attack and the turn ends, so the reloads go on.
+		public const int UpdateDisplay = (int)BattleManager.BATTLE_PHASE.ATTACK_ENEMY;
 		public const int TutorialPhase = (int)BattleManager.BATTLE_PHASE.TUTORIAL;
 		// The turn end sorts out what follows: game over at HP 0, the next wave when all are dead.
 		public const int DifWave = (int)BattleManager.BATTLE_PHASE.TURN_END;

@@ -200,14 +200,18 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void ABattleLeftAfterAWaveIsTakenUpFromTheHome()
+	public void ABattleLeftInTheMiddleIsTakenUpFromTheHome()
 	{
 		using (GameRun run = new GameRun())
 		{
-			GameServer.User user = StartBattle(run, 1);
-			// The first wave beaten, the battle is saved as it stands; the game is then killed.
+			StartBattle(run, 1);
+			// The first wave beaten and a turn of the second missed, the battle is saved as it stands; the game is then killed.
 			ShootUntilWave(run, 1);
+			ShootAside();
+			WaitForPhase(run, BattleManager.BATTLE_PHASE.TURN_END);
+			WaitForPhase(run, BattleManager.BATTLE_PHASE.PLAY_SLINGSHOT);
 			int hp = BattleManager.Instance.Context.CurrentHp;
+			Assert.True(hp < BattleManager.Instance.Context.BattleParty.MaxHP);
 			int[] pins = BattleManager.Instance.Context.BattleParty.Members.Select(m => m.MemberScore.FallPinCount).ToArray();
 
 			// The next start: the home offers the battle, and it goes on at the second wave with the party as it was.
@@ -216,12 +220,31 @@ public class BattleTests
 			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.HomeTop, 10000);
 			Answer(DialogManager.DIALOG_RESULT.YES);
 			WaitForPhase(run, BattleManager.BATTLE_PHASE.PLAY_SLINGSHOT, 5000);
-			Assert.Equal(1, BattleManager.Instance.Context.WaveIndex);
-			Assert.Equal(hp, BattleManager.Instance.Context.CurrentHp);
-			Assert.Equal(pins, BattleManager.Instance.Context.BattleParty.Members.Select(m => m.MemberScore.FallPinCount));
-			PlayToTheEnd(run);
-			Assert.Equal(SceneName.BattleResult, GameRun.ActiveScene);
-			Assert.Equal(9, user.Stages[1]);
+			BattleContext context = BattleManager.Instance.Context;
+			Assert.Equal(1, context.WaveIndex);
+			Assert.Equal(hp, context.CurrentHp);
+			Assert.Equal(pins, context.BattleParty.Members.Select(m => m.MemberScore.FallPinCount));
+
+			// Played on (the saved reloads are those from before the turn's end), a turn comes when every member reloads:
+			// the player skips it, and the enemies attack.
+			int last = -1;
+			GameRun.StepUntil(() =>
+			{
+				int phase = context.BattlePhase;
+				bool stuck = phase == (int)BattleManager.BATTLE_PHASE.PLAY_SLINGSHOT && !BattleManager.Instance.GetController<BulletController>().IsShootable;
+				if (phase != last && phase == (int)BattleManager.BATTLE_PHASE.PLAY_SLINGSHOT && !stuck)
+				{
+					Shoot();
+				}
+				last = phase;
+				return run.Exceptions.Count > 0 || stuck;
+			}, 15000);
+			Assert.All(context.BattleParty.Members, m => Assert.True(m.ReloadCount > 0));
+			hp = context.CurrentHp;
+			GameRun.Tap(BattleManager.Instance.GetController<SkipPlayerTurnRoot>().SkipTurnButton.gameObject);
+			WaitForPhase(run, BattleManager.BATTLE_PHASE.ATTACK_ENEMY);
+			WaitForPhase(run, BattleManager.BATTLE_PHASE.TURN_END);
+			Assert.True(context.CurrentHp < hp);
 		}
 	}
 
