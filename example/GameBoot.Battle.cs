@@ -53,8 +53,8 @@ public static partial class GameBoot
 		}
 	}
 
-	/// <summary>The result of a cleared battle: its controller with the leader's stand image and line, the rewards (a box for each drop), the
-	/// battle's targets, the next button and the helper's dialog (its texts, plate and buttons).</summary>
+	/// <summary>The result of a cleared battle: its controller with the leader's stand image and line, the rewards (a box
+	/// for each drop), the battle's targets, the next button and the helper's dialog (its texts, plate and buttons).</summary>
 	static void BuildBattleResult(GameObject root)
 	{
 		Fill(root.AddComponent<BattleResult>(), 0);
