@@ -24,9 +24,9 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// Sets the cards of the deck slots sent (by user_deck_id) and the selected deck; every deck
-		/// must stay four cards of four members. 117 unknown slot, 201 unknown card, 230 a card or
-		/// member twice in a deck, 231 no such deck.
+		/// Sets the cards and places (deck_order) of the deck slots sent (by user_deck_id) and the selected
+		/// deck, each deck kept in the order of its places; every deck must stay four cards of four members.
+		/// 117 unknown slot, 201 unknown card, 230 a card or member twice in a deck, 231 no such deck.
 		/// </summary>
 		private static object UpdateDecks( Call c )
 		{
@@ -37,6 +37,7 @@ namespace GameServer
 				throw new ApiException( Err.DeckNotFound, "no deck " + list.select_deck_no );
 			}
 			var cards = u.Slots.ToDictionary( s => s.user_deck_id, s => s.user_card_id );
+			var orders = u.Slots.ToDictionary( s => s.user_deck_id, s => s.deck_order );
 			foreach( UserDeckMember member in list.user_deck_members ?? new UserDeckMember[0] )
 			{
 				if( !cards.ContainsKey( member.user_deck_id ) )
@@ -45,6 +46,7 @@ namespace GameServer
 				}
 				Owned.FindCard( u, member.user_card_id );
 				cards[member.user_deck_id] = member.user_card_id;
+				orders[member.user_deck_id] = member.deck_order;
 			}
 			foreach( UserDeckMember[] deck in u.Decks )
 			{
@@ -57,6 +59,11 @@ namespace GameServer
 			foreach( UserDeckMember slot in u.Slots )
 			{
 				Owned.PutInDeck( u, slot, cards[slot.user_deck_id], c.Master );
+				slot.deck_order = orders[slot.user_deck_id];
+			}
+			foreach( UserDeckMember[] deck in u.Decks )
+			{
+				deck.OrderBy( s => s.deck_order ).ToArray().CopyTo( deck, 0 );
 			}
 			u.SelectDeckNo = list.select_deck_no;
 			return UserHandlers.Decks( c );

@@ -88,6 +88,29 @@ public class CardTests
 	}
 
 	[Fact]
+	public void TwoCardsSwappedInADeckKeepTheirPlacesOnTheServer()
+	{
+		using (GameRun run = new GameRun())
+		{
+			GameServer.User user = EnterCardTop(run);
+			int daria = user.Decks[0][3].user_card_id;
+			// Edit mode: the leader chosen, then the fourth card; leaving for the home saves the decks.
+			GameRun.Tap(GameObject.Find("MetaUI/PanelRoot/ButtonsRoot/FormationButton"));
+			GameRun.Tap(DeckCard(1, 0).transform.Find("LargeButton").gameObject);
+			GameRun.Tap(DeckCard(1, 3).transform.Find("LargeButton").gameObject);
+			Assert.Equal("Daria", DeckCardName(1, 0));
+			GameRun.Tap(GameObject.Find("HeaderFooterRoot/Root/Footer/HomeButton"));
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.HomeTop);
+			Assert.Equal(daria, user.Decks[0][0].user_card_id);
+			// CardTop again reads the decks from the server.
+			GameRun.Tap(GameObject.Find("HeaderFooterRoot/Root/Footer/OrganizeButton"));
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.CardTop);
+			WaitForInput();
+			Assert.Equal(new[] { "Daria", "Beni", "Chika", "Aoi" }, Enumerable.Range(0, 4).Select(i => DeckCardName(1, i)));
+		}
+	}
+
+	[Fact]
 	public void TheFavouriteSetAndClearedOnCardDetailIsKeptOnTheServer()
 	{
 		using (GameRun run = new GameRun())
