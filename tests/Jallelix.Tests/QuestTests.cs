@@ -190,6 +190,12 @@ public class QuestTests
 			Sortie(4, 1);
 			Assert.Equal(SceneName.Episode, GameManager.Instance.LoadingNextSceneName);
 			Assert.Equal(4, user.Battle.StageId);
+			// Its story, the server's script MainStory001, plays; then Loading goes on to the stage's battle.
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.Episode, 5000);
+			Assert.Equal("Aoi: Monsters at the gate! Are you ready?", AdventureTests.Read());
+			Assert.Equal("Aoi: Then let us go!", AdventureTests.Read());
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.Battle, 5000);
+			Assert.Equal(4, SingletonMonoBehaviour<GameManager>.Instance.BattleData.BattleStartData.stage_id);
 		}
 	}
 }
