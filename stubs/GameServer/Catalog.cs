@@ -172,6 +172,10 @@ namespace GameServer
 		/// An episode counts as cleared from this score.
 		/// </summary>
 		public const int EpisodeClearPoint = 1;
+		/// <summary>
+		/// A cleared episode counts as cleared very well from this score (the score of its better choices).
+		/// </summary>
+		public const int EpisodeTopPoint = 20;
 
 		private static PointItem Point( int id, int categoryId, int pointCategory, string name, int price, int value, int amount )
 		{

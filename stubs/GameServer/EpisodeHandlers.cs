@@ -102,8 +102,15 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// From Catalog.EpisodeClearPoint the episode is cleared (result 0): the member's feeling
-		/// grows by the points and the member's next episode opens. Below it, result 1 and nothing.
+		/// The result as the game's result screen reads it (EpisodeResultControll.CLEAR_TYPE).
+		/// </summary>
+		public const int NotCleared = 0;
+		public const int Good = 1;
+		public const int VeryGood = 2;
+
+		/// <summary>
+		/// From Catalog.EpisodeClearPoint the episode is cleared (Good, VeryGood from Catalog.EpisodeTopPoint): the
+		/// member's feeling grows by the points and the member's next episode opens. Below it, NotCleared and nothing.
 		/// </summary>
 		private static object Result( Call c )
 		{
@@ -114,7 +121,7 @@ namespace GameServer
 			var prizes = new List< UserEpisodePrize >();
 			if( point >= Catalog.EpisodeClearPoint )
 			{
-				result.result = 0;
+				result.result = point >= Catalog.EpisodeTopPoint ? VeryGood : Good;
 				u.Episodes[episode.episode_id] = Cleared;
 				u.Count( Catalog.CountEpisodeClear );
 				prizes.Add( Give( c, u, (int)RewardCategory.GoodFeel, episode.member_id, point, 0 ) );
@@ -126,7 +133,7 @@ namespace GameServer
 			}
 			else
 			{
-				result.result = 1;
+				result.result = NotCleared;
 				u.Episodes[episode.episode_id] = Played;
 			}
 			result.user_episode_prizes = prizes.ToArray();

@@ -147,6 +147,14 @@ public class AdventureTests
 		return title;
 	}
 
+	/// <summary>Runs until the result's stamp is in; gives its name.</summary>
+	static string Stamp(EpisodeResultControll result)
+	{
+		Transform root = result.transform.Find("stampRootObj");
+		GameRun.StepUntil(() => root.childCount > 0);
+		return root.GetChild(0).name;
+	}
+
 	[Fact]
 	public void AnEpisodeFromTheHomeButtonToItsResultWithItsRewardKept()
 	{
@@ -179,6 +187,9 @@ public class AdventureTests
 			EpisodeResultControll result = GameRun.WaitFor<EpisodeResultControll>();
 			Assert.Equal("Aoi episode 1", result.transform.Find("titleLabel").GetComponent<UILabel>().text);
 			Assert.Equal(2, result.transform.Find("presentRootObj/Grid").childCount);
+			// The better choice reaches the server's top score: the result is very good, and so is the stamp.
+			Assert.Equal(GameServer.EpisodeHandlers.VeryGood, SingletonMonoBehaviour<GameManager>.Instance.Player.EpisodeResult.result);
+			Assert.Equal("StampVeryGood(Clone)", Stamp(result));
 			GameRun.StepUntil(() => result.transform.Find("nextButtonObj").gameObject.activeSelf, 5000);
 			GameRun.Tap(GameObject.Find("TapScreen"));
 			// Back to the episode selection, where the episode the reward opened has its plate.
@@ -232,6 +243,8 @@ public class AdventureTests
 			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.EpisodeResult, 5000);
 			Assert.Equal(10, System.Linq.Enumerable.First(user.Members, m => m.member_id == 1).feeling);
 			Assert.Equal(GameServer.EpisodeHandlers.Cleared, user.Episodes[11]);
+			// Cleared below the top score: the good stamp.
+			Assert.Equal("StampGood(Clone)", Stamp(GameRun.WaitFor<EpisodeResultControll>()));
 		}
 	}
 
