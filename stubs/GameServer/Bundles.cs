@@ -14,6 +14,9 @@ namespace GameServer
 	/// whose entries are the folder's files by their relative path ("common.txt" a text asset,
 	/// "Sprite/bg01_1.png" a sprite). The manifest bundle "Android" lists every bundle with the
 	/// MD5 of its archive as its hash, so a changed bundle is downloaded again.
+	/// A folder named "prefix{a,b}" is the bundles "prefixa" and "prefixb", each holding its files, where "{}" in a
+	/// file's name stands for the bundle's own part: "live2d_{0102,0103}/{}_model.bytes" is "0102_model.bytes" in the
+	/// bundle "live2d_0102".
 	/// Each adventure script Scripts/Name.txt is the bundle "name" holding "Name.txt.bytes",
 	/// encrypted with the game's own Crypt and keys, as the game's script player reads it.
 	/// </summary>
@@ -44,8 +47,13 @@ namespace GameServer
 			foreach( string dir in Directory.Exists( root ) ? Directory.GetDirectories( root ).OrderBy( d => d, StringComparer.Ordinal ) : Enumerable.Empty< string >() )
 			{
 				string name = Path.GetFileName( dir );
-				byte[] bundle = Zip( Directory.GetFiles( dir, "*", SearchOption.AllDirectories ).ToDictionary( f => Path.GetRelativePath( dir, f ).Replace( '\\', '/' ), File.ReadAllBytes ) );
-				files[name] = bundle;
+				int open = name.IndexOf( '{' );
+				string[] parts = open < 0 ? new[] { string.Empty } : name.Substring( open + 1 ).TrimEnd( '}' ).Split( ',' );
+				string[] paths = Directory.GetFiles( dir, "*", SearchOption.AllDirectories );
+				foreach( string part in parts )
+				{
+					files[open < 0 ? name : name.Substring( 0, open ) + part] = Zip( paths.ToDictionary( f => Path.GetRelativePath( dir, f ).Replace( '\\', '/' ).Replace( "{}", part ), File.ReadAllBytes ) );
+				}
 			}
 			foreach( string script in Directory.Exists( Path.Combine( folder, "Scripts" ) ) ? Directory.GetFiles( Path.Combine( folder, "Scripts" ), "*.txt" ) : new string[0] )
 			{

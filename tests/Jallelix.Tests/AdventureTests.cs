@@ -249,6 +249,24 @@ public class AdventureTests
 	}
 
 	[Fact]
+	public void TheRightArrowOnTheEpisodeSelectionLoadsTheNextMembersModel()
+	{
+		using (GameRun run = new GameRun())
+		{
+			run.ReachReadyHome();
+			GameRun.Tap(GameObject.Find("MetaUI/PanelRoot/EpisodeButton"));
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.EpisodeSelect && GameObject.Find("EpisodeMenu") != null && !SingletonMonoBehaviour<GameManager>.Instance.IsFade());
+			Live2DModelController live2D = SingletonMonoBehaviour<Live2DModelController>.Instance;
+			Assert.Equal("0101", live2D.CurrentLive2D.Live2DName);
+			// The screen fades out, Beni's model (costume 102, the bundle live2d_0102) loads, and the screen comes back.
+			GameRun.Tap(GameObject.Find(SceneName.EpisodeSelect).transform.Find("RightButton").gameObject);
+			GameRun.StepUntil(() => live2D.CurrentLive2D.Live2DName == "0102" && !SingletonMonoBehaviour<GameManager>.Instance.IsFade());
+			Assert.Equal(2, Object.FindObjectOfType<CharacterSelectControll>().SelectedMember.ID);
+			Assert.Same(GameObject.Find(SceneName.EpisodeSelect).transform.Find("Live2DTexture").gameObject, live2D.CurrentLive2D.DispleyObject);
+		}
+	}
+
+	[Fact]
 	public void TheEpisodeTestSceneRunsIntoAPlayingEpisode()
 	{
 		using (GameRun run = new GameRun())
