@@ -28,6 +28,14 @@ public class AdventureTests
 		return said;
 	}
 
+	/// <summary>A parameter of the Live2D model shown, as it is drawn.</summary>
+	static float Live2DParam(string id)
+	{
+		Live2DModel model = SingletonMonoBehaviour<Live2DModelController>.Instance.CurrentLive2D;
+		object drawn = typeof(Live2DModel).GetField("live2DModel", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(model);
+		return ((live2d.Live2DModelUnity)drawn).getParamFloat(id);
+	}
+
 	/// <summary>Waits for the choices to come in and the script to wait for one, and taps the one that reads so.</summary>
 	internal static void Choose(string choice)
 	{
@@ -90,10 +98,16 @@ public class AdventureTests
 			Assert.Equal("Station_square", Text(AdventureObjectName.Location_Text));
 			Live2DModel aoi = SingletonMonoBehaviour<Live2DModelController>.Instance.CurrentLive2D;
 			Assert.Same(Part(AdventureObjectName.Chr_Live2D_1_Image), aoi.DispleyObject);
+			// Her faces and motions, as the model's parameters show them: the usual face (0101_exp_00), then a wave
+			// ("bye") with a smile (0101_exp_01).
+			Assert.Equal(1f, Live2DParam("PARAM_EYE_L_OPEN"));
 			Assert.Equal("Aoi: Will you help us?", Read());
-			// The choice taken sets the variable that the branch table reads: this one leads to Aoi sulking.
+			Assert.Equal(1f, Live2DParam("PARAM_ARM_L"));
+			Assert.Equal(1f, Live2DParam("PARAM_MOUTH_FORM"));
+			// The choice taken sets the variable that the branch table reads: this one leads to Aoi sulking (0101_exp_04).
 			Choose("Not_now...");
 			Assert.Equal("Aoi: Oh... I will ask again later.", Read());
+			Assert.Equal(-1f, Live2DParam("PARAM_MOUTH_FORM"));
 			Assert.Equal("Aoi: Pat my head, if you like.", Read());
 			// The touch scene waits for a stroke on the head's hit area (Episode/HitAreaNGUI on Aoi's image).
 			Stroke("HEAD");
@@ -229,6 +243,8 @@ public class AdventureTests
 			// The choice (10 points) saves the place; then the game is killed.
 			Choose("Cake");
 			GameRun.StepUntil(() => Part(AdventureObjectName.Message_Prompt).activeSelf);
+			// Aoi came in bashful (0101_exp_02).
+			Assert.Equal(1f, Live2DParam("PARAM_CHEEK"));
 
 			// The next start: the home offers to take the episode up again, and it goes on after the choice.
 			run.Restart();
