@@ -209,7 +209,13 @@ public class AdventureTests
 			// Back to the episode selection, where the episode the reward opened has its plate.
 			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.EpisodeSelect && GameObject.Find("EpisodeMenu") != null && !SingletonMonoBehaviour<GameManager>.Instance.IsFade(), 5000);
 			GameRun.Tap(GameObject.Find("EpisodeMenu/episodeButton"));
-			GameRun.StepUntil(() => System.Linq.Enumerable.Any(Object.FindObjectsOfType<EpisodePlateObj>(), p => p.EpisodeID == 12));
+			EpisodePlateObj next = null;
+			GameRun.StepUntil(() => (next = System.Linq.Enumerable.FirstOrDefault(Object.FindObjectsOfType<EpisodePlateObj>(), p => p.EpisodeID == 12)) != null);
+			// Its plate leads into its script, the server's Episode0102.
+			GameRun.Tap(next.gameObject);
+			TapDialog(DialogManager.DIALOG_RESULT.YES);
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.Episode, 5000);
+			Assert.Equal("Aoi: Shall we go out today?", Read());
 		}
 	}
 
