@@ -282,7 +282,7 @@ public class AdventureTests
 			Assert.Equal("0101", live2D.CurrentLive2D.Live2DName);
 			// The screen fades out, Beni's model (costume 102, the bundle live2d_0102) loads, and the screen comes back.
 			GameRun.Tap(GameObject.Find(SceneName.EpisodeSelect).transform.Find("RightButton").gameObject);
-			GameRun.StepUntil(() => live2D.CurrentLive2D.Live2DName == "0102" && !SingletonMonoBehaviour<GameManager>.Instance.IsFade());
+			GameRun.StepUntil(() => live2D.CurrentLive2D.Live2DName == "0102" && !SingletonMonoBehaviour<GameManager>.Instance.IsFade() && !SingletonMonoBehaviour<GameManager>.Instance.IsFadeOut());
 			Assert.Equal(2, Object.FindObjectOfType<CharacterSelectControll>().SelectedMember.ID);
 			Assert.Same(GameObject.Find(SceneName.EpisodeSelect).transform.Find("Live2DTexture").gameObject, live2D.CurrentLive2D.DispleyObject);
 		}
