@@ -28,6 +28,14 @@ public class AdventureTests
 		return said;
 	}
 
+	/// <summary>A parameter of the Live2D model shown, as it is drawn.</summary>
+	static float Live2DParam(string id)
+	{
+		Live2DModel model = SingletonMonoBehaviour<Live2DModelController>.Instance.CurrentLive2D;
+		object drawn = typeof(Live2DModel).GetField("live2DModel", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(model);
+		return ((live2d.Live2DModelUnity)drawn).getParamFloat(id);
+	}
+
 	/// <summary>Waits for the choices to come in and the script to wait for one, and taps the one that reads so.</summary>
 	internal static void Choose(string choice)
 	{
@@ -90,10 +98,16 @@ public class AdventureTests
 			Assert.Equal("Station_square", Text(AdventureObjectName.Location_Text));
 			Live2DModel aoi = SingletonMonoBehaviour<Live2DModelController>.Instance.CurrentLive2D;
 			Assert.Same(Part(AdventureObjectName.Chr_Live2D_1_Image), aoi.DispleyObject);
+			// Her faces and motions, as the model's parameters show them: the usual face (0101_exp_00), then a wave
+			// ("bye") with a smile (0101_exp_01).
+			Assert.Equal(1f, Live2DParam("PARAM_EYE_L_OPEN"));
 			Assert.Equal("Aoi: Will you help us?", Read());
-			// The choice taken sets the variable that the branch table reads: this one leads to Aoi sulking.
+			Assert.Equal(1f, Live2DParam("PARAM_ARM_L"));
+			Assert.Equal(1f, Live2DParam("PARAM_MOUTH_FORM"));
+			// The choice taken sets the variable that the branch table reads: this one leads to Aoi sulking (0101_exp_04).
 			Choose("Not_now...");
 			Assert.Equal("Aoi: Oh... I will ask again later.", Read());
+			Assert.Equal(-1f, Live2DParam("PARAM_MOUTH_FORM"));
 			Assert.Equal("Aoi: Pat my head, if you like.", Read());
 			// The touch scene waits for a stroke on the head's hit area (Episode/HitAreaNGUI on Aoi's image).
 			Stroke("HEAD");
@@ -147,6 +161,14 @@ public class AdventureTests
 		return title;
 	}
 
+	/// <summary>Runs until the result's stamp is in; gives its name.</summary>
+	static string Stamp(EpisodeResultControll result)
+	{
+		Transform root = result.transform.Find("stampRootObj");
+		GameRun.StepUntil(() => root.childCount > 0);
+		return root.GetChild(0).name;
+	}
+
 	[Fact]
 	public void AnEpisodeFromTheHomeButtonToItsResultWithItsRewardKept()
 	{
@@ -179,12 +201,21 @@ public class AdventureTests
 			EpisodeResultControll result = GameRun.WaitFor<EpisodeResultControll>();
 			Assert.Equal("Aoi episode 1", result.transform.Find("titleLabel").GetComponent<UILabel>().text);
 			Assert.Equal(2, result.transform.Find("presentRootObj/Grid").childCount);
+			// The better choice reaches the server's top score: the result is very good, and so is the stamp.
+			Assert.Equal(GameServer.EpisodeHandlers.VeryGood, SingletonMonoBehaviour<GameManager>.Instance.Player.EpisodeResult.result);
+			Assert.Equal("StampVeryGood(Clone)", Stamp(result));
 			GameRun.StepUntil(() => result.transform.Find("nextButtonObj").gameObject.activeSelf, 5000);
 			GameRun.Tap(GameObject.Find("TapScreen"));
 			// Back to the episode selection, where the episode the reward opened has its plate.
 			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.EpisodeSelect && GameObject.Find("EpisodeMenu") != null && !SingletonMonoBehaviour<GameManager>.Instance.IsFade(), 5000);
 			GameRun.Tap(GameObject.Find("EpisodeMenu/episodeButton"));
-			GameRun.StepUntil(() => System.Linq.Enumerable.Any(Object.FindObjectsOfType<EpisodePlateObj>(), p => p.EpisodeID == 12));
+			EpisodePlateObj next = null;
+			GameRun.StepUntil(() => (next = System.Linq.Enumerable.FirstOrDefault(Object.FindObjectsOfType<EpisodePlateObj>(), p => p.EpisodeID == 12)) != null);
+			// Its plate leads into its script, the server's Episode0102.
+			GameRun.Tap(next.gameObject);
+			TapDialog(DialogManager.DIALOG_RESULT.YES);
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.Episode, 5000);
+			Assert.Equal("Aoi: Shall we go out today?", Read());
 		}
 	}
 
@@ -218,6 +249,8 @@ public class AdventureTests
 			// The choice (10 points) saves the place; then the game is killed.
 			Choose("Cake");
 			GameRun.StepUntil(() => Part(AdventureObjectName.Message_Prompt).activeSelf);
+			// Aoi came in bashful (0101_exp_02).
+			Assert.Equal(1f, Live2DParam("PARAM_CHEEK"));
 
 			// The next start: the home offers to take the episode up again, and it goes on after the choice.
 			run.Restart();
@@ -232,6 +265,26 @@ public class AdventureTests
 			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.EpisodeResult, 5000);
 			Assert.Equal(10, System.Linq.Enumerable.First(user.Members, m => m.member_id == 1).feeling);
 			Assert.Equal(GameServer.EpisodeHandlers.Cleared, user.Episodes[11]);
+			// Cleared below the top score: the good stamp.
+			Assert.Equal("StampGood(Clone)", Stamp(GameRun.WaitFor<EpisodeResultControll>()));
+		}
+	}
+
+	[Fact]
+	public void TheRightArrowOnTheEpisodeSelectionLoadsTheNextMembersModel()
+	{
+		using (GameRun run = new GameRun())
+		{
+			run.ReachReadyHome();
+			GameRun.Tap(GameObject.Find("MetaUI/PanelRoot/EpisodeButton"));
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.EpisodeSelect && GameObject.Find("EpisodeMenu") != null && !SingletonMonoBehaviour<GameManager>.Instance.IsFade());
+			Live2DModelController live2D = SingletonMonoBehaviour<Live2DModelController>.Instance;
+			Assert.Equal("0101", live2D.CurrentLive2D.Live2DName);
+			// The screen fades out, Beni's model (costume 102, the bundle live2d_0102) loads, and the screen comes back.
+			GameRun.Tap(GameObject.Find(SceneName.EpisodeSelect).transform.Find("RightButton").gameObject);
+			GameRun.StepUntil(() => live2D.CurrentLive2D.Live2DName == "0102" && !SingletonMonoBehaviour<GameManager>.Instance.IsFade() && !SingletonMonoBehaviour<GameManager>.Instance.IsFadeOut());
+			Assert.Equal(2, Object.FindObjectOfType<CharacterSelectControll>().SelectedMember.ID);
+			Assert.Same(GameObject.Find(SceneName.EpisodeSelect).transform.Find("Live2DTexture").gameObject, live2D.CurrentLive2D.DispleyObject);
 		}
 	}
 
