@@ -1,6 +1,8 @@
-// Stand-in for the Unity engine's Animator, AnimationCurve and ParticleSystem: an animator keeps its parameters and the state played (its time advancing with the frames), a curve interpolates its keys, nothing is drawn.
+// Stand-in for the Unity engine's Animator, AnimationCurve and ParticleSystem: an animator keeps its parameters and the state played (its time advancing with the frames)
+// and plays the states of its controller as the host registers them (no controller or clip file ships), a curve interpolates its keys, nothing is drawn.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 
 namespace UnityEngine
@@ -35,11 +37,54 @@ namespace UnityEngine
 		public AnimationClip clip { get; internal set; }
 	}
 
+	/// <summary>A method of the behaviours on the animator's object, sent at a time of its clip (in seconds).</summary>
+	public sealed class AnimationEvent
+	{
+		public float time { get; set; }
+
+		public string functionName { get; set; }
+	}
+
+	/// <summary>A state of an animator's controller with its clip, as the host registers it (not Unity's API): the clip's
+	/// length in seconds, its events, the state the controller goes on to at the clip's end (none: the last frame holds),
+	/// and the states it goes to at once when a bool or trigger parameter is set (the trigger is used up).</summary>
+	public sealed class AnimatorState
+	{
+		public string name;
+
+		public float length = 1f;
+
+		public List<AnimationEvent> events = new List<AnimationEvent>();
+
+		public string next;
+
+		public Dictionary<string, string> when = new Dictionary<string, string>();
+	}
+
 	public class Animator : Behaviour
 	{
+		static readonly object s_Trigger = new object();
 		readonly Dictionary<string, object> m_Parameters = new Dictionary<string, object>();
 		AnimatorStateInfo m_State;
 		bool m_Stopped;
+		AnimatorState[] m_States = new AnimatorState[0];
+		AnimatorState m_Playing;
+		int m_NextEvent;
+
+		/// <summary>The states of the animator's controller as the host registers them (not Unity's API), the first being the
+		/// default state, entered whenever the animator starts running. With none, no clip plays and no event is sent.</summary>
+		public AnimatorState[] states
+		{
+			get { return m_States; }
+			set
+			{
+				m_States = value;
+				if (isActiveAndEnabled)
+				{
+					Rewind();
+				}
+			}
+		}
 
 		/// <summary>Unity's hash of a state or parameter name (CRC-32 of its UTF-8 bytes).</summary>
 		public static int StringToHash(string name)
@@ -72,10 +117,10 @@ namespace UnityEngine
 			m_Parameters[name] = value;
 		}
 
-		/// <summary>The trigger stays set: no controller consumes it.</summary>
+		/// <summary>The trigger stays set until a transition of the controller uses it.</summary>
 		public void SetTrigger(string name)
 		{
-			m_Parameters[name] = true;
+			m_Parameters[name] = s_Trigger;
 		}
 
 		/// <summary>Plays the state ("Layer.State" or "State" of the base layer); with no time given, a state already playing goes on.</summary>
@@ -86,9 +131,18 @@ namespace UnityEngine
 			Enter(shortName, StringToHash(fullName), StringToHash(shortName), normalizedTime);
 		}
 
+		/// <summary>Plays the state of the hash; hash 0 stands for the state playing, as in Unity.</summary>
 		public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity)
 		{
-			Enter(null, stateNameHash, stateNameHash, normalizedTime);
+			AnimatorState state = stateNameHash == 0 ? m_Playing : Array.Find(m_States, s => StringToHash(s.name) == stateNameHash || StringToHash("Base Layer." + s.name) == stateNameHash);
+			if (state != null)
+			{
+				Play(state.name, layer, normalizedTime);
+			}
+			else
+			{
+				Enter(null, stateNameHash == 0 ? m_State.fullPathHash : stateNameHash, stateNameHash == 0 ? m_State.shortNameHash : stateNameHash, normalizedTime);
+			}
 		}
 
 		/// <summary>Holds the state where it is until the next Play.</summary>
@@ -112,6 +166,24 @@ namespace UnityEngine
 			{
 				m_State.normalizedTime = 0f;
 			}
+			m_Playing = Array.Find(m_States, s => StringToHash("Base Layer." + s.name) == fullPathHash);
+			if (!same || !float.IsNegativeInfinity(normalizedTime))
+			{
+				m_NextEvent = m_Playing == null ? 0 : m_Playing.events.Count(e => e.time < m_State.normalizedTime * m_Playing.length);
+			}
+		}
+
+		/// <summary>Run by the engine when the animator starts running (enabled on an active object): as in Unity, it starts
+		/// over in its default state.</summary>
+		internal void Rewind()
+		{
+			m_State = new AnimatorStateInfo();
+			m_Playing = null;
+			m_Stopped = false;
+			if (m_States.Length > 0)
+			{
+				Play(m_States[0].name, 0, 0f);
+			}
 		}
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
@@ -119,10 +191,17 @@ namespace UnityEngine
 			return m_State;
 		}
 
-		/// <summary>No transitions run, so there is never a next state.</summary>
+		/// <summary>The state that a transition at the clip's end goes to, once the clip has ended (the transition takes a frame).</summary>
 		public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex)
 		{
-			return new AnimatorStateInfo();
+			AnimatorStateInfo next = new AnimatorStateInfo();
+			if (m_Playing != null && m_Playing.next != null && m_State.normalizedTime >= 1f)
+			{
+				next.m_Name = m_Playing.next;
+				next.fullPathHash = StringToHash("Base Layer." + m_Playing.next);
+				next.shortNameHash = StringToHash(m_Playing.next);
+			}
+			return next;
 		}
 
 		/// <summary>The state played stands for its own clip.</summary>
@@ -135,12 +214,44 @@ namespace UnityEngine
 			return new[] { new AnimatorClipInfo { clip = new AnimationClip(m_State.m_Name) } };
 		}
 
-		/// <summary>Run by the frame loop after Update while the animator is active and enabled; no clips ship, so a state lasts one second.</summary>
+		/// <summary>Run by the frame loop after Update while the animator is active and enabled: a registered state goes on to
+		/// the state of a set parameter, or at the frame after its clip's end to its next state; else its time advances
+		/// (a state not registered lasts one second), sending the clip's events that it passes.</summary>
 		internal void Advance(float deltaTime)
 		{
-			if (!m_Stopped)
+			if (m_Stopped)
+			{
+				return;
+			}
+			AnimatorState state = m_Playing;
+			if (state == null)
 			{
 				m_State.normalizedTime += deltaTime;
+				return;
+			}
+			foreach (KeyValuePair<string, string> transition in state.when)
+			{
+				object value;
+				if (m_Parameters.TryGetValue(transition.Key, out value) && (value == s_Trigger || value is bool set && set))
+				{
+					if (value == s_Trigger)
+					{
+						m_Parameters.Remove(transition.Key);
+					}
+					Play(transition.Value, 0, 0f);
+					return;
+				}
+			}
+			if (state.next != null && m_State.normalizedTime >= 1f)
+			{
+				Play(state.next, 0, 0f);
+				return;
+			}
+			m_State.normalizedTime += deltaTime / state.length;
+			// An event may play another state or stop the animator: the events of this play end there.
+			while (m_Playing == state && !m_Stopped && isActiveAndEnabled && m_NextEvent < state.events.Count && state.events[m_NextEvent].time <= m_State.normalizedTime * state.length)
+			{
+				gameObject.SendMessage(state.events[m_NextEvent++].functionName);
 			}
 		}
 	}

@@ -267,6 +267,10 @@ namespace UnityEngine
 						StopCoroutines(mb, x => true);
 					}
 				}
+				else if (c is Animator a && nowActive && a.enabled)
+				{
+					a.Rewind();
+				}
 			}
 			foreach (Transform child in go.transform.m_Children.ToArray())
 			{
@@ -279,6 +283,10 @@ namespace UnityEngine
 
 		internal static void EnabledChanged(Behaviour b)
 		{
+			if (b is Animator a && a.isActiveAndEnabled)
+			{
+				a.Rewind();
+			}
 			MonoBehaviour mb = b as MonoBehaviour;
 			if (mb == null || !mb.m_Awoken || !mb.gameObject.activeInHierarchy)
 			{
