@@ -96,6 +96,7 @@ public static partial class GameBoot
 		prompt.SetActive(false);
 		GameObject vfx = Prefab("TouchAreaVFX", typeof(ParticleSystem), typeof(ParticleDrawControll), typeof(TouchAreaVFX));
 		GameObject insert = With(Prefab("InsertTitle", typeof(UIWidget), typeof(AnimatorControll)), typeof(UILabel), "EpisodenumberLabel", "EpisodeTitleLabel");
+		Animate(insert, Clip("InsertTitle", "VFXStop"));
 		GameObject insertTitle = EngineHost.NewChild(ui, "InsertTitle");
 		insertTitle.AddComponent<UIWidget>();
 		Set(insertTitle.AddComponent<InsertTitle>(), "prefab", insert);
@@ -118,6 +119,8 @@ public static partial class GameBoot
 		object entry = Activator.CreateInstance(entryType);
 		Set(entry, "Feeling", "good");
 		GameObject balloon = Part(engine, ui, "FeelingGood", 0, typeof(UIWidget), typeof(AnimatorControll));
+		// It shows until the trigger Exit, whose clip ends with VFXStop.
+		Animate(balloon, new AnimatorState { name = "In", when = { { "Exit", "Exit" } } }, Clip("Exit", "VFXStop"));
 		balloon.SetActive(false);
 		Set(entry, "Balloon", balloon.GetComponent<AnimatorControll>());
 		balloons.SetValue(entry, 0);
@@ -226,6 +229,9 @@ public static partial class GameBoot
 		With(costumeScroll, typeof(UIGrid), "Grid");
 		Set(costumeControll, "gridObj", costumeScroll);
 		Fill(costumeControll, 0);
+		// The curtain waits open; its triggers close it and open it again, and it waits once more.
+		Animate(costumes.transform.Find("curtain/animator").gameObject, new AnimatorState { name = "Wait", when = { { "CloseTrigger", "Close" } } },
+			new AnimatorState { name = "Close", when = { { "OpenTrigger", "Open" } } }, Clip("Open", null, "Wait"));
 
 		Set(select, "live2DTexture", live2D);
 		Set(select, "episodeListControll", listControll);

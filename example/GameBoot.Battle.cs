@@ -45,7 +45,7 @@ public static partial class GameBoot
 		Set(managerObject.GetComponentInChildren<PartyController>(true), "isAutoDeactive", false);
 		foreach (AnimatorControll animated in managerObject.GetComponentsInChildren<AnimatorControll>(true))
 		{
-			animated.gameObject.AddComponent<ClipEnd>();
+			Animate(animated.gameObject, BattleClips());
 		}
 		foreach (TriggerButton button in managerObject.transform.Find("PullHitAreaController").GetComponentsInChildren<TriggerButton>(true))
 		{
@@ -147,14 +147,24 @@ public static partial class GameBoot
 	/// <summary>A dropped box, with a blank sprite for each rarity (bronze, silver, gold).</summary>
 	static GameObject DropBoxPrefab()
 	{
-		GameObject prefab = Prefab("JallelixDropBox", typeof(UI2DSprite), typeof(AnimatorControll), typeof(ClipEnd));
+		GameObject prefab = Prefab("JallelixDropBox", typeof(UI2DSprite), typeof(AnimatorControll));
+		Animate(prefab, BattleClips());
 		DropItemView view = prefab.AddComponent<DropItemView>();
 		Set(view, "sprites", Enumerable.Range(0, 3).Select(i => Resources.Load<Sprite>("Battle/UI/Atlas/DropBox" + i)).ToArray());
 		Fill(view, 0);
 		return prefab;
 	}
 
-	/// <summary>A view that the battle loads from Resources, with its component; an animated one plays a clip of one second.</summary>
+	/// <summary>The states of the battle's telops and views as the game's code plays them (the first the default state that
+	/// Play starts): each clip lasts the nominal second and ends with VFXStop, but for the loops.</summary>
+	static AnimatorState[] BattleClips()
+	{
+		string[] clips = { "Play", "MemberController", "CloseShutter", "OpenShutter", "PowerGauge_gainHP", "PowerGauge_gainreroad", "PowerGauge_Critical", "BossInsert", "BossDelete",
+			"CombViewStart", "CombCountRemove", "CombAttackRemove", "BalloonIn", "BalloonRemove", "DamageToParty", "Start", "Shake", "Remove" };
+		return clips.Select(name => Clip(name, "VFXStop")).Concat(new[] { "BalloonLoop", "TeropWinLoop", "TeropLoseLoop" }.Select(name => Clip(name))).ToArray();
+	}
+
+	/// <summary>A view that the battle loads from Resources, with its component; an animated one plays the battle's clips.</summary>
 	static GameObject BattleView(string name, Type component)
 	{
 		GameObject prefab = Prefab(name);
@@ -170,7 +180,7 @@ public static partial class GameBoot
 		}
 		if (typeof(AnimatorControll).IsAssignableFrom(component))
 		{
-			prefab.AddComponent<ClipEnd>();
+			Animate(prefab, BattleClips());
 		}
 		return prefab;
 	}
@@ -212,48 +222,6 @@ public class ParticlePlay : MonoBehaviour
 		if (played >= 1f)
 		{
 			GetComponent<ParticleSystem>().Stop();
-		}
-	}
-}
-
-/// <summary>Stands for a prefab's animation clips (none ships): each state played lasts one second, and its last frame
-/// sends the end event VFXStop, as the clips of the battle's telops and views do.</summary>
-public class ClipEnd : MonoBehaviour
-{
-	float played;
-	bool sent, wasPlaying;
-	int state;
-	float lastTime;
-
-	void OnEnable()
-	{
-		wasPlaying = false;
-	}
-
-	void Update()
-	{
-		Animator animator = GetComponent<Animator>();
-		bool playing = animator != null && animator.enabled;
-		if (!playing)
-		{
-			wasPlaying = false;
-			return;
-		}
-		AnimatorStateInfo info = animator.GetCurrentAnimatorStateInfo(0);
-		// A new play: the animator has just been enabled, or another state (or the same one from its start) is playing.
-		if (!wasPlaying || info.fullPathHash != state || info.normalizedTime < lastTime)
-		{
-			played = 0f;
-			sent = false;
-		}
-		wasPlaying = true;
-		state = info.fullPathHash;
-		lastTime = info.normalizedTime;
-		played += Time.deltaTime;
-		if (!sent && played >= 1f)
-		{
-			sent = true;
-			SendMessage("VFXStop");
 		}
 	}
 }

@@ -60,7 +60,10 @@ public static partial class GameBoot
 		With(select, typeof(UISprite), "StatusRoot/BulletTypeTitleLabel/BulletTypeCurrent", "StatusRoot/BulletTypeTitleLabel/BulletTypeNew");
 		With(select, typeof(UISpriteButton), "SelectButton", "CardListRoot/SortButton");
 		CardIconList(select, "CardListRoot/ScrollView");
-		BigCard(root, "MetaUI/PanelRoot/Card");
+		// The card's in and out end with VFXStop, and the card stays shown.
+		GameObject card = BigCard(root, "MetaUI/PanelRoot/Card").gameObject;
+		Animate(card, Clip("in", "VFXStop"), Clip("out", "VFXStop"));
+		Set(card.GetComponent<AnimatorControll>(), "isAutoDeactive", false);
 		Fill(select.AddComponent<CardSelectRootController>(), 0);
 		Fill(root.AddComponent<CardSelect>(), 0);
 	}
@@ -152,8 +155,9 @@ public static partial class GameBoot
 		Set(movie, "smallCard", SmallCard(root, "smallCard"));
 		foreach (string animator in new[] { "cardAnimator", "cameraAnimator", "builderAnimator" })
 		{
-			Set(movie, animator, Child(root, animator, typeof(Animator), typeof(BuilderAnimatorControll)).GetComponent<BuilderAnimatorControll>());
+			Set(movie, animator, MovieAnimator<BuilderAnimatorControll>(root, animator));
 		}
+		Animate(root.transform.Find("builderAnimator").gameObject, MovieClips("Kyoka"));
 		Fill(movie, 0);
 	}
 
@@ -250,9 +254,24 @@ public static partial class GameBoot
 		Set(movie, "card", BigCard(root, "cardRoot/card"));
 		foreach (string animator in new[] { "cardAnimator", "cameraAnimator", "evolveAnimator" })
 		{
-			Set(movie, animator, Child(root, animator, typeof(Animator), typeof(EvolutionAnimatorControll)).GetComponent<EvolutionAnimatorControll>());
+			Set(movie, animator, MovieAnimator<EvolutionAnimatorControll>(root, animator));
 		}
+		Animate(root.transform.Find("evolveAnimator").gameObject, MovieClips("Sinka"));
 		Fill(movie, 0);
+	}
+
+	/// <summary>An animator of a movie, which stays shown when stopped.</summary>
+	static T MovieAnimator<T>(GameObject root, string name) where T : AnimatorControll
+	{
+		T animator = Child(root, name, typeof(Animator), typeof(T)).GetComponent<T>();
+		Set(animator, "isAutoDeactive", false);
+		return animator;
+	}
+
+	/// <summary>The states of a movie's own animator: idle, then a clip per number of materials (e.g. Kyoka02) that ends with VFXStop.</summary>
+	static AnimatorState[] MovieClips(string clip)
+	{
+		return new[] { new AnimatorState { name = "Idle" } }.Concat(Enumerable.Range(1, 10).Select(n => Clip(clip + n.ToString("D2"), "VFXStop"))).ToArray();
 	}
 
 	/// <summary>A small card (the prefab's copy) under the parent.</summary>

@@ -47,14 +47,50 @@ public static partial class GameBoot
 		GameObject doors = EngineHost.NewChild(root, "m_TouchController");
 		GachaMovieTouchController touch = doors.AddComponent<GachaMovieTouchController>();
 		Set(touch, "m_AnimatorControll", StoppedAnimator(doors));
+		Animate(doors, DoorStates());
 		Set(touch, "m_DoorObject", Enumerable.Range(1, 3).Select(i => EngineHost.NewChild(doors, "Door" + i)).ToArray());
 		Fill(touch, 1);
 		Set(movie, "m_TouchController", touch);
 		Set(movie, "m_CameraAnimator", StoppedAnimator(EngineHost.NewChild(root, "m_CameraAnimator")));
+		Animate(root.transform.Find("m_CameraAnimator").gameObject, Clip("GachaCamera", "VFXStop"));
 		Set(movie, "m_controller", GachaLockers(root));
 		Set(movie, "m_GachaColorLottery", GachaColorLottery());
-		Set(movie, "skipButton", EngineHost.NewChild(root, "skipButton").AddComponent<UISpriteButton>().gameObject);
+		// The skip button shows once the doors can be skipped.
+		GameObject skip = EngineHost.NewChild(root, "skipButton");
+		Set(movie, "skipButton", skip.AddComponent<UISpriteButton>().gameObject);
+		skip.SetActive(false);
 		Fill(movie, 0);
+	}
+
+	/// <summary>The doors' states. For a draw of n doors (the bool DoorType0n), the shutter of n doors comes down
+	/// (GachaShutter01a, b or c), then the first door lights blue (FadeControll_0{n-1}_BLUE) and waits for the player's
+	/// touch (the bool DoorType0n_ of the colour drawn); each door opened ends with EndDoorAnimation and lights the next
+	/// (red, then rainbow), which opens by itself.</summary>
+	static AnimatorState[] DoorStates()
+	{
+		List<AnimatorState> states = new List<AnimatorState> { new AnimatorState { name = "Wait" } };
+		string[] colours = { "BLUE", "RED", "RAINBOW" };
+		for (int n = 1; n <= 3; n++)
+		{
+			string shutter = "GachaShutter01" + "abc"[n - 1], fade = "FadeControll_0" + (n - 1) + "_";
+			states[0].when.Add("DoorType0" + n, shutter);
+			states.Add(Clip(shutter, null, fade + colours[0]));
+			for (int door = 0; door < n; door++)
+			{
+				string open = "GachaDoorOpen_0" + (n - 1) + "_" + colours[door];
+				AnimatorState lit = Clip(fade + colours[door], null, door == 0 ? null : open);
+				if (door == 0)
+				{
+					foreach (string colour in colours)
+					{
+						lit.when.Add("DoorType0" + n + "_" + colour, open);
+					}
+				}
+				states.Add(lit);
+				states.Add(Clip(open, "EndDoorAnimation", door + 1 < n ? fade + colours[door + 1] : null));
+			}
+		}
+		return states.ToArray();
 	}
 
 	/// <summary>The lockers, each with its box of each colour (blue, red, rainbow) and the box shown when the colour is
@@ -71,6 +107,7 @@ public static partial class GameBoot
 			{
 				GameObject boxObject = EngineHost.NewChild(locker, color);
 				StoppedAnimator(boxObject);
+				Animate(boxObject, Clip("gachabox_open", "VFXStop"));
 				return boxObject;
 			}).ToArray());
 			return box;

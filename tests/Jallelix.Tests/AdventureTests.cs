@@ -134,15 +134,11 @@ public class AdventureTests
 		GameRun.Tap(plate.gameObject);
 	}
 
-	/// <summary>Runs until the episode plays: its insert title's animation ends (with the event its clip would send) and
-	/// the script's tutorial page is closed.</summary>
+	/// <summary>Runs until the episode plays: its insert title's animation ends and the script's tutorial page is closed.</summary>
 	static InsertTitle EnterEpisode()
 	{
 		GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.Episode, 5000);
 		InsertTitle title = GameRun.WaitFor<ScenarioScriptsAdventure>().UIController.InsertTitle;
-		AnimatorControll titleAnimation = null;
-		GameRun.StepUntil(() => (titleAnimation = title.GetComponentInChildren<AnimatorControll>()) != null);
-		titleAnimation.SendMessage("VFXStop");
 		GameRun.Tap(GameRun.WaitFor<TutorialDialog>().transform.Find("okButton").gameObject);
 		return title;
 	}
@@ -162,11 +158,10 @@ public class AdventureTests
 			Assert.Equal("Aoi episode 1", title.transform.Find("InsertTitle(Clone)/EpisodeTitleLabel").GetComponent<UILabel>().text);
 			Assert.Equal("Beni: Aoi, someone came to see you.", Read());
 			Assert.Equal("card_1002_1", Part(AdventureObjectName.Chr_NGUI_1_Image).GetComponent<UI2DSprite>().sprite2D.name);
-			// The choice worth 30 points, which Aoi's good feeling balloon answers (its animation ends with the clip's event).
+			// The choice worth 30 points, which Aoi's good feeling balloon answers.
 			Choose("Flowers");
 			GameObject balloon = Object.FindObjectOfType<ScenarioScriptsAdventure>().UIController.transform.Find("FeelingGood").gameObject;
 			GameRun.StepUntil(() => balloon.activeSelf);
-			balloon.SendMessage("VFXStop");
 			Assert.Equal("card_1001_1", Part(AdventureObjectName.Chr_NGUI_2_Image).GetComponent<UI2DSprite>().sprite2D.name);
 			Assert.Equal("Aoi: Flowers! They are lovely.", Read());
 			// The end: the server takes the points, the result shows what it granted.

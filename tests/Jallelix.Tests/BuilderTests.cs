@@ -46,9 +46,8 @@ public class BuilderTests
 			GameRun.Tap(GameObject.Find("PowerupCheckRoot/PowerupCheckButton"));
 			Assert.Equal("Reinforced synthetic confirmation content (10000 9800)", DialogManager.Instance.GetDialogInfo().Body);
 			CardTests.TapDialog(DialogManager.DIALOG_RESULT.YES);
-			// The movie, skipped once it takes taps.
+			// The movie runs to its end by itself.
 			CardTests.WaitForScene(SceneName.BuilderMovie);
-			GameRun.Tap(GameRun.WaitFor<BuilderMovie>().transform.Find("skipButton").gameObject);
 			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.BuilderResult);
 			GameObject back = GameObject.Find("BuilderResultRoot/StatusBox/ReturnButton");
 			GameRun.StepUntil(() => back.activeSelf, 10000);

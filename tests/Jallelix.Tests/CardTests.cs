@@ -61,28 +61,37 @@ public class CardTests
 	}
 
 	[Fact]
-	public void ACardChosenOnCardSelectGoesIntoTheDeckOnTheServer()
+	public void TwoCardsChosenOnOneVisitOfCardSelectGoIntoTheDeckOnTheServer()
 	{
 		using (GameRun run = new GameRun())
 		{
-			GameServer.User user = EnterCardTop(run);
+			// The player holds a second summer Aoi.
+			JALLELIX.Api.Response.Card second = null;
+			GameServer.User user = EnterCardTop(run, u => second = GameServer.Owned.AddCard(u, 1005, 1, run.Server.Master));
 			// Edit mode, then the status panel of deck 1's leader: the cards of the leader's member.
 			GameRun.Tap(GameObject.Find("MetaUI/PanelRoot/ButtonsRoot/FormationButton"));
 			GameRun.Tap(DeckCard(1, 0).transform.Find("LabelBase").gameObject);
-			AnimatorControll card = GameRun.WaitFor<CardSelectRootController>().transform.parent.Find("Card").GetComponent<AnimatorControll>();
-			EndClip(card);
-			// The list holds the equipped card first, then the member's other card.
-			GameObject other = GameObject.Find("ListBase/Grid/CardIconButton1");
+			// The list holds the equipped card first, then the member's other cards.
+			GameObject other = null;
+			GameRun.StepUntil(() => (other = GameObject.Find("ListBase/Grid/CardIconButton1")) != null);
 			Assert.Equal(1005, other.GetComponent<CardIconButton>().Data.ID);
 			GameRun.Tap(other);
 			Assert.Equal("200", Label("MetaUI/PanelRoot/CardSelectRoot/StatusRoot/HPTitleLabel/HPNewtLabel"));
-			GameRun.Tap(GameObject.Find("MetaUI/PanelRoot/CardSelectRoot/SelectButton"));
-			EndClip(card);
+			// The select button: the card goes out and comes back as the one chosen; then the second copy likewise.
+			UISpriteButton select = GameObject.Find("MetaUI/PanelRoot/CardSelectRoot/SelectButton").GetComponent<UISpriteButton>();
+			CardObject card = GameObject.Find("MetaUI/PanelRoot/Card").GetComponent<CardObject>();
+			foreach (int chosen in new[] { other.GetComponent<CardIconButton>().Data.No, second.user_card_id })
+			{
+				GameRun.Tap(UnityEngine.Object.FindObjectsOfType<CardIconButton>().First(b => b.Data.No == chosen).gameObject);
+				GameRun.Tap(select.gameObject);
+				Assert.Equal(chosen, GameManager.Instance.Player.DeckMembersList[0][0].CardNo);
+				GameRun.StepUntil(() => card.gameObject.activeSelf && card.Data.No == chosen && select.Enable);
+			}
 			// Back: the deck is saved on the server, and CardTop shows the new leader.
 			GameRun.Tap(GameObject.Find("HeaderFooterRoot/Root/Header/Title/BackButton"));
 			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.CardTop);
 			WaitForInput();
-			Assert.Equal(1005, user.Cards[user.Decks[0][0].user_card_id].card_id);
+			Assert.Equal(second.user_card_id, user.Decks[0][0].user_card_id);
 			Assert.Equal("Aoi (summer)", DeckCardName(1, 0));
 		}
 	}
@@ -205,13 +214,6 @@ public class CardTests
 		button.SendMessage("OnPress", true);
 		GameRun.StepUntil(() => held);
 		button.SendMessage("OnPress", false);
-	}
-
-	/// <summary>Once the game waits for the end of an animation clip, sends the clip's end event (no clip ships).</summary>
-	public static void EndClip(AnimatorControll animation)
-	{
-		GameRun.StepUntil(() => animation.OnStop.GetInvocationList().Length > 1);
-		animation.SendMessage("VFXStop");
 	}
 
 	static string Label(string path)

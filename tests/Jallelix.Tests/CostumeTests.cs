@@ -21,21 +21,9 @@ public class CostumeTests
 			Assert.Equal(new[] { 101, 201 }, Object.FindObjectsOfType<CostumeIconObj>().Select(i => i.CostumeID).OrderBy(i => i));
 			Assert.True(Object.FindObjectsOfType<CostumeIconObj>().Single(i => i.CostumeID == 101).IsWear);
 			GameRun.Tap(swimsuit.gameObject);
-			// The curtain closes, the new model loads, the curtain opens (its animator's clips played as its controller
-			// plays them, a second each), and the curtain's end lets touches in again.
+			// The curtain closes, the new model loads, the curtain opens, and the curtain's end lets touches in again.
 			Transform costumes = GameObject.Find("CostumeChange").transform;
-			Animator curtain = costumes.Find("curtain/animator").GetComponent<Animator>();
-			int close = Animator.StringToHash("Base Layer.Close");
-			curtain.Play("Base Layer.Close");
-			GameRun.StepUntil(() =>
-			{
-				AnimatorStateInfo state = curtain.GetCurrentAnimatorStateInfo(0);
-				if (state.fullPathHash == close && state.normalizedTime >= 2f)
-				{
-					curtain.Play("Base Layer.Open");
-				}
-				return !costumes.Find("touchDefender").gameObject.activeSelf;
-			});
+			GameRun.StepUntil(() => !costumes.Find("touchDefender").gameObject.activeSelf);
 			var worn = user.Costumes.Single(c => c.costume_id == 201);
 			Assert.Equal(worn.user_costume_id, user.Members.Single(m => m.member_id == 1).user_costume_id);
 			Assert.Equal(201, SingletonMonoBehaviour<GameManager>.Instance.Player.GetJallelixMemberList()[1].CostumeID);

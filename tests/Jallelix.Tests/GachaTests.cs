@@ -49,25 +49,22 @@ public class GachaTests
 			Assert.Equal(45, GameServer.Points.Tickets(user));
 			JALLELIX.Api.Response.Card drawn = user.Cards.Values.Single(c => !before.Contains(c.user_card_id));
 
-			// The movie: the door shows, the player's touch opens it, the camera turns to the locker, the locker opens, and
-			// the card's dialog shows. No animator controller or clip ships, so the door's fade state is played and the
-			// clips' end events are sent as they would.
+			// The movie: the doors come down and the skip button shows; the player touches the door until it opens (once it
+			// has lit up), then the movie plays on by itself: the camera turns to the locker, the locker opens, and the card's
+			// dialog shows.
 			GachaMovieTouchController touch = GameRun.WaitFor<GachaMovieTouchController>();
-			Animator doors = touch.GetComponent<Animator>();
-			GameRun.StepUntil(() => doors.enabled);
-			doors.Play("FadeControll_00_BLUE");
-			// A little past the state's end, so that the door has seen its fade end.
-			GameRun.StepUntil(() => doors.GetCurrentAnimatorStateInfo(0).normalizedTime >= 1.1f);
+			GameObject skip = touch.transform.parent.Find("skipButton").gameObject;
+			Assert.False(skip.activeSelf);
 			UISpriteButton door = touch.transform.Find("m_TapSpriteButton").GetComponent<UISpriteButton>();
-			GameRun.Tap(door.gameObject);
-			Assert.False(door.Enable);
-			touch.SendMessage("EndDoorAnimation");
-			AnimatorControll camera = GameObject.Find("GachaMovie/m_CameraAnimator").GetComponent<AnimatorControll>();
-			GameRun.StepUntil(() => camera.Animator.enabled);
-			camera.VFXStop();
-			AnimatorControll locker = GameObject.Find("GachaMovie/m_controller/Locker1/Blue").GetComponent<AnimatorControll>();
-			GameRun.StepUntil(() => locker.Animator.enabled);
-			locker.VFXStop();
+			GameRun.StepUntil(() =>
+			{
+				if (door.Enable)
+				{
+					GameRun.Tap(door.gameObject);
+				}
+				return !door.Enable;
+			});
+			Assert.True(skip.activeSelf);
 			WeaponCardDialog card = GameRun.WaitFor<WeaponCardDialog>();
 			Assert.Equal(Master.Instance.CardTable[drawn.card_id].card_name + "を獲得しました！", Label(card, "messageLabel"));
 			GameRun.Tap(card.transform.Find("okButton").gameObject);

@@ -57,12 +57,10 @@ public class HomeTests
 			LoginBonusDialog dialog = GameRun.WaitFor<LoginBonusDialog>();
 			Assert.Equal("Succession login bonus acceptance content (Money 1000)", dialog.transform.Find("chainLoginBonusLabel").GetComponent<UILabel>().text);
 			Assert.Equal("Cumulative login bonus acceptance content (1 Jallelix ticket 5)", dialog.transform.Find("totalLoginBonusLabel").GetComponent<UILabel>().text);
-			// The day's stamp plays; no clip ships, so its end event (VFXStop) is sent as the clip would.
-			GameObject stamp = dialog.transform.Find("ChainIcon1/stampObject").gameObject;
-			GameRun.StepUntil(() => stamp.activeSelf);
-			stamp.SendMessage("VFXStop");
+			// The day's stamp plays; the OK button shows once it has, and the stamp stays.
 			GameObject ok = dialog.transform.Find("button").gameObject;
 			GameRun.StepUntil(() => ok.activeSelf);
+			Assert.True(dialog.transform.Find("ChainIcon1/stampObject").gameObject.activeSelf);
 			PlayerInput.Tap(ok);
 			// The home has done its start-up (the leader's balloon shows); both prizes wait in the present box.
 			GameRun.StepUntil(() => GameObject.Find("MetaUI/PanelRoot/FlavorBG").activeSelf);
