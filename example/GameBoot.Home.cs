@@ -92,6 +92,8 @@ public static partial class GameBoot
 		Set(list, "rewardRoot", reward);
 		Set(list, "favoriteInfo", favorite);
 		Set(list, "characterSelect", select);
+		// The back button stays shown while the list gives way to a mission's detail, which it closes.
+		Set(list, "backButton", Holder(root, "backButton", typeof(UISpriteButton)).GetComponent<UISpriteButton>());
 		Fill(list, 0);
 
 		GameObject icon = Prefab("CharacterSelectIcon", typeof(UISprite), typeof(UISpriteButton), typeof(BoxCollider2D), typeof(TweenScale), typeof(CharacterSelectIcon));

@@ -26,7 +26,7 @@ public static class PlayerInput
 		return condition();
 	}
 
-	/// <summary>A tap on a button (press, release, click), once the button takes taps.</summary>
+	/// <summary>A tap on a button (press, release, click), once the button takes taps; a button not shown gets none.</summary>
 	public static void Tap(GameObject button)
 	{
 		NGUIButtonBase buttonBase = button.GetComponent<NGUIButtonBase>();

@@ -217,8 +217,13 @@ namespace UnityEngine
 			return found.ToArray();
 		}
 
+		/// <summary>As in Unity, an object not active in the hierarchy gets no message.</summary>
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
+			if (!activeInHierarchy)
+			{
+				return;
+			}
 			bool received = false;
 			foreach (Component c in m_Components.ToArray())
 			{

@@ -157,10 +157,10 @@ public class HomeJobsTests
 			Assert.Empty(user.MissionsTaken);
 
 			// Once a stage is cleared, the mission is done: its reward is received.
-			GameRun.Tap(InMission("MissionList/backButton"));
+			GameRun.Tap(InMission("backButton"));
 			GameRun.StepUntil(() => InMission("MissionList").activeSelf && !detail.activeSelf);
 			user.Count(GameServer.Catalog.CountStageClear);
-			GameRun.Tap(InMission("MissionList/backButton"));
+			GameRun.Tap(InMission("backButton"));
 			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.HomeTop && GameObject.Find("MetaUI/PanelRoot/FlavorBG").activeSelf);
 			plate = Missions().Single();
 			Assert.Equal("1/1", plate.transform.Find("progressLabel").GetComponent<UILabel>().text);
