@@ -275,8 +275,11 @@ public class AdventureTests
 			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.EpisodeSelect && GameObject.Find("EpisodeMenu") != null && !SingletonMonoBehaviour<GameManager>.Instance.IsFade());
 			Live2DModelController live2D = SingletonMonoBehaviour<Live2DModelController>.Instance;
 			Assert.Equal("0101", live2D.CurrentLive2D.Live2DName);
-			// The screen fades out, Beni's model (costume 102, the bundle live2d_0102) loads, and the screen comes back.
-			GameRun.Tap(GameObject.Find(SceneName.EpisodeSelect).transform.Find("RightButton").gameObject);
+			// The arrows show once the menu has slid in. The screen fades out, Beni's model (costume 102, the bundle
+			// live2d_0102) loads, and the screen comes back.
+			GameObject right = GameObject.Find(SceneName.EpisodeSelect).transform.Find("RightButton").gameObject;
+			GameRun.StepUntil(() => right.activeInHierarchy);
+			GameRun.Tap(right);
 			GameRun.StepUntil(() => live2D.CurrentLive2D.Live2DName == "0102" && !SingletonMonoBehaviour<GameManager>.Instance.IsFade() && !SingletonMonoBehaviour<GameManager>.Instance.IsFadeOut());
 			Assert.Equal(2, Object.FindObjectOfType<CharacterSelectControll>().SelectedMember.ID);
 			Assert.Same(GameObject.Find(SceneName.EpisodeSelect).transform.Find("Live2DTexture").gameObject, live2D.CurrentLive2D.DispleyObject);
