@@ -161,7 +161,7 @@ public static partial class GameBoot
 		Fill(movie, 0);
 	}
 
-	/// <summary>The fusion's result: the success and level-up animations, the status to come and the exp gauge, the card.</summary>
+	/// <summary>The fusion's result: the success, limit break and level-up animations, the status to come and the exp gauge, the card.</summary>
 	static void BuildBuilderResult(GameObject root)
 	{
 		HeaderFooter(root);
@@ -170,12 +170,17 @@ public static partial class GameBoot
 		{
 			Child(panel, tween, typeof(TweenScale)).SetActive(false);
 		}
-		With(panel, null, "LimitBreakRoot", "LevelUpRoot", "BuilderResultRoot/StatusBox/Exp/NextLabelRoot");
+		GameObject limitBreak = Child(panel, "LimitBreakRoot", typeof(TweenScale));
+		limitBreak.SetActive(false);
+		With(panel, null, "LevelUpRoot", "BuilderResultRoot/StatusBox/Exp/NextLabelRoot");
 		With(panel, typeof(UISpriteButton), "BuilderResultRoot/StatusBox/ReturnButton");
 		Child(panel, "BuilderResultRoot/StatusBox/Exp/Gauge_Bg/Gauge", typeof(UIProgressBar), typeof(GaugeAnimation));
 		Fill(Child(panel, "BuilderResultRoot/StatusBox", typeof(BuilderResultStatusControl)).GetComponent<BuilderResultStatusControl>(), 0);
 		StandImage(Child(panel, "BuilderResultRoot/Card"));
-		Fill(panel.AddComponent<BuilderResultController>(), 0);
+		BuilderResultController controller = panel.AddComponent<BuilderResultController>();
+		// The limit break's tween ends by telling the controller, as the scene's event does.
+		EventDelegate.Add(limitBreak.GetComponent<TweenScale>().onFinished, controller.OnFinishedLimitBreakAnimation);
+		Fill(controller, 0);
 		Fill(root.AddComponent<BuilderResult>(), 0);
 	}
 

@@ -384,7 +384,7 @@ namespace JALLELIX
 				
 				//並び順を更新
 				int baseCardNo = builderStartController.SelectedBaseCard.No;
-				cardIconListControl.Initialize(CardIconListControl.FilterType.BuilderMaterialSelect, JALLELIX.Data.Sort.GetSortDataList(), baseCardNo);
+				cardIconListControl.Initialize(CardIconListControl.FilterType.BuilderMaterialSelect, JALLELIX.Data.Sort.GetSortDataList(true), baseCardNo);
 			}
 		}
 
@@ -460,7 +460,7 @@ namespace JALLELIX
 			//リストの表示を更新する
 			int baseCardNo = builderStartController.SelectedBaseCard.No;
 			cardIconListControl.IsRestoreScrollPos = isRestoreScrollPos;
-			cardIconListControl.Initialize(CardIconListControl.FilterType.BuilderMaterialSelect, JALLELIX.Data.Sort.GetSortDataList(), baseCardNo);
+			cardIconListControl.Initialize(CardIconListControl.FilterType.BuilderMaterialSelect, JALLELIX.Data.Sort.GetSortDataList(true), baseCardNo);
 			
 			//選択されていたカードを再選択状態にする
 			//渡ってきた時は苦渋の決断でシーンの遷移の時に選択素材を保存しちゃう

@@ -68,6 +68,32 @@ public class BuilderTests
 	}
 
 	[Fact]
+	public void FusionWithTheLimitBreakStoneRaisesTheLevelCap()
+	{
+		using (GameRun run = new GameRun())
+		{
+			GameServer.User user = CardTests.EnterCardTop(run);
+			GameRun.Tap(GameObject.Find("MetaUI/PanelRoot/ButtonsRoot/PowerUpButton"));
+			CardTests.WaitForScene(SceneName.BuilderStart);
+			GameRun.Tap(Icon("BuilderListRoot", 1001));
+			GameRun.Tap(GameObject.Find("PowerupCheckRoot/Icon_BG"));
+			EngineHost.Step();
+			GameRun.Tap(Icon("BuilderListRoot", 9002));
+			GameRun.Tap(GameObject.Find("MaterialSelectPanel/StatusBox/EnterButton"));
+			Assert.Equal("25", Label("PowerupCheckRoot/StatusBox/newLevelBaseLabel"));
+			GameRun.Tap(GameObject.Find("PowerupCheckRoot/PowerupCheckButton"));
+			CardTests.TapDialog(DialogManager.DIALOG_RESULT.YES);
+			// The movie, then the result's limit break animation, whose end shows the raised cap.
+			CardTests.WaitForScene(SceneName.BuilderMovie);
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.BuilderResult);
+			GameObject back = GameObject.Find("BuilderResultRoot/StatusBox/ReturnButton");
+			GameRun.StepUntil(() => back.activeSelf, 10000);
+			Assert.Equal("25", Label("BuilderResultRoot/StatusBox/newLevelBaseLabel"));
+			Assert.Equal(1, user.Cards.Values.First(c => c.card_id == 1001).limitbreak_count);
+		}
+	}
+
+	[Fact]
 	public void FusionWithTooLittleMoneyIsNotOffered()
 	{
 		using (GameRun run = new GameRun())
