@@ -12,8 +12,8 @@ public class BuilderTests
 		return UnityEngine.Object.FindObjectsOfType<CardIconButton>().First(b => b.gameObject.activeInHierarchy && b.Data.ID == cardId && b.transform.parent.parent.parent.parent.parent.name == root).gameObject;
 	}
 
-	/// <summary>From CardTop to the builder: the base card 1001 chosen, then the summer cards of Aoi and Beni as materials.</summary>
-	static void ChooseBaseAndMaterials()
+	/// <summary>From CardTop to the builder: the base card 1001 chosen, then the material list.</summary>
+	static void ChooseBase()
 	{
 		GameRun.Tap(GameObject.Find("MetaUI/PanelRoot/ButtonsRoot/PowerUpButton"));
 		CardTests.WaitForScene(SceneName.BuilderStart);
@@ -21,6 +21,12 @@ public class BuilderTests
 		GameRun.Tap(GameObject.Find("PowerupCheckRoot/Icon_BG"));
 		// The material list's icons take taps from their first frame on.
 		EngineHost.Step();
+	}
+
+	/// <summary>The base card 1001, then the summer cards of Aoi and Beni as materials.</summary>
+	static void ChooseBaseAndMaterials()
+	{
+		ChooseBase();
 		// The materials' exp (150 each) and the level it makes.
 		GameRun.Tap(Icon("BuilderListRoot", 1005));
 		GameRun.Tap(Icon("BuilderListRoot", 1006));
@@ -35,6 +41,17 @@ public class BuilderTests
 		return GameObject.Find(path).GetComponent<UILabel>().text;
 	}
 
+	/// <summary>The fusion confirmed: the movie runs to its end by itself, then the result plays until its return button shows.</summary>
+	static GameObject ConfirmAndWaitForResult()
+	{
+		CardTests.TapDialog(DialogManager.DIALOG_RESULT.YES);
+		CardTests.WaitForScene(SceneName.BuilderMovie);
+		GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.BuilderResult);
+		GameObject back = GameObject.Find("BuilderResultRoot/StatusBox/ReturnButton");
+		GameRun.StepUntil(() => back.activeSelf, 10000);
+		return back;
+	}
+
 	[Fact]
 	public void FusionFeedsTheBaseCardWithTwoMaterials()
 	{
@@ -45,12 +62,7 @@ public class BuilderTests
 			Assert.False(GameObject.Find("PowerupCheckRoot/Warning").activeSelf);
 			GameRun.Tap(GameObject.Find("PowerupCheckRoot/PowerupCheckButton"));
 			Assert.Equal("Reinforced synthetic confirmation content (10000 9800)", DialogManager.Instance.GetDialogInfo().Body);
-			CardTests.TapDialog(DialogManager.DIALOG_RESULT.YES);
-			// The movie runs to its end by itself.
-			CardTests.WaitForScene(SceneName.BuilderMovie);
-			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.BuilderResult);
-			GameObject back = GameObject.Find("BuilderResultRoot/StatusBox/ReturnButton");
-			GameRun.StepUntil(() => back.activeSelf, 10000);
+			GameObject back = ConfirmAndWaitForResult();
 			Assert.Equal("8", Label("BuilderResultRoot/StatusBox/newLevelLabel"));
 			// The server's fusion: the base card's exp and level, the materials gone, the money spent; the game alike.
 			JALLELIX.Api.Response.Card card = user.Cards.Values.First(c => c.card_id == 1001);
@@ -73,21 +85,14 @@ public class BuilderTests
 		using (GameRun run = new GameRun())
 		{
 			GameServer.User user = CardTests.EnterCardTop(run);
-			GameRun.Tap(GameObject.Find("MetaUI/PanelRoot/ButtonsRoot/PowerUpButton"));
-			CardTests.WaitForScene(SceneName.BuilderStart);
-			GameRun.Tap(Icon("BuilderListRoot", 1001));
-			GameRun.Tap(GameObject.Find("PowerupCheckRoot/Icon_BG"));
-			EngineHost.Step();
+			// The limit break stone raises the cap by limit_break_lv (5).
+			ChooseBase();
 			GameRun.Tap(Icon("BuilderListRoot", 9002));
 			GameRun.Tap(GameObject.Find("MaterialSelectPanel/StatusBox/EnterButton"));
 			Assert.Equal("25", Label("PowerupCheckRoot/StatusBox/newLevelBaseLabel"));
 			GameRun.Tap(GameObject.Find("PowerupCheckRoot/PowerupCheckButton"));
-			CardTests.TapDialog(DialogManager.DIALOG_RESULT.YES);
-			// The movie, then the result's limit break animation, whose end shows the raised cap.
-			CardTests.WaitForScene(SceneName.BuilderMovie);
-			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.BuilderResult);
-			GameObject back = GameObject.Find("BuilderResultRoot/StatusBox/ReturnButton");
-			GameRun.StepUntil(() => back.activeSelf, 10000);
+			// The result's limit break animation, whose end shows the raised cap.
+			ConfirmAndWaitForResult();
 			Assert.Equal("25", Label("BuilderResultRoot/StatusBox/newLevelBaseLabel"));
 			Assert.Equal(1, user.Cards.Values.First(c => c.card_id == 1001).limitbreak_count);
 		}
