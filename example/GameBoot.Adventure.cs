@@ -10,7 +10,7 @@ using UnityEngine;
 public static partial class GameBoot
 {
 	/// <summary>A widget of the episode's screen: a child holding the components, numbered in the script engine's object
-	/// table. Their serialized fields stay empty (a button's notify target and link are set by the script's tasks).</summary>
+	/// table. Their serialized fields stay empty (a button's notify target and link are set by the script's tasks, or below).</summary>
 	static GameObject Part(ScenarioScripts engine, GameObject parent, string name, int id, params Type[] components)
 	{
 		GameObject part = EngineHost.NewChild(parent, name);
@@ -64,6 +64,9 @@ public static partial class GameBoot
 		Set(home.AddComponent<HomeButton>(), "tweener", home.GetComponent<TweenAlpha>());
 		GameObject skip = Part(engine, ui, "SkipButton", AdventureObjectName.Skip_Button, typeof(ImageSpriteButton), typeof(TweenAlpha));
 		Set(skip.AddComponent<SkipButton>(), "tweener", skip.GetComponent<TweenAlpha>());
+		// The home and skip buttons tell the script engine (their notify target in the scene).
+		Set(home.GetComponent<ImageSpriteButton>(), "notifyTarget", engine);
+		Set(skip.GetComponent<ImageSpriteButton>(), "notifyTarget", engine);
 		home.SetActive(false);
 		skip.SetActive(false);
 		List<GameObject> choosers = new List<GameObject>();

@@ -80,15 +80,20 @@ public static class PlayerInput
 		Tap(GameObject.Find("TapToStart"));
 	}
 
-	/// <summary>On a device with no account: accepts the user policy, enters the name and confirms it.</summary>
-	public static void CreateUser(string name)
+	/// <summary>On a device with no account: accepts the user policy, enters the name and confirms it; false when the game asks no confirmation of the name.</summary>
+	public static bool CreateUser(string name)
 	{
 		TapToStart();
 		Tap(WaitFor<UserPolicyDialog>().transform.Find("OkButton").gameObject);
 		InputNameDialog input = WaitFor<InputNameDialog>();
 		input.InputText = name;
 		Tap(input.transform.Find("OkButton1").gameObject);
-		StepUntil(() => UnityEngine.Object.FindObjectOfType<DialogButton>() != null);
-		Tap(UnityEngine.Object.FindObjectsOfType<DialogButton>().First(b => b.Result == DialogManager.DIALOG_RESULT.YES).gameObject);
+		Func<DialogButton> yes = () => UnityEngine.Object.FindObjectsOfType<DialogButton>().FirstOrDefault(b => b.Result == DialogManager.DIALOG_RESULT.YES);
+		if (!StepUntil(() => yes() != null))
+		{
+			return false;
+		}
+		Tap(yes().gameObject);
+		return true;
 	}
 }

@@ -32,9 +32,9 @@ public static class Program
 			bool done = PlayerInput.StepUntil(() => reached(SceneName.Title), frames);
 			if (done && userName != null)
 			{
-				PlayerInput.CreateUser(userName);
-				Console.WriteLine("[Example] created the user " + userName + " on the title");
-				done = PlayerInput.StepUntil(() => reached(SceneName.Download), frames);
+				done = PlayerInput.CreateUser(userName);
+				Console.WriteLine(done ? "[Example] created the user " + userName + " on the title" : "[Example] the game did not take the name '" + userName + "'");
+				done = done && PlayerInput.StepUntil(() => reached(SceneName.Download), frames);
 				Console.WriteLine(done ? "[Example] logged in as " + server.Store.Find(LocalSave.GetString(LocalSaveKey.UUID)).Name : "[Example] not logged in");
 			}
 			EngineHost.Reset();

@@ -73,15 +73,7 @@ namespace GameServer
 				throw new ApiException( Err.UserFailedPassword, "the password is wrong" );
 			}
 			u.Session = Guid.NewGuid().ToString( "N" );
-
-			string today = c.Server.GameDate( c.Now );
-			string last = u.TotalLogin > 0 ? c.Server.GameDate( u.LastLogin ) : null;
-			if( last != today )
-			{
-				u.TotalLogin++;
-				u.ChainLogin = last == c.Server.GameDate( c.Now.AddDays( -1 ) ) ? u.ChainLogin + 1 : 1;
-			}
-			u.LastLogin = c.Now;
+			CountDay( c, u );
 
 			var start = new GameStart();
 			if( u.Battle != null )
@@ -98,6 +90,22 @@ namespace GameServer
 				start.episode_resume_data.episode_id = u.EpisodeId;
 			}
 			return start;
+		}
+
+		/// <summary>
+		/// Counts the game day of this call once: the total days, and the chain, which goes on from
+		/// the day before or starts again.
+		/// </summary>
+		private static void CountDay( Call c, User u )
+		{
+			string today = c.Server.GameDate( c.Now );
+			string last = u.TotalLogin > 0 ? c.Server.GameDate( u.LastLogin ) : null;
+			if( last != today )
+			{
+				u.TotalLogin++;
+				u.ChainLogin = last == c.Server.GameDate( c.Now.AddDays( -1 ) ) ? u.ChainLogin + 1 : 1;
+			}
+			u.LastLogin = c.Now;
 		}
 
 		/// <summary>
@@ -289,12 +297,13 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// Once per game day: the day's chain and total bonus go to the present box; 1101 when the
-		/// bonus of this day is taken.
+		/// Once per game day, counted if the login has not counted it: the day's chain and total bonus
+		/// go to the present box; 1101 when the bonus of this day is taken.
 		/// </summary>
 		private static object LoginBonus( Call c )
 		{
 			User u = c.User;
+			CountDay( c, u );
 			string today = c.Server.GameDate( c.Now );
 			if( u.BonusDay == today )
 			{

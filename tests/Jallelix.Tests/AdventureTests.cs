@@ -215,6 +215,33 @@ public class AdventureTests
 	}
 
 	[Fact]
+	public void AnEpisodeLeftByItsHomeButtonGoesOnAfterNoAndEndsOnTheServerAfterYes()
+	{
+		using (GameRun run = new GameRun())
+		{
+			GameServer.User user = run.ReachReadyHome();
+			TapEpisodePlate(11);
+			TapDialog(DialogManager.DIALOG_RESULT.YES);
+			EnterEpisode();
+			GameObject prompt = Part(AdventureObjectName.Message_Prompt);
+			GameObject home = Part(AdventureObjectName.Home_Button);
+			GameRun.StepUntil(() => prompt.activeSelf);
+			// The home button asks to retire; NO goes on at the same line.
+			GameRun.Tap(home);
+			Assert.Equal(JallelixStringList.GetString(JallelixStringList.Category.Popup, 69), TapDialog(DialogManager.DIALOG_RESULT.NO));
+			Assert.Equal("Beni: Aoi, someone came to see you.", Read());
+			Choose("Cake");
+			GameRun.StepUntil(() => prompt.activeSelf);
+			// YES leaves the episode: the server no longer plays it, and the game is back on the episode selection.
+			GameRun.Tap(home);
+			TapDialog(DialogManager.DIALOG_RESULT.YES);
+			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.EpisodeSelect, 5000);
+			Assert.Equal(0, user.EpisodeId);
+			Assert.Equal(GameServer.EpisodeHandlers.Played, user.Episodes[11]);
+		}
+	}
+
+	[Fact]
 	public void TheServerRefusingTheStartSendsThePlayerToTheTitle()
 	{
 		using (GameRun run = new GameRun())

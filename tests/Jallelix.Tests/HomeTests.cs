@@ -40,8 +40,18 @@ public class HomeTests
 		}
 	}
 
+	/// <summary>From the home, the footer's organise button, then its home button: runs until the home is back.</summary>
+	static void HomeByTheFooter()
+	{
+		GameRun.Tap(GameObject.Find("HeaderFooterRoot/Root/Footer/OrganizeButton"));
+		GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.CardTop);
+		CardTests.WaitForInput();
+		GameRun.Tap(GameObject.Find("HeaderFooterRoot/Root/Footer/HomeButton"));
+		GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.HomeTop);
+	}
+
 	[Fact]
-	public void LoginBonusShowsOncePerGameDay()
+	public void LoginBonusShowsOncePerGameDayAndTheChainFollowsTheDays()
 	{
 		using (GameRun run = new GameRun())
 		{
@@ -50,7 +60,7 @@ public class HomeTests
 			// One game day throughout, whatever the time of day the test runs at.
 			DateTime now = DateTime.Now;
 			run.Server.Clock = () => now;
-			run.ReachHome();
+			GameServer.User user = run.ReachHome(u => u.Tutorials.Add(SingletonMonoBehaviour<TutorialManager>.Instance.GetTutorialID("organization01")));
 			PlayerInput.Tap(GameRun.WaitFor<TutorialDialog>().transform.Find("okButton").gameObject);
 
 			// Day 1 of the chain bonus (1000 money) and of the total bonus (5 tickets).
@@ -67,11 +77,18 @@ public class HomeTests
 			Assert.Equal("2", Label("MetaUI/PanelRoot/PresentBoxButton/PresentNumBase/PresentNum"));
 
 			// Home again on the same game day: the bonus is taken, so the game doesn't ask for it.
-			HomeTop home = UnityEngine.Object.FindObjectOfType<HomeTop>();
-			SingletonMonoBehaviour<GameManager>.Instance.LoadLevel(SceneName.HomeTop, true);
-			GameRun.StepUntil(() => home == null && GameRun.ActiveScene == SceneName.HomeTop && GameObject.Find("MetaUI/PanelRoot/FlavorBG").activeSelf);
+			HomeByTheFooter();
+			GameRun.StepUntil(() => GameObject.Find("MetaUI/PanelRoot/FlavorBG").activeSelf);
 			Assert.Null(UnityEngine.Object.FindObjectOfType<LoginBonusDialog>());
 			Assert.Single(Regex.Matches(log.ToString(), "/users/loginbonus/execute"));
+
+			// Home on the next game day, with no new login: the game asks again, and the chain goes on to day 2.
+			now = now.AddDays(1);
+			HomeByTheFooter();
+			dialog = GameRun.WaitFor<LoginBonusDialog>();
+			Assert.Equal("Succession login bonus acceptance content (Friend points 100)", dialog.transform.Find("chainLoginBonusLabel").GetComponent<UILabel>().text);
+			Assert.Equal(2, user.ChainLogin);
+			Assert.Equal(2, user.TotalLogin);
 		}
 	}
 

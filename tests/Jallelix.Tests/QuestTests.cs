@@ -180,7 +180,7 @@ public class QuestTests
 	}
 
 	[Fact]
-	public void AStoryStageGoesToItsEpisodeBeforeTheBattle()
+	public void AStoryStageGoesToItsEpisodeBeforeTheBattleAndItsSkipButtonLeadsThere()
 	{
 		using (GameRun run = new GameRun())
 		{
@@ -190,10 +190,13 @@ public class QuestTests
 			Sortie(4, 1);
 			Assert.Equal(SceneName.Episode, GameManager.Instance.LoadingNextSceneName);
 			Assert.Equal(4, user.Battle.StageId);
-			// Its story, the server's script MainStory001, plays; then Loading goes on to the stage's battle.
+			// Its story, the server's script MainStory001, plays under the stage's number and title; its skip button ends
+			// it, and Loading goes on to the stage's battle.
 			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.Episode, 5000);
 			Assert.Equal("Aoi: Monsters at the gate! Are you ready?", AdventureTests.Read());
-			Assert.Equal("Aoi: Then let us go!", AdventureTests.Read());
+			Transform title = GameRun.WaitFor<ScenarioScriptsAdventure>().UIController.InsertTitle.transform.Find("InsertTitle(Clone)");
+			Assert.Equal(new[] { "2-1", "The prologue" }, new[] { "EpisodenumberLabel", "EpisodeTitleLabel" }.Select(l => title.Find(l).GetComponent<UILabel>().text));
+			GameRun.Tap(GameObject.Find("SkipButton"));
 			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.Battle, 5000);
 			Assert.Equal(4, SingletonMonoBehaviour<GameManager>.Instance.BattleData.BattleStartData.stage_id);
 		}
