@@ -157,7 +157,10 @@ public class AssetBundleManager : SingletonMonoBehaviour<AssetBundleManager>
 
 		public override void Dispose()
 		{
-			AssetBundle.Unload(false);
+			if (AssetBundle != null)
+			{
+				AssetBundle.Unload(false);
+			}
 		}
 	}
 	#endregion
