@@ -358,14 +358,26 @@ namespace JALLELIX
 
         private IEnumerator StartChangeScene(string _scene_name)
         {
-            // The tutorial end status must be saved before leaving, so on error this retries
-            // without any delay or limit until the update succeeds.
+            // The tutorial end status must be saved before leaving, so on error this asks whether
+            // to retry. Declining goes back to the title.
             if (!SingletonMonoBehaviour<TutorialManager>.Instance.isCompleted(Battle.TutorialEndName))
             {
                 yield return SingletonMonoBehaviour<TutorialManager>.Instance.UpdateStatus(Battle.TutorialEndName);
                 if (SingletonMonoBehaviour<TutorialManager>.Instance.IsError)
                 {
-                    this.StartCoroutine(StartChangeScene(_scene_name));
+                    string caption = JallelixStringList.GetString(JallelixStringList.Category.Error, 1);
+                    string message = JallelixStringList.GetStringFormat(JallelixStringList.Category.Error, 52);
+                    DialogBase dialog = SingletonMonoBehaviour<DialogManager>.Instance.AddDialog(DialogManager.DIALOG_TYPE.COMMON, DialogManager.DIALOG_BUTTON_TYPE.YES_NO, caption, message);
+                    while (dialog.IsFinished == false) { yield return 0; }
+                    if (dialog.Result == DialogManager.DIALOG_RESULT.YES)
+                    {
+                        this.StartCoroutine(StartChangeScene(_scene_name));
+                    }
+                    else
+                    {
+                        ChangeScene("Title", false);
+                    }
+                    SingletonMonoBehaviour<DialogManager>.Instance.CloseDialog();
                     yield break;
                 }
             }

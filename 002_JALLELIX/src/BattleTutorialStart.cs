@@ -184,10 +184,24 @@ public class BattleTutorialStart : SceneBehaviour
     {
 		yield return SingletonMonoBehaviour<TutorialManager>.Instance.UpdateStatus("battleEnd");
         
-        // Retries with no limit and no delay until the status update works.
+        // Asks whether to retry when the status update fails. Declining goes back to the title.
         if (SingletonMonoBehaviour<TutorialManager>.Instance.IsError)
         {
-            StartCoroutine(this.UpdateBattleTutorial());
+            string caption = JallelixStringList.GetString( JallelixStringList.Category.Error , 1 );
+            string message = JallelixStringList.GetStringFormat( JallelixStringList.Category.Error , 52);
+
+            DialogBase dialog = SingletonMonoBehaviour<DialogManager>.Instance.AddDialog(DialogManager.DIALOG_TYPE.COMMON, DialogManager.DIALOG_BUTTON_TYPE.YES_NO, caption, message);
+
+            while( dialog.IsFinished == false ) { yield return 0; }
+            if (dialog.Result == DialogManager.DIALOG_RESULT.YES)
+            {
+                StartCoroutine(this.UpdateBattleTutorial());
+            }
+            else
+            {
+                ChangeScene("Title", false);
+            }
+            SingletonMonoBehaviour<DialogManager>.Instance.CloseDialog();
             yield break;
         }
 
