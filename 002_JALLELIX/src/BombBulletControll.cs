@@ -26,9 +26,10 @@ namespace JALLELIX
 		//爆発
 		public void Explosion(BombBullet _bullet)
 		{
-			// The explosion lives on a new parent object; this view object is re-parented under it
-			// keeping its world position, so both move and rotate together.
+			// The explosion lives on a new object placed at the bomb and parented under this view
+			// object keeping its world position, so it stays at the bomb and is destroyed with it.
 			GameObject collider_obj = new GameObject ("ColliderObject");
+			collider_obj.transform.position = this.transform.position;
 			this.gameObject.SetParent(collider_obj, true);
 			collider_obj.tag = "Bullet";
 			collider_obj.layer = 23;
