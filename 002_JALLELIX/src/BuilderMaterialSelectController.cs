@@ -249,6 +249,7 @@ namespace JALLELIX
 			public void Clear(JALLELIX.Data.Card baseCard)
 			{
 				Data.Initialize(baseCard);
+				limitBreakNum = 0;
 				
 				ValueChanged(Data);
 			}
@@ -492,7 +493,7 @@ namespace JALLELIX
 			SetSelectNumLabel(SelectedCardList.Count);
 			
 			//ステータス計算を初期化する
-			StatusCalc.Data.Initialize(builderStartController.SelectedBaseCard);
+			StatusCalc.Clear(builderStartController.SelectedBaseCard);
 			for(int i = 0; i < SelectedCardList.Count; i++)
 			{
 				StatusCalc.Add(builderStartController.SelectedBaseCard, SelectedCardList[i]);

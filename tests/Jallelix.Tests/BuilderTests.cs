@@ -88,6 +88,9 @@ public class BuilderTests
 			// The limit break stone raises the cap by limit_break_lv (5).
 			ChooseBase();
 			GameRun.Tap(Icon("BuilderListRoot", 9002));
+			// Cleared and chosen again, the stone counts once.
+			GameRun.Tap(GameObject.Find("MaterialSelectPanel/StatusBox/ClearButton"));
+			GameRun.Tap(Icon("BuilderListRoot", 9002));
 			GameRun.Tap(GameObject.Find("MaterialSelectPanel/StatusBox/EnterButton"));
 			Assert.Equal("25", Label("PowerupCheckRoot/StatusBox/newLevelBaseLabel"));
 			GameRun.Tap(GameObject.Find("PowerupCheckRoot/PowerupCheckButton"));
