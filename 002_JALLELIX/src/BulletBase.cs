@@ -118,7 +118,7 @@ namespace JALLELIX
 			// Resets per-shot state so a reused bullet starts each shot as if new.
 			this.FirstBlockHit = false;
 
-			var view = this.gameObject.GetComponent<BulletViewControll> ();
+			var view = this.gameObject.GetComponentInParent<BulletViewControll> ();
 			if (view != null) {
 				view.IsShowShootEffect = true;
 				view.IsShowWaitEffect = false;
