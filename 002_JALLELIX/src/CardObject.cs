@@ -128,7 +128,6 @@ namespace JALLELIX
 				if (cardtype == CardType.SmallCard)
 				{
 					StartCoroutine(LoadCard(Data));
-					nextPhase();
 				}
 				break;
 			case Phase.Wait:
