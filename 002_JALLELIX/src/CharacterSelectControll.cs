@@ -229,15 +229,15 @@ namespace JALLELIX
 			// Gridを使用しリストを並び替える
 			iconRoot.GetComponent<UIGrid>().Reposition();
 
+			// 初期化済みフラグをfalseに
+			initLive2DFlg = false;
+
 			// 選択状態をリストの先頭にする
 			Select(-1);
 
 			// ボタンイベント設定
 			leftButton.SetTapEvent(LeftButtonTap);
 			rightButton.SetTapEvent(RightButtonTap);
-
-			// 初期化済みフラグをfalseに
-			initLive2DFlg = false;
 		}
 
 		/// <summary>
@@ -591,6 +591,16 @@ namespace JALLELIX
 					}
 				}
 
+				//初回以降のキャラ切り替え時、フェード中は黒背景を消去する
+				if (initLive2DFlg && GameManager.Instance.IsFadeOut() == true)
+				{
+					GameManager.Instance.FadeIn();
+				}
+				initLive2DFlg = true;
+				if (m_on_load_compleate != null)
+				{
+					m_on_load_compleate();
+				}
 			}
 		}
 
