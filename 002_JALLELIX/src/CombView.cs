@@ -11,12 +11,14 @@ public class CombView : BattleBehaviour
 	[SerializeField] private UINumericLabel combNum;		// コンボの数
 	[SerializeField] private UISprite combUnit;		// 倍の文字
 	[SerializeField] private UINumericLabel attackNum;		// 素のダメージ
+	private Vector3 attackBasePosition;
 
 
     public bool IsEffectComplete { get; private set; }
 	protected override void Awake()
 	{
 		base.Awake();
+		this.attackBasePosition = this.attackNum.gameObject.transform.localPosition;
 	}
 	readonly float ATTACK_EFFECT_TIME = 0.6f;
 	readonly Vector3 ATTACK_UP_AMOUNT = new Vector3( 0 , 3 , 0 );
@@ -100,9 +102,9 @@ public class CombView : BattleBehaviour
 	}
 	void UpdateAttackParam( Vector3 _value )
 	{
-		// Each update adds the full current tween value to the position, so the total rise is the
-		// sum of the values along the way, not 3.
-		this.attackNum.gameObject.transform.localPosition += _value;
+		// Each update places the number at its base position offset by the current tween value,
+		// so the total rise is 3.
+		this.attackNum.gameObject.transform.localPosition = this.attackBasePosition + _value;
 	}
 	void CompleteAttackParam()
 	{
