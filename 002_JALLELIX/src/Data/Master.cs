@@ -477,8 +477,9 @@ namespace JALLELIX.Data
                     }
                     // Unlike the other tables, this one is keyed by card_detail_id and filled row
                     // by row. The first row for a key wins and later duplicates are skipped
-                    // instead of throwing. The dictionary is never replaced, so entries from an
-                    // earlier load stay, and a key already present keeps its old row.
+                    // instead of throwing. The dictionary is replaced on each load, so no
+                    // entries from an earlier load stay.
+                    ballTable = new Dictionary<int, BulletMaster>();
                     for (int i = 0; i < outBallMasterResult.Count; ++i)
                     {
                         if (!ballTable.ContainsKey(outBallMasterResult[i].card_detail_id))
