@@ -126,8 +126,8 @@ public class DebugLogWriter : MonoBehaviour
 		//送信データ作成.
 		WWWForm form = new WWWForm();
 		string log = null;
-		// Flushes only the stream; lines buffered in the writer are not included by this call.
-		fileStream.Flush();
+		// Flushes the writer and its stream so lines buffered in the writer are in the file.
+		fileWriter.Flush();
 		
 		//ログにヘッダー情報追加.
 		log += "ユーザー情報\n";
