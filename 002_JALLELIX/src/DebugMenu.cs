@@ -8,13 +8,13 @@ namespace JALLELIX
     public class DebugMenu : SceneBehaviour
     {
         /// <summary>
-        /// Fixed from the screen size when the component is created, with integer division: a
+        /// Fixed from the screen size in Awake, with integer division: a
         /// 1080-wide screen gives 360-wide buttons and 135 side padding.
         /// </summary>
-        private readonly float ButtonWidth = Screen.width / 3;
-        private readonly float ButtonHeight = Screen.height / 12;
-        private readonly float PaddingHorizontal = Screen.width / 8;
-        private readonly float PaddingVertical = Screen.height / 24;
+        private float ButtonWidth;
+        private float ButtonHeight;
+        private float PaddingHorizontal;
+        private float PaddingVertical;
 
         private float ButtonLeft { get { return PaddingHorizontal; } }
         private float ButtonRight { get { return Screen.width - (PaddingHorizontal + ButtonWidth); } }
@@ -29,6 +29,10 @@ namespace JALLELIX
         protected override void Awake()
         {
             base.Awake();
+            ButtonWidth = Screen.width / 3;
+            ButtonHeight = Screen.height / 12;
+            PaddingHorizontal = Screen.width / 8;
+            PaddingVertical = Screen.height / 24;
             ApiGameObject = null;
         }
 
