@@ -25,6 +25,8 @@ namespace JALLELIX {
 		protected List<GameObject>				buttonList			= null;
 		protected int							openSE				= 0;
 		protected UIWidget widget;
+		// The offset that OpenDialog has already added to each child widget.
+		Dictionary<UIWidget, int> openedDepths = new Dictionary<UIWidget, int>();
 
 // プロパティ
 
@@ -136,8 +138,11 @@ namespace JALLELIX {
 		protected void SetDepthAllChildrens( int depth ) {
 			var children = transform.GetComponentsInChildren< UIWidget >();
 			for( int i = 0; i < children.Length; ++i ) {
-				// Adds the offset to each widget's own depth rather than replacing it. With the
-				// root widget included, a root depth of 300 ends up at 600.
+				// Adds the offset to each widget's own depth rather than replacing it. The root
+				// widget keeps its own depth.
+				if( children[ i ] == widget ) {
+					continue;
+				}
 				children[ i ].depth += depth;
 			}
 		}
@@ -151,9 +156,18 @@ namespace JALLELIX {
 
 			openDialog( "OpenDialogComplete" );
 			
-			// This runs after openDialog, so the widgets are shifted by RootDepth on every open. A
-			// dialog that is opened again, such as the resident one, gains the offset again.
-			SetDepthAllChildrens( RootDepth );
+			// This runs after openDialog. Each child widget ends at its own depth plus RootDepth: a
+			// dialog that is opened again, such as the resident one, does not gain the offset
+			// again, and widgets added since the last open get it once.
+			foreach( UIWidget child in transform.GetComponentsInChildren< UIWidget >() ) {
+				if( child == widget ) {
+					continue;
+				}
+				int opened;
+				openedDepths.TryGetValue( child, out opened );
+				child.depth += RootDepth - opened;
+				openedDepths[ child ] = RootDepth;
+			}
 		}
 		
 		// ダイアログ表示アニメーション
