@@ -70,17 +70,17 @@ namespace JALLELIX {
 		protected override void Start(){
 			base.Start();
 
-			// Subscribing reads Instance before the null check below, so the manager has to exist
-			// before this Start runs.
-			SingletonMonoBehaviour<DialogManager>.Instance.ClosedAllDialog		+= ClosedAllDialog;
-			SingletonMonoBehaviour<DialogManager>.Instance.ChangedCurrentDialog	+= ChangedCurrentDialog;			
-
+			// Subscribing reads Instance after the null check below, which creates the manager
+			// when none exists yet.
 			if( SingletonMonoBehaviour<DialogManager>.Instance == null ) {
 				// ダイアログマネージャー生成
 				var dialogManager = new GameObject();
 				dialogManager.AddComponent<DialogManager>();
 				dialogManager.name = "DialogManager";
 			}
+
+			SingletonMonoBehaviour<DialogManager>.Instance.ClosedAllDialog		+= ClosedAllDialog;
+			SingletonMonoBehaviour<DialogManager>.Instance.ChangedCurrentDialog	+= ChangedCurrentDialog;			
 
 			// The resident dialog is built once, from the common prefab, and then kept hidden;
 			// Delete only deactivates it, so it is reused.
@@ -172,7 +172,7 @@ namespace JALLELIX {
 			SetBGActive(true);
 
 			// ダイアログ生成
-			CurrentDialogInfo.DialogObject	= loadDialog( dialogInfo.Type );
+			CurrentDialogInfo.DialogObject	= ( dialogInfo.Type == DialogManager.DIALOG_TYPE.RESIDENT ) ? residentDialog : loadDialog( dialogInfo.Type );
 		
 			// ダイアログローカル設定
 			attachDialog( CurrentDialogInfo.DialogObject );
