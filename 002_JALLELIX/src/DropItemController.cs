@@ -98,8 +98,8 @@ namespace JALLELIX
 			item_controll.PlayDrop(this.Controller<MenuController>().gameObject.transform.localPosition - this.gameObject.transform.localPosition + this.Controller<MenuController>().GetItemPosition(_rarity));
 			
 			this.ItemList.Add(drop_item);
-			// Only one completion callback is held, so starting another drop before this one
-			// finishes replaces it.
+			// The coroutine keeps the callback set here when it starts, so a later drop does not
+			// replace it.
 			onChangeValue = OnDropItemCompete;
 			StartCoroutine(CheckAndReleaseDropItem(1, _rarity));
 
@@ -167,6 +167,7 @@ namespace JALLELIX
 		/// <returns></returns>
 		private IEnumerator CheckAndReleaseDropItem(int _num, int _rarity)
 		{
+			var on_change_value = onChangeValue;
 			// アイテムが生成されていないなら処理を終了する
 			if (this.ItemList == null)
 			{
@@ -188,7 +189,7 @@ namespace JALLELIX
 			}
 			// Credited only after the objects are destroyed, so the menu value changes when the
 			// sprites disappear.
-			onChangeValue(_num, _rarity);
+			on_change_value(_num, _rarity);
 			this.ItemList.Clear();
 			this.ItemList = null;
 			this.IsDone = true;
