@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
@@ -10,6 +11,10 @@ namespace JALLELIX
     /// </summary>
     public class EnemyController : BattleBehaviour, IJallelixController
     {
+        /// <summary>
+        /// 死亡処理済みの敵
+        /// </summary>
+        private readonly HashSet<BattleEnemy> handledDeadEnemies = new HashSet<BattleEnemy>();
         /// <summary>
         /// 敵全員が死亡しているのかを判定する
         /// </summary>
@@ -181,11 +186,10 @@ namespace JALLELIX
         /// </summary>
         public IEnumerator CheckEnemyDie()
         {
-            // Every enemy at HP 0 or below is handled on each call, including ones already dead,
-            // so their dead animation and drops repeat.
+            // Every enemy at HP 0 or below is handled once; enemies already handled are skipped.
             foreach (BattleEnemy _enemy in Context.EnemyList)
             {
-                if (_enemy.HP <= 0)
+                if (_enemy.HP <= 0 && handledDeadEnemies.Add(_enemy))
                 {
                     SingletonMonoBehaviour<AudioManager>.Instance.PlayVoice(AtomCueList.Voice.VC_BATTLE_RETIRE, AudioManager.VoiceChannel.Boss);
 
