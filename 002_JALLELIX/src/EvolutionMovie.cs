@@ -105,7 +105,6 @@ namespace JALLELIX
             this.evolveAnimator.Stop();
 
             this.skipButton.Enable = false;
-            this.skipButton.SetTapEvent(this.OnTapedSkipButton);
 
             this.bgmId = AtomCueList.BGM_SE_VC.BGM_EVO;
 
@@ -142,6 +141,7 @@ namespace JALLELIX
 
         private void OnTapedSkipButton(GameObject sender)
         {
+            this.skipButton.Enable = false;
             SingletonMonoBehaviour<AudioManager>.Instance.PlaySE(AtomCueList.BGM_SE_VC.SE_EVO_SKIP);
             // The skip flag is set on all three animators before stopping them.
             this.cardAnimator.IsSkip = true;
@@ -170,6 +170,7 @@ namespace JALLELIX
 
         private void OnTapedButton(GameObject sender)
         {
+            this.button.Enable = false;
             ChangeScene();
         }
 
@@ -194,8 +195,6 @@ namespace JALLELIX
 
             this.cardRoot.SetActive(false);
             this.smallCard.gameObject.SetActive(false);
-            // Skipping is only allowed once the animation is about to start.
-            this.skipButton.Enable = true;
 
 
             // シーンのフェードイン
@@ -206,6 +205,9 @@ namespace JALLELIX
             }
 
             SingletonMonoBehaviour<AudioManager>.Instance.PlayBGM(this.bgmId);
+
+            // Skipping is only allowed once the animation is about to start.
+            this.skipButton.Enable = true;
 
             SingletonMonoBehaviour<AudioManager>.Instance.PlaySE(AtomCueList.BGM_SE_VC.SE_EVO_START);
             // Clip names depend on the material count: with 2 materials they are "sinka_camera02",
@@ -223,6 +225,12 @@ namespace JALLELIX
             {
                 yield return null;
             }
+            // A skip has already run the end step.
+            if (this.evolveAnimator.IsSkip)
+            {
+                yield break;
+            }
+            this.skipButton.Enable = false;
 
             this.cardAnimator.gameObject.SetActive(false);
 
