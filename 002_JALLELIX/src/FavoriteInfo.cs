@@ -333,7 +333,7 @@ namespace JALLELIX
 			Hashtable hash = new Hashtable();
 			
 			//-- もし所持好感度を貰えるならアニメーションさせる
-			if (favoriteAddParam > 0)
+			if (favoriteAddParam > 0 && favoriteMaxParam > 0)
 			{
 				heartBeat.BeatStart();
 
@@ -433,13 +433,14 @@ namespace JALLELIX
 			//-- 次のランクが存在していたら、次のランクに必要な経験値を求める
 			if(Master.Instance.MemberRankTable.TryGetValue(nextRank, out next) == true)
 			{
-				// At the top rank the gauge keeps its old values, and SetFavoriteTween then starts
-				// another fill from the old progress.
 				SetFavoriteLVParam(newLV, 0, next.need_feeling - Master.Instance.MemberRankTable[newLV].need_feeling);
 			}
 			else
 			{
 				// 最大レベル
+				// At the top rank the gauge is set to zero range, and SetFavoriteTween then
+				// finishes without another fill.
+				SetFavoriteLVParam(newLV, 0, 0);
 			}
 
 			//-- 再びゲージを増やす処理を動かす

@@ -183,6 +183,34 @@ public class HomeJobsTests
 	}
 
 	[Fact]
+	public void AMissionRewardThatTakesAMemberToTheTopRankShowsItsRankUp()
+	{
+		using (GameRun run = new GameRun())
+		{
+			GameServer.User user = Home(run, u =>
+			{
+				var aoi = u.Members.First(m => m.member_id == 1);
+				aoi.feeling = 495;
+				aoi.rank = 4;
+				u.Count(GameServer.Catalog.CountStageClear);
+			});
+			MissionInfoPlate plate = Missions().Single();
+			GameRun.Tap(GameRun.WaitFor<TutorialDialog>().transform.Find("okButton").gameObject);
+			GameRun.StepUntil(() => UnityEngine.Object.FindObjectOfType<TutorialDialog>() == null);
+			GameRun.Tap(plate.transform.Find("plateButton").gameObject);
+			GameObject receive = InMission("RewardReceive");
+			GameRun.StepUntil(() => receive.activeSelf);
+			GameRun.Tap(receive.transform.Find("okButton").gameObject);
+			GameRun.WaitFor<RewardIconDialog>();
+			Ok();
+			// The top rank has no next rank: the gauge ends there instead of looking one up.
+			GameRun.Tap(GameRun.WaitFor<MissionRankUpDialog>().transform.Find("okButton").gameObject);
+			GameRun.StepUntil(() => !receive.activeSelf);
+			Assert.Equal(5, SingletonMonoBehaviour<GameManager>.Instance.Player.MemberList[1].Rank);
+		}
+	}
+
+	[Fact]
 	public void PictureBookShowsTheCardsHadAndHidesTheOthers()
 	{
 		using (GameRun run = new GameRun())
