@@ -291,9 +291,12 @@ namespace JALLELIX {
 				}
 				default:
 				{
-					// An unknown colour goes to the locker phase. The increment below then moves
-					// it past Locker to Max, where MainProc has no matching case.
-					m_color_seq		= COLOR_SEQ.Locker;
+					// An unknown colour opens as a normal door, so the door sequence ends as usual
+					// and then goes to the locker phase.
+					shutter	= GachaColorLottery.COLOR_TYPE.BLUE;
+					if(m_TouchController != null) {
+						m_TouchController.SetAnimationFlag(shutter, m_door_count);
+					}
 					break;
 				}
 			}
