@@ -13,6 +13,7 @@ namespace JALLELIX {
 		private bool					m_is_active		= false;
 		private bool					m_animation_wait	= false;
 		private float					m_timer			= 0.0f;
+		private bool					m_result		= false;
 
 		protected override void Awake() {
 			base.Awake();
@@ -28,7 +29,7 @@ namespace JALLELIX {
 			if(m_animation_wait == true) {
 				m_timer		+= Time.deltaTime;
 				if(m_timer	>= m_OpenTime) {
-					PlayAnimation(false);
+					PlayAnimation(m_result);
 					m_animation_wait	= false;
 					m_timer				= 0.0f;
 				}
@@ -69,8 +70,9 @@ namespace JALLELIX {
 			if(m_is_active == true) {
 				// タイマーが0以下の場合はアニメーションを直接再生
 				if(m_OpenTime > 0.0f) {
-					// The delayed path always plays the normal opening and ignores result. Update
-					// later calls PlayAnimation(false).
+					// The delayed path keeps result. Update
+					// later calls PlayAnimation with it.
+					m_result			= result;
 					m_animation_wait	= true;
 				} else {
 					PlayAnimation(result);
