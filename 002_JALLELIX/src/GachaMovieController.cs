@@ -122,7 +122,7 @@ namespace JALLELIX {
 			if (m_data != null)
 			{
 				// End is reached only after the last card dialog is closed. With null data the
-				// scene never ends here.
+				// scene ends after the single dialog.
 				if (m_open_idx < m_data.GetPlayCount())
 				{
 					InitDialog(m_open_idx);
@@ -132,6 +132,10 @@ namespace JALLELIX {
 				{
 					m_seq = SEQ.End;
 				}
+			}
+			else
+			{
+				m_seq = SEQ.End;
 			}
 		}
 
