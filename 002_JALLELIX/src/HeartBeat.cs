@@ -22,7 +22,7 @@ namespace JALLELIX
 		protected override void Update()
 		{
 			// Stops after one full loop of the current state, as beatNum is 1.
-			if(animator.GetCurrentAnimatorStateInfo(0).normalizedTime >= beatNum)
+			if(animator.enabled && animator.GetCurrentAnimatorStateInfo(0).normalizedTime >= beatNum)
 			{
 				BeatEnd();
 			}
