@@ -61,6 +61,8 @@ namespace JALLELIX
 		[SerializeField]
 		private float easeTime = .2f;
 
+		private Vector3 dialogObjScale;
+
 		//--------------------------------------------------------------------------
 
 		//--------------------------------------------------------------------------
@@ -72,6 +74,8 @@ namespace JALLELIX
 			okButton.SetTapEvent(OnTapOKButton);
 			yesButton.SetTapEvent(OnTapYesButton);
 			noButton.SetTapEvent(OnTapNoButton);
+
+			dialogObjScale = dialogObj.transform.localScale;
 
 			// スケールを 0 にしておく
 			gameObject.transform.localScale = Vector3.zero;
@@ -97,6 +101,7 @@ namespace JALLELIX
 		{
 			// スケーリングでポップアップ
 			gameObject.transform.localScale = Vector3.one;
+			dialogObj.transform.localScale = dialogObjScale;
 			// ScaleFrom tweens dialogObj from y scale 0 back to its current scale; the root is set
 			// to one first so the child tween is visible.
 			Hashtable param = new Hashtable();
@@ -163,6 +168,8 @@ namespace JALLELIX
 				pointAndApplyTextObj.SetActive(false);
 				pointTextObj.SetActive(true);
 				okButtonObj.SetActive(true);
+				yesNoButtonObj.SetActive(false);
+				applyEndTextObj.SetActive(false);
 				titleTextObj.GetComponent<UILabel>().text = JallelixStringList.GetString(JallelixStringList.Category.Popup, (int)JallelixStringList.PopupTable.A_80);
 				pointTextObj.GetComponent<UILabel>().text = JallelixStringList.GetString(JallelixStringList.Category.Popup, (int)JallelixStringList.PopupTable.A_81);
 				pointObj = pointTextObj;
@@ -172,6 +179,8 @@ namespace JALLELIX
 				pointAndApplyTextObj.SetActive(true);
 				pointTextObj.SetActive(false);
 				yesNoButtonObj.SetActive(true);
+				okButtonObj.SetActive(false);
+				applyEndTextObj.SetActive(false);
 				titleTextObj.GetComponent<UILabel>().text = JallelixStringList.GetString(JallelixStringList.Category.Popup, (int)JallelixStringList.PopupTable.A_78);
 				pointAndApplyTextObj.GetComponent<UILabel>().text = JallelixStringList.GetString(JallelixStringList.Category.Popup, (int)JallelixStringList.PopupTable.A_77);
 				pointObj = pointAndApplyTextObj;
