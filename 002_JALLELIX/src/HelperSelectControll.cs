@@ -70,7 +70,13 @@ namespace JALLELIX
 
 				// フレンド以外はランダム整列
 				JallelixRandom rnd = new JallelixRandom();
-				otherHList.Sort((helper1, helper2) => rnd.Next(0, 100) - 50);
+				for(int i = otherHList.Count - 1; i > 0; i--)
+				{
+					int j = rnd.Next(0, i + 1);
+					JALLELIX.Data.Helper tmp = otherHList[i];
+					otherHList[i] = otherHList[j];
+					otherHList[j] = tmp;
+				}
 
 				int ff = 0;
 				//フレンドから5体を常設助っ人の候補とする
