@@ -9,15 +9,22 @@ namespace JALLELIX
 		[SerializeField]
 		private UITweener tweener;
 
+		private Coroutine hideRoutine;
+
 		public void Show()
 		{
 			gameObject.SetActive(true);
+			if(hideRoutine != null)
+			{
+				StopCoroutine(hideRoutine);
+				hideRoutine = null;
+			}
 			StartCoroutine(show());
 		}
 
 		public void Hide()
 		{
-			StartCoroutine(hide());
+			hideRoutine = StartCoroutine(hide());
 		}
 
 		private IEnumerator show()
