@@ -228,6 +228,11 @@ namespace JALLELIX
 		private void initializeNoticeLabel()
 		{
 			//更新開始位置を設定
+			if (userHomeData.news.Length == 0)
+			{
+				informationLabel.text = string.Empty;
+				return;
+			}
 			informationLabel.text = userHomeData.news[CurrentMessageIndex].content;
 			// The label now shows message 0 and the index points at the next one, so the first
 			// roll-over shows message 1.
@@ -452,7 +457,7 @@ namespace JALLELIX
 			yield return StartCoroutine(Resume_Coroutine());
 
 			//お知らせ更新.
-			isUpdateNoticeLabel = true;
+			isUpdateNoticeLabel = userHomeData.news.Length > 0;
 
 			//ボイスプレイ
 			PlayVoice();
@@ -1034,10 +1039,10 @@ namespace JALLELIX
 			if (label.transform.localPosition.x < -labelWidth)
 			{
 				//ロールバック
-				CurrentMessageIndex += 1;
-				// Setting the index first wraps it, so after the last message the ticker shows
-				// message 0 again.
+				// The index already points at the next message; stepping it afterwards wraps it,
+				// so after the last message the ticker shows message 0 again.
 				label.text = userHomeData.news[CurrentMessageIndex].content;
+				CurrentMessageIndex += 1;
 				label.transform.localPosition = new Vector3(getNoticeLabelReStartPos(label), 0);
 			}
 		}
