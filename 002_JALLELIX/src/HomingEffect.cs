@@ -148,7 +148,8 @@ namespace JALLELIX
 				if(deathRange > 0){
 					// Only x and y count toward the distance, because the value is stored in a
 					// Vector2.
-					Vector2 distance = transform.InverseTransformPoint(targetObj.transform.position + targetOffset) - transform.localPosition;
+					Vector3 targetPoint = targetObj.transform.position + targetOffset;
+					Vector2 distance = (transform.parent != null ? transform.parent.InverseTransformPoint(targetPoint) : targetPoint) - transform.localPosition;
 					float d = distance.magnitude;
 					if(d <= deathRange){
 						// The effect snaps onto the target so the death emitters spawn exactly at
@@ -179,8 +180,8 @@ namespace JALLELIX
 					if (ward < a) {
 						transform.rotation = q;
 					} else {
-						//Quaternion.Slerp:現在の角度から目標の角度まで補間する
-						transform.rotation = Quaternion.Slerp (transform.rotation, q, a);
+						//Quaternion.RotateTowards:現在の角度から目標の角度へ最大a度回転する
+						transform.rotation = Quaternion.RotateTowards (transform.rotation, q, a);
 					}
 
 					// The visual child is kept unrotated while its parent steers.

@@ -281,6 +281,13 @@ namespace UnityEngine
 			return new Quaternion(q.x / n, q.y / n, q.z / n, q.w / n);
 		}
 
+		// Turns a toward b by at most maxDegreesDelta degrees.
+		public static Quaternion RotateTowards(Quaternion a, Quaternion b, float maxDegreesDelta)
+		{
+			float angle = Mathf.Acos(Mathf.Min(Mathf.Abs(Dot(a, b)), 1f)) * 2f * Mathf.Rad2Deg;
+			return angle == 0f ? b : Slerp(a, b, maxDegreesDelta / angle);
+		}
+
 		public override bool Equals(object other) { return other is Quaternion q && x == q.x && y == q.y && z == q.z && w == q.w; }
 		public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1); }
 	}
