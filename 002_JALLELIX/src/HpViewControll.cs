@@ -57,6 +57,7 @@ namespace JALLELIX
         /// </summary>
         public void StartGaugeAnimation(float _rate, bool _is_sub)
         {
+            IsDone = false;
             if (_is_sub)
             {
                 CoroutineController = SubGaugeAmount(_rate);
