@@ -20,6 +20,7 @@ namespace JALLELIX
         protected override void Start()
         {
             base.Start();
+            SparkleHighlight();
         }
 
         protected override void Update()
