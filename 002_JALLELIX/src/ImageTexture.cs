@@ -63,7 +63,7 @@ namespace JALLELIX
 		{
 			base.UpdateParam();
 			//テクスチャパラメータを更新
-			Texture = gameObject.GetComponent<Texture>();
+			Texture = UITexture.mainTexture;
 		}
 	}
 }
