@@ -30,8 +30,8 @@ namespace JALLELIX
 			var ui = control.UIController;
 			
 			var balloonAnimationController = ui.GetFeelingBalloon(Args[1]);
-			// float.Parse uses the current culture and throws on malformed text.
-			var dulation = float.Parse(Args[2]);
+			// float.Parse reads the invariant culture and throws on malformed text.
+			var dulation = float.Parse(Args[2], System.Globalization.CultureInfo.InvariantCulture);
 			
 			adventure.AddTask(new WaitBalloon(adventure, balloonAnimationController, dulation));
 		}

@@ -7,6 +7,7 @@ using System.Linq;
 using System.Diagnostics;
 using System.Text;
 using System.Xml.Serialization;
+using System.Globalization;
 using Debug = UnityEngine.Debug;
 
 namespace JALLELIX
@@ -205,7 +206,7 @@ namespace JALLELIX
                 // Fields are neither quoted nor escaped. A comma inside a value shifts the
                 // columns, and ParseLine then rejects that row. CR is dropped and LF is written as
                 // a literal \n, so each record stays on one line.
-                IEnumerable<string> columns = properties.Select(p => (p.GetValue(row, null) ?? string.Empty).ToString().Replace("\r", string.Empty).Replace("\n", @"\n"));
+                IEnumerable<string> columns = properties.Select(p => Convert.ToString(p.GetValue(row, null), CultureInfo.InvariantCulture).Replace("\r", string.Empty).Replace("\n", @"\n"));
                 string data = string.Join(",", columns.ToArray());
                 sb.AppendLine(data);
             }
@@ -239,8 +240,12 @@ namespace JALLELIX
 
         public static List<T> CSVReader<T>(string path, bool isDecypt = false) where T : class, new()
         {
-            // If the file is missing, fileData is null and the decode below throws.
+            // If the file is missing, fileData is null and the read counts as a failure.
             byte[] fileData = ReadFile(path);
+            if (fileData == null)
+            {
+                return null;
+            }
             string csv;
 
             if (isDecypt)
@@ -361,13 +366,13 @@ namespace JALLELIX
                 {
                     if (_info.PropertyType == typeof(int))
                     {
-                        // int.Parse and float.Parse use the current culture. Under a culture that
-                        // uses a comma as the decimal separator, "1.5" fails to parse.
+                        // int.Parse uses the current culture. float.Parse uses the invariant
+                        // culture, matching the format the writer produces.
                         _info.SetValue(ret, int.Parse(value), null);
                     }
                     else if (_info.PropertyType == typeof(float))
                     {
-                        _info.SetValue(ret, float.Parse(value), null);
+                        _info.SetValue(ret, float.Parse(value, CultureInfo.InvariantCulture), null);
                     }
                     else if (_info.PropertyType == typeof(bool))
                     {

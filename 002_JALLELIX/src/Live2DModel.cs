@@ -68,8 +68,8 @@ namespace JALLELIX
 		public void SetUpValue(live2d.Value _json)
 		{
 			live2d.Value layout = _json.get("layout");
-			BaseWidth = float.Parse(layout.get("width").toString());
-			BaseHeight = float.Parse(layout.get("height").toString());
+			BaseWidth = float.Parse(layout.get("width").toString(), System.Globalization.CultureInfo.InvariantCulture);
+			BaseHeight = float.Parse(layout.get("height").toString(), System.Globalization.CultureInfo.InvariantCulture);
 		}
 
 		/// <summary>

@@ -473,9 +473,9 @@ namespace JALLELIX {
 			live2d.Value settingRootValue = Json.parseFromBytes(setting.text.ToCharArray());
 			// Unlike the motion parameters, these use float.Parse, so a missing or malformed value
 			// throws and the load halts.
-			float x = float.Parse(settingRootValue.get("setting").get("x").toString());
-			float y = float.Parse(settingRootValue.get("setting").get("y").toString());
-			float scale = float.Parse(settingRootValue.get("setting").get("scale").toString());
+			float x = float.Parse(settingRootValue.get("setting").get("x").toString(), System.Globalization.CultureInfo.InvariantCulture);
+			float y = float.Parse(settingRootValue.get("setting").get("y").toString(), System.Globalization.CultureInfo.InvariantCulture);
+			float scale = float.Parse(settingRootValue.get("setting").get("scale").toString(), System.Globalization.CultureInfo.InvariantCulture);
 			ret.Position = new Vector3(x, y);
 			ret.Scale = scale;
 

@@ -35,7 +35,7 @@ namespace JALLELIX
 
             // Args[1..3] are time, timeout label and timeout points. Fewer than four args throws
             // here, and a non-numeric time or points value throws FormatException.
-            this.time = float.Parse(base.Args[1]);
+            this.time = float.Parse(base.Args[1], System.Globalization.CultureInfo.InvariantCulture);
             this.timeOutLabel = Args[2];
             this.points = int.Parse(base.Args[3]);
         }
