@@ -20,6 +20,7 @@ namespace JALLELIX{
 			//_forward_directionの方向に向けて移動のイージング
 
 			triggerBullet = new GameObject ("TriggerBullet");
+			triggerBullet.transform.position = this.transform.position;
 			this.gameObject.SetParent (triggerBullet, true);
 			triggerBullet.layer = 23;
 			triggerBullet.tag = "Bullet";
@@ -39,8 +40,8 @@ namespace JALLELIX{
 			rigid.constraints = RigidbodyConstraints.FreezeAll;
 
 
-			// The beam aims at the shot vector plus four times the curve force, as a world point.
-			lockForPosition = _shoot_force + _constant_force * 4;
+			// The beam aims at the shot vector plus four times the curve force, offset from the beam's position.
+			lockForPosition = this.gameObject.transform.position + _shoot_force + _constant_force * 4;
 			this.gameObject.transform.LookAt (lockForPosition);
 			StartCoroutine( IlluminateLaser(_bullet) );
 				
