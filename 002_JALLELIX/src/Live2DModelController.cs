@@ -217,7 +217,7 @@ namespace JALLELIX {
 			}
 
 			//モデルファイルの呼び出し
-			controll = LoadModelJson(_formed_id);
+			IEnumerator controll = this.controll = LoadModelJson(_formed_id);
 			StartCoroutine(controll);
 			// Each loader yields null while waiting and yields its result only at the end, so the
 			// first non-null Current marks completion.
@@ -230,49 +230,49 @@ namespace JALLELIX {
 
 
 			//mocファイルの呼び出し
-			controll = LoadFile<TextAsset>(_formed_id, jsonValue.get("model").toString());
+			controll = this.controll = LoadFile<TextAsset>(_formed_id, jsonValue.get("model").toString());
 			StartCoroutine(controll);
 			while(controll.Current == null) { yield return null; }
 			entity.Model.MocFile = controll.Current as TextAsset;
 
 			//テクスチャの呼び出し
-			controll = LoadFiles<Texture2D>(_formed_id, jsonValue.get("textures").getVector(null));
+			controll = this.controll = LoadFiles<Texture2D>(_formed_id, jsonValue.get("textures").getVector(null));
 			StartCoroutine(controll);
 			while(controll.Current == null) { yield return null; }
 			entity.Model.Textures = controll.Current as Texture2D[];
 
 			//物理演算ファイル(揺れ)の呼び出し
-			controll = LoadFile<TextAsset>(_formed_id, jsonValue.get("physics").toString());
+			controll = this.controll = LoadFile<TextAsset>(_formed_id, jsonValue.get("physics").toString());
 			StartCoroutine(controll);
 			while(controll.Current == null) { yield return null; }
 			entity.Model.PhysicsFile = controll.Current as TextAsset;
 
 			//ポーズファイルの呼び出し(腕を上げるなど、ID絡みの演算を補佐する)
-			controll = LoadFile<TextAsset>(_formed_id, jsonValue.get("pose").toString());
+			controll = this.controll = LoadFile<TextAsset>(_formed_id, jsonValue.get("pose").toString());
 			StartCoroutine(controll);
 			while(controll.Current == null) { yield return null; }
 			entity.Model.PoseFile = controll.Current as TextAsset;
 
 			//表情ファイルの呼び出し(うれし顔など)
-			controll = LoadExpressions(_formed_id, jsonValue.get("expressions").getVector(null));
+			controll = this.controll = LoadExpressions(_formed_id, jsonValue.get("expressions").getVector(null));
 			StartCoroutine(controll);
 			while(controll.Current == null) { yield return null; }
 			entity.Model.Expressions = controll.Current as Dictionary<string, TextAsset>;
 
 			//モーションファイル(動き)の呼び出し
-			controll = LoadMotions(_formed_id, jsonValue.get("motions"));
+			controll = this.controll = LoadMotions(_formed_id, jsonValue.get("motions"));
 			StartCoroutine(controll);
 			while(controll.Current == null) { yield return null; }
 			entity.Model.Motions = controll.Current as Dictionary<string, List<TextAsset>>;
 
 			//モーションパラメータファイル(モーションに付随する諸所の情報)の呼び出し
-			controll = LoadMotionParam(_formed_id, jsonValue.get("motion_param").toString());
+			controll = this.controll = LoadMotionParam(_formed_id, jsonValue.get("motion_param").toString());
 			StartCoroutine(controll);
 			while(controll.Current == null) { yield return null; }
 			entity.Model.MotionParams = controll.Current as Dictionary<string, Live2DModel.Live2DMotionParam>;
 
 			//セッティングファイル
-			controll = LoadSetting(_formed_id, jsonValue.get("setting").toString());
+			controll = this.controll = LoadSetting(_formed_id, jsonValue.get("setting").toString());
 			StartCoroutine(controll);
 			while(controll.Current == null) { yield return null; }
 			entity.Model.Setting = controll.Current as Live2DModel.Live2DSetting;
@@ -312,6 +312,7 @@ namespace JALLELIX {
 
 			foreach(var _id in removeList) {
 				live2DEntitys.Remove(_id);
+				if(_id == currentCostumeId) { currentCostumeId = string.Empty; }
             }
 
 
