@@ -88,9 +88,9 @@ namespace JALLELIX
 				removeControll = AutoRemove();
 				break;
 			case State.Remove:
-				// Back to Disable so the next AddDamage shows the label fresh with a zero total
-				// only if Value is reset elsewhere; here Value keeps adding.
+				// Back to Disable with a zero total so the next AddDamage shows the label fresh.
 				Current = -1;
+				Value = 0;
 				gameObject.SetActive(false);
 				break;
 			}
