@@ -55,6 +55,11 @@ namespace JALLELIX
         /// </summary>
         private int currentGameMoney;
 
+        /// <summary>
+        /// 加算後のお金
+        /// </summary>
+        private int targetGameMoney;
+
 		/// <summary>
 		/// 現在のアイテム
 		/// </summary>
@@ -159,11 +164,12 @@ namespace JALLELIX
         public void AddGameMoney(int _money)
         {
             // ゲルの増加分だけ、iTweenをしてその分ラベル増やす
-            iTween.ValueTo(this.gameObject, iTween.Hash("from", currentGameMoney, "to", currentGameMoney + _money, "time", ADD_MONEY_TIME
+            iTween.Stop(this.gameObject, "value");
+            iTween.ValueTo(this.gameObject, iTween.Hash("from", currentGameMoney, "to", targetGameMoney + _money, "time", ADD_MONEY_TIME
                 , "easetype", iTween.EaseType.linear, "onupdate", "UpdateGameMoney", "onupdatetarget", this.gameObject));
-            // Added right away so a second call starts from the new total; tween updates then
-            // overwrite it with middle values.
-            currentGameMoney += _money;
+            // The target total is kept apart, since tween updates overwrite currentGameMoney
+            // with middle values.
+            targetGameMoney += _money;
         }
 
         /// <summary>
@@ -226,6 +232,7 @@ namespace JALLELIX
         public void SetResumeNumber(int _money_count, List<int> _item_counts)
         {
             UpdateGameMoney(_money_count);
+            targetGameMoney = _money_count;
 
 			// Resume lists longer than itemLabel go out of range.
 			for (int i = 0; i < _item_counts.Count; ++i)

@@ -113,6 +113,17 @@ public class iTween : MonoBehaviour
 		}
 	}
 
+	public static void Stop(GameObject target, string type)
+	{
+		foreach (iTween tween in target.GetComponents<iTween>())
+		{
+			if (tween.type == type)
+			{
+				tween.Dispose();
+			}
+		}
+	}
+
 	// A tween's name is its "name" argument, or its kind ("move", "scale", "value") when it has none,
 	// so StopByName(target, "scale") stops the scale tweens, as the game's callers expect.
 	public static void StopByName(GameObject target, string name)
