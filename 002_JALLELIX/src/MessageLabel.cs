@@ -16,6 +16,7 @@ namespace JALLELIX
 		private bool skipEnable;	//スキップ可能フラグ
 		private int showTextLength;	//表示予定のメッセージ長
 		private int lastTextLength;	//最終表示文字長
+		private Coroutine showCoroutine;	//表示中のコルーチン
 		/// <summary>
 		/// Seconds per visible character; a 40-character message takes 0.05 × 40 = 2 s to reveal.
 		/// </summary>
@@ -99,7 +100,11 @@ namespace JALLELIX
 			showTextLength = SetText(0);
 			// -1 keeps IsTextEnd false and makes the first coroutine frame draw the label.
 			lastTextLength = -1;
-			StartCoroutine(ShowOrderText(Time.time, ShowInterval * showTextLength));
+			if(showCoroutine != null)
+			{
+				StopCoroutine(showCoroutine);
+			}
+			showCoroutine = StartCoroutine(ShowOrderText(Time.time, ShowInterval * showTextLength));
 		}
 		/// <summary>
 		/// 文字列追加
@@ -111,10 +116,15 @@ namespace JALLELIX
 		{
 			Text = Text + _text;	//テキスト結合
 			skipEnable = _skip;
+			int shownLength = Mathf.Max(lastTextLength, 0);
 			//表示文字長をセット
 			showTextLength = SetText(lastTextLength);
 			lastTextLength = -1;
-			StartCoroutine(ShowOrderText(Time.time, ShowInterval * showTextLength));
+			if(showCoroutine != null)
+			{
+				StopCoroutine(showCoroutine);
+			}
+			showCoroutine = StartCoroutine(ShowOrderText(Time.time - ShowInterval * shownLength, ShowInterval * showTextLength));
 		}
 		/// <summary>
 		/// 文字列表示
