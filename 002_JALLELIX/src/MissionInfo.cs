@@ -264,7 +264,7 @@ namespace JALLELIX
 			
 			List<Api.Response.FeelingPrize> prizeList = FeelingPrizeList;
 			
-			if(receivedPrizeData.feeling_prize_ids != null){
+			if(receivedPrizeData.feeling_prize_ids != null && receivedPrizeData.feeling_prize_ids.Length > 0){
 				
 				foreach(JALLELIX.Api.Response.FeelingPrize prize in prizeList){
 					if(receivedPrizeData.feeling_prize_ids[0] == prize.feeling_prize_id){
