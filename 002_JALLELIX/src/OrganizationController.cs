@@ -184,8 +184,8 @@ namespace JALLELIX
                 this.commonMenu.SetBackButtonActive( false );
                 this.commonMenu.SetTitleLabel( 4 );
                 // Z takes the tween's y value here.
-                this.buttonsRoot.transform.localPosition = new Vector3( this.tweenButtonRootPosition.to.x,
-                    this.tweenButtonRootPosition.to.y, this.tweenButtonRootPosition.to.y );
+                this.buttonsRoot.transform.localPosition = new Vector3( this.tweenButtonRootPosition.from.x,
+                    this.tweenButtonRootPosition.from.y, this.tweenButtonRootPosition.from.y );
                 this.selectDeckController.transform.localPosition = new Vector3( this.tweenSelectDeckPosition.from.x, this.tweenSelectDeckPosition.from.y, this.tweenSelectDeckPosition.from.y );
                 this.reserveMembersController.transform.localPosition = new Vector3( this.tweenReservePosition.from.x, this.tweenReservePosition.from.y, this.tweenReservePosition.from.y );
                 this.reserveMembersController.Activate( this.CurrentDeckNo );
