@@ -924,9 +924,9 @@ namespace JALLELIX
 				int header_id = 134;
 				int body_id = 146;
 				
-				// A full friend list replaces every request with an OK-only notice, including a
-				// Release. The body is then formatted with the viewed player's name.
-				if(m_is_friend_max) {
+				// A full friend list replaces every request except a Release with an OK-only
+				// notice. The body is then formatted with the viewed player's name.
+				if(m_is_friend_max && mode != APPLI_MODE.Release) {
 					button_type = DialogManager.DIALOG_BUTTON_TYPE.OK;
 					header_id = 147;
 					body_id = 137;

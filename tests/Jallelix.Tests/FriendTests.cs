@@ -164,6 +164,17 @@ public class FriendTests
 			Assert.Equal(new[] { first.Id }, b.Friends);
 			Assert.Empty(second.Friends);
 			GameRun.StepUntil(() => Object.FindObjectOfType<HelperPlateObj>() == null);
+
+			// A full list still lets B remove a friend, to free a place.
+			GameRun.Tap(GameObject.Find("HeaderFooterRoot/Root/Header/Title/BackButton"));
+			WaitForMain<FriendTop>();
+			FriendTopButton<FriendList>("List");
+			GameRun.Tap(Object.FindObjectsOfType<HelperPlateObj>().Single().gameObject);
+			WaitForMain<Profile>();
+			GameRun.Tap(GameObject.Find("m_FriendController/ReleaseButton"));
+			AccountTests.TapDialog(DialogManager.DIALOG_RESULT.YES);
+			AccountTests.TapDialog(DialogManager.DIALOG_RESULT.OK);
+			Assert.Empty(b.Friends);
 		}
 	}
 }
