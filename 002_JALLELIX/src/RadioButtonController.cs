@@ -62,7 +62,7 @@ namespace JALLELIX
         public void SetRadioButtons( int selectedIndex,List<UISpriteButton> radioButtonList )
         {
             // Clear empties the caller's previous list object, not only this reference.
-            if( this.buttonList != null )
+            if( this.buttonList != null && this.buttonList != radioButtonList )
             {
                 this.buttonList.Clear ();
                 this.buttonList = null;
@@ -143,7 +143,7 @@ namespace JALLELIX
                 this.buttonList[index].Enable = false;
             }
             // On the first call beforeSelectedIndex is 0, so the old button at index 0 is reset.
-            if (index != this.beforeSelectedIndex)
+            if (index != this.beforeSelectedIndex && this.beforeSelectedIndex < this.buttonList.Count)
             {
                 this.buttonList[this.beforeSelectedIndex].SetSpriteState(UISpriteButton.SpriteState.Normal);
                 // ボタンイベントで計算イベントを行っている時だけ変える
