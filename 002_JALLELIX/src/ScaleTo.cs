@@ -118,8 +118,9 @@ namespace JALLELIX
 
 
 
-				// Runs even when no tween was built, so tween may be null here.
-				iTween.ScaleTo (target, tween);
+				// Runs only when a tween was built; otherwise the scale is set directly below.
+				if (tween != null)
+					iTween.ScaleTo (target, tween);
 			}
 
 
