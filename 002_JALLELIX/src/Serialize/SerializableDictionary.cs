@@ -238,7 +238,12 @@ namespace Serialize
 			public void Apply()
 			{
 				// Rebuilds the list in dictionary enumeration order; if the table was never built,
-				// the list becomes empty.
+				// it is built from the list first.
+				if( this.list != null )
+				{
+					GetTable();
+				}
+
 				this.list = ConvertDictionaryToList( this.table );
 			}
 
