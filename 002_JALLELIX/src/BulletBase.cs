@@ -166,9 +166,9 @@ namespace JALLELIX
 
 		protected virtual IEnumerator Curve_Coroutine(){
 			while(true){
-				// Adds the constant force as a velocity change every frame until the first
-				// collision, bending the path.
-				bulletRigidbody.AddForce (shootConstantForce, ForceMode.VelocityChange);
+				// Adds the constant force as a velocity change every frame, scaled by the frame
+				// time, until the first collision, bending the path.
+				bulletRigidbody.AddForce (shootConstantForce * (Time.deltaTime / Time.fixedDeltaTime), ForceMode.VelocityChange);
 				yield return null;
 			}
 		}

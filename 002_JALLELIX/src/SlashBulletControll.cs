@@ -14,9 +14,9 @@ namespace JALLELIX
 		{
 			var bullet = gameObject.GetComponent<SlashBullet> ();
 
-			// The curve force is applied every frame as a velocity change, so the bend grows with
-			// frame rate rather than with time.
-			bullet.BulletRigidbody.AddForce (CurveVector, ForceMode.VelocityChange);
+			// The curve force is applied every frame as a velocity change scaled by the frame time,
+			// so the bend grows with time rather than with frame rate.
+			bullet.BulletRigidbody.AddForce (CurveVector * (Time.deltaTime / Time.fixedDeltaTime), ForceMode.VelocityChange);
 		}
 
 		/// <summary>
