@@ -61,7 +61,7 @@ namespace JALLELIX
 				// Multi-touch is disabled so that GetTouch(0) in CheckTapGesture is the only touch
 				// that needs reading.
 				Input.multiTouchEnabled = false;
-				TargetCameras = new SortedList<int, TapTargetCamera>();
+				TargetCameras = new SortedList<int, TapTargetCamera>(new DuplicateKeyComparer());
 			}
 		}
 
@@ -284,6 +284,16 @@ namespace JALLELIX
 			mTapData.DeltaTime = 0.0f;
 			mTapData.DeltaPosition = Vector3.zero;
 			mTapData.TapPosition = Vector3.zero;
+		}
+
+		/// <summary>Orders equal priorities after existing ones so they can share a key.</summary>
+		private class DuplicateKeyComparer : IComparer<int>
+		{
+			public int Compare(int x, int y)
+			{
+				int result = x.CompareTo(y);
+				return result == 0 ? -1 : result;
+			}
 		}
 
 		/// <summary>AddCamera.</summary>
