@@ -156,9 +156,9 @@ namespace JALLELIX
 		/// <returns>The run.</returns>
 		public override IEnumerator Run()
 		{
-			// Only changes the state when it differs, so an object that is inactive because of its
-			// parent is not toggled again.
-			if( target.activeInHierarchy ) {
+			// Only changes the state when the object's own active flag differs, regardless of
+			// whether its parent is active.
+			if( target.activeSelf ) {
 				if( !active ) {
 					target.SetActive(active);
 				}
