@@ -49,10 +49,8 @@ namespace JALLELIX
 
         private void HandleLog(string condition, string stackTrace, LogType type)
         {
-            // Records the managed stack at the time the handler runs, not the stackTrace argument
-            // that Unity passes in.
-            StackTrace stack = new StackTrace(true);
-            string trace = stack.ToString();
+            // Records the stackTrace argument that Unity passes in.
+            string trace = stackTrace;
             
             // 1行ごとの改行を素早く
             logBuilder.AppendLine(condition);
