@@ -12,7 +12,7 @@ namespace JALLELIX
 public class CombController : BattleBehaviour , IJallelixController
 {
     private bool IsCombComplete { get { return true; } }
-    private List<CombViewAnimator> combViewList;
+    private List<CombViewAnimator> combViewList = new List<CombViewAnimator>();
 
     private UIGrid grid;
 
@@ -20,8 +20,7 @@ public class CombController : BattleBehaviour , IJallelixController
     {
         base.Start();
 
-        // With no LoadEntity, combViewList stays null, and the methods that walk the list will
-        // throw.
+        // With no LoadEntity, combViewList stays empty, so the methods that walk it do nothing.
         if(this.Context.LoadEntity == null)
             return;
 

@@ -69,6 +69,11 @@ namespace JALLELIX
         /// </summary>
         public void SetKororinLabelValue(int _value)
         {
+            // With no LoadEntity the labels were never made.
+            if (DamageLabelAnimator == null)
+            {
+                return;
+            }
             // Zero goes to the damage label, adding nothing but still triggering it.
             if (_value <= 0)
             {

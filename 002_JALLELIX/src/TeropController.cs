@@ -48,7 +48,10 @@ namespace JALLELIX
         public void StartTerop(TEROP_TYPE _type, Action<GameObject> _on_complete = null,params object[] _args)
         {
             GameObject obj = null;
-            terops.TryGetValue(_type, out obj);
+            if (terops != null)
+            {
+                terops.TryGetValue(_type, out obj);
+            }
 
             // If the telop or its animator is missing, the callback is invoked at once with null.
             if (obj == null)
