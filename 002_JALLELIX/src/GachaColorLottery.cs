@@ -19,7 +19,7 @@ namespace JALLELIX
             /// </summary>
             NONE = -1,
             /// <summary>
-            /// BLUE is 1, so a stage whose field decodes to 1 ends the door count in GetDoorNum.
+            /// BLUE is 0, so a stage whose field decodes to 0 ends the door count in GetDoorNum.
             /// </summary>
             BLUE,
             RED,

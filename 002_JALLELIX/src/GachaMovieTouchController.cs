@@ -220,8 +220,8 @@ namespace JALLELIX
 
 					var ary = names;
 					// The fade names to wait for depend only on how many doors have opened, not on
-					// the colour drawn: 0 opened waits for BLUE, 1 for RED, 2 or more for BLUE
-					// again.
+					// the colour drawn: 0 opened waits for BLUE, 1 for RED, 2 for RAINBOW, 3 or
+					// more for BLUE again.
 					switch ( m_door_count ) {
 					case 1:
 						ary = names_red;
