@@ -38,9 +38,9 @@ namespace JALLELIX
 		public static AtomCueEntity	RestoreCueEntity( string _path )
 		{
 			// The file name is appended directly, so _path must already end with a separator.
-			string directory	=	_path + "AtomCueEntity.bin";
+			string filePath	=	_path + "AtomCueEntity.bin";
 
-			var bytes	=	JallelixUtility.ReadFile( directory );
+			var bytes	=	JallelixUtility.ReadFile( filePath );
 			if( bytes != null )
 			{
 				// The file is read as UTF-8 XML text despite its .bin extension.

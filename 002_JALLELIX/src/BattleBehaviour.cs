@@ -24,7 +24,7 @@ namespace JALLELIX
             }
         }
 
-        #region UnIty Lifecycle
+        #region Unity Lifecycle
 
         protected override void Awake()
         {
@@ -71,7 +71,7 @@ namespace JALLELIX
             set { NGUIButton.Enable = value; }
         }
 
-        #region UnIty Lifecycle
+        #region Unity Lifecycle
 
         protected override void Awake()
         {

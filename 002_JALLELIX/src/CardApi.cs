@@ -54,21 +54,21 @@ namespace JALLELIX
 			return PatchRequest(UPDATE_USER_DECKS, req);
 		}
 
-		public ApiRequest UpdateUserCurrentDeckEquipment(List<int> deckIndexList)
+		public ApiRequest UpdateUserCurrentDeckEquipment(List<int> memberIndexList)
 		{
 			UserDeckMemberList req = new UserDeckMemberList();
 
-			int selectMemberIndex = GameManager.Instance.Player.SelectedDeckIndex;
+			int selectedDeckIndex = GameManager.Instance.Player.SelectedDeckIndex;
 
-			req.select_deck_no = selectMemberIndex + 1;
+			req.select_deck_no = selectedDeckIndex + 1;
 
 			List<UserDeckMember> memberList = new List<UserDeckMember>();
 			// Here the list holds member positions within the selected deck, not deck indexes. A
 			// null list throws.
-			for (int deckIndex = 0; deckIndex < deckIndexList.Count; deckIndex++)
+			for (int deckIndex = 0; deckIndex < memberIndexList.Count; deckIndex++)
 			{
-				int memberIndex = deckIndexList[deckIndex];
-				memberList.Add(GameManager.Instance.Player.DeckMembersList[selectMemberIndex][memberIndex].MemberData);
+				int memberIndex = memberIndexList[deckIndex];
+				memberList.Add(GameManager.Instance.Player.DeckMembersList[selectedDeckIndex][memberIndex].MemberData);
 			}
 			req.user_deck_members = memberList.ToArray();
 

@@ -157,9 +157,9 @@ namespace JALLELIX
 			if(sp != null){
 				sp.depth = sp.depth + num;
 			}else{
-				UI2DSprite sq = t.gameObject.GetComponent<UI2DSprite>();
-				if(sq != null){
-					sq.depth = sq.depth + num;
+				UI2DSprite sprite2D = t.gameObject.GetComponent<UI2DSprite>();
+				if(sprite2D != null){
+					sprite2D.depth = sprite2D.depth + num;
 				}
 			}
 			num++;

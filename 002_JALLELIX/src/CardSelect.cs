@@ -50,10 +50,10 @@ namespace JALLELIX {
 		{
 			CardApi api = GetComponent<CardApi>();
 
-			List<int> upDeckNoList = new List<int>();
+			List<int> memberIndexList = new List<int>();
 			// Only the one member edited on this screen is sent, so the list always holds a single
 			// index.
-			upDeckNoList.Add(this.cardSelectController.CurrentDeckMember.Index);
+			memberIndexList.Add(this.cardSelectController.CurrentDeckMember.Index);
 			
 			bool retry = false;
 			do
@@ -62,7 +62,7 @@ namespace JALLELIX {
 				// retry path sets it again.
 				retry = false;
 
-				using (ApiRequest updateUserEquipmentRequest = api.UpdateUserCurrentDeckEquipment(upDeckNoList))
+				using (ApiRequest updateUserEquipmentRequest = api.UpdateUserCurrentDeckEquipment(memberIndexList))
 				{
 					yield return updateUserEquipmentRequest;
 					if (updateUserEquipmentRequest.IsSuccess)

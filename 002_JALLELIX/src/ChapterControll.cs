@@ -568,21 +568,21 @@ namespace JALLELIX
             nextObj.SetActive(true);
             // The starting offset comes from the x part of stageScrollViewPosition, which is 0 by
             // default, so the next view starts one interval to the side.
-            float y = stageScrollViewPosition.x;
+            float startX = stageScrollViewPosition.x;
             // 後退の場合
             if (!backFlg)
             {
                 moveX = stageScrollViewInterval;
-                y -= stageScrollViewInterval;
+                startX -= stageScrollViewInterval;
             }
             // 前進の場合
             else
             {
                 moveX = -stageScrollViewInterval;
-                y += stageScrollViewInterval;
+                startX += stageScrollViewInterval;
             }
             
-            nextObj.GetComponent<StageScrollView>().InitPosition(y);
+            nextObj.GetComponent<StageScrollView>().InitPosition(startX);
 
 			// スキャン時に動き回ってしまうので専用手段
 			Dictionary<string, GameObject> dict = new Dictionary<string, GameObject>

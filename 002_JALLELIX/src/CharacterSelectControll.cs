@@ -139,8 +139,8 @@ namespace JALLELIX
 		{
 			get
 			{
-				Dictionary<int, Data.Member> memberID = GameManager.Instance.Player.GetJallelixMemberList();
-				return memberID [SelectedMemberID];
+				Dictionary<int, Data.Member> memberList = GameManager.Instance.Player.GetJallelixMemberList();
+				return memberList [SelectedMemberID];
 			}
 		}
 		/// <summary>
@@ -210,11 +210,11 @@ namespace JALLELIX
 			loadingObj.SetActive(false);
 
 			// リスト生成
-			Dictionary<int, Data.Member> memberID = GameManager.Instance.Player.GetJallelixMemberList();
+			Dictionary<int, Data.Member> memberList = GameManager.Instance.Player.GetJallelixMemberList();
 			int baseIndex = 0;
 			// Icons are keyed by their position 0..n-1 in the member list's enumeration order, not
 			// by member ID.
-			foreach(var item in memberID)
+			foreach(var item in memberList)
 			{
 				GameObject obj = Instantiate(iconPrefab);
 				obj.transform.parent = iconRoot.transform;

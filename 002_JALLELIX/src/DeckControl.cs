@@ -54,14 +54,14 @@ namespace JALLELIX
             this.InitializeAllSmallCard();
             // On the GroupSelect scene the selected helper's HP is added to the shown total.
             // Elsewhere only the deck total is shown.
-            int tmpSleomHP =0;
+            int helperHP =0;
             if(SingletonMonoBehaviour<GameManager>.Instance.CurrentSceneName == "GroupSelect" )
             {
-                tmpSleomHP= SingletonMonoBehaviour<GameManager>.Instance.Player.SelectedHelper.CardData.HP;
+                helperHP= SingletonMonoBehaviour<GameManager>.Instance.Player.SelectedHelper.CardData.HP;
             }
             // Later HP refreshes after a swap or a return from card select pass only
             // DeckData.TotalHP, so the helper HP is not included then.
-            this.SetTotalHPLabel( this.DeckData.TotalHP + tmpSleomHP);
+            this.SetTotalHPLabel( this.DeckData.TotalHP + helperHP);
             
             // The organization controller can be absent, for example when PanelRoot has no
             // OrganizationController. Every mode check is therefore guarded, and without one the

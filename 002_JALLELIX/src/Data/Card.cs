@@ -235,12 +235,12 @@ namespace JALLELIX.Data
         /// </summary>
         public static int CalcParameterValue(int maxLv, int maxValue, int minValue, int currentLv)
         {
-            int mod = maxLv - 1;
+            int levelSpan = maxLv - 1;
             // Keeps a card whose maxLv is 1 from dividing by zero.
-            if(mod == 0) mod = 1;
+            if(levelSpan == 0) levelSpan = 1;
 
             decimal current = (decimal)((maxValue - minValue) * (currentLv - 1));
-            current = current / mod + minValue;
+            current = current / levelSpan + minValue;
             return Mathf.CeilToInt((float)current);
         }
 
