@@ -11,8 +11,8 @@ namespace JALLELIX
 
 	    }
 
-        static readonly int BulletHitCueID   = (int)AtomCueList.BGM_SE_VC.SE_BULLET_HIT_NORMAL;
-        static readonly int BulletShootCueID = (int)AtomCueList.BGM_SE_VC.SE_BULLET_SHOT_NORMAL;
+        static readonly int BulletHitCueID   = AtomCueList.BGM_SE_VC.SE_BULLET_HIT_NORMAL;
+        static readonly int BulletShootCueID = AtomCueList.BGM_SE_VC.SE_BULLET_SHOT_NORMAL;
 
         /// <summary>
         /// The setter does nothing, so the cue is fixed for this bullet type.

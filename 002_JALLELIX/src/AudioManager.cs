@@ -359,7 +359,7 @@ namespace JALLELIX
         public void ChangeCueSheet(string _cue_name, VoiceChannel _channel)
         {
             // Out-of-range values, such as Num or a cast int, are ignored rather than throwing.
-            if ((int)_channel < (int)VoiceChannel.Leader || (int)VoiceChannel.Num <= (int)_channel)
+            if (_channel < VoiceChannel.Leader || VoiceChannel.Num <= _channel)
             {
                 return;
             }

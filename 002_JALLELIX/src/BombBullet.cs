@@ -21,8 +21,8 @@ namespace JALLELIX
             set { explosionArea = value; }
         }
 
-        static readonly int BulletHitCueID   = (int)AtomCueList.BGM_SE_VC.SE_BULLET_HIT_BOMB;
-        static readonly int BulletShootCueID = (int)AtomCueList.BGM_SE_VC.SE_BULLET_SHOT_BOMB;
+        static readonly int BulletHitCueID   = AtomCueList.BGM_SE_VC.SE_BULLET_HIT_BOMB;
+        static readonly int BulletShootCueID = AtomCueList.BGM_SE_VC.SE_BULLET_SHOT_BOMB;
 
         protected override int CollideCueID
         {

@@ -600,7 +600,7 @@ namespace JALLELIX
 		{
 			// Moves to the next enum value. Calling it in End goes past the last phase, which no
 			// Update case handles.
-			phase = (Phase)((int)phase + 1);
+			phase = phase + 1;
 			
 			step = 0;
 		}

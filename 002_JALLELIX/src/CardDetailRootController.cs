@@ -200,7 +200,7 @@ namespace JALLELIX
 			SetSealedBuffObject(CardData);
 
 			// 共通メニュー
-			commonMenu.SetTitleLabel((int)JallelixStringList.Info.ARMAMENT_DETAIL_TITLE);
+			commonMenu.SetTitleLabel(JallelixStringList.Info.ARMAMENT_DETAIL_TITLE);
 		}
 
 		protected override void OnDestroy()

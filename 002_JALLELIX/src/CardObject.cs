@@ -252,7 +252,7 @@ namespace JALLELIX
 		{
 			// Has no upper bound; past End the value is no longer a named Phase and Update matches
 			// no case.
-			phase = (Phase)phase + 1;
+			phase = phase + 1;
 		}
 
 		// フェーズを設定する

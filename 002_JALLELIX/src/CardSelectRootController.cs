@@ -241,7 +241,7 @@ namespace JALLELIX {
 		{
 			SingletonMonoBehaviour<DialogManager>.Instance.CloseDialog();
 			// ダイアログの向こうでソートされていた場合はアイコンを更新
-			if ((int)_result == (int)DialogManager.DIALOG_RESULT.OK )
+			if (_result == DialogManager.DIALOG_RESULT.OK )
 			{
 				cardIconListControl.Initialize(
 				CardIconListControl.FilterType.Select,

@@ -101,7 +101,7 @@ namespace JALLELIX
 				{
 					str = m_first_hp_text + str;
 				}
-				m_TargetHpLabel.text = str.ToString();
+				m_TargetHpLabel.text = str;
 			}
 
 			if(m_TargetPowerLabel != null)
@@ -111,7 +111,7 @@ namespace JALLELIX
 				{
 					str = m_first_power_text + str;
 				}
-				m_TargetPowerLabel.text = str.ToString();
+				m_TargetPowerLabel.text = str;
 			}
 		}
 	}
