@@ -31,8 +31,7 @@ namespace JALLELIX
         protected override void Start()
         {
             base.Start();
-            BattleManager mg = SingletonMonoBehaviour<BattleManager>.Instance;
-            mg.StartFadeIn += StartFadeIn;
+            SingletonMonoBehaviour<BattleManager>.Instance.StartFadeIn += StartFadeIn;
         }
 
         /// <summary>
@@ -407,8 +406,7 @@ namespace JALLELIX
         /// </summary>
         private void StartFadeIn()
         {
-            BattleManager mg = SingletonMonoBehaviour<BattleManager>.Instance;
-            mg.StartFadeIn -= StartFadeIn;
+            SingletonMonoBehaviour<BattleManager>.Instance.StartFadeIn -= StartFadeIn;
 
             // The entry delegate is captured before the fade, from the manager instance present at
             // that moment.

@@ -64,9 +64,7 @@ namespace JALLELIX
 			characterControll.StartDisp ();
 
 			//シナリオタイトルラベル設定
-			UILabel title = transform.FindChild ("Title/Label").GetComponent<UILabel> ();
-
-			title.text = JallelixStringList.GetString (JallelixStringList.Category.Info, 3);
+			transform.FindChild ("Title/Label").GetComponent<UILabel> ().text = JallelixStringList.GetString (JallelixStringList.Category.Info, 3);
 			stageID = SingletonMonoBehaviour<GameManager>.Instance.BattleData.StageId;
 
 			// Indexer lookup, so a stage id missing from the table throws here, unlike End which

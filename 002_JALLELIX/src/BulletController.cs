@@ -159,7 +159,6 @@ namespace JALLELIX{
 
 
 		GameObject GetBulletResource(BulletType _type){
-			GameObject obj = null;
 			int id = -1;
 			switch(_type)
 			{
@@ -184,9 +183,7 @@ namespace JALLELIX{
 				id = 3;
 				break;
 			}
-			obj = JallelixUtility.GetInstantiateObject<GameObject> ("bullets@" + Context.LoadEntity.BulletBundleNames[id] + ".prefab");
-
-			return obj;
+			return JallelixUtility.GetInstantiateObject<GameObject> ("bullets@" + Context.LoadEntity.BulletBundleNames[id] + ".prefab");
 		}
 
 

@@ -53,8 +53,7 @@ namespace JALLELIX{
 			// Rebuilds an empty grid sized from Matrix, throwing away any earlier cells.
 			for (int j = 0; j < Matrix; j++)
 			{
-				var colu = new BurstTableColumn (Matrix);
-				burstTable.Add (colu);
+				burstTable.Add (new BurstTableColumn (Matrix));
 			}
 		}
 }

@@ -13,8 +13,7 @@ namespace JALLELIX
 		public ApiRequest<JALLELIX.Api.Response.UserBattleChapterGroupList> GetChapterGroupList()
 		{
 			// The list is for the current user, and the helper list is fetched separately.
-			string path = GET_CHAPTER_GROUP_LIST;
-			return GetRequest<JALLELIX.Api.Response.UserBattleChapterGroupList>(path);
+			return GetRequest<JALLELIX.Api.Response.UserBattleChapterGroupList>(GET_CHAPTER_GROUP_LIST);
 		}
 
 		// 助っ人一覧のリクエスト

@@ -505,10 +505,9 @@ namespace JALLELIX
 		/// </summary>
 		void MoveChapter(int next)
 		{			
-			int result = next;
 			// Only centers the plate; selectChapter and the stage view are updated later, when the
 			// onCenter event reaches OnChapterChanged.
-			chapterScrollViewList[selectedGroupType].GetComponent<UICenterOnChild>().CenterOn(chapterPlateObjList[selectedGroupType][result].transform);
+			chapterScrollViewList[selectedGroupType].GetComponent<UICenterOnChild>().CenterOn(chapterPlateObjList[selectedGroupType][next].transform);
 		}
 
 		/// <summary>

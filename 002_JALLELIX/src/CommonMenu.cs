@@ -253,8 +253,7 @@ namespace JALLELIX
 		private void SetStaminaGauge(JALLELIX.Data.Player player)
 		{
 			// A StaminaMax of zero gives NaN or infinity here.
-			var per = (float)player.Stamina/(float)player.StaminaMax;
-			staminaGauge.value = per;
+			staminaGauge.value = (float)player.Stamina/(float)player.StaminaMax;
 		}
 
 		private void SetExpGauge(JALLELIX.Data.Player player)
