@@ -153,8 +153,8 @@ namespace JALLELIX
 
                 switch (apiError.error_code)
                 {
-                    case 207:
-                    case 1007:
+                    case Api.ErrorCode.CARD_FRAUD_PARAM:
+                    case Api.ErrorCode.INVALID_CLEAR_HASH:
                         caption = JallelixStringList.GetString(JallelixStringList.Category.Error, 22);
                         message = JallelixStringList.GetStringFormat(JallelixStringList.Category.Error, 23, new object[] { apiError.error_code });
                         nextScene = "Title";
@@ -277,7 +277,7 @@ namespace JALLELIX
                         // suspended until the scene unloads and the loop is never re-entered.
                         yield return StartCoroutine(ExitScene("Title"));
                     }
-                    else if (req.ErrorCode == 502)
+                    else if (req.ErrorCode == Api.ErrorCode.POINT_SHORTAGE)
                     {
                         ContinueResult = ContinueResultType.NO_TICKET;
                         isFinished = true;
@@ -330,7 +330,7 @@ namespace JALLELIX
                     ApiError apiError = req.Error;
                     switch (apiError.error_code)
                     {
-                        case 1005:
+                        case Api.ErrorCode.FRAUD_TUTORIAL_QUEST:
                             SingletonMonoBehaviour<GameManager>.Instance.DeleteBattleResumeData();
                             ChangeScene("HomeTop");
                             yield break;

@@ -96,8 +96,8 @@ namespace JALLELIX {
 						this.RequestChangingScene -= new System.Action<string>(OnRequestChangingScene);
 						// Codes 207 and 208 get the dialog that returns to the title; every other
 						// code uses the default error handling.
-						if (updateUserEquipmentRequest.ErrorCode == 208 ||
-							updateUserEquipmentRequest.ErrorCode == 207) {
+						if (updateUserEquipmentRequest.ErrorCode == Api.ErrorCode.CARD_NOT_EQUIPMENT ||
+							updateUserEquipmentRequest.ErrorCode == Api.ErrorCode.CARD_FRAUD_PARAM) {
 							yield return StartCoroutine(Error_Coroutine(updateUserEquipmentRequest.Error));
 						} else {
 							yield return updateUserEquipmentRequest.DefaultError(this);
@@ -117,10 +117,10 @@ namespace JALLELIX {
 			string sceneName = string.Empty;
 			DialogManager.DIALOG_BUTTON_TYPE buttonType = DialogManager.DIALOG_BUTTON_TYPE.OK;
 			// トップに戻る
-			if (error.error_code == 208) {
+			if (error.error_code == Api.ErrorCode.CARD_NOT_EQUIPMENT) {
 				sceneName = "Title";
 				buttonType = DialogManager.DIALOG_BUTTON_TYPE.OK;
-			} else if (error.error_code == 207) {
+			} else if (error.error_code == Api.ErrorCode.CARD_FRAUD_PARAM) {
 				sceneName = "Title";
 				buttonType = DialogManager.DIALOG_BUTTON_TYPE.OK;
 			}

@@ -159,7 +159,7 @@ namespace JALLELIX {
 						this.RequestChangingScene -= new System.Action<string>(OnRequestChangingScene);
 						// Only code 206 gets the dialog that returns to the title; other codes use
 						// the default error handling.
-						if (updateUserDecksRequest.ErrorCode == 206) {
+						if (updateUserDecksRequest.ErrorCode == Api.ErrorCode.CARD_DECK_SET) {
 							yield return StartCoroutine(Error_Coroutine(updateUserDecksRequest.Error));
 						} else {
 							yield return updateUserDecksRequest.DefaultError(this);
@@ -207,7 +207,7 @@ namespace JALLELIX {
 					}
 					else
 					{
-						if (userCardListRequest.ErrorCode == 201) {
+						if (userCardListRequest.ErrorCode == Api.ErrorCode.CARD_NOT_FOUND) {
 							yield return StartCoroutine(Error_Coroutine(userCardListRequest.Error));
 						} else {
 							yield return userCardListRequest.DefaultError(this);
@@ -257,8 +257,8 @@ namespace JALLELIX {
 					}
 					else
 					{
-						if (userDeckListRequest.ErrorCode == 208 ||
-							userDeckListRequest.ErrorCode == 231) {
+						if (userDeckListRequest.ErrorCode == Api.ErrorCode.CARD_NOT_EQUIPMENT ||
+							userDeckListRequest.ErrorCode == Api.ErrorCode.DECK_NOT_FOUND) {
 							yield return StartCoroutine(Error_Coroutine(userDeckListRequest.Error));
 						} else {
 							yield return userDeckListRequest.DefaultError(this);
@@ -280,16 +280,16 @@ namespace JALLELIX {
 			string sceneName = string.Empty;
 			DialogManager.DIALOG_BUTTON_TYPE buttonType = DialogManager.DIALOG_BUTTON_TYPE.OK;
 			// トップに戻る
-			if (error.error_code == 201) {
+			if (error.error_code == Api.ErrorCode.CARD_NOT_FOUND) {
 				sceneName = "Title";
 				buttonType = DialogManager.DIALOG_BUTTON_TYPE.OK;
-			} else if (error.error_code == 208) {
+			} else if (error.error_code == Api.ErrorCode.CARD_NOT_EQUIPMENT) {
 				sceneName = "Title";
 				buttonType = DialogManager.DIALOG_BUTTON_TYPE.OK;
-			} else if (error.error_code == 231) {
+			} else if (error.error_code == Api.ErrorCode.DECK_NOT_FOUND) {
 				sceneName = "Title";
 				buttonType = DialogManager.DIALOG_BUTTON_TYPE.OK;
-			} else if (error.error_code == 206) {
+			} else if (error.error_code == Api.ErrorCode.CARD_DECK_SET) {
 				sceneName = "Title";
 				buttonType = DialogManager.DIALOG_BUTTON_TYPE.OK;
 			}

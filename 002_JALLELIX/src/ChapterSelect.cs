@@ -94,7 +94,7 @@ namespace JALLELIX
                 switch (req.ErrorCode)
                 {
                     // おわすれアルバム
-                    case 900:
+                    case Api.ErrorCode.CARD_NUM_LIMIT_OVER:
                         // カードの受け取り要求が行われている際にチャプターアクセス
                         string caption = JallelixStringList.GetString(JallelixStringList.Category.Error, 43);
                         string message = JallelixStringList.GetString(JallelixStringList.Category.Error, 44);

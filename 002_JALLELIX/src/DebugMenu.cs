@@ -82,7 +82,7 @@ namespace JALLELIX
                 DestroyAPI();
                 if (req.IsSuccess) { yield break; }
                 // Error code 502 ends quietly, without the default error handling.
-                if (req.ErrorCode == 502) { yield break; }
+                if (req.ErrorCode == Api.ErrorCode.POINT_SHORTAGE) { yield break; }
                 yield return req.DefaultError(this);
             }
         }
