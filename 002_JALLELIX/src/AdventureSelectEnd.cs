@@ -20,7 +20,7 @@ namespace JALLELIX
             // SelectDataList.
             for(int i = 0; i < this.context.SelectDataList.Count; i++)
             {
-                this.context.AddTask(new SetActive(this.context, this.context.ObjectTable.GetValue(2000 + i * 100), false));
+                this.context.AddTask(new SetActive(this.context, this.context.ObjectTable.GetValue(AdventureObjectName.Select1 + i * 100), false));
             }
 
             AudioManager.Instance.PlaySE(AtomCueList.BGM_SE_VC.SE_MENU_ENTER);

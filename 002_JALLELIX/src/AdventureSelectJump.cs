@@ -34,10 +34,10 @@ namespace JALLELIX
                 {
                     // Each panel's button lives at its panel key + 2. For example, choice 1 has
                     // panel 2100 and button 2102.
-                    MessageLabelButton text = adv_context.ObjectTable.GetValue(2002 + i * 100).GetComponent<MessageLabelButton>();
+                    MessageLabelButton text = adv_context.ObjectTable.GetValue(AdventureObjectName.Select1_Text + i * 100).GetComponent<MessageLabelButton>();
                     if(text.TouchID == Result)
                     {
-                        targetPanelId = 2000 + i * 100;
+                        targetPanelId = AdventureObjectName.Select1 + i * 100;
                     }
                 }
                 label = adv_context.GetLabel(Result);
@@ -55,7 +55,7 @@ namespace JALLELIX
             // right and odd indices go left.
             for(int i = 0; i < adv_context.SelectDataList.Count; i++)
             {
-                int objectKey = 2000 + i * 100;
+                int objectKey = AdventureObjectName.Select1 + i * 100;
                 if(objectKey != targetPanelId)
                 {
                     adv_context.AddTask(

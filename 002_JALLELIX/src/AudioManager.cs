@@ -396,7 +396,7 @@ namespace JALLELIX
 
             // Index 0 is searched for SE and BGM names, index 1 for voice names. The first match
             // wins, and an unknown name plays nothing.
-            var cue = CueEntity.table[0].FirstOrDefault(_value => _value.key == _cue_name);
+            var cue = CueEntity.table[(int)CueType.BGM_SE_VC].FirstOrDefault(_value => _value.key == _cue_name);
             if (cue != null)
             {
                 PlaySE(cue.id);
@@ -431,7 +431,7 @@ namespace JALLELIX
                 return;
             }
 
-            var cue = CueEntity.table[0].FirstOrDefault(_value => _value.key == _cue_name);
+            var cue = CueEntity.table[(int)CueType.BGM_SE_VC].FirstOrDefault(_value => _value.key == _cue_name);
             if (cue != null)
             {
                 PlayBGM(cue.id);
@@ -488,7 +488,7 @@ namespace JALLELIX
                 return;
             }
 
-            var cue = CueEntity.table[1].FirstOrDefault(_value => _value.key == _cue_name);
+            var cue = CueEntity.table[(int)CueType.VOICE].FirstOrDefault(_value => _value.key == _cue_name);
             if (cue != null)
             {
                 PlayVoice(cue.id, _member_id);
@@ -515,7 +515,7 @@ namespace JALLELIX
                 return;
             }
 
-            var cue = CueEntity.table[1].FirstOrDefault(_value => _value.key == _cue_name);
+            var cue = CueEntity.table[(int)CueType.VOICE].FirstOrDefault(_value => _value.key == _cue_name);
             if (cue != null)
             {
                 PlayVoice(cue.id, _channel);

@@ -164,7 +164,7 @@ namespace JALLELIX
             get
             {
                 if (CurrentWaveData != null)
-                    return CurrentWaveData.enemies.Any((_p) => _p.boss_flag != 0);
+                    return CurrentWaveData.enemies.Any((_p) => _p.boss_flag != (int)Api.Defines.BossFlag.GENERAL);
                 return false;
             }
         }

@@ -53,7 +53,7 @@ namespace JALLELIX
             {
 				// This returns the first enemy in wave order with a nonzero boss_flag, or null
 				// when no boss exists.
-				return BattleStartData.waves.SelectMany(_wave => _wave.enemies).Where(_enemy => _enemy.boss_flag != 0).FirstOrDefault();
+				return BattleStartData.waves.SelectMany(_wave => _wave.enemies).Where(_enemy => _enemy.boss_flag != (int)Api.Defines.BossFlag.GENERAL).FirstOrDefault();
             }
         }
 

@@ -97,7 +97,7 @@ namespace JALLELIX
 		/// </summary>
 		public bool IsBoss { get { 
 				//ボスなら１が入ってくる
-				if(EnemyData.boss_flag == 0)
+				if(EnemyData.boss_flag == (int)Api.Defines.BossFlag.GENERAL)
 				{
 					return false;
 				}

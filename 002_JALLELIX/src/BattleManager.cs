@@ -425,7 +425,7 @@ namespace JALLELIX
       List<int> countPrize = new List<int>();
       // Loops over the first three DropItemType values in order, so countPrize holds Bronze,
       // Silver, Gold at indices 0, 1, 2; the Gold entry also includes PURPLE rarity.
-      for (int i = 0; i < 3; ++i)
+      for (int i = 0; i < (int)DropItemType.Num; ++i)
       {
         switch ((DropItemType)i)
         {

@@ -395,7 +395,7 @@ namespace JALLELIX
 						UpdateGaugeView();
 						
 						//ゲージを操作するUpdateを使わないからStep2へ
-						setStep(2);
+						setStep((int)LevelUpAnimationStep.End);
 					}else
 					{
 						//アニメーションスタート
@@ -427,8 +427,8 @@ namespace JALLELIX
 						nextStep();
 					}else
 					{
-						// 2 is ReleaseSkillEffectStep.End, which skips the dialog wait.
-						setStep(2);
+						// Going straight to End skips the dialog wait.
+						setStep((int)ReleaseSkillEffectStep.End);
 					}
 					break;
 				case ReleaseSkillEffectStep.Wait:

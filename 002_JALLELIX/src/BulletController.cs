@@ -163,24 +163,24 @@ namespace JALLELIX{
 			switch(_type)
 			{
 			case BulletType.Attack:
-				id = 0;
+				id = (int)BattleLoadingEntity.BULLET_INDEX.BALL;
 				break;
 			case BulletType.RapidFire:
-				id = 0;
+				id = (int)BattleLoadingEntity.BULLET_INDEX.BALL;
 				break;
 			case BulletType.Burst:
 			// Burst and any unknown type share the first bundle.
 			default:
-				id = 0;
+				id = (int)BattleLoadingEntity.BULLET_INDEX.BALL;
 				break;
 			case BulletType.Bomb:
-				id = 1;
+				id = (int)BattleLoadingEntity.BULLET_INDEX.BOMB;
 				break;
 			case BulletType.Laser:
-				id = 2;
+				id = (int)BattleLoadingEntity.BULLET_INDEX.LASER;
 				break;
 			case BulletType.Slash:
-				id = 3;
+				id = (int)BattleLoadingEntity.BULLET_INDEX.SLASH;
 				break;
 			}
 			return JallelixUtility.GetInstantiateObject<GameObject> ("bullets@" + Context.LoadEntity.BulletBundleNames[id] + ".prefab");

@@ -62,7 +62,7 @@ namespace JALLELIX
             // The conf must hold exactly 8 rows, one per CustomLogTag value 0 to 7 as built in
             // CreateNewConfig. A missing, extra or unreadable file is rewritten, keeping the
             // settings of rows whose names still match.
-            if (logConfs.Count != 8)
+            if (logConfs.Count != (int)CustomLogTag.Num)
             {
                 Debug.LogWarning("Create New Custom Log Config");
                 text = CreateNewConfig(logConfs);
@@ -83,9 +83,9 @@ namespace JALLELIX
             StringBuilder data = new StringBuilder(1024);
 
             data.AppendLine(string.Join(",", HEADER.ToArray()));
-            // 8 must match the row count checked in LoadConf. Adding a tag means changing both
-            // numbers.
-            for (int i = 0; i < 8; i++)
+            // The same row count as checked in LoadConf. Adding a tag also means changing the
+            // last-row check below.
+            for (int i = 0; i < (int)CustomLogTag.Num; i++)
             {
                 CustomLogTag type = (CustomLogTag)i;
                 string type_name = type.ToString();

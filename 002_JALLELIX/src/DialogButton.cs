@@ -79,7 +79,7 @@ namespace JALLELIX {
 					captionLabel.text	= "いいえ";
 					// The negative buttons get a different tap sound; the other buttons keep the
 					// sound the button already has.
-					button.TapSEID		= 53;
+					button.TapSEID		= AtomCueList.BGM_SE_VC.SE_MENU_BACK;
 					
 					break;
 				}
@@ -87,7 +87,7 @@ namespace JALLELIX {
 				case DialogManager.DIALOG_RESULT.CANCEL: {
 					sprite_name			= "Button02";
 					captionLabel.text	= "キャンセル";
-					button.TapSEID		= 53;
+					button.TapSEID		= AtomCueList.BGM_SE_VC.SE_MENU_BACK;
 					
 					break;
 				}

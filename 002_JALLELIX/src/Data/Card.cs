@@ -93,9 +93,9 @@ namespace JALLELIX.Data
 
         public int MemberID { get { return Data.member_id; } }
         public bool IsMaterial { get { return Data.material_flag > 0; } }
-		public bool IsBuilderMaterial { get { return Data.material_flag == 1; } }
-        public bool IsLimitBreakMaterial { get { return Data.material_flag == 2; } }
-        public bool IsSealedBuffMaterial { get { return Data.material_flag == 3; } }
+		public bool IsBuilderMaterial { get { return Data.material_flag == (int)CardType.BuilderMaterial; } }
+        public bool IsLimitBreakMaterial { get { return Data.material_flag == (int)CardType.LimitBreakMaterial; } }
+        public bool IsSealedBuffMaterial { get { return Data.material_flag == (int)CardType.SealedBuffMaterial; } }
 
         public MemberMaster MemberData { get { return Singleton<Master>.Instance.MemberTable[MemberID]; } }
         public AttributeType Alignment { get { return (AttributeType)Data.attribute; } }
