@@ -426,14 +426,14 @@ public class AssetBundleManager : SingletonMonoBehaviour<AssetBundleManager>
 
 			if (req.IsTimeOut)
 			{
-				caption = JallelixStringList.GetString(JallelixStringList.Category.Error, 1);
-				message = JallelixStringList.GetString(JallelixStringList.Category.Error, 4);
+				caption = JallelixStringList.GetString(JallelixStringList.Category.Error, JallelixStringList.Error.COMMUNICATION_ERROR_CAPTION);
+				message = JallelixStringList.GetString(JallelixStringList.Category.Error, JallelixStringList.Error.COMMUNICATION_RETRY_CONTENT);
 				IsTimeOut = true;
 			}
 			else if (req.IsNetworkError)
 			{
-				caption = JallelixStringList.GetString(JallelixStringList.Category.Error, 1);
-				message = JallelixStringList.GetString(JallelixStringList.Category.Error, 4);
+				caption = JallelixStringList.GetString(JallelixStringList.Category.Error, JallelixStringList.Error.COMMUNICATION_ERROR_CAPTION);
+				message = JallelixStringList.GetString(JallelixStringList.Category.Error, JallelixStringList.Error.COMMUNICATION_RETRY_CONTENT);
 				IsError = true;
 			}
 

@@ -129,8 +129,8 @@ namespace JALLELIX
 
             if (req.IsTimeOut || req.IsNetworkError)
             {
-                string caption = JallelixStringList.GetString(JallelixStringList.Category.Error, 1);
-                string message = JallelixStringList.GetStringFormat(JallelixStringList.Category.Error, 52);
+                string caption = JallelixStringList.GetString(JallelixStringList.Category.Error, JallelixStringList.Error.COMMUNICATION_ERROR_CAPTION);
+                string message = JallelixStringList.GetStringFormat(JallelixStringList.Category.Error, JallelixStringList.Error.COMMUNICATION_RETRY_QUERY_CONTENT);
                 DialogBase dialog = SingletonMonoBehaviour<DialogManager>.Instance.AddDialog(DialogManager.DIALOG_TYPE.COMMON, DialogManager.DIALOG_BUTTON_TYPE.YES_NO, caption, message);
                 while (!dialog.IsFinished)
                 {
@@ -155,8 +155,8 @@ namespace JALLELIX
                 {
                     case Api.ErrorCode.CARD_FRAUD_PARAM:
                     case Api.ErrorCode.INVALID_CLEAR_HASH:
-                        caption = JallelixStringList.GetString(JallelixStringList.Category.Error, 22);
-                        message = JallelixStringList.GetStringFormat(JallelixStringList.Category.Error, 23, new object[] { apiError.error_code });
+                        caption = JallelixStringList.GetString(JallelixStringList.Category.Error, JallelixStringList.Error.UNKNOWN_ERROR_CAPTION);
+                        message = JallelixStringList.GetStringFormat(JallelixStringList.Category.Error, JallelixStringList.Error.UNKNOWN_ERROR_CONTENT, new object[] { apiError.error_code });
                         nextScene = "Title";
                         break;
                     default:
@@ -210,8 +210,8 @@ namespace JALLELIX
         {
             if(req.IsTimeOut || req.IsNetworkError)
             {
-                string caption = JallelixStringList.GetString(JallelixStringList.Category.Error, 1);
-                string message = JallelixStringList.GetStringFormat(JallelixStringList.Category.Error, 52);
+                string caption = JallelixStringList.GetString(JallelixStringList.Category.Error, JallelixStringList.Error.COMMUNICATION_ERROR_CAPTION);
+                string message = JallelixStringList.GetStringFormat(JallelixStringList.Category.Error, JallelixStringList.Error.COMMUNICATION_RETRY_QUERY_CONTENT);
                 DialogBase dialog = SingletonMonoBehaviour<DialogManager>.Instance.AddDialog(DialogManager.DIALOG_TYPE.COMMON, DialogManager.DIALOG_BUTTON_TYPE.YES_NO, caption, message);
                 while (!dialog.IsFinished)
                 {
@@ -267,8 +267,8 @@ namespace JALLELIX
                     }
                     else if (req.IsTimeOut || req.IsNetworkError)
                     {
-                        string caption = JallelixStringList.GetString(JallelixStringList.Category.Error,  1);
-                        string message = JallelixStringList.GetStringFormat(JallelixStringList.Category.Error, 4);
+                        string caption = JallelixStringList.GetString(JallelixStringList.Category.Error,  JallelixStringList.Error.COMMUNICATION_ERROR_CAPTION);
+                        string message = JallelixStringList.GetStringFormat(JallelixStringList.Category.Error, JallelixStringList.Error.COMMUNICATION_RETRY_CONTENT);
                         var dialog = SingletonMonoBehaviour<DialogManager>.Instance.AddDialog(DialogManager.DIALOG_TYPE.COMMON, DialogManager.DIALOG_BUTTON_TYPE.OK, caption, message);
                         while (!dialog.IsFinished)
                             yield return null;
@@ -311,8 +311,8 @@ namespace JALLELIX
             {
                 if (req.IsTimeOut || req.IsNetworkError)
                 {
-                    string caption = JallelixStringList.GetString(JallelixStringList.Category.Error, 1);
-                    string message = JallelixStringList.GetStringFormat(JallelixStringList.Category.Error, 52);
+                    string caption = JallelixStringList.GetString(JallelixStringList.Category.Error, JallelixStringList.Error.COMMUNICATION_ERROR_CAPTION);
+                    string message = JallelixStringList.GetStringFormat(JallelixStringList.Category.Error, JallelixStringList.Error.COMMUNICATION_RETRY_QUERY_CONTENT);
                     DialogBase dialog = SingletonMonoBehaviour<DialogManager>.Instance.AddDialog(DialogManager.DIALOG_TYPE.COMMON, DialogManager.DIALOG_BUTTON_TYPE.YES_NO, caption, message);
                     while (!dialog.IsFinished)
                     {
@@ -364,8 +364,8 @@ namespace JALLELIX
                 yield return SingletonMonoBehaviour<TutorialManager>.Instance.UpdateStatus(Battle.TutorialEndName);
                 if (SingletonMonoBehaviour<TutorialManager>.Instance.IsError)
                 {
-                    string caption = JallelixStringList.GetString(JallelixStringList.Category.Error, 1);
-                    string message = JallelixStringList.GetStringFormat(JallelixStringList.Category.Error, 52);
+                    string caption = JallelixStringList.GetString(JallelixStringList.Category.Error, JallelixStringList.Error.COMMUNICATION_ERROR_CAPTION);
+                    string message = JallelixStringList.GetStringFormat(JallelixStringList.Category.Error, JallelixStringList.Error.COMMUNICATION_RETRY_QUERY_CONTENT);
                     DialogBase dialog = SingletonMonoBehaviour<DialogManager>.Instance.AddDialog(DialogManager.DIALOG_TYPE.COMMON, DialogManager.DIALOG_BUTTON_TYPE.YES_NO, caption, message);
                     while (dialog.IsFinished == false) { yield return 0; }
                     if (dialog.Result == DialogManager.DIALOG_RESULT.YES)

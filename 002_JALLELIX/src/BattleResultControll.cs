@@ -64,7 +64,7 @@ namespace JALLELIX
 			characterControll.StartDisp ();
 
 			//シナリオタイトルラベル設定
-			transform.FindChild ("Title/Label").GetComponent<UILabel> ().text = JallelixStringList.GetString (JallelixStringList.Category.Info, 3);
+			transform.FindChild ("Title/Label").GetComponent<UILabel> ().text = JallelixStringList.GetString (JallelixStringList.Category.Info, JallelixStringList.Info.ACTIVITY_RESULTS_TITLE);
 			stageID = SingletonMonoBehaviour<GameManager>.Instance.BattleData.StageId;
 
 			// Indexer lookup, so a stage id missing from the table throws here, unlike End which
@@ -189,14 +189,14 @@ namespace JALLELIX
 			string title   = "封印スキル終了";
 			{
 				// 封印スキル終了
-				title = JallelixStringList.GetString(JallelixStringList.Category.Popup, 185);
+				title = JallelixStringList.GetString(JallelixStringList.Category.Popup, JallelixStringList.Popup.SEALED_SKILL_END_CAPTION);
 			}
 
 			string message = "封印スキルの解放が\n終了した武装があります。";
 			{
 				// 封印スキルの解放が\n"
 				// "終了した武装があります。"
-				message = JallelixStringList.GetString(JallelixStringList.Category.Popup, 186);
+				message = JallelixStringList.GetString(JallelixStringList.Category.Popup, JallelixStringList.Popup.SEALED_SKILL_END_CONTENT);
 			}
 
 

@@ -23,8 +23,8 @@ public class BattleTutorialStart : SceneBehaviour
 
 	IEnumerator ConfirmPlayTutorial()
 	{
-        string caption = JallelixStringList.GetString( JallelixStringList.Category.Popup , 177 );
-        string message = JallelixStringList.GetString( JallelixStringList.Category.Popup , 178 );
+        string caption = JallelixStringList.GetString( JallelixStringList.Category.Popup , JallelixStringList.Popup.TUTORIAL_START_DIALOG_CAPTION );
+        string message = JallelixStringList.GetString( JallelixStringList.Category.Popup , JallelixStringList.Popup.TUTORIAL_START_DIALOG_CONTENT );
         var dialog = SingletonMonoBehaviour<DialogManager>.Instance.AddDialog(DialogManager.DIALOG_TYPE.COMMON, DialogManager.DIALOG_BUTTON_TYPE.YES_NO, caption, message);
 			
         // Waits a frame at a time until the player answers.
@@ -87,8 +87,8 @@ public class BattleTutorialStart : SceneBehaviour
 		// declining goes back to the title.
 		if (_req.IsTimeOut || _req.IsNetworkError)
 		{
-			string caption = JallelixStringList.GetString( JallelixStringList.Category.Error , 1 );
-			string message = JallelixStringList.GetStringFormat( JallelixStringList.Category.Error , 52);
+			string caption = JallelixStringList.GetString( JallelixStringList.Category.Error , JallelixStringList.Error.COMMUNICATION_ERROR_CAPTION );
+			string message = JallelixStringList.GetStringFormat( JallelixStringList.Category.Error , JallelixStringList.Error.COMMUNICATION_RETRY_QUERY_CONTENT);
 				
 			DialogBase dialog = SingletonMonoBehaviour<DialogManager>.Instance.AddDialog(DialogManager.DIALOG_TYPE.COMMON, DialogManager.DIALOG_BUTTON_TYPE.YES_NO, caption, message);
 			
@@ -140,8 +140,8 @@ public class BattleTutorialStart : SceneBehaviour
             }
 			else if (req.IsTimeOut || req.IsNetworkError)
 			{
-				string caption = JallelixStringList.GetString( JallelixStringList.Category.Error , 1 );
-				string message = JallelixStringList.GetStringFormat( JallelixStringList.Category.Error , 52);
+				string caption = JallelixStringList.GetString( JallelixStringList.Category.Error , JallelixStringList.Error.COMMUNICATION_ERROR_CAPTION );
+				string message = JallelixStringList.GetStringFormat( JallelixStringList.Category.Error , JallelixStringList.Error.COMMUNICATION_RETRY_QUERY_CONTENT);
 				
 				DialogBase dialog = SingletonMonoBehaviour<DialogManager>.Instance.AddDialog(DialogManager.DIALOG_TYPE.COMMON, DialogManager.DIALOG_BUTTON_TYPE.YES_NO, caption, message);
 				
@@ -187,8 +187,8 @@ public class BattleTutorialStart : SceneBehaviour
         // Asks whether to retry when the status update fails. Declining goes back to the title.
         if (SingletonMonoBehaviour<TutorialManager>.Instance.IsError)
         {
-            string caption = JallelixStringList.GetString( JallelixStringList.Category.Error , 1 );
-            string message = JallelixStringList.GetStringFormat( JallelixStringList.Category.Error , 52);
+            string caption = JallelixStringList.GetString( JallelixStringList.Category.Error , JallelixStringList.Error.COMMUNICATION_ERROR_CAPTION );
+            string message = JallelixStringList.GetStringFormat( JallelixStringList.Category.Error , JallelixStringList.Error.COMMUNICATION_RETRY_QUERY_CONTENT);
 
             DialogBase dialog = SingletonMonoBehaviour<DialogManager>.Instance.AddDialog(DialogManager.DIALOG_TYPE.COMMON, DialogManager.DIALOG_BUTTON_TYPE.YES_NO, caption, message);
 
@@ -214,8 +214,8 @@ public class BattleTutorialStart : SceneBehaviour
 		
 		if (_req.IsTimeOut || _req.IsNetworkError)
 		{
-			string caption = JallelixStringList.GetString( JallelixStringList.Category.Error , 1 );
-			string message = JallelixStringList.GetStringFormat( JallelixStringList.Category.Error , 52);
+			string caption = JallelixStringList.GetString( JallelixStringList.Category.Error , JallelixStringList.Error.COMMUNICATION_ERROR_CAPTION );
+			string message = JallelixStringList.GetStringFormat( JallelixStringList.Category.Error , JallelixStringList.Error.COMMUNICATION_RETRY_QUERY_CONTENT);
 				
 			DialogBase dialog = SingletonMonoBehaviour<DialogManager>.Instance.AddDialog(DialogManager.DIALOG_TYPE.COMMON, DialogManager.DIALOG_BUTTON_TYPE.YES_NO, caption, message);
 			

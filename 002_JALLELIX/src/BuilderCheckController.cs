@@ -210,7 +210,7 @@ namespace JALLELIX
 				// 警告ボックスを表示
 				warningLabelRoot.SetActive(true);
 				// [素材のカードが選択されていません]
-				warningLabel.text = JallelixStringList.GetString(JallelixStringList.Category.Popup, 195);
+				warningLabel.text = JallelixStringList.GetString(JallelixStringList.Category.Popup, JallelixStringList.Popup.MATERIAL_NOT_CHOICE_CONTENT);
 			}
 			// マニーが足りない場合
 			else if(SingletonMonoBehaviour<GameManager>.Instance.Player.GameMoney < builderStartController.StatusData.ConsumeGameMoney)
@@ -220,7 +220,7 @@ namespace JALLELIX
 				// 警告ボックスを表示
 				warningLabelRoot.SetActive(true);
 				// [マニーが足りません]
-				warningLabel.text = JallelixStringList.GetString(JallelixStringList.Category.Popup, 193);
+				warningLabel.text = JallelixStringList.GetString(JallelixStringList.Category.Popup, JallelixStringList.Popup.MONEY_NOT_ENOUGH_CONTENT);
 			}
 		}
 
@@ -244,7 +244,7 @@ namespace JALLELIX
 
 			// 共通で使うテキストを取得
 			var message = string.Empty;
-			var title = JallelixStringList.GetString(JallelixStringList.Category.Popup, 81);
+			var title = JallelixStringList.GetString(JallelixStringList.Category.Popup, JallelixStringList.Popup.REINFORCED_SYNTHETIC_CAPTION);
 
 			DialogBase dialog = null;
 			// 効果無し餌かつ、補助餌付きの場合はアラートを出して終了
@@ -253,8 +253,8 @@ namespace JALLELIX
 			// blocking OK dialog, not a choice.
 			if(SelectedCard.SealedBuffData.IsNothingBuff && isSelectedSealedBuffMaterial)
 			{
-				title = JallelixStringList.GetString(JallelixStringList.Category.Popup, 189);
-				message = JallelixStringList.GetString(JallelixStringList.Category.Popup, 190);
+				title = JallelixStringList.GetString(JallelixStringList.Category.Popup, JallelixStringList.Popup.SKILL_KEY_CHOICE_CAPTION);
+				message = JallelixStringList.GetString(JallelixStringList.Category.Popup, JallelixStringList.Popup.SKILL_KEY_CHOICE_CONTENT);
 
 				dialog = SingletonMonoBehaviour<DialogManager>.Instance.AddDialog(DialogManager.DIALOG_TYPE.COMMON, DialogManager.DIALOG_BUTTON_TYPE.OK, title, message);	
 				while(dialog.IsFinished == false) { yield return null; }
@@ -266,8 +266,8 @@ namespace JALLELIX
 			// 補助餌つきを食べさせる場合は、すでに補助餌のついた餌が既定の数をこえているかどうか確認
 			if(isSelectedSealedBuffMaterial && SelectedCard.SealedBuffCount >= Data.Master.Instance.GameConfigData.BuffEnableCountLimit)
 			{
-				title = JallelixStringList.GetString(JallelixStringList.Category.Popup, 189);
-				message = JallelixStringList.GetStringFormat(JallelixStringList.Category.Popup, 198, Data.Master.Instance.GameConfigData.BuffEnableCountLimit);
+				title = JallelixStringList.GetString(JallelixStringList.Category.Popup, JallelixStringList.Popup.SKILL_KEY_CHOICE_CAPTION);
+				message = JallelixStringList.GetStringFormat(JallelixStringList.Category.Popup, JallelixStringList.Popup.SEALED_SKILL_MAX_CONTENT, Data.Master.Instance.GameConfigData.BuffEnableCountLimit);
 				dialog = SingletonMonoBehaviour<DialogManager>.Instance.AddDialog(DialogManager.DIALOG_TYPE.COMMON, DialogManager.DIALOG_BUTTON_TYPE.OK, title, message);	
 				while(dialog.IsFinished == false) { yield return null; }
 				SingletonMonoBehaviour<GameManager>.Instance.SetEnabledLockContainer(false);
@@ -277,7 +277,7 @@ namespace JALLELIX
 
 			// The blocking dialogs may have changed the title, so it is reset before the
 			// confirmations.
-			title = JallelixStringList.GetString(JallelixStringList.Category.Popup, 81);
+			title = JallelixStringList.GetString(JallelixStringList.Category.Popup, JallelixStringList.Popup.REINFORCED_SYNTHETIC_CAPTION);
 
 			// 最大レベルに達していたら確認
 			if(SelectedCard.Lv == SelectedCard.MaxLv || SelectedCard.Lv == SelectedCard.MaxLimitLv)
@@ -287,7 +287,7 @@ namespace JALLELIX
 				// 最大レベルを更新しないならアラートを出す
 				if(data.CurrentMaxLv == data.NewMaxLv)
 				{
-					message = JallelixStringList.GetString(JallelixStringList.Category.Popup, 84);
+					message = JallelixStringList.GetString(JallelixStringList.Category.Popup, JallelixStringList.Popup.LEVEL_LIMIT_CAVEAT_CONTENT);
 					// [選択キャンセル][確定]
 					dialog = SingletonMonoBehaviour<DialogManager>.Instance.AddDialog(DialogManager.DIALOG_TYPE.COMMON, DialogManager.DIALOG_BUTTON_TYPE.YES_NO, title, message);	
 					while(dialog.IsFinished == false){ yield return null; }
@@ -304,7 +304,7 @@ namespace JALLELIX
 			var result = builderStartController.SelectedMaterialCardList.Any( p => p.Rarity >= Rarity.SuperRare );
 			if(result)
 			{
-				message = JallelixStringList.GetString(JallelixStringList.Category.Popup, 83);
+				message = JallelixStringList.GetString(JallelixStringList.Category.Popup, JallelixStringList.Popup.REINFORCED_HIGH_RARITY_CAVEAT_CONTENT);
 				// [選択キャンセル][確定]
 				dialog = SingletonMonoBehaviour<DialogManager>.Instance.AddDialog(DialogManager.DIALOG_TYPE.COMMON, DialogManager.DIALOG_BUTTON_TYPE.YES_NO, title, message);	
 				while(dialog.IsFinished == false){ yield return null; }
@@ -319,9 +319,9 @@ namespace JALLELIX
 			// 補助餌付きを食べさせる場合は、補助餌付きが強化後にあった補助餌より重複が発生して補助餌が消滅する場合には補助餌が消滅する確認
 			if(isSelectedSealedBuffMaterial)
 			{
-				title = JallelixStringList.GetString(JallelixStringList.Category.Popup, 81);
+				title = JallelixStringList.GetString(JallelixStringList.Category.Popup, JallelixStringList.Popup.REINFORCED_SYNTHETIC_CAPTION);
 				// The message shows the sealed buff count before and after the upgrade.
-				message = JallelixStringList.GetStringFormat(JallelixStringList.Category.Popup, 196, builderStartController.StatusData.CurrentSealedBuffCount, builderStartController.StatusData.NewSealedBuffCount);
+				message = JallelixStringList.GetStringFormat(JallelixStringList.Category.Popup, JallelixStringList.Popup.SEALED_SKILL_RELEASE_BEFORE_CONTENT, builderStartController.StatusData.CurrentSealedBuffCount, builderStartController.StatusData.NewSealedBuffCount);
 				dialog = SingletonMonoBehaviour<DialogManager>.Instance.AddDialog(DialogManager.DIALOG_TYPE.COMMON, DialogManager.DIALOG_BUTTON_TYPE.YES_NO, title, message);	
 				while(dialog.IsFinished == false){ yield return null; }
 				if(dialog.Result == DialogManager.DIALOG_RESULT.NO)
@@ -350,8 +350,8 @@ namespace JALLELIX
 			// The balance after the upgrade is only shown here; nothing is deducted at this point.
 			var after = SingletonMonoBehaviour<GameManager>.Instance.Player.GameMoney - builderStartController.StatusData.ConsumeGameMoney;
 			// どのみち強化するので強化前にアラート
-			title = JallelixStringList.GetString(JallelixStringList.Category.Popup, 81);
-			message = JallelixStringList.GetStringFormat(JallelixStringList.Category.Popup, 85, before, after);
+			title = JallelixStringList.GetString(JallelixStringList.Category.Popup, JallelixStringList.Popup.REINFORCED_SYNTHETIC_CAPTION);
+			message = JallelixStringList.GetStringFormat(JallelixStringList.Category.Popup, JallelixStringList.Popup.REINFORCED_SYNTHETIC_CONFIRMATION_CONTENT, before, after);
 			// [選択キャンセル][確定]
 			dialog = SingletonMonoBehaviour<DialogManager>.Instance.AddDialog(DialogManager.DIALOG_TYPE.COMMON, DialogManager.DIALOG_BUTTON_TYPE.YES_NO, title, message);	
 			while(dialog.IsFinished == false){ yield return null; }

@@ -172,7 +172,7 @@ namespace JALLELIX
 			
 			setPhase(Phase.FadeWait);
 			
-			commonMenu.SetTitleLabel(10);
+			commonMenu.SetTitleLabel(JallelixStringList.Info.SYNTHESIS_RESULT_TITLE);
 		
 			//ボイスロード
 			SingletonMonoBehaviour<AudioManager>.Instance.AddVoiceCueSheet(currentMemberId, AudioManager.VoiceChannel.Leader);
@@ -444,8 +444,8 @@ namespace JALLELIX
 		IEnumerator ReleaseSkillEffect_Coroutine()
 		{
 			//スキル解放数が増えたと表示
-			string caption	= JallelixStringList.GetString(JallelixStringList.Category.Popup, 183);
-			string text 	= JallelixStringList.GetStringFormat(JallelixStringList.Category.Popup, 184, responseData.OldCardData.SealedBuffCount, responseData.NewCardData.SealedBuffCount);
+			string caption	= JallelixStringList.GetString(JallelixStringList.Category.Popup, JallelixStringList.Popup.SEALED_SKILL_RELEASE_CAPTION);
+			string text 	= JallelixStringList.GetStringFormat(JallelixStringList.Category.Popup, JallelixStringList.Popup.SEALED_SKILL_RELEASE_CONTENT, responseData.OldCardData.SealedBuffCount, responseData.NewCardData.SealedBuffCount);
 			DialogBase dialog = SingletonMonoBehaviour<DialogManager>.Instance.AddDialog(DialogManager.DIALOG_TYPE.COMMON, DialogManager.DIALOG_BUTTON_TYPE.OK, caption, text);
 	
 			while(!dialog.IsFinished)

@@ -114,7 +114,7 @@ namespace JALLELIX
 		/// <param name="error"></param>
 		IEnumerator Error_Coroutine( ApiRequest error )
 		{
-			string caption = JallelixStringList.GetString( JallelixStringList.Category.Error, 22 );	// ゲーム中エラー
+			string caption = JallelixStringList.GetString( JallelixStringList.Category.Error, JallelixStringList.Error.UNKNOWN_ERROR_CAPTION );	// ゲーム中エラー
 			string text = JallelixStringList.GetString( JallelixStringList.Category.Error, 30 );		// 合成失敗
 			DialogManager.DIALOG_BUTTON_TYPE buttonType = DialogManager.DIALOG_BUTTON_TYPE.OK;
 			string sceneName = string.Empty;
@@ -122,8 +122,8 @@ namespace JALLELIX
 			// "UpdateUser" after the dialog closes.
 			if( error.IsTimeOut == true || error.IsNetworkError == true )
 			{
-				caption = JallelixStringList.GetString( JallelixStringList.Category.Error, 1 );	// 通信エラー
-				text = JallelixStringList.GetString( JallelixStringList.Category.Error, 4 );		// メンテナンス中
+				caption = JallelixStringList.GetString( JallelixStringList.Category.Error, JallelixStringList.Error.COMMUNICATION_ERROR_CAPTION );	// 通信エラー
+				text = JallelixStringList.GetString( JallelixStringList.Category.Error, JallelixStringList.Error.COMMUNICATION_RETRY_CONTENT );		// メンテナンス中
 				sceneName = "UpdateUser";
 			}
 

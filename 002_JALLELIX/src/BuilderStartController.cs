@@ -228,7 +228,7 @@ namespace JALLELIX
 			if( state == State.SelectBase )
 			{
 				// ヘッダー情報をセット
-				commonMenu.SetTitleLabel( 1 );			// 「錬金 カード選択」
+				commonMenu.SetTitleLabel( JallelixStringList.Info.BUILDER_BASE_SELECT_TITLE );			// 「錬金 カード選択」
 				builderListController.Activate( isRestoreScrollPos );
 
 				// 非表示
@@ -238,7 +238,7 @@ namespace JALLELIX
 			// 素材選択状態なのであれば
 			else if( state == State.SelectMaterial )
 			{
-				commonMenu.SetTitleLabel( 9 );			// 「錬金 素材カード選択」
+				commonMenu.SetTitleLabel( JallelixStringList.Info.BUILDER_MATERIAL_SELECT_TITLE );			// 「錬金 素材カード選択」
 				// The second argument tells the material screen whether it was opened from the
 				// start screen, using the state before this call.
 				builderMaterialSelectController.Activate( isRestoreScrollPos, (this.state == State.Start) );
@@ -250,7 +250,7 @@ namespace JALLELIX
 			// 開始状態なのであれば
 			else if( state == State.Start )
 			{
-				commonMenu.SetTitleLabel( 26 );			// 「錬金開始画面」
+				commonMenu.SetTitleLabel( JallelixStringList.Info.BUILDER_START_TITLE );			// 「錬金開始画面」
 				builderCheckController.Activate();
 
 				// Inactive

@@ -127,8 +127,8 @@ namespace JALLELIX
 			// failures use the request's default handling.
 			if(req.IsTimeOut || req.IsNetworkError)
 			{
-				var head = JallelixStringList.GetString(JallelixStringList.Category.Error, 1);
-				var body = JallelixStringList.GetString(JallelixStringList.Category.Error, 4);
+				var head = JallelixStringList.GetString(JallelixStringList.Category.Error, JallelixStringList.Error.COMMUNICATION_ERROR_CAPTION);
+				var body = JallelixStringList.GetString(JallelixStringList.Category.Error, JallelixStringList.Error.COMMUNICATION_RETRY_CONTENT);
 
 				var dialog = SingletonMonoBehaviour<DialogManager>.Instance.AddDialog(DialogManager.DIALOG_TYPE.COMMON, DialogManager.DIALOG_BUTTON_TYPE.OK, head, body);
 				if (dialog != null)

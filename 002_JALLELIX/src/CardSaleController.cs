@@ -79,7 +79,7 @@ namespace JALLELIX
 			{
 				m_CommonMenu.TapedBackButton += OnTapedBackButton;	// 戻る
 				// Overwritten by SetState during the same Start, which sets title 1.
-				m_CommonMenu.SetTitleLabel(14);
+				m_CommonMenu.SetTitleLabel(JallelixStringList.Info.ORGANIZATION_SALE_TITLE);
 				// Subscribed so the selection can be saved before moving to the card detail scene.
 				m_CommonMenu.CurrentScene.RequestChangingScene += OnRequestChangingScene;
 			}

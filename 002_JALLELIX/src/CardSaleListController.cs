@@ -261,8 +261,8 @@ namespace JALLELIX
 			if (dialog_mgr != null)
 			{
 				GameManager game_mgr = SingletonMonoBehaviour<GameManager>.Instance;
-				string header = JallelixStringList.GetString(JallelixStringList.Category.Popup, 91);
-				string body = JallelixStringList.GetString(JallelixStringList.Category.Popup, 92);
+				string header = JallelixStringList.GetString(JallelixStringList.Category.Popup, JallelixStringList.Popup.ARMAMENT_SALE_CAPTION);
+				string body = JallelixStringList.GetString(JallelixStringList.Category.Popup, JallelixStringList.Popup.ARMAMENT_SALE_CONFIRMATION_CONTENT);
 
 				int price = this.salePrice;
 				int money = 0;
@@ -286,7 +286,7 @@ namespace JALLELIX
 
 				if( isHighRarity )
 				{
-					body = JallelixStringList.GetString( JallelixStringList.Category.Popup, 93 );
+					body = JallelixStringList.GetString( JallelixStringList.Category.Popup, JallelixStringList.Popup.SALE_HIGH_RARITY_CAVEAT_CONTENT );
 				}
 
 				// The body gets the current money and the money after the sale, e.g. 1000 held and

@@ -105,7 +105,7 @@ namespace JALLELIX {
 			SingletonMonoBehaviour<AudioManager>.Instance.AddVoiceCueSheet(
 				this.CurrentDeckMember.Data.member_id,
 				AudioManager.VoiceChannel.Leader);
-			commonMenu.SetTitleLabel(6);
+			commonMenu.SetTitleLabel(JallelixStringList.Info.ARMAMENT_CHANGE_TITLE);
 		}
 
 		/// <summary>

@@ -274,8 +274,8 @@ namespace JALLELIX {
 		//---------------------------------------------------
 		private IEnumerator Error_Coroutine( JALLELIX.Api.Response.ApiError error ) {
 			// 文言取得
-			string caption = JallelixStringList.GetString( JallelixStringList.Category.Error, 22 );
-			string text = JallelixStringList.GetStringFormat( JallelixStringList.Category.Error, 23,new object[] {error.error_code });
+			string caption = JallelixStringList.GetString( JallelixStringList.Category.Error, JallelixStringList.Error.UNKNOWN_ERROR_CAPTION );
+			string text = JallelixStringList.GetStringFormat( JallelixStringList.Category.Error, JallelixStringList.Error.UNKNOWN_ERROR_CONTENT,new object[] {error.error_code });
 			// シーン名
 			string sceneName = string.Empty;
 			DialogManager.DIALOG_BUTTON_TYPE buttonType = DialogManager.DIALOG_BUTTON_TYPE.OK;

@@ -740,7 +740,7 @@ namespace JALLELIX
 			}
 			else
 			{
-				string caption = JallelixStringList.GetString(JallelixStringList.Category.Popup, 66);
+				string caption = JallelixStringList.GetString(JallelixStringList.Category.Popup, JallelixStringList.Popup.STAMINA_SHORTAGE_CAPTION);
 				string message = JallelixStringList.GetStringFormat(JallelixStringList.Category.Popup, 126, useStamina);
 				// スタミナ不足時の選択肢ダイアログ生成
 				DialogManager.Instance.AddDialog(DialogManager.DIALOG_TYPE.COMMON, DialogManager.DIALOG_BUTTON_TYPE.YES_NO, caption, message, StaminaDialogResult);

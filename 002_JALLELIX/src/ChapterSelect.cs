@@ -96,8 +96,8 @@ namespace JALLELIX
                     // おわすれアルバム
                     case Api.ErrorCode.CARD_NUM_LIMIT_OVER:
                         // カードの受け取り要求が行われている際にチャプターアクセス
-                        string caption = JallelixStringList.GetString(JallelixStringList.Category.Error, 43);
-                        string message = JallelixStringList.GetString(JallelixStringList.Category.Error, 44);
+                        string caption = JallelixStringList.GetString(JallelixStringList.Category.Error, JallelixStringList.Error.ARMAMENT_FRAME_OVER_CAPTION);
+                        string message = JallelixStringList.GetString(JallelixStringList.Category.Error, JallelixStringList.Error.ARMAMENT_FRAME_OVER_CONTENT);
                         dialog = DialogManager.Instance.AddDialog(DialogManager.DIALOG_TYPE.CARD_RECEIPT_ERROR_2, DialogManager.DIALOG_BUTTON_TYPE.YES_NO, caption, message, DialogClose);
                         // ダイアログ終了待機
                         while (!dialog.IsFinished)

@@ -17,8 +17,8 @@ namespace JALLELIX
         protected override void Awake()
         {
             base.Awake();
-            captionLabel.text = JallelixStringList.GetString(JallelixStringList.Category.Default, 34);
-            attentionMessage.text = JallelixStringList.GetString(JallelixStringList.Category.Default, 35);
+            captionLabel.text = JallelixStringList.GetString(JallelixStringList.Category.Default, JallelixStringList.Default.DOWNLOAD_CAPTION);
+            attentionMessage.text = JallelixStringList.GetString(JallelixStringList.Category.Default, JallelixStringList.Default.DOWNLOAD_ATTENTION);
         }
 
         protected override void Start()
@@ -252,18 +252,18 @@ namespace JALLELIX
 
             if(is_time_out)
             {
-                caption = JallelixStringList.GetString(JallelixStringList.Category.Error, 1);
-                message = JallelixStringList.GetString(JallelixStringList.Category.Error, 4);
+                caption = JallelixStringList.GetString(JallelixStringList.Category.Error, JallelixStringList.Error.COMMUNICATION_ERROR_CAPTION);
+                message = JallelixStringList.GetString(JallelixStringList.Category.Error, JallelixStringList.Error.COMMUNICATION_RETRY_CONTENT);
             }
             else if(is_net_error)
             {
-                caption = JallelixStringList.GetString(JallelixStringList.Category.Error, 1);
-                message = JallelixStringList.GetString(JallelixStringList.Category.Error, 4);
+                caption = JallelixStringList.GetString(JallelixStringList.Category.Error, JallelixStringList.Error.COMMUNICATION_ERROR_CAPTION);
+                message = JallelixStringList.GetString(JallelixStringList.Category.Error, JallelixStringList.Error.COMMUNICATION_RETRY_CONTENT);
             }
             else if(is_storage_error)
             {
-                caption = JallelixStringList.GetString(JallelixStringList.Category.Error, 48);
-                message = JallelixStringList.GetString(JallelixStringList.Category.Error, 49);
+                caption = JallelixStringList.GetString(JallelixStringList.Category.Error, JallelixStringList.Error.STRAGE_WRITE_ERROR_CAPTION);
+                message = JallelixStringList.GetString(JallelixStringList.Category.Error, JallelixStringList.Error.STRAGE_WRITE_ERROR_CONTENT);
             }
 
             DialogBase dialog = SingletonMonoBehaviour<DialogManager>.Instance.AddDialog(DialogManager.DIALOG_TYPE.COMMON, DialogManager.DIALOG_BUTTON_TYPE.OK, caption, message);
