@@ -79,7 +79,7 @@ namespace JALLELIX
             for (int i = 0; i < Context.BattleParty.Members.Count; i++)
             {
                 // One icon per party member, named by index so each can be found by position.
-                var go = (GameObject)Instantiate(SingletonMonoBehaviour<ResourceManager>.Instance.GetResource<GameObject>(Context.LoadEntity.MemberTemplateName));
+                var go = Instantiate(SingletonMonoBehaviour<ResourceManager>.Instance.GetResource<GameObject>(Context.LoadEntity.MemberTemplateName));
                 JallelixUtility.SetParent(this.grid.gameObject, go);
                 go.name = PartyController.IconName + i;
 

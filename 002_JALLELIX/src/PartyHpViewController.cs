@@ -36,7 +36,7 @@ namespace JALLELIX
 				return;
 			}
 
-            var goDamage = (GameObject)Instantiate(SingletonMonoBehaviour<ResourceManager>.Instance.GetResource<GameObject>(Context.LoadEntity.DamageLabelVFXName));
+            var goDamage = Instantiate(SingletonMonoBehaviour<ResourceManager>.Instance.GetResource<GameObject>(Context.LoadEntity.DamageLabelVFXName));
             JallelixUtility.SetParent(this.gameObject, goDamage);
             goDamage.transform.localPosition = LabelInitialPos;
             this.DamageLabelAnimator = goDamage.GetComponent<DamageLabelAnimator>();
@@ -44,7 +44,7 @@ namespace JALLELIX
             // Created hidden; the animators show them when a value is added.
             this.DamageLabelAnimator.Depth = KororinLabelDepth;
 
-            var goRecovery = (GameObject)Instantiate(SingletonMonoBehaviour<ResourceManager>.Instance.GetResource<GameObject>(Context.LoadEntity.RecoverLabelVFXName));
+            var goRecovery = Instantiate(SingletonMonoBehaviour<ResourceManager>.Instance.GetResource<GameObject>(Context.LoadEntity.RecoverLabelVFXName));
             JallelixUtility.SetParent(this.gameObject, goRecovery);
             this.RecoveryLabelAnimator = goRecovery.GetComponent<RecoveryLabelAnimator>();
             goRecovery.SetActive(false);

@@ -39,7 +39,7 @@ public class PassCode : SceneBehaviour
         enterPass += uiLabel.text;
 
         // ライトの生成
-        GameObject light = GameObject.Instantiate(ligthObject) as GameObject;
+        GameObject light = GameObject.Instantiate(ligthObject);
         light.transform.parent = gridObject.transform;
         light.transform.localPosition = Vector3.zero;
         light.transform.localScale = Vector3.one;

@@ -78,7 +78,7 @@ namespace JALLELIX
 			// would then use a null button.
 			if(loadObject != null)
 			{
-				GameObject icon = Instantiate(loadObject) as GameObject;
+				GameObject icon = Instantiate(loadObject);
 				cardIconButton = icon.GetComponent<CardIconButton>();
 				// Passing false keeps the prefab's local layout instead of preserving its world
 				// position under the new parent.

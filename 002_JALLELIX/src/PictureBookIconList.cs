@@ -62,7 +62,7 @@ namespace JALLELIX
 		void LoadIconButton(int index, PictureBookIcon loadObject, Transform parent, UIScrollView scrollView)
 		{
 			string name = "PictureBookIcon" + index.ToString();
-			PictureBookIcon iconButton = Instantiate(loadObject) as PictureBookIcon;
+			PictureBookIcon iconButton = Instantiate(loadObject);
 			iconButton.name = name;
 			iconButton.Holded += OnHoldButton;
 			iconButtonList.Add(iconButton);

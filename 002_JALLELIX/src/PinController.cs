@@ -209,7 +209,7 @@ namespace JALLELIX
 				for(var i=0;i<Context.BattleParty.Members.Count;i++)
 				{
 					//相性の良い属性は+1
-					if((int)Context.BattleParty.Members[i].BattleCard.Card.attribute == (int)enemy_pin.Attribute)
+					if(Context.BattleParty.Members[i].BattleCard.Card.attribute == (int)enemy_pin.Attribute)
 					{
 						Context.BattleParty.Members[i].AddComb(1);
 						this.Controller<CombController>().StartCombEffect(i, Context.BattleParty.Members[i].ComboCount);

@@ -52,7 +52,7 @@ namespace JALLELIX
 			//リワードアイコンのロード
 			if(rewardIcon == null)
 			{
-				GameObject icon = Instantiate(rewardIconObject) as GameObject;
+				GameObject icon = Instantiate(rewardIconObject);
 				rewardIcon = icon.GetComponent<RewardIcon>();
 				Transform parent = transform.FindChild("IconFrameBG");
 				rewardIcon.transform.SetParent(parent, false);

@@ -46,7 +46,7 @@ namespace JALLELIX
 			for(int i=0; i<PresentController.PresentReceiptMax; i++)
 			{
 				//生成
-				var obj = Instantiate(loadPresentPlateObject) as GameObject;
+				var obj = Instantiate(loadPresentPlateObject);
 				var lobby = obj.GetComponent<PresentPlate>();
 				lobby.transform.SetParent(parent, false);
 				lobby.name = "PresentPlate" + i.ToString();

@@ -80,7 +80,7 @@ namespace JALLELIX
 
                 // Each small card gets handlers for flick, tap, hold and status-panel tap before
                 // it joins smallCardList, so every card in the list raises the same events.
-                SmallCardObject instance = (SmallCardObject)Instantiate(smallCard);
+                SmallCardObject instance = Instantiate(smallCard);
                 instance.name = cardName;
                 instance.Flicked += OnFlickButton;
                 instance.TapedBody += OnTapButton;

@@ -139,7 +139,7 @@ namespace JALLELIX
                 // parse the page number back out of it.
                 string deckControlName = "ReserveGroupControl" + (i + 1).ToString();
 
-                ReserveGroupControl instance = (ReserveGroupControl)Instantiate(deckControlObject);
+                ReserveGroupControl instance = Instantiate(deckControlObject);
                 instance.name = deckControlName;
                 instance.transform.SetParent(pager.transform, false);
                 // Pages sit 640 units apart along x inside the scroll view, so page i starts at

@@ -242,7 +242,7 @@ namespace JALLELIX
             //通常形式
 			if ( !loadReq.ID.Contains('@') )
 			{
-                var	request	= Resources.LoadAsync( RemoveExtension(loadReq.ID), loadReq.ResourceType as System.Type );
+                var	request	= Resources.LoadAsync( RemoveExtension(loadReq.ID), loadReq.ResourceType );
                 while ( !request.isDone )
                 {
                     yield return null;

@@ -37,7 +37,7 @@ namespace JALLELIX
 
             // The three icon kinds are built once here and reused; Initialize only switches which
             // one is shown.
-            GameObject obj = (GameObject)Instantiate(this.cardIconPrefab);
+            GameObject obj = Instantiate(this.cardIconPrefab);
             // The layer follows the parent so NGUI draws the icons with the same camera as the
             // surrounding UI.
             NGUITools.SetLayer(obj, parent.layer);
@@ -45,13 +45,13 @@ namespace JALLELIX
             cardIcon.transform.SetParent(transform, false);
             cardIcon.name = "CardIconButton";
 
-            obj = (GameObject)Instantiate(this.costumeIconPrefab);
+            obj = Instantiate(this.costumeIconPrefab);
             NGUITools.SetLayer(obj, parent.layer);
             costumeIcon = obj.GetComponent<CostumeIconObj>();
             costumeIcon.transform.SetParent(transform, false);
             costumeIcon.name = "CostumeIcon";
 
-            obj = (GameObject)Instantiate(this.itemIconPrefab);
+            obj = Instantiate(this.itemIconPrefab);
             NGUITools.SetLayer(obj, parent.layer);
             itemIcon = obj.GetComponent<ItemIcon>();
             itemIcon.transform.SetParent(transform, false);

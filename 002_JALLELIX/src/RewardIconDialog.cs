@@ -59,7 +59,7 @@ namespace JALLELIX
 		/// </summary>
 		public void SetRewardIcon( RewardBase reward, string title, string bodyFormat)
 		{
-			iconObj = Instantiate(rewardIconPrefab) as GameObject;
+			iconObj = Instantiate(rewardIconPrefab);
 			iconObj.transform.parent = rewardIconGrid.transform;
 			iconObj.transform.localPosition = Vector3.zero;
 			iconObj.transform.localScale = Vector3.one;

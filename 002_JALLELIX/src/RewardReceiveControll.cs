@@ -219,7 +219,7 @@ namespace JALLELIX
                 GameObject rewardObj = rewardObjIterator.Current;
                 UILabel label = rewardLabelIterator.Current;
                 
-                GameObject obj = (GameObject)Instantiate(iconPrefab);
+                GameObject obj = Instantiate(iconPrefab);
                 obj.transform.parent = rewardObj.transform;
                 obj.transform.localPosition = Vector3.zero;
                 obj.transform.localScale = Vector3.one;

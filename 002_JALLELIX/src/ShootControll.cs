@@ -156,7 +156,7 @@ namespace JALLELIX
             // shots; with 1 or less no copies are made.
             for (int i = 0; i < _bullet.ShootNumber - 1; ++i)
             {
-                RapidFireBullet _copy = Instantiate(_bullet) as RapidFireBullet;
+                RapidFireBullet _copy = Instantiate(_bullet);
                 JallelixUtility.SetParent(Controller<BulletController>().gameObject, _copy.gameObject, false);
                 _copy.gameObject.transform.position = _bullet.gameObject.transform.position;
                 _copy.gameObject.SetActive(false);
@@ -220,7 +220,7 @@ namespace JALLELIX
                     {
                         continue;
                     }
-                    BurstBullet _copy = Instantiate(_bullet) as BurstBullet;
+                    BurstBullet _copy = Instantiate(_bullet);
                     JallelixUtility.SetParent(Controller<BulletController>().gameObject, _copy.gameObject, false);
                     Vector3 _burst_shoot_power = Vector3.zero;
                     if (BattleParameter.IsDiffusionBazooka)
@@ -262,7 +262,7 @@ namespace JALLELIX
 
             // The hidden template is cloned for the live controller and destroyed a frame later,
             // once the clone is running.
-            GameObject slashControllObj = Instantiate(bullet.gameObject) as GameObject;
+            GameObject slashControllObj = Instantiate(bullet.gameObject);
             slashControllObj.SetActive(true);
             SlashBulletControll slashControll = slashControllObj.AddComponent<SlashBulletControll>();
             JallelixUtility.SetParent(bulletViewControllObj, slashControll.gameObject, false);

@@ -64,7 +64,7 @@ namespace JALLELIX
         public override void OpenDialog(Action<DialogManager.DIALOG_RESULT> _receiver)
         {
             // コントローラーをロード
-            GameObject ctrl = Instantiate(m_ShopControllerPrefab) as GameObject;
+            GameObject ctrl = Instantiate(m_ShopControllerPrefab);
             if (ctrl != null)
             {
                 // Puts the whole controller tree on layer 30 so the camera that draws this dialog

@@ -101,7 +101,7 @@ namespace JALLELIX
 			foreach(Data.Stage stage in chapter.StageList)
 			{
 				// ステージプレートオブジェクト作成
-				GameObject tempObj = GameObject.Instantiate(prefab) as GameObject;
+				GameObject tempObj = GameObject.Instantiate(prefab);
 
 				// ステージプレート情報登録
 				AddStagePlate(count,tempObj,stage,_callback);

@@ -35,7 +35,7 @@ namespace JALLELIX
                 }
                 // The last frame can push time below zero; clamping stops the gauge from showing a
                 // negative value.
-                time = Mathf.Clamp(time, 0f, (float)duration);
+                time = Mathf.Clamp(time, 0f, duration);
                 if (gauge != null) {
                     gauge.Value = time;
                 }
