@@ -42,10 +42,10 @@ namespace JALLELIX
 		public override void Execute()
 		{
 		    var target = Context.ObjectTable.GetValue(7000);
-            var player1 = target.GetComponent<CriManaPlayer>();
+            var player = target.GetComponent<CriManaPlayer>();
             // Stops and hides at once, then queues the same steps so the task order stays
             // consistent.
-            player1.Stop();
+            player.Stop();
             target.SetActive(false);
 
             Context.AddTask(new SetActive(Context, target, false));

@@ -40,8 +40,8 @@ namespace JALLELIX
 		{
             ((ScenarioContextAdventure)Context).StateType = ScenarioScriptsAdventure.StateType.Selection;
 
-            EpisodeUIController eu = ((ScenarioContextAdventure)Context).AdventureHandler.UIController;
-            ((ScenarioContextAdventure)Context).AddTask(new CallCoroutine(((ScenarioContextAdventure)Context), eu, "ChangeMode", new object[]{((ScenarioContextAdventure)Context).StateType}));
+            EpisodeUIController uiController = ((ScenarioContextAdventure)Context).AdventureHandler.UIController;
+            ((ScenarioContextAdventure)Context).AddTask(new CallCoroutine(((ScenarioContextAdventure)Context), uiController, "ChangeMode", new object[]{((ScenarioContextAdventure)Context).StateType}));
 
             // Choice i uses objects 2000+i*100 and 2002+i*100; e.g. choice 1 uses 2100 and 2102.
             for(int index = 0; index < selectDataList.Count; ++index)

@@ -21,7 +21,7 @@ namespace JALLELIX
         {
             GameObject back = Context.ObjectTable.GetValue(1100);
             GameObject bodyName = Context.ObjectTable.GetValue(1102);
-            GameObject back2 = Context.ObjectTable.GetValue(1000);
+            GameObject outOfTalkSprite = Context.ObjectTable.GetValue(1000);
             GameObject bodyText = Context.ObjectTable.GetValue(1002);
             // Expects "on" or "off". Any other value, including a one-character argument, queues
             // nothing.
@@ -36,9 +36,9 @@ namespace JALLELIX
                     Context.AddTask(new MoveTo<Vector3>(base.Context, back, (Context as ScenarioContextAdventure).Setting.TextBoxOutPos, (Context as ScenarioContextAdventure).Setting.TextBoxMoveTime, iTween.EaseType.easeOutExpo));
                     // Only the second move carries the extra true flag. Resets to the origin
                     // follow so the next "on" starts from a known place.
-                    Context.AddTask(new MoveTo<Vector3>(base.Context, back2, (Context as ScenarioContextAdventure).Setting.TextBoxOutPos, (Context as ScenarioContextAdventure).Setting.TextBoxMoveTime, iTween.EaseType.easeOutExpo, true));
+                    Context.AddTask(new MoveTo<Vector3>(base.Context, outOfTalkSprite, (Context as ScenarioContextAdventure).Setting.TextBoxOutPos, (Context as ScenarioContextAdventure).Setting.TextBoxMoveTime, iTween.EaseType.easeOutExpo, true));
                     Context.AddTask(new InitPos(base.Context, back, Vector3.zero));
-                    Context.AddTask(new InitPos(base.Context, back2, Vector3.zero));
+                    Context.AddTask(new InitPos(base.Context, outOfTalkSprite, Vector3.zero));
                 }
                 else if(base.Args[1] == "on")
                 {
@@ -49,9 +49,9 @@ namespace JALLELIX
                     // Both boxes snap off-screen first, then slide to the origin, so "on" always
                     // animates in even if the box was already visible.
                     Context.AddTask(new InitPos(base.Context, back, (Context as ScenarioContextAdventure).Setting.TextBoxOutPos, true));
-                    Context.AddTask(new InitPos(base.Context, back2, (Context as ScenarioContextAdventure).Setting.TextBoxOutPos, true));
+                    Context.AddTask(new InitPos(base.Context, outOfTalkSprite, (Context as ScenarioContextAdventure).Setting.TextBoxOutPos, true));
                     Context.AddTask(new MoveTo<Vector3>(base.Context, back, Vector3.zero, (Context as ScenarioContextAdventure).Setting.TextBoxMoveTime, iTween.EaseType.easeOutExpo));
-                    Context.AddTask(new MoveTo<Vector3>(base.Context, back2, Vector3.zero, (Context as ScenarioContextAdventure).Setting.TextBoxMoveTime, iTween.EaseType.easeOutExpo, true));
+                    Context.AddTask(new MoveTo<Vector3>(base.Context, outOfTalkSprite, Vector3.zero, (Context as ScenarioContextAdventure).Setting.TextBoxMoveTime, iTween.EaseType.easeOutExpo, true));
                 }
             }
         }

@@ -190,19 +190,19 @@ namespace JALLELIX
 			string[] args = _mes.Split('@');
 			if(args.Length>1)
 			{
-				string[] tmp = args[0].Split('～');
+				string[] bounds = args[0].Split('～');
 				string[] targetArgs = ParseUtility.ParseArgs(args[1]);
-				if(tmp.Length>1 && targetArgs.Length>1)
+				if(bounds.Length>1 && targetArgs.Length>1)
 				{
 					int min = 0;
 					// An empty or non-number bound is open, so "～5" means any value up to 5.
-					if(int.TryParse(tmp[0], out min)== false)
+					if(int.TryParse(bounds[0], out min)== false)
 					{
 						min =int.MinValue;
 					}
 					
 					int max = 0;
-					if(int.TryParse(tmp[1], out max)== false)
+					if(int.TryParse(bounds[1], out max)== false)
 					{
 						max =int.MaxValue;
 					}

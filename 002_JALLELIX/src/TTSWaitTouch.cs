@@ -13,7 +13,7 @@ namespace JALLELIX
 		/// </summary>
 		public class WaitTouch : AdventureTaskBase
 		{
-			private ScenarioScriptsAdventure.BodyPart targetTarget;
+			private ScenarioScriptsAdventure.BodyPart targetPart;
 
 			private ScenarioScriptsAdventure.TTSType touchAction;
 			private EventDelegate zoomOut_OnFinished;
@@ -22,7 +22,7 @@ namespace JALLELIX
 
 			public WaitTouch(ScenarioContextAdventure _context, ScenarioScriptsAdventure.BodyPart _target, ScenarioScriptsAdventure.TTSType _action) : base(_context)
 			{
-				this.targetTarget = _target;
+				this.targetPart = _target;
 				this.touchAction = _action;
 			}
 
@@ -62,7 +62,7 @@ namespace JALLELIX
 						successTime = 0.0f;
 					}
 					// 指定部位にタップしてる場合
-					else if (context.SelectedPart == this.targetTarget)
+					else if (context.SelectedPart == this.targetPart)
 					{
 						// タップゲージを進める
 						switch (touchAction)
@@ -149,7 +149,7 @@ namespace JALLELIX
 
 				bool isReverse = false;
 
-				foreach (var item in GetTouchAreas(renderChar, targetTarget))
+				foreach (var item in GetTouchAreas(renderChar, targetPart))
 				{
 					GameObject vfx = GameObject.Instantiate<GameObject>(vfxPrefab);
 					vfx.transform.SetParent(item.transform, false);

@@ -41,10 +41,10 @@ namespace JALLELIX
 			Context.AddTask( new PlayAudio( Context, Args[1], PlayAudio.PlayType.BGM ) );
 
 			// ロード時に必要となる情報を覚えさせる
-			var dc = Context as ScenarioContextAdventure;
+			var adventureContext = Context as ScenarioContextAdventure;
 			// Throws when the context is not a ScenarioContextAdventure; the BGM name is stored
 			// for use on load.
-			dc.SaveData.Bgm = Args [1];
+			adventureContext.SaveData.Bgm = Args [1];
 		}
 	}
 
@@ -125,24 +125,24 @@ namespace JALLELIX
 		private int GetAtomCueIdFromString( PlayType sound_type, string sound_id ) 
 		{
 			var id = -1;
-			Type type = null;
+			Type cueListType = null;
 			switch (sound_type) 
 			{
 			    case PlayType.BGM:
 			    case PlayType.SE:
 				    // BGM and SE share one cue list class, and only Voice uses its own.
-				    type = typeof (AtomCueList.BGM_SE_VC);
+				    cueListType = typeof (AtomCueList.BGM_SE_VC);
 				    break;
 			    case PlayType.Voice:
-				    type = typeof (AtomCueList.Voice);
+				    cueListType = typeof (AtomCueList.Voice);
 				    break;
 			}
 			// Looks up a public static field named exactly like the script argument; the lookup is
 			// case sensitive.
-			var member = type.GetField (sound_id, BindingFlags.Static | BindingFlags.Public);
+			var member = cueListType.GetField (sound_id, BindingFlags.Static | BindingFlags.Public);
 			if (member != null) 
 			{
-				id = ((int)member.GetValue(type));
+				id = ((int)member.GetValue(cueListType));
 			}
 			return id;
 		}
