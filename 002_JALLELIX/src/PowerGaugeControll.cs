@@ -81,8 +81,8 @@ namespace JALLELIX
                 this.cursorSpeed = value;
                 // Changes the speed of the sweep already running; throws if no iTween component is
                 // on this object.
-                var ituuen = base.GetComponent<iTween>();
-                ituuen.time = this.cursorSpeed;
+                var tween = base.GetComponent<iTween>();
+                tween.time = this.cursorSpeed;
             }
         }
 
@@ -154,9 +154,9 @@ namespace JALLELIX
                 "onupdate", "OnUpdateSlider",
 				"onupdatetarget", gameObject));
 
-            var ituuen = base.GetComponent<iTween>();
+            var tween = base.GetComponent<iTween>();
             // Ping-pong is set after creation so the cursor sweeps back and forth until stopped.
-            ituuen.loopType = loopType;
+            tween.loopType = loopType;
             SingletonMonoBehaviour<AudioManager>.Instance.PlaySE(AtomCueList.BGM_SE_VC.SE_BULLET_GAUGE);
         }
 

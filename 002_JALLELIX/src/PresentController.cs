@@ -114,14 +114,14 @@ namespace JALLELIX
 				if(isExistNoCard == false)
 				{
 					//カードで、受取不可能のカードがプレゼントにあったなら
-					bool ne = list.presents.Any(p=>p.receivable == false);
+					bool hasUnreceivable = list.presents.Any(p=>p.receivable == false);
 
 					//カードリストがいっぱいのとき
 					//※よく参照するのでローカル変数化
 					var player = SingletonMonoBehaviour<GameManager>.Instance.Player;
 					// Any present flagged as not receivable, or a full card list, blocks claiming
 					// before the request is sent.
-					if(ne ||  player.CardList.Count >= player.CardNumMax)
+					if(hasUnreceivable ||  player.CardList.Count >= player.CardNumMax)
 					{
 						isNotReceiptCard = true;
 					}

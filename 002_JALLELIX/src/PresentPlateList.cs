@@ -47,13 +47,13 @@ namespace JALLELIX
 			{
 				//生成
 				var obj = Instantiate(loadPresentPlateObject);
-				var lobby = obj.GetComponent<PresentPlate>();
-				lobby.transform.SetParent(parent, false);
-				lobby.name = "PresentPlate" + i.ToString();
+				var plate = obj.GetComponent<PresentPlate>();
+				plate.transform.SetParent(parent, false);
+				plate.name = "PresentPlate" + i.ToString();
 
 				//非表示に
-				lobby.gameObject.SetActive(false);
-				presentPlateLsit.Add(lobby);
+				plate.gameObject.SetActive(false);
+				presentPlateLsit.Add(plate);
 			}
 
 			// The grid is laid out once, while all plates are inactive.

@@ -99,7 +99,7 @@ namespace JALLELIX
 			JALLELIX.Data.Player player = null;
 			JALLELIX.Data.DeckMember leader = null;
 			JALLELIX.Data.Card card = null;
-			JALLELIX.Data.FriendRestoreData frd = null;
+			JALLELIX.Data.FriendRestoreData friendRestoreData = null;
 			int friend_num = 0;
 			int friend_max = 0;
 			
@@ -113,7 +113,7 @@ namespace JALLELIX
 				leader = player.FirstDeckLeader;
 				friend_num = player.CurrentFirendNum;
 				friend_max = player.FriendMax;
-				frd = player.FriendRestoreData;
+				friendRestoreData = player.FriendRestoreData;
 			}
 			
 			if(leader != null)
@@ -124,15 +124,15 @@ namespace JALLELIX
 				StartCoroutine(GetUserProfileApi());
 			} else {
 				// フレンドプロフィール時
-				if(frd != null) {
-					card = frd.ProfileCard;
-					SetControllerParam(card, frd.ProfileUserName, frd.ProfileSupportId, frd.ProfileUserRank, frd.ProfileFriendNum, frd.ProfileFriendMax, frd.ProfileClearChapter, frd.ProfileTotalLoginCount, frd.ProfileLastLogin);
+				if(friendRestoreData != null) {
+					card = friendRestoreData.ProfileCard;
+					SetControllerParam(card, friendRestoreData.ProfileUserName, friendRestoreData.ProfileSupportId, friendRestoreData.ProfileUserRank, friendRestoreData.ProfileFriendNum, friendRestoreData.ProfileFriendMax, friendRestoreData.ProfileClearChapter, friendRestoreData.ProfileTotalLoginCount, friendRestoreData.ProfileLastLogin);
 					// The friend-request mode is applied only when the viewed support ID differs
 					// from the player's own, so opening your own profile from a friend list leaves
 					// the default mode in place.
-					if(m_controller != null && SingletonMonoBehaviour<GameManager>.Instance.Player.SupportID != frd.ProfileSupportId)
-						m_controller.SetApplicationMode(ConvertFriendStatusToAppliMode(frd.ProfileFriendStatus));
-					m_friend_id = frd.ProfileUserId;
+					if(m_controller != null && SingletonMonoBehaviour<GameManager>.Instance.Player.SupportID != friendRestoreData.ProfileSupportId)
+						m_controller.SetApplicationMode(ConvertFriendStatusToAppliMode(friendRestoreData.ProfileFriendStatus));
+					m_friend_id = friendRestoreData.ProfileUserId;
 				}
 			}
 			

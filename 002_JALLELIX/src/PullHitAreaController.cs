@@ -66,10 +66,10 @@ namespace JALLELIX
 
             
             // Pull press, drag and release go to the sling. Pull cancel keeps its no-op default.
-            var slingViewController = Controller<SlingController>();
-            onPullDragEvent = slingViewController.PullEvent;           
-            onPullPressEvent = slingViewController.PressEvent;
-            onPullReleaseEvent = slingViewController.ReleaseEvent;
+            var slingController = Controller<SlingController>();
+            onPullDragEvent = slingController.PullEvent;           
+            onPullPressEvent = slingController.PressEvent;
+            onPullReleaseEvent = slingController.ReleaseEvent;
 
             var cameraController = Controller<SlingshotCameraController>();
             onCameraDragEvent = cameraController.DragEvent;

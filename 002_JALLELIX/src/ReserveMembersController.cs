@@ -92,9 +92,9 @@ namespace JALLELIX
             // -1 means no reserve card is selected.
             SelectedCardIndex = -1;
 
-            OrganizationController ownwr = GameObject.Find("PanelRoot").GetComponent<OrganizationController>();
-            ownwr.MemberReplaced += OnMemberReplaced;
-            ownwr.DeckChanged += OnDeckChanged;
+            OrganizationController owner = GameObject.Find("PanelRoot").GetComponent<OrganizationController>();
+            owner.MemberReplaced += OnMemberReplaced;
+            owner.DeckChanged += OnDeckChanged;
 
             UISpriteButton button = transform.FindChild("ButtonPanel/LeftButton").GetComponent<UISpriteButton>();
             button.SetTapEvent(this.OnTapedButton);

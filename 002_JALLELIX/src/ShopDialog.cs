@@ -21,8 +21,8 @@ namespace JALLELIX
             base.Awake();
             gameObject.transform.localScale = new Vector3(0.0f, 0.0f, 1.0f);
 
-            UISpriteButton b = transform.FindChild("ShopTop/CloseButton").GetComponent<UISpriteButton>();
-            b.SetTapEvent(OnCloseButton);
+            UISpriteButton closeButton = transform.FindChild("ShopTop/CloseButton").GetComponent<UISpriteButton>();
+            closeButton.SetTapEvent(OnCloseButton);
         }
 
         private void OnCloseButton(GameObject sender)

@@ -19,16 +19,16 @@ namespace JALLELIX
 
 			// Each button's Tag is its index in this array, and that index is cast straight to
 			// SortType, so the order must match the SortType enum.
-			string[] tempArray = { "GetOrderButton", "LevelOrderButton", "RarityOrderButton", "HPOrderButton","AttackOrderButton","AttributeOrderButton"};
+			string[] sortButtonNames = { "GetOrderButton", "LevelOrderButton", "RarityOrderButton", "HPOrderButton","AttackOrderButton","AttributeOrderButton"};
 			string path = "BG/BottomLine/ButtonRoot/";
-			for (int i = 0; i < tempArray.Length; i++)
+			for (int i = 0; i < sortButtonNames.Length; i++)
 			{
-				UISpriteButton temp = transform.FindChild(path + tempArray[i]).GetComponent<UISpriteButton>();
+				UISpriteButton sortButton = transform.FindChild(path + sortButtonNames[i]).GetComponent<UISpriteButton>();
 				
-				temp.SetTapEvent(OnTapedSortButton);
-				temp.Tag = i;
+				sortButton.SetTapEvent(OnTapedSortButton);
+				sortButton.Tag = i;
 
-				sortButtonList.Add(temp);
+				sortButtonList.Add(sortButton);
 			}
 			radioButtonController = transform.FindChild("BG/BottomLine/ButtonRoot").GetComponent<RadioButtonController>();
 			currentSortData = new JALLELIX.Data.Sort();
@@ -41,8 +41,8 @@ namespace JALLELIX
 			path = "BG/TopLine/ButtonRoot/";
 			for (int j = 0; j < checkBoxNames.Length; j++)
 			{
-				CheckBox temp = transform.FindChild(path + checkBoxNames[j]).GetComponent<CheckBox>();
-				checkBoxList.Add(temp);
+				CheckBox checkBox = transform.FindChild(path + checkBoxNames[j]).GetComponent<CheckBox>();
+				checkBoxList.Add(checkBox);
 			}
 		}
 
@@ -64,26 +64,26 @@ namespace JALLELIX
 		/// </summary>
 		private void SetCheckBox()
 		{
-			bool[] temp = new bool[3];
+			bool[] checkedFlags = new bool[3];
 			if ((currentSortData.FilterType & JALLELIX.Data.FilterType.Arts) != 0)
 			{
-				temp[0] = true;
+				checkedFlags[0] = true;
 			}
 
 			if ((currentSortData.FilterType & JALLELIX.Data.FilterType.Physical) != 0)
 			{
-				temp[2] = true;
+				checkedFlags[2] = true;
 			}
 
 			if ((currentSortData.FilterType & JALLELIX.Data.FilterType.Science) != 0)
 			{
-				temp[1] = true;
+				checkedFlags[1] = true;
 			}
 
 			for (int i = 0; i < checkBoxList.Count; i++)
 			{
 				// trueの所には初めからチェックを入れておく
-				checkBoxList[i].IsChecked = temp[i];
+				checkBoxList[i].IsChecked = checkedFlags[i];
 				checkBoxList[i].ButtonTag = i;
 				// 配列に入っている順でタグ付けしていく
 				checkBoxList[i].CheckBoxChanged += OnCheckBoxChanged;
@@ -148,13 +148,13 @@ namespace JALLELIX
 		/// <param name="sender"></param>
 		private void OnCheckBoxChanged(GameObject sender)
 		{
-			CheckBox temp = sender.GetComponent<CheckBox>();
-			int index = (int)temp.ButtonTag;
+			CheckBox checkBox = sender.GetComponent<CheckBox>();
+			int index = (int)checkBox.ButtonTag;
 			
 			// ビットの判定だったら糞長い
 			if (index == 0)
 			{
-				if (temp.IsChecked)
+				if (checkBox.IsChecked)
 					currentSortData.FilterType |= JALLELIX.Data.FilterType.Arts;
 				else
 					currentSortData.FilterType &= ~JALLELIX.Data.FilterType.Arts;
@@ -162,7 +162,7 @@ namespace JALLELIX
 
 			else if (index == 1)
 			{
-				if (temp.IsChecked)
+				if (checkBox.IsChecked)
 					currentSortData.FilterType |= JALLELIX.Data.FilterType.Science;
 				else
 					currentSortData.FilterType &= ~JALLELIX.Data.FilterType.Science;
@@ -170,7 +170,7 @@ namespace JALLELIX
 
 			else if (index == 2)
 			{
-				if (temp.IsChecked)
+				if (checkBox.IsChecked)
 					currentSortData.FilterType |= JALLELIX.Data.FilterType.Physical;
 				else
 					currentSortData.FilterType &= ~JALLELIX.Data.FilterType.Physical;

@@ -101,10 +101,10 @@ namespace JALLELIX
 			foreach(Data.Stage stage in chapter.StageList)
 			{
 				// ステージプレートオブジェクト作成
-				GameObject tempObj = GameObject.Instantiate(prefab);
+				GameObject plateObj = GameObject.Instantiate(prefab);
 
 				// ステージプレート情報登録
-				AddStagePlate(count,tempObj,stage,_callback);
+				AddStagePlate(count,plateObj,stage,_callback);
 
 				// カウントアップ
 				count++;

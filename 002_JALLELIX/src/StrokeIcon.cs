@@ -9,12 +9,12 @@ namespace JALLELIX
 
         public override void Pause()
         {
-            var transform  = hand.GetComponent<Transform>();
+            var handTransform  = hand.GetComponent<Transform>();
             var tweener = hand.GetComponent<TweenRotation>();
 
             // Pausing zeroes the hand's rotation and parks the tween at its midpoint. Resume
             // continues from there.
-            transform.localEulerAngles = Vector3.zero;
+            handTransform.localEulerAngles = Vector3.zero;
             tweener.tweenFactor = 0.5f;
             tweener.enabled = false;
         }

@@ -76,9 +76,9 @@ namespace JALLELIX
 			tapBtn.SetTapEvent (OnClick);
 			tapBtn.IsSePlay = false;
 
-			GameObject Btn = GameObject.Find ("InheritingBtn");
-			UISpriteButton InheritingBtn = Btn.GetComponent<UISpriteButton>();
-			InheritingBtn.SetTapEvent(OnTapedInheritingbutton);
+			GameObject inheritingBtnObj = GameObject.Find ("InheritingBtn");
+			UISpriteButton inheritingBtn = inheritingBtnObj.GetComponent<UISpriteButton>();
+			inheritingBtn.SetTapEvent(OnTapedInheritingbutton);
 
 			// 端末削除ボタン
 			GameObject destroyBtnObj = GameObject.Find ("UserClearBtn");

@@ -221,8 +221,8 @@ namespace JALLELIX.Data
 			{
 				return false;
 			}
-			Sort rect = obj as Sort;
-			if (this.SortType == rect.SortType && this.FilterType == rect.FilterType)
+			Sort other = obj as Sort;
+			if (this.SortType == other.SortType && this.FilterType == other.FilterType)
 			{
 				return true;
 			}
