@@ -38,7 +38,7 @@ namespace JALLELIX
 			{
 				// The count is read once; entities added during the loop are not updated until the
 				// next frame.
-				for(int _i=m_entitys.Count, i=0; i<_i; ++i)
+				for(int count=m_entitys.Count, i=0; i<count; ++i)
 				{
 					var _entity = m_entitys[i];
 					if(_entity != null)
@@ -56,7 +56,7 @@ namespace JALLELIX
 		{
 			if(m_entitys != null)
 			{
-				for(int _i=m_entitys.Count, i=0; i<_i; ++i)
+				for(int count=m_entitys.Count, i=0; i<count; ++i)
 				{
 					var _entity = m_entitys[i];
 					if(_entity != null)
@@ -78,7 +78,7 @@ namespace JALLELIX
 		{
 			if(m_entitys != null)
 			{
-				for(int _i=m_entitys.Count, i=0; i<_i; ++i)
+				for(int count=m_entitys.Count, i=0; i<count; ++i)
 				{
 					var _entity = m_entitys[i];
 					if(_entity != null)
@@ -101,7 +101,7 @@ namespace JALLELIX
 
 			if(m_entitys != null)
 			{
-				for(int _i=m_entitys.Count, i=0; i<_i; ++i)
+				for(int count=m_entitys.Count, i=0; i<count; ++i)
 				{
 					var _entity = m_entitys[i];
 					if(_entity != null)
@@ -158,7 +158,7 @@ namespace JALLELIX
 				{
 					if(m_tweens != null)
 					{
-						for(int _i=m_tweens.Count, i=0; i<_i; ++i)
+						for(int count=m_tweens.Count, i=0; i<count; ++i)
 						{
 							var _tween = m_tweens[i];
 							if(_tween != null)
@@ -242,7 +242,7 @@ namespace JALLELIX
 
 				if(m_tweens != null)
 				{
-					for(int _i=m_tweens.Count, i=0; i<_i; ++i)
+					for(int count=m_tweens.Count, i=0; i<count; ++i)
 					{
 						var _tween = m_tweens[i];
 						if((_tween != null) && _tween.gameObject.activeInHierarchy)
@@ -295,7 +295,7 @@ namespace JALLELIX
 
 				if(m_tweens != null)
 				{
-					for(int _i=m_tweens.Count, i=0; i<_i; ++i)
+					for(int count=m_tweens.Count, i=0; i<count; ++i)
 					{
 						var _tween = m_tweens[i];
 						if((_tween != null) && _tween.gameObject.activeInHierarchy)

@@ -328,12 +328,12 @@ namespace JALLELIX.Data
                 return stamina;
             }
             // A StaminaRecoveryTime of 0 here throws DivideByZeroException.
-            int tmp = (recoveryTime / Master.Instance.GameConfigData.StaminaRecoveryTime); // 夤SClʂvZ
+            int missingPoints = (recoveryTime / Master.Instance.GameConfigData.StaminaRecoveryTime); // 夤SClʂvZ
             int mod = (recoveryTime % Master.Instance.GameConfigData.StaminaRecoveryTime); // l؂leSCl𑫂
             if (mod > 0) {
-                tmp++;
+                missingPoints++;
             }
-            stamina = ((StaminaMax - tmp) + data.user_stamina.extra_stamina); // ݂SClŶ vZ
+            stamina = ((StaminaMax - missingPoints) + data.user_stamina.extra_stamina); // ݂SClŶ vZ
             return stamina;
         }
 
@@ -486,7 +486,7 @@ namespace JALLELIX.Data
                 DeckList[j].Clear();
             }
 
-            for (int i = deckList.decks.Length, j = 0; j < i; j++) {
+            for (int count = deckList.decks.Length, j = 0; j < count; j++) {
                 deckMembersList[j].Clear();
                 deckMembersList[j].AddRange(deckList.decks[j]);
             }
@@ -495,7 +495,7 @@ namespace JALLELIX.Data
         public void SetUserCostumeList(UserCostumeList costumeList)
         {
             this.costumeList.Clear();
-            for (int i = costumeList.costumes.Length, j = 0; j < i; j++) {
+            for (int count = costumeList.costumes.Length, j = 0; j < count; j++) {
                 this.costumeList.Add(new Costume(costumeList.costumes[j]));
             }
         }
@@ -507,7 +507,7 @@ namespace JALLELIX.Data
         public void SetUserMemberList(UserMemberList memberList)
         {
             this.memberList.Clear();
-            for (int i = memberList.members.Length, j = 0; j < i; j++) {
+            for (int count = memberList.members.Length, j = 0; j < count; j++) {
                 int memberID = memberList.members[j].member_id;
                 int costumeID = this.GetUserCostumeId(memberList.members[j].user_costume_id);
                 this.memberList.Add(memberID, new Member(memberList.members[j], costumeID));
@@ -517,7 +517,7 @@ namespace JALLELIX.Data
         public void SetUserItemList(UserItem itemList)
         {
             this.itemList.Clear();
-            for (int i = itemList.items.Length, j = 0; j < i; j++) {
+            for (int count = itemList.items.Length, j = 0; j < count; j++) {
                 int itemId = itemList.items[j].item_id;
                 this.itemList.Add(itemId, new Item(itemList.items[j]));
             }
