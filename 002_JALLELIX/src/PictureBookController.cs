@@ -44,7 +44,7 @@ namespace JALLELIX
 		{
 			base.Start();
 
-			commonMenu.SetTitleLabel(24);
+			commonMenu.SetTitleLabel(JallelixStringList.Info.PICTURE_BOOK_TITLE);
 		}
 		#endregion
 

@@ -54,7 +54,7 @@ namespace JALLELIX
 			autoFadeInFlg = false;
 			base.Start();
 
-			commonMenu.SetTitleLabel(25);
+			commonMenu.SetTitleLabel(JallelixStringList.Info.PRESENTBOX_TITLE);
 
 			controller = UnityEngine.GameObject.Find("MetaUI").GetComponent<TransitionAnimationController>();
 			controller.Initialize();
@@ -201,7 +201,7 @@ namespace JALLELIX
 
                     // For error 602 the list is fetched again after its dialog, so the screen
                     // matches the server's state.
-                    if (req.ErrorCode == 602)
+                    if (req.ErrorCode == Api.ErrorCode.PRESENT_ACCEPT)
                     {
                         yield return StartCoroutine(GetUserPresentList_Coroutine());
                     }
@@ -230,8 +230,8 @@ namespace JALLELIX
 			}
 
 			//メッセージ作る
-			string title = JallelixStringList.GetString(JallelixStringList.Category.Popup, 58);
-			string mesage = JallelixStringList.GetStringFormat(JallelixStringList.Category.Popup, 59, receiveData.receive_count);
+			string title = JallelixStringList.GetString(JallelixStringList.Category.Popup, JallelixStringList.Popup.SOMEPRESENT_RECEIPT_CAPTION);
+			string mesage = JallelixStringList.GetStringFormat(JallelixStringList.Category.Popup, JallelixStringList.Popup.SOMEPRESENT_RECEIPT_CONTENT, receiveData.receive_count);
 			DialogBase dialog = SingletonMonoBehaviour<DialogManager>.Instance.AddDialog(DialogManager.DIALOG_TYPE.COMMON, DialogManager.DIALOG_BUTTON_TYPE.OK, title, mesage);
 			dialog.OpenComplete += OpenDialogComplete;
 
@@ -246,8 +246,8 @@ namespace JALLELIX
 			if(receiveData.not_received_present_ids != null && receiveData.not_received_present_ids.Length > 0)
 			{
 				//メッセージ作る
-				title = JallelixStringList.GetString(JallelixStringList.Category.Error, 43);
-				mesage = JallelixStringList.GetString(JallelixStringList.Category.Error, 44);
+				title = JallelixStringList.GetString(JallelixStringList.Category.Error, JallelixStringList.Error.ARMAMENT_FRAME_OVER_CAPTION);
+				mesage = JallelixStringList.GetString(JallelixStringList.Category.Error, JallelixStringList.Error.ARMAMENT_FRAME_OVER_CONTENT);
 				dialog = SingletonMonoBehaviour<DialogManager>.Instance.AddDialog(DialogManager.DIALOG_TYPE.CARD_RECEIPT_ERROR, DialogManager.DIALOG_BUTTON_TYPE.YES_NO, 
 				                                                                  title, mesage);
 
@@ -279,13 +279,13 @@ namespace JALLELIX
 
 			if(req.IsTimeOut || req.IsNetworkError)
 			{
-				title = JallelixStringList.GetString(JallelixStringList.Category.Error, 1);
-				mesage = JallelixStringList.GetString(JallelixStringList.Category.Error, 4);
+				title = JallelixStringList.GetString(JallelixStringList.Category.Error, JallelixStringList.Error.COMMUNICATION_ERROR_CAPTION);
+				mesage = JallelixStringList.GetString(JallelixStringList.Category.Error, JallelixStringList.Error.COMMUNICATION_RETRY_CONTENT);
 			}
-			else if(req.ErrorCode == 602)
+			else if(req.ErrorCode == Api.ErrorCode.PRESENT_ACCEPT)
 			{
-				title = JallelixStringList.GetString(JallelixStringList.Category.Error, 24);
-				mesage = JallelixStringList.GetString(JallelixStringList.Category.Error, 25);
+				title = JallelixStringList.GetString(JallelixStringList.Category.Error, JallelixStringList.Error.PRESENT_ERROR_CAPTION);
+				mesage = JallelixStringList.GetString(JallelixStringList.Category.Error, JallelixStringList.Error.PRESENT_ERROR_CONTENT);
 			}
 			else
 			{

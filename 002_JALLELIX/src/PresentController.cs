@@ -67,7 +67,7 @@ namespace JALLELIX
             // Shows 100/100 until the present list arrives, so the label is never left empty.
             SetTextPresentNumLabel(PresentReceiptMax, PresentReceiptMax);
 
-			commonMenu.SetTitleLabel(25);
+			commonMenu.SetTitleLabel(JallelixStringList.Info.PRESENTBOX_TITLE);
 		}
 
 		protected override void Update()
@@ -170,8 +170,8 @@ namespace JALLELIX
             {
                 // Only the blocking dialog is shown here and no request is sent; either answer
                 // just closes it.
-                string title = JallelixStringList.GetString(JallelixStringList.Category.Error, 43);
-                string mesage = JallelixStringList.GetString(JallelixStringList.Category.Error, 44);
+                string title = JallelixStringList.GetString(JallelixStringList.Category.Error, JallelixStringList.Error.ARMAMENT_FRAME_OVER_CAPTION);
+                string mesage = JallelixStringList.GetString(JallelixStringList.Category.Error, JallelixStringList.Error.ARMAMENT_FRAME_OVER_CONTENT);
                 SingletonMonoBehaviour<DialogManager>.Instance.AddDialog(DialogManager.DIALOG_TYPE.CARD_RECEIPT_ERROR, DialogManager.DIALOG_BUTTON_TYPE.YES_NO, 
                                                                          title, mesage, DialogResult);
                 return;

@@ -150,7 +150,7 @@ namespace JALLELIX
 			}
 			
 			if(m_CommonMenu != null) {
-				m_CommonMenu.SetTitleLabel(20);
+				m_CommonMenu.SetTitleLabel(JallelixStringList.Info.PROFILE_TITLE);
 				m_CommonMenu.IsFooterEnabled = false;
 			}
 			
@@ -357,8 +357,8 @@ namespace JALLELIX
 				if(dialogMgr != null) {
 					dialogMgr.CloseDialog();
 					if(open_flag) {
-						string header = JallelixStringList.GetString(JallelixStringList.Category.Default, 2);
-						string body = JallelixStringList.GetString(JallelixStringList.Category.Default, 5);
+						string header = JallelixStringList.GetString(JallelixStringList.Category.Default, JallelixStringList.Default.UPDATE_USER_NAME_DIALOG_CAPTION);
+						string body = JallelixStringList.GetString(JallelixStringList.Category.Default, JallelixStringList.Default.USER_NAME_DIALOG_CONFIRMATION);
 						body = string.Format(body, m_input_text);
 						m_common_dialog = dialogMgr.AddDialog(DialogManager.DIALOG_TYPE.COMMON, DialogManager.DIALOG_BUTTON_TYPE.YES_NO, header, body);
 						m_seq = SEQ.NameChangeConfirmation;
@@ -519,10 +519,10 @@ namespace JALLELIX
 					// again.
 					yield return req.TimeOutError(this, () => { Coroutine c = StartCoroutine(GetUserProfileApi()); });
 					yield break;
-				} else if(error_code == 103) {
-					string head = JallelixStringList.GetString(JallelixStringList.Category.Error, 1);
-					string body = JallelixStringList.GetStringFormat(JallelixStringList.Category.Error, 3, error_code);
-					body = string.Format(body, 103);
+				} else if(error_code == Api.ErrorCode.USER_NOT_FOUND) {
+					string head = JallelixStringList.GetString(JallelixStringList.Category.Error, JallelixStringList.Error.COMMUNICATION_ERROR_CAPTION);
+					string body = JallelixStringList.GetStringFormat(JallelixStringList.Category.Error, JallelixStringList.Error.NOT_FOUND_USER_CONTENT, error_code);
+					body = string.Format(body, Api.ErrorCode.USER_NOT_FOUND);
 					
 					DialogBase dialog = DialogManager.Instance.AddDialog(DialogManager.DIALOG_TYPE.COMMON, DialogManager.DIALOG_BUTTON_TYPE.OK, head, body);
 					while(dialog != null && !dialog.IsFinished)
@@ -571,8 +571,8 @@ namespace JALLELIX
 			
 			DialogManager dialogMgr = DialogManager.Instance;
 			if(dialogMgr != null) {
-				string header = JallelixStringList.GetString(JallelixStringList.Category.Default, 1);
-				string body = JallelixStringList.GetString(JallelixStringList.Category.Popup, 6);
+				string header = JallelixStringList.GetString(JallelixStringList.Category.Default, JallelixStringList.Default.INPUT_USER_NAME_DIALOG_CAPTION);
+				string body = JallelixStringList.GetString(JallelixStringList.Category.Popup, JallelixStringList.Popup.NAME_COMPLETION_CONTENT);
 				body = string.Format(body, user_name);
 				DialogBase dialog = dialogMgr.AddDialog(DialogManager.DIALOG_TYPE.COMMON, DialogManager.DIALOG_BUTTON_TYPE.OK, header, body);
 				while(dialog != null && !dialog.IsFinished)
@@ -620,10 +620,10 @@ namespace JALLELIX
 					};
 					
 					yield return req.TimeOutError(this, retry_callback, cancel_callback);
-				} else if((req.ErrorCode == 104) || (req.ErrorCode == 2106)) {
+				} else if((req.ErrorCode == Api.ErrorCode.USER_NAME_NG_WORD) || (req.ErrorCode == Api.ErrorCode.BODY_FAILED)) {
 					DialogManager dialogMgr = DialogManager.Instance;
-					string head = JallelixStringList.GetString(JallelixStringList.Category.Error, 14);
-					string body = JallelixStringList.GetStringFormat(JallelixStringList.Category.Error, 15, user_name);
+					string head = JallelixStringList.GetString(JallelixStringList.Category.Error, JallelixStringList.Error.NAME_REGISTRATION_CAPTION);
+					string body = JallelixStringList.GetStringFormat(JallelixStringList.Category.Error, JallelixStringList.Error.NAME_NG_ERROR_CONTENT, user_name);
 					
 					if(dialogMgr != null) {
 						DialogBase dialog = dialogMgr.AddDialog(DialogManager.DIALOG_TYPE.COMMON, DialogManager.DIALOG_BUTTON_TYPE.OK, head, body);
@@ -710,8 +710,8 @@ namespace JALLELIX
 			}
 			
 			if(friend_num >= friend_max && dialogMgr != null) {
-				string head = JallelixStringList.GetString(JallelixStringList.Category.Popup, 136);
-				string body = JallelixStringList.GetString(JallelixStringList.Category.Popup, 137);
+				string head = JallelixStringList.GetString(JallelixStringList.Category.Popup, JallelixStringList.Popup.FRIEND_LIMIT_CAPTION);
+				string body = JallelixStringList.GetString(JallelixStringList.Category.Popup, JallelixStringList.Popup.FRIEND_LIMIT_CONTENT);
 				DialogBase dialog = dialogMgr.AddDialog(DialogManager.DIALOG_TYPE.COMMON, DialogManager.DIALOG_BUTTON_TYPE.OK, head, body);
 				
 				while(dialog != null && !dialog.IsFinished)
@@ -730,13 +730,13 @@ namespace JALLELIX
 			DialogManager dialogMgr = DialogManager.Instance;
 			if(dialogMgr != null) {
 				
-				int head_id = 134;
-				int body_id = 135;
+				int head_id = JallelixStringList.Popup.FRIEND_APPLICATION_CAPTION;
+				int body_id = JallelixStringList.Popup.FRIEND_APPLICATION_CONTENT;
 				
 				if(del)  {
 					// 解除時
-					head_id = 148;
-					body_id = 150;
+					head_id = JallelixStringList.Popup.FRIEND_RELEASE_CAPTION;
+					body_id = JallelixStringList.Popup.FRIEND_RELEASE_CONTENT;
 					GameManager.Instance.Player.ClearHelperList();
 				} else {
 					if(m_controller != null) {
@@ -788,9 +788,9 @@ namespace JALLELIX
 				}
 				
 				// Error 700 shows a message and returns the player to the Title scene.
-				if(req.ErrorCode == 700) {
-					string head = JallelixStringList.GetString(JallelixStringList.Category.Error, 50);
-					string body = JallelixStringList.GetStringFormat(JallelixStringList.Category.Error, 51, req.ErrorCode);
+				if(req.ErrorCode == Api.ErrorCode.FRIEND_ERROR) {
+					string head = JallelixStringList.GetString(JallelixStringList.Category.Error, JallelixStringList.Error.FRIEND_RELATED_ERROR_CAPTION);
+					string body = JallelixStringList.GetStringFormat(JallelixStringList.Category.Error, JallelixStringList.Error.FRIEND_RELATED_ERROR_CONTENT, req.ErrorCode);
 					
 					DialogBase dialog = dialogMgr.AddDialog(DialogManager.DIALOG_TYPE.COMMON, DialogManager.DIALOG_BUTTON_TYPE.OK, head, body);
 					while(dialog != null && !dialog.IsFinished)
@@ -884,14 +884,14 @@ namespace JALLELIX
 			
 			DialogManager dialogMgr = DialogManager.Instance;
 			if(dialogMgr != null) {
-				string header = JallelixStringList.GetString(JallelixStringList.Category.Popup, 151);
+				string header = JallelixStringList.GetString(JallelixStringList.Category.Popup, JallelixStringList.Popup.NAME_CHANGE_CAPTION);
 				string desc = string.Empty;
 				if(error_code == 0) {
-					desc = JallelixStringList.GetString(JallelixStringList.Category.Default, 3);
-				} else if(error_code == 104) {
-					desc = JallelixStringList.GetString(JallelixStringList.Category.Default, 4);
+					desc = JallelixStringList.GetString(JallelixStringList.Category.Default, JallelixStringList.Default.USER_NAME_DIALOG_MESSAGE);
+				} else if(error_code == Api.ErrorCode.USER_NAME_NG_WORD) {
+					desc = JallelixStringList.GetString(JallelixStringList.Category.Default, JallelixStringList.Default.USER_NAME_DIALOG_ERROR_MESSAGE);
 				} else {
-					desc = JallelixStringList.GetString(JallelixStringList.Category.Default, 4);
+					desc = JallelixStringList.GetString(JallelixStringList.Category.Default, JallelixStringList.Default.USER_NAME_DIALOG_ERROR_MESSAGE);
 				}
 				
 				m_input_dialog = dialogMgr.AddDialog(DialogManager.DIALOG_TYPE.INPUT_NAME, 
@@ -921,18 +921,18 @@ namespace JALLELIX
 				
 				DialogManager.DIALOG_BUTTON_TYPE button_type = DialogManager.DIALOG_BUTTON_TYPE.YES_NO;
 				
-				int header_id = 134;
-				int body_id = 146;
+				int header_id = JallelixStringList.Popup.FRIEND_APPLICATION_CAPTION;
+				int body_id = JallelixStringList.Popup.FRIEND_APPLICATION_SEND_CONTENT;
 				
 				// A full friend list replaces every request except a Release with an OK-only
 				// notice. The body is then formatted with the viewed player's name.
 				if(m_is_friend_max && mode != APPLI_MODE.Release) {
 					button_type = DialogManager.DIALOG_BUTTON_TYPE.OK;
-					header_id = 147;
-					body_id = 137;
+					header_id = JallelixStringList.Popup.FRIEND_APPLICATION_LIMIT_CAPTION;
+					body_id = JallelixStringList.Popup.FRIEND_LIMIT_CONTENT;
 				} else if(mode == APPLI_MODE.Release) {
-					header_id = 148;
-					body_id = 149;
+					header_id = JallelixStringList.Popup.FRIEND_RELEASE_CAPTION;
+					body_id = JallelixStringList.Popup.FRIEND_RELEASE_CONFIRMATION_CONTENT;
 				}
 				
 				string header = JallelixStringList.GetString(JallelixStringList.Category.Popup, header_id);

@@ -410,7 +410,7 @@ namespace JALLELIX
         {
             DialogBase dialog;
 
-            dialog = SingletonMonoBehaviour<DialogManager>.Instance.AddDialog(global::JALLELIX.DialogManager.DIALOG_TYPE.COMMON, global::JALLELIX.DialogManager.DIALOG_BUTTON_TYPE.YES_NO, JallelixStringList.GetString(JallelixStringList.Category.Popup, 68), JallelixStringList.GetString(JallelixStringList.Category.Popup, 69));
+            dialog = SingletonMonoBehaviour<DialogManager>.Instance.AddDialog(global::JALLELIX.DialogManager.DIALOG_TYPE.COMMON, global::JALLELIX.DialogManager.DIALOG_BUTTON_TYPE.YES_NO, JallelixStringList.GetString(JallelixStringList.Category.Popup, JallelixStringList.Popup.EPISODE_RETIRE_CAPTION), JallelixStringList.GetString(JallelixStringList.Category.Popup, JallelixStringList.Popup.EPISODE_RETIRE_CONTENT));
 
             while (dialog.IsFinished == false)
             {

@@ -33,7 +33,7 @@ namespace JALLELIX
 			autoFadeInFlg = false;
 			bgmId = AtomCueList.BGM_SE_VC.BGM_HOME;
 			base.Start ();
-			commonMenu.SetTitleLabel(30);
+			commonMenu.SetTitleLabel(JallelixStringList.Info.SHOP_TITLE);
 			controller = GameObject.Find("MetaUI").GetComponent<TransitionAnimationController>();
 			controller.Initialize();
 			shopController = GameObject.Find("ShopRoot").GetComponent<ShopController>();

@@ -108,17 +108,17 @@ namespace JALLELIX
 			base.Start();
 
             // 入力フォームの文言をセット
-            string text = JallelixStringList.GetString(JallelixStringList.Category.Default, 9);
+            string text = JallelixStringList.GetString(JallelixStringList.Category.Default, JallelixStringList.Default.TAKEOVER_INPUT_CONTENT_00);
 			if ( m_UserIdLabel != null )
 			{
 				m_UserIdLabel.text = text;
 			}
-            text = JallelixStringList.GetString(JallelixStringList.Category.Default, 10);
+            text = JallelixStringList.GetString(JallelixStringList.Category.Default, JallelixStringList.Default.TAKEOVER_INPUT_CONTENT_01);
 			if ( m_PasswordLabel != null )
 			{
 				m_PasswordLabel.text = text;
 			}
-            text = JallelixStringList.GetString(JallelixStringList.Category.Default, 11);
+            text = JallelixStringList.GetString(JallelixStringList.Category.Default, JallelixStringList.Default.TAKEOVER_INPUT_CONTENT_ERROR);
             if ( m_ErrorLabel != null )
 			{
 				m_ErrorLabel.text = text;

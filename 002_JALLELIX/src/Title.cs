@@ -220,7 +220,7 @@ namespace JALLELIX
 							isFinishedLogin = true;
 							isLoginSuccess = true;
 						}
-						else if (loginReq.ErrorCode == 103)
+						else if (loginReq.ErrorCode == Api.ErrorCode.USER_NOT_FOUND)
 						{
 							// ID存在せず
 							api.ClearUserID();
@@ -304,18 +304,18 @@ namespace JALLELIX
 				DialogManager dialogMan = SingletonMonoBehaviour<DialogManager>.Instance;
 
 				// 名前入力ダイアログ
-				string caption = JallelixStringList.GetString( JallelixStringList.Category.Default, 1 );
+				string caption = JallelixStringList.GetString( JallelixStringList.Category.Default, JallelixStringList.Default.INPUT_USER_NAME_DIALOG_CAPTION );
 				string message;
 
 				// The first prompt and the prompt after a declined confirmation use string 3; the
 				// prompt after a server rejection uses string 4.
 				if( string.IsNullOrEmpty( userName ) || isBack )
 				{
-					message = JallelixStringList.GetString( JallelixStringList.Category.Default, 3 );
+					message = JallelixStringList.GetString( JallelixStringList.Category.Default, JallelixStringList.Default.USER_NAME_DIALOG_MESSAGE );
 				}
 				else
 				{
-					message = JallelixStringList.GetString( JallelixStringList.Category.Default, 4 );
+					message = JallelixStringList.GetString( JallelixStringList.Category.Default, JallelixStringList.Default.USER_NAME_DIALOG_ERROR_MESSAGE );
 				}
 
 				InputNameDialog input_dialog = dialogMan.AddDialog(
@@ -336,8 +336,8 @@ namespace JALLELIX
 				dialogMan.CloseDialog();
 
 				// 名前入力確認
-				string confirm_caption = JallelixStringList.GetString( JallelixStringList.Category.Default, 1 );
-				string confirm_message = JallelixStringList.GetString( JallelixStringList.Category.Default, 5 );
+				string confirm_caption = JallelixStringList.GetString( JallelixStringList.Category.Default, JallelixStringList.Default.INPUT_USER_NAME_DIALOG_CAPTION );
+				string confirm_message = JallelixStringList.GetString( JallelixStringList.Category.Default, JallelixStringList.Default.USER_NAME_DIALOG_CONFIRMATION );
 				// The entered name fills the placeholder in the confirmation text.
 				confirm_message = string.Format( confirm_message, userName );
 
@@ -387,10 +387,10 @@ namespace JALLELIX
 						
 						isFinished = true;
 					}
-					else if( req.ErrorCode == 104 )
+					else if( req.ErrorCode == Api.ErrorCode.USER_NAME_NG_WORD )
 					{
-						caption = JallelixStringList.GetString( JallelixStringList.Category.Error, 14 );
-						message = JallelixStringList.GetString( JallelixStringList.Category.Error, 15 );
+						caption = JallelixStringList.GetString( JallelixStringList.Category.Error, JallelixStringList.Error.NAME_REGISTRATION_CAPTION );
+						message = JallelixStringList.GetString( JallelixStringList.Category.Error, JallelixStringList.Error.NAME_NG_ERROR_CONTENT );
 
 						DialogBase errorDialog = dialogMan.AddDialog(
 							DialogManager.DIALOG_TYPE.COMMON,
@@ -419,13 +419,13 @@ namespace JALLELIX
 		{
 			// 101 and 103 get a plain error dialog; other codes use the request's default
 			// handling.
-			if( req.ErrorCode == 101 || req.ErrorCode == 103 )
+			if( req.ErrorCode == Api.ErrorCode.USER_CREATE || req.ErrorCode == Api.ErrorCode.USER_NOT_FOUND )
 			{
 				DialogBase dialog = SingletonMonoBehaviour<DialogManager>.Instance.AddDialog(
 					DialogManager.DIALOG_TYPE.COMMON,
 					DialogManager.DIALOG_BUTTON_TYPE.OK,
-					JallelixStringList.GetString( JallelixStringList.Category.Error, 1 ),
-					JallelixStringList.GetStringFormat( JallelixStringList.Category.Error, 3, req.ErrorCode )
+					JallelixStringList.GetString( JallelixStringList.Category.Error, JallelixStringList.Error.COMMUNICATION_ERROR_CAPTION ),
+					JallelixStringList.GetStringFormat( JallelixStringList.Category.Error, JallelixStringList.Error.NOT_FOUND_USER_CONTENT, req.ErrorCode )
 				);
 
 				while( !dialog.IsFinished )
@@ -502,12 +502,12 @@ namespace JALLELIX
 				{
 					if(retry == false)
 					{
-						take_over.SetTitle(JallelixStringList.GetString(JallelixStringList.Category.Default, 7));
+						take_over.SetTitle(JallelixStringList.GetString(JallelixStringList.Category.Default, JallelixStringList.Default.TAKEOVER_INPUT_CAPTION));
 						take_over.VisibleErrorText(false);
 					}
 					else
 					{
-						take_over.SetTitle(JallelixStringList.GetString(JallelixStringList.Category.Default, 8));
+						take_over.SetTitle(JallelixStringList.GetString(JallelixStringList.Category.Default, JallelixStringList.Default.TAKEOVER_INPUT_CAPTION_ERROR));
 						take_over.VisibleErrorText(true);
 					}
 
@@ -607,10 +607,8 @@ namespace JALLELIX
 
 			if(dialog_mgr != null)
 			{
-				int head_id = 7;
-				int body_id = 19;
-				string head = JallelixStringList.GetString(JallelixStringList.Category.Default, head_id);
-				string body = JallelixStringList.GetString(JallelixStringList.Category.Default, body_id);
+				string head = JallelixStringList.GetString(JallelixStringList.Category.Default, JallelixStringList.Default.TAKEOVER_INPUT_CAPTION);
+				string body = JallelixStringList.GetString(JallelixStringList.Category.Default, JallelixStringList.Default.TAKEOVER_COMPLETION_CONTENT);
 
 				DialogBase dialog = dialog_mgr.AddDialog(
 					DialogManager.DIALOG_TYPE.COMMON,
@@ -658,8 +656,8 @@ namespace JALLELIX
 				    // shows the default error and unlocks the title.
 				    switch (req.ErrorCode)
 				    {
-				        case 103:
-				        case 113:
+				        case Api.ErrorCode.USER_NOT_FOUND:
+				        case Api.ErrorCode.MOVING_CODE_ERROR:
 				            {
 				                StartCoroutine(UpdateTakeOver(support_id, password, true));
 				                break;
@@ -735,8 +733,8 @@ namespace JALLELIX
 			DialogBase dialog = SingletonMonoBehaviour<DialogManager>.Instance.AddDialog(
 			    DialogManager.DIALOG_TYPE.COMMON,
 				DialogManager.DIALOG_BUTTON_TYPE.YES_NO,
-				JallelixStringList.GetString( JallelixStringList.Category.Default, 12 ),
-				JallelixStringList.GetString( JallelixStringList.Category.Default, 13 )
+				JallelixStringList.GetString( JallelixStringList.Category.Default, JallelixStringList.Default.CONFIRM_DELETE_USER_CAPTION ),
+				JallelixStringList.GetString( JallelixStringList.Category.Default, JallelixStringList.Default.CONFIRM_DELETE_USER_CONTENT )
 				);
 
 			while (!dialog.IsFinished)
@@ -753,8 +751,8 @@ namespace JALLELIX
 			dialog = SingletonMonoBehaviour<DialogManager>.Instance.AddDialog(
 				DialogManager.DIALOG_TYPE.COMMON,
 				DialogManager.DIALOG_BUTTON_TYPE.YES_NO,
-				JallelixStringList.GetString( JallelixStringList.Category.Default, 14 ),
-				JallelixStringList.GetString( JallelixStringList.Category.Default, 15 )
+				JallelixStringList.GetString( JallelixStringList.Category.Default, JallelixStringList.Default.FINAL_CONFIRM_DELETE_USER_CAPTION ),
+				JallelixStringList.GetString( JallelixStringList.Category.Default, JallelixStringList.Default.FINAL_CONFIRM_DELETE_USER_CONTENT )
 				);
 
 			while (!dialog.IsFinished)
@@ -798,8 +796,8 @@ namespace JALLELIX
 						dialog = SingletonMonoBehaviour<DialogManager>.Instance.AddDialog(
 							DialogManager.DIALOG_TYPE.COMMON,
 							DialogManager.DIALOG_BUTTON_TYPE.OK,
-							JallelixStringList.GetString( JallelixStringList.Category.Error, 1 ),
-							JallelixStringList.GetStringFormat( JallelixStringList.Category.Error, 5, req.ErrorCode )
+							JallelixStringList.GetString( JallelixStringList.Category.Error, JallelixStringList.Error.COMMUNICATION_ERROR_CAPTION ),
+							JallelixStringList.GetStringFormat( JallelixStringList.Category.Error, JallelixStringList.Error.COMMUNICATION_FAILURE_CONTENT, req.ErrorCode )
 							);
 
 						while (!dialog.IsFinished)
@@ -823,8 +821,8 @@ namespace JALLELIX
 			dialog = SingletonMonoBehaviour<DialogManager>.Instance.AddDialog(
 				DialogManager.DIALOG_TYPE.COMMON,
 				DialogManager.DIALOG_BUTTON_TYPE.OK,
-				JallelixStringList.GetString( JallelixStringList.Category.Default, 16 ),
-				JallelixStringList.GetString( JallelixStringList.Category.Default, 17 )
+				JallelixStringList.GetString( JallelixStringList.Category.Default, JallelixStringList.Default.NOTICE_DELETE_USER_CAPTION ),
+				JallelixStringList.GetString( JallelixStringList.Category.Default, JallelixStringList.Default.NOTICE_DELETE_USER_CONTENT )
 				);
 
 			while (!dialog.IsFinished)

@@ -59,8 +59,8 @@ namespace JALLELIX
 
         private System.Collections.IEnumerator ShowContinueDialog( System.Action _on_complete )
         {
-            string caption = JallelixStringList.GetString(JallelixStringList.Category.Popup, 36); // コンティニュー
-	        string body = JallelixStringList.GetString(JallelixStringList.Category.Popup, 37); // 攻撃をしきると失敗
+            string caption = JallelixStringList.GetString(JallelixStringList.Category.Popup, JallelixStringList.Popup.LOST_GAME_CAPTION); // コンティニュー
+	        string body = JallelixStringList.GetString(JallelixStringList.Category.Popup, JallelixStringList.Popup.LOST_GAME_CONTENT); // 攻撃をしきると失敗
             
             var dialog = SingletonMonoBehaviour<DialogManager>.Instance.AddDialog(
                 DialogManager.DIALOG_TYPE.COMMON,

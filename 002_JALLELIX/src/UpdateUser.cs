@@ -260,7 +260,7 @@ namespace JALLELIX
 			}
 			else if( req.IsServerError )
 			{
-				if( req.ErrorCode == 103 )
+				if( req.ErrorCode == Api.ErrorCode.USER_NOT_FOUND )
 				{
 					yield return StartCoroutine(Error_Coroutine(req.Error));
 				}
@@ -284,10 +284,10 @@ namespace JALLELIX
 			
 			// Only 103 has its own text and goes back to the title; other codes would show an
 			// empty dialog and stay.
-			if (error.error_code == 103)	// IDが存在しない
+			if (error.error_code == Api.ErrorCode.USER_NOT_FOUND)	// IDが存在しない
 			{
-				caption = JallelixStringList.GetString(JallelixStringList.Category.Error, 1);
-				text = JallelixStringList.GetStringFormat(JallelixStringList.Category.Error, 3, error.error_code);
+				caption = JallelixStringList.GetString(JallelixStringList.Category.Error, JallelixStringList.Error.COMMUNICATION_ERROR_CAPTION);
+				text = JallelixStringList.GetStringFormat(JallelixStringList.Category.Error, JallelixStringList.Error.NOT_FOUND_USER_CONTENT, error.error_code);
 				sceneName = "Title";
 			}
 

@@ -104,28 +104,28 @@ namespace JALLELIX
             switch (type)
             {
                 case WebViewType.Gacha:
-                    title = JallelixStringList.GetString(JallelixStringList.Category.Default, 21);
+                    title = JallelixStringList.GetString(JallelixStringList.Category.Default, JallelixStringList.Default.WEBVIEW_EBICHIKE_GACHA_CAPTION);
                     break;
                 case WebViewType.News:
-                    title = JallelixStringList.GetString(JallelixStringList.Category.Default, 23);
+                    title = JallelixStringList.GetString(JallelixStringList.Category.Default, JallelixStringList.Default.WEBVIEW_NOTICE_CAPTION);
                     break;
                 case WebViewType.SpecifiedCommercialTransactionLaw:
-                    title = JallelixStringList.GetString(JallelixStringList.Category.Default, 31);
+                    title = JallelixStringList.GetString(JallelixStringList.Category.Default, JallelixStringList.Default.WEBVIEW_COMMERCIAL_TRANSACTION_CAPTION);
                     break;
                 case WebViewType.ActOnSettlement:
-                    title = JallelixStringList.GetString(JallelixStringList.Category.Default, 24);
+                    title = JallelixStringList.GetString(JallelixStringList.Category.Default, JallelixStringList.Default.WEBVIEW_SETTLEMENT_CAPTION);
                     break;
                 case WebViewType.UserPolicy:
-                    title = JallelixStringList.GetString(JallelixStringList.Category.Default, 25);
+                    title = JallelixStringList.GetString(JallelixStringList.Category.Default, JallelixStringList.Default.WEBVIEW_ACCEPTABLE_CAPTION);
                     break;
                 case WebViewType.PrivacyPolicy:
-                    title = JallelixStringList.GetString(JallelixStringList.Category.Default, 26);
+                    title = JallelixStringList.GetString(JallelixStringList.Category.Default, JallelixStringList.Default.WEBVIEW_PRIVACY_POLICY_CAPTION);
                     break;
                 case WebViewType.QuestionAndAnswer:
-                    title = JallelixStringList.GetString(JallelixStringList.Category.Default, 27);
+                    title = JallelixStringList.GetString(JallelixStringList.Category.Default, JallelixStringList.Default.WEBVIEW_QA_CAPTION);
                     break;
                 case WebViewType.Credit:
-                    title = JallelixStringList.GetString(JallelixStringList.Category.Default, 28);
+                    title = JallelixStringList.GetString(JallelixStringList.Category.Default, JallelixStringList.Default.WEBVIEW_CREDIT_CAPTION);
                     break;
                 default:
                     break;
