@@ -42,7 +42,7 @@ namespace JALLELIX
 					// since Open reset waitTime.
 					if( waitTime >= itemAppearTime ) {
 						// 新規ウェポンカード
-						if( reward != null && reward.category == 3 && IsNew == true ) {
+						if( reward != null && reward.category == (int)RewardCategory.Card && IsNew == true ) {
 							SingletonMonoBehaviour<DialogManager>.Instance.AddDialog(
 								DialogManager.DIALOG_TYPE.WEAPON_CARD,
 								DialogManager.DIALOG_BUTTON_TYPE.OK,

@@ -89,14 +89,14 @@ namespace JALLELIX
 		{
 			BOX_RARITY result = BOX_RARITY.COPPER;
 			switch( rarity ) {
-				case 1:
+				case (int)Rarity.Normal:
 					result = BOX_RARITY.COPPER;
 					break;
-				case 2:
+				case (int)Rarity.Rare:
 					result = BOX_RARITY.SILVER;
 					break;
-				case 3:
-				case 4:
+				case (int)Rarity.SuperRare:
+				case (int)Rarity.SuperSpecialRare:
 					result = BOX_RARITY.GOLD;
 					break;
 			}

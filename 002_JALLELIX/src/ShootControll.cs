@@ -291,7 +291,7 @@ namespace JALLELIX
             LaserBulletControll _laser_controll = _obj.AddComponent<LaserBulletControll>();
             JallelixUtility.SetParent(Controller<BulletController>().gameObject, _obj);
             // Laser and bomb effects are placed on layer 22 for collision and culling.
-            _obj.layer = 22;
+            _obj.layer = LayerName.RigidbodyInvalid;
             _laser_controll.Shoot(_bullet, _shoot_power, _constant_force);
             Context.OnTimeOutShoot += _laser_controll.ShootTimeOut;
 
@@ -314,7 +314,7 @@ namespace JALLELIX
             BombBulletControll _bomb_controll = _obj.AddComponent<BombBulletControll>();
             JallelixUtility.SetParent(Controller<BulletController>().gameObject, _obj);
             _obj.transform.position = _bullet.gameObject.transform.position;
-            _obj.layer = 22;
+            _obj.layer = LayerName.RigidbodyInvalid;
             _bomb_controll.Explosion(_bullet);
             Context.OnTimeOutShoot += _bomb_controll.ShootTimeOut;
 

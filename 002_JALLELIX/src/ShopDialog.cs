@@ -69,7 +69,7 @@ namespace JALLELIX
             {
                 // Puts the whole controller tree on layer 30 so the camera that draws this dialog
                 // renders it.
-                NGUITools.SetLayer(ctrl, 30);
+                NGUITools.SetLayer(ctrl, LayerName.Dialog);
                 ctrl.transform.parent = m_ParentShop;
                 ctrl.transform.localPosition = Vector3.zero;
                 ctrl.transform.localScale = Vector3.one;

@@ -29,7 +29,7 @@ namespace JALLELIX
 
             // One hidden instance is made per type. TelopNames[i] maps to TEROP_TYPE value i, so
             // both must keep the same order, and TelopNames needs at least five entries.
-            for (int i = 0; i < 5; ++i)
+            for (int i = 0; i < (int)TEROP_TYPE.NUM; ++i)
             {
                 var obj = GameObject.Instantiate(SingletonMonoBehaviour<ResourceManager>.Instance.GetResource<GameObject>(Context.LoadEntity.TelopNames[i]));
                 terops.Add((TEROP_TYPE)i, obj);
