@@ -265,8 +265,7 @@ namespace JALLELIX
 				{
 					var r = new JallelixRandom();
 					// The upper bound is exclusive if Next follows the usual convention.
-					var next = r.Next(0, wave.pin_table_group.pin_tables.Count());
-					return next;
+					return r.Next(0, wave.pin_table_group.pin_tables.Count());
 				}
 			}
 			return -1;

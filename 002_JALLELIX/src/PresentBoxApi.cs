@@ -13,9 +13,8 @@ namespace JALLELIX
 		/// </summary>
 		public ApiRequest<JALLELIX.Api.Response.UserPresentList> GetPresentList()
 		{
-			string path = GET_PRESENT_LIST;
 			// Returns the current user's gift box list.
-			return GetRequest<JALLELIX.Api.Response.UserPresentList>(path);
+			return GetRequest<JALLELIX.Api.Response.UserPresentList>(GET_PRESENT_LIST);
 		}
 
 		/// <summary>
@@ -23,9 +22,8 @@ namespace JALLELIX
 		/// </summary>
 		public ApiRequest<JALLELIX.Api.Response.PresentReceive> ReceivePresent(int present_id)
 		{
-			string path = string.Format(RECEIVE_PRESENT, present_id);
 			// Receives one present by id. The response shape is shared with the receive-all call.
-			return PostRequest<JALLELIX.Api.Response.PresentReceive>(path);
+			return PostRequest<JALLELIX.Api.Response.PresentReceive>(string.Format(RECEIVE_PRESENT, present_id));
 		}
 
 		/// <summary>
@@ -33,10 +31,9 @@ namespace JALLELIX
 		/// </summary>
 		public ApiRequest<JALLELIX.Api.Response.PresentReceive> ReceiveAllPresents()
 		{
-			string path = RECEIVE_PRESENT_ALL;
 			// Receives every present in one request, using the same response type as a single
 			// receipt.
-			return PostRequest<JALLELIX.Api.Response.PresentReceive>(path);
+			return PostRequest<JALLELIX.Api.Response.PresentReceive>(RECEIVE_PRESENT_ALL);
 		}
 	}
 }

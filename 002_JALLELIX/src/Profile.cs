@@ -517,7 +517,7 @@ namespace JALLELIX
 				if(req.IsTimeOut || req.IsNetworkError) {
 					// Retrying restarts the whole fetch coroutine, which sets m_connect_flag
 					// again.
-					yield return req.TimeOutError(this, () => { Coroutine c = StartCoroutine(GetUserProfileApi()); });
+					yield return req.TimeOutError(this, () => { StartCoroutine(GetUserProfileApi()); });
 					yield break;
 				} else if(error_code == Api.ErrorCode.USER_NOT_FOUND) {
 					string head = JallelixStringList.GetString(JallelixStringList.Category.Error, JallelixStringList.Error.COMMUNICATION_ERROR_CAPTION);
@@ -783,7 +783,7 @@ namespace JALLELIX
 				// After a timeout prompt, the code-700 check below still runs, because
 				// common_error is cleared but the method does not return.
 				if(req.IsTimeOut || req.IsNetworkError) {
-					yield return req.TimeOutError(this, () => { Coroutine c = StartCoroutine(RequestFriendApi(user_id, del)); });
+					yield return req.TimeOutError(this, () => { StartCoroutine(RequestFriendApi(user_id, del)); });
 					common_error = false;
 				}
 				

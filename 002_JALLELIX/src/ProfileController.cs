@@ -224,8 +224,7 @@ namespace JALLELIX
 		{
 			if (m_LastLoginLabel != null)
 			{
-				string str = CreateLastLoginText(tm);
-				m_LastLoginLabel.text = str;
+				m_LastLoginLabel.text = CreateLastLoginText(tm);
 			}
 		}
 

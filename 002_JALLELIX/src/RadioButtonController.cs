@@ -122,8 +122,7 @@ namespace JALLELIX
         {
             UISpriteButton button = sender.GetComponent<UISpriteButton>();
             // Tag was set to the button's list index in SetRadioButtons.
-            int selectedIndex = (int)button.Tag;
-            this.SelectedIndex = selectedIndex;
+            this.SelectedIndex = (int)button.Tag;
         }
 
         /// <summary>

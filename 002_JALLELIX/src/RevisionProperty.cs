@@ -16,9 +16,7 @@ namespace JALLELIX
         /// </summary>
         public static RevisionProperty Create( string path )
         {
-            RevisionProperty prop = ScriptableObject.CreateInstance<RevisionProperty>();
-
-            return prop;
+            return ScriptableObject.CreateInstance<RevisionProperty>();
         }
 
         public string Revision

@@ -49,12 +49,9 @@ namespace JALLELIX
 
         private void HandleLog(string condition, string stackTrace, LogType type)
         {
-            // Records the stackTrace argument that Unity passes in.
-            string trace = stackTrace;
-            
             // 1行ごとの改行を素早く
             logBuilder.AppendLine(condition);
-            logBuilder.AppendLine(trace);
+            logBuilder.AppendLine(stackTrace);
             
         }
 

@@ -21,8 +21,7 @@ namespace JALLELIX
 		/// </summary>
 		public ApiRequest<UserTutorial> GetTutorialState()
 		{
-			string requestUrl = GET_TUTORIAL_STATE;
-			return GetRequest<UserTutorial>(requestUrl);
+			return GetRequest<UserTutorial>(GET_TUTORIAL_STATE);
 		}
 
 		/// <summary>
@@ -30,8 +29,7 @@ namespace JALLELIX
 		/// </summary>
 		public ApiRequest UpdateTutorial(int id)
 		{
-			string requestUrl = String.Format(UPDATE_TUTORIAL, id);
-			return PostRequest(requestUrl);
+			return PostRequest(String.Format(UPDATE_TUTORIAL, id));
 		}
 
 		/// <summary>
@@ -40,14 +38,12 @@ namespace JALLELIX
 		/// </summary>
 		public ApiRequest StartTutorialBattle()
 		{
-			string requestUrl = START_TUTORIAL_BATTLE;
-			return PostRequest(requestUrl);
+			return PostRequest(START_TUTORIAL_BATTLE);
 		}
 
 		public ApiRequest EndTutorialBattle()
 		{
-			string requestUrl = END_TUTORIAL_BATTLE;
-			return PostRequest(requestUrl);
+			return PostRequest(END_TUTORIAL_BATTLE);
 		}
 	}
 }

@@ -454,8 +454,7 @@ namespace JALLELIX.Data
         /// </summary>
         public void AddUserCatd(JALLELIX.Api.Response.Card card)
         {
-            int user_card_id = card.user_card_id;
-            this.cardList.Add(user_card_id, new global::JALLELIX.Data.Card(card));
+            this.cardList.Add(card.user_card_id, new global::JALLELIX.Data.Card(card));
         }
 
         public void UpdateUserCards(IEnumerable<JALLELIX.Api.Response.Card> cards)
