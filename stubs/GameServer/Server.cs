@@ -386,14 +386,14 @@ namespace GameServer
 	/// </summary>
 	public class Routes
 	{
-		private class Route_
+		private class RouteEntry
 		{
 			public Route Route;
 			public string[] Parts;
 			public int Fixed;
 		}
 
-		private readonly List< Route_ > list = new List< Route_ >();
+		private readonly List< RouteEntry > list = new List< RouteEntry >();
 
 		public void Get( string path, Handler handler, Auth auth = Auth.Session ) { Add( "GET", path, handler, auth ); }
 		public void Post( string path, Handler handler, Auth auth = Auth.Session ) { Add( "POST", path, handler, auth ); }
@@ -402,7 +402,7 @@ namespace GameServer
 
 		private void Add( string method, string path, Handler handler, Auth auth )
 		{
-			var entry = new Route_();
+			var entry = new RouteEntry();
 			entry.Route = new Route( method, handler, auth );
 			entry.Parts = path.Trim( '/' ).Split( '/' );
 			foreach( string part in entry.Parts )
@@ -418,7 +418,7 @@ namespace GameServer
 		public Route Find( string method, string path, out string[] args )
 		{
 			string[] parts = path.Trim( '/' ).Split( '/' );
-			Route_ best = null;
+			RouteEntry best = null;
 			bool otherMethod = false;
 			foreach( var entry in list )
 			{

@@ -687,15 +687,15 @@ namespace UnityEngine
 			{
 				if (!(c is Transform))
 				{
-					Component cc = (Component)Activator.CreateInstance(c.GetType(), true);
-					cc.m_GameObject = copy;
-					copy.m_Components.Add(cc);
-					map[c] = cc;
+					Component componentCopy = (Component)Activator.CreateInstance(c.GetType(), true);
+					componentCopy.m_GameObject = copy;
+					copy.m_Components.Add(componentCopy);
+					map[c] = componentCopy;
 					if (c is Behaviour b)
 					{
-						((Behaviour)cc).enabled = b.enabled;
+						((Behaviour)componentCopy).enabled = b.enabled;
 					}
-					CopyEngineState(c, cc);
+					CopyEngineState(c, componentCopy);
 				}
 			}
 			foreach (Transform child in original.transform.m_Children)

@@ -41,10 +41,10 @@ namespace UnityEngine
 
 		public static bool operator ==(Object a, Object b)
 		{
-			bool an = IsNull(a), bn = IsNull(b);
-			if (an || bn)
+			bool aNull = IsNull(a), bNull = IsNull(b);
+			if (aNull || bNull)
 			{
-				return an && bn;
+				return aNull && bNull;
 			}
 			return ReferenceEquals(a, b);
 		}

@@ -108,8 +108,8 @@ namespace UnityEngine
 			{
 				position = pos;
 				rotation = rot;
-				Vector3 ps = parent == null ? Vector3.one : parent.lossyScale;
-				localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
+				Vector3 parentScale = parent == null ? Vector3.one : parent.lossyScale;
+				localScale = new Vector3(Div(scale.x, parentScale.x), Div(scale.y, parentScale.y), Div(scale.z, parentScale.z));
 			}
 			if (wasActive != gameObject.activeInHierarchy)
 			{
