@@ -49,7 +49,7 @@ public class BattleTests
 			BattleMember[] members = manager.Context.BattleParty.Members.ToArray();
 			int[] dropped = pins.PinList.OfType<EnemyPin>().Where(p => !p.gameObject.activeSelf).Select(p => (int)p.Attribute).ToArray();
 			Assert.NotEmpty(dropped);
-			Assert.Equal(members.Select(m => dropped.Count(a => a == (int)m.BattleCard.Card.attribute)), members.Select(m => m.ComboCount));
+			Assert.Equal(members.Select(m => dropped.Count(a => a == m.BattleCard.Card.attribute)), members.Select(m => m.ComboCount));
 
 			// The first wave is beaten by that shot: the next wave starts on a board whose pins stand again.
 			WaitForPhase(run, BattleManager.BATTLE_PHASE.PLAY_SLINGSHOT);
