@@ -33,8 +33,7 @@ public static partial class GameBoot
 	static void BuildEpisode(GameObject root)
 	{
 		root.AddComponent<EpisodeApi>();
-		GameObject live2D = EngineHost.NewChild(root, "Live2DModelController");
-		live2D.AddComponent<Live2DModelController>();
+		EngineHost.NewChild(root, "Live2DModelController").AddComponent<Live2DModelController>();
 		GameObject engineObject = EngineHost.NewChild(root, "ScriptEngine");
 		ScenarioScriptsAdventure engine = engineObject.AddComponent<ScenarioScriptsAdventure>();
 		// The scene's settings: the Live2D and NGUI character slots, the standing places (centre, left, right), a black fade.
@@ -140,8 +139,7 @@ public static partial class GameBoot
 		GameObject prefab = EngineHost.NewPrefab("HitAreaNGUI");
 		foreach (string part in new[] { "HEAD", "FACE", "BODY", "HAND_R", "HAND_L" })
 		{
-			GameObject area = EngineHost.NewChild(prefab, "HitArea." + part);
-			area.AddComponent<ImageSpriteButton>();
+			EngineHost.NewChild(prefab, "HitArea." + part).AddComponent<ImageSpriteButton>();
 		}
 		return prefab;
 	}
