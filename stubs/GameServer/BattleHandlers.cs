@@ -44,7 +44,7 @@ namespace GameServer
 		public static bool IsOpen( User u, QuestStageMaster stage )
 		{
 			int status;
-			return stage.pre_stage_id == 0 || ( u.Stages.TryGetValue( stage.pre_stage_id, out status ) && status == 9 );
+			return stage.pre_stage_id == 0 || ( u.Stages.TryGetValue( stage.pre_stage_id, out status ) && status == (int)JALLELIX.QuestPlayState.Clear );
 		}
 
 		/// <summary>
@@ -87,7 +87,7 @@ namespace GameServer
 			start.waves = Enumerable.Range( 1, Math.Max( 1, stage.wave_count ) ).Select( w => Wave( c, stage, w ) ).ToArray();
 			int status;
 			u.Stages.TryGetValue( stage.stage_id, out status );
-			u.Stages[stage.stage_id] = Math.Max( status, 2 );
+			u.Stages[stage.stage_id] = Math.Max( status, (int)JALLELIX.QuestPlayState.Played );
 			u.SelectDeckNo = deckNo;
 			start.user_data = Views.UserData( c, u );
 
@@ -260,8 +260,8 @@ namespace GameServer
 
 			int status;
 			u.Stages.TryGetValue( stage.stage_id, out status );
-			result.first_clear_flag = status == 9 ? 0 : 1;
-			u.Stages[stage.stage_id] = 9;
+			result.first_clear_flag = status == (int)JALLELIX.QuestPlayState.Clear ? 0 : 1;
+			u.Stages[stage.stage_id] = (int)JALLELIX.QuestPlayState.Clear;
 			u.Count( Catalog.CountStageClear );
 			u.Battle = null;
 			result.user_data = Views.UserData( c, u );

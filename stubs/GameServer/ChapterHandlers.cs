@@ -36,12 +36,12 @@ namespace GameServer
 						var stage = new UserBattleStage();
 						stage.stage_id = s.stage_id;
 						int status;
-						stage.status = u.Stages.TryGetValue( s.stage_id, out status ) ? status : ( BattleHandlers.IsOpen( u, s ) ? 1 : 0 );
+						stage.status = u.Stages.TryGetValue( s.stage_id, out status ) ? status : ( BattleHandlers.IsOpen( u, s ) ? (int)JALLELIX.QuestPlayState.New : (int)JALLELIX.QuestPlayState.NotOpen );
 						return stage;
 					} ).ToArray();
 					chapter.status = Summary( chapter.stages.Select( s => s.status ).ToArray() );
 					// The game draws a plate for each stage it is sent, with no locked look: a stage not open is left out.
-					chapter.stages = chapter.stages.Where( s => s.status != 0 ).ToArray();
+					chapter.stages = chapter.stages.Where( s => s.status != (int)JALLELIX.QuestPlayState.NotOpen ).ToArray();
 					return chapter;
 				} ).ToArray();
 				group.status = Summary( group.chapters.Select( ch => ch.status ).ToArray() );
@@ -52,15 +52,15 @@ namespace GameServer
 
 		private static int Summary( int[] states )
 		{
-			if( states.Length > 0 && states.All( s => s == 9 ) )
+			if( states.Length > 0 && states.All( s => s == (int)JALLELIX.QuestPlayState.Clear ) )
 			{
-				return 9;
+				return (int)JALLELIX.QuestPlayState.Clear;
 			}
-			if( states.All( s => s == 0 ) )
+			if( states.All( s => s == (int)JALLELIX.QuestPlayState.NotOpen ) )
 			{
-				return 0;
+				return (int)JALLELIX.QuestPlayState.NotOpen;
 			}
-			return states.Any( s => s == 2 || s == 9 ) ? 2 : 1;
+			return states.Any( s => s == (int)JALLELIX.QuestPlayState.Played || s == (int)JALLELIX.QuestPlayState.Clear ) ? (int)JALLELIX.QuestPlayState.Played : (int)JALLELIX.QuestPlayState.New;
 		}
 	}
 }

@@ -292,7 +292,7 @@ namespace GameServer
 			profile.user_play_count = new UserPlayCount();
 			profile.user_play_count.total_login_count = u.TotalLogin;
 			profile.user_play_count.chain_login_count = u.ChainLogin;
-			profile.user_play_count.clear_stage_count = u.Stages.Count( s => s.Value == 9 );
+			profile.user_play_count.clear_stage_count = u.Stages.Count( s => s.Value == (int)JALLELIX.QuestPlayState.Clear );
 			profile.picture_book_num = u.PictureBook.Count;
 			profile.picture_book_num_max = c.Master.Rows< CardDetailMaster >().Length;
 			profile.friend_num = u.Friends.Count;

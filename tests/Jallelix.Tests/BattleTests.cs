@@ -88,7 +88,7 @@ public class BattleTests
 			// Two waves and the boss beaten: the server granted the stage's money and the drops, and the result shows them.
 			Assert.Equal(SceneName.BattleResult, GameRun.ActiveScene);
 			JALLELIX.Api.Response.BattleClear clear = SingletonMonoBehaviour<GameManager>.Instance.BattleData.BattleClearData;
-			Assert.Equal(9, user.Stages[1]);
+			Assert.Equal((int)QuestPlayState.Clear, user.Stages[1]);
 			Assert.Null(user.Battle);
 			Assert.Equal(clear.total_money.ToString(), GameObject.Find("BattleResultControll/rewardControll/rewardMoneyLabel").GetComponent<UILabel>().text);
 			Assert.Equal(clear.drop_prize.Length, GameObject.Find("BattleResultControll/rewardControll").GetComponentsInChildren<RewardBoxControll>(true).Length);
@@ -154,7 +154,7 @@ public class BattleTests
 			Answer(DialogManager.DIALOG_RESULT.NO);
 			GameRun.StepUntil(() => run.Exceptions.Count > 0 || GameRun.ActiveScene == SceneName.ChapterSelect, 5000);
 			Assert.Null(user.Battle);
-			Assert.NotEqual(9, user.Stages[90]);
+			Assert.NotEqual((int)QuestPlayState.Clear, user.Stages[90]);
 			Assert.Equal(money, user.Point.money);
 		}
 	}
@@ -176,7 +176,7 @@ public class BattleTests
 			GameRun.Tap(GameRun.WaitFor<BattleRetireDialog>().transform.Find("yesButton").gameObject);
 			GameRun.StepUntil(() => run.Exceptions.Count > 0 || GameRun.ActiveScene == SceneName.ChapterSelect, 5000);
 			Assert.Null(user.Battle);
-			Assert.NotEqual(9, user.Stages[1]);
+			Assert.NotEqual((int)QuestPlayState.Clear, user.Stages[1]);
 			Assert.Equal(money, user.Point.money);
 		}
 	}

@@ -88,7 +88,7 @@ public class QuestTests
 	{
 		using (GameRun run = new GameRun())
 		{
-			EnterChapterSelect(run, u => u.Stages[1] = 9);
+			EnterChapterSelect(run, u => u.Stages[1] = (int)QuestPlayState.Clear);
 
 			// The first group's two chapters; its first chapter's stages as the server tells them: 1 cleared, 2 new, 3 not open.
 			Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<ChapterPlateObj>().Length);
@@ -184,7 +184,7 @@ public class QuestTests
 	{
 		using (GameRun run = new GameRun())
 		{
-			GameServer.User user = EnterChapterSelect(run, u => u.Stages[1] = u.Stages[2] = u.Stages[3] = 9);
+			GameServer.User user = EnterChapterSelect(run, u => u.Stages[1] = u.Stages[2] = u.Stages[3] = (int)QuestPlayState.Clear);
 			// The second chapter's stage has an opening story.
 			ShowChapter(1, 2);
 			Sortie(4, 1);
