@@ -89,7 +89,7 @@ namespace GameServer
 		public static UserMember AddMember( User u, int memberId, MasterData master )
 		{
 			UserMember member = u.Members.FirstOrDefault( m => m.member_id == memberId );
-			if( member != null || !master.Rows< MemberMaster >().Any( m => m.member_id == memberId && m.member_type_id == 1 ) )
+			if( member != null || !master.Rows< MemberMaster >().Any( m => m.member_id == memberId && m.member_type_id == (int)MemberType.Jallelix ) )
 			{
 				return member;
 			}

@@ -203,7 +203,7 @@ namespace GameServer
 			user.Point.v_currency_free = Start.Ticket;
 			user.StaminaFull = now;
 
-			foreach( MemberMaster member in master.Rows< MemberMaster >().Where( m => m.member_type_id == 1 ) )
+			foreach( MemberMaster member in master.Rows< MemberMaster >().Where( m => m.member_type_id == (int)JALLELIX.MemberType.Jallelix ) )
 			{
 				Owned.AddMember( user, member.member_id, master );
 			}
