@@ -320,7 +320,7 @@ namespace GameServer
 			for( int i = 0; i < Catalog.ChainBonus.Length; i++ )
 			{
 				int[] prize = Catalog.ChainBonus[i];
-				group.chain_bonus.prizes[i] = BonusPrize( prize, i + 1, i < day ? 1 : ( i == day ? 2 : 0 ) );
+				group.chain_bonus.prizes[i] = BonusPrize( prize, i + 1, i < day ? (int)JALLELIX.LoginBonusStatus.Received : ( i == day ? (int)JALLELIX.LoginBonusStatus.Receive : (int)JALLELIX.LoginBonusStatus.NotReceive ) );
 			}
 			PresentHandlers.Add( c, u, Catalog.ChainBonus[day], "Login bonus, day " + ( day + 1 ) );
 
@@ -337,10 +337,10 @@ namespace GameServer
 				PresentHandlers.Add( c, u, reached.Skip( 1 ).ToArray(), "Login bonus, " + u.TotalLogin + " days" );
 			}
 			int[] shown = reached ?? next;
-			group.total_bonus.prize = BonusPrize( shown.Skip( 1 ).ToArray(), shown[0], reached != null ? 2 : 0 );
+			group.total_bonus.prize = BonusPrize( shown.Skip( 1 ).ToArray(), shown[0], reached != null ? (int)JALLELIX.LoginBonusStatus.Receive : (int)JALLELIX.LoginBonusStatus.NotReceive );
 			group.total_bonus.next_prize = new UserTotalLoginBonusNextPrize();
 			group.total_bonus.next_prize.next_count = Math.Max( 0, next[0] - u.TotalLogin );
-			group.total_bonus.next_prize.prize = BonusPrize( next.Skip( 1 ).ToArray(), next[0], 0 );
+			group.total_bonus.next_prize.prize = BonusPrize( next.Skip( 1 ).ToArray(), next[0], (int)JALLELIX.LoginBonusStatus.NotReceive );
 
 			var list = new UserLoginBonusList();
 			list.bonus = new[] { group };
