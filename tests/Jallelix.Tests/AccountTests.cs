@@ -100,7 +100,7 @@ public class AccountTests
 			// The move gave the account a new password: the first device's login is refused (105) and it stays at the title.
 			run.Restart(firstDevice);
 			GameRun.TapToStart();
-			Assert.Equal(JallelixStringList.GetStringFormat(JallelixStringList.Category.Error, 59, 105), TapDialog(DialogManager.DIALOG_RESULT.OK));
+			Assert.Equal(JallelixStringList.GetStringFormat(JallelixStringList.Category.Error, JallelixStringList.Error.TITLE_UNKNOWN_ERROR_CONTENT, GameServer.Err.UserFailedPassword), TapDialog(DialogManager.DIALOG_RESULT.OK));
 			Assert.Equal(SceneName.Title, GameRun.ActiveScene);
 			Assert.Null(SingletonMonoBehaviour<GameManager>.Instance.GameState);
 		}
@@ -149,9 +149,9 @@ public class AccountTests
 			input.InputText = " ";
 			GameRun.Tap(ok);
 			TapDialog(DialogManager.DIALOG_RESULT.YES);
-			Assert.Equal(JallelixStringList.GetString(JallelixStringList.Category.Error, 15), TapDialog(DialogManager.DIALOG_RESULT.OK));
+			Assert.Equal(JallelixStringList.GetString(JallelixStringList.Category.Error, JallelixStringList.Error.NAME_NG_ERROR_CONTENT), TapDialog(DialogManager.DIALOG_RESULT.OK));
 			GameRun.WaitFor<InputNameDialog>();
-			Assert.Equal(JallelixStringList.GetString(JallelixStringList.Category.Default, 4), SingletonMonoBehaviour<DialogManager>.Instance.GetDialogInfo().Body);
+			Assert.Equal(JallelixStringList.GetString(JallelixStringList.Category.Default, JallelixStringList.Default.USER_NAME_DIALOG_ERROR_MESSAGE), SingletonMonoBehaviour<DialogManager>.Instance.GetDialogInfo().Body);
 			Assert.Empty(run.Server.Store.Users);
 		}
 	}
@@ -167,7 +167,7 @@ public class AccountTests
 			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.Download);
 			run.Server.Store.Find(LocalSave.GetString(LocalSaveKey.UUID)).Session = null;
 			SingletonMonoBehaviour<GameManager>.Instance.LoadLevel(SceneName.UpdateUser);
-			Assert.Equal(JallelixStringList.GetStringFormat(JallelixStringList.Category.Error, 5, 2103), TapDialog(DialogManager.DIALOG_RESULT.OK));
+			Assert.Equal(JallelixStringList.GetStringFormat(JallelixStringList.Category.Error, JallelixStringList.Error.COMMUNICATION_FAILURE_CONTENT, GameServer.Err.HeaderSession), TapDialog(DialogManager.DIALOG_RESULT.OK));
 			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.Title);
 		}
 	}
@@ -185,7 +185,7 @@ public class AccountTests
 			SingletonMonoBehaviour<GameManager>.Instance.LoadLevel(SceneName.UpdateUser);
 			GameRun.StepUntil(() => SingletonMonoBehaviour<DialogManager>.Instance.GetDialogInfo() != null);
 			Environment.SetEnvironmentVariable("JALLELIX_SERVER", run.Server.Url.TrimEnd('/'));
-			Assert.Equal(JallelixStringList.GetString(JallelixStringList.Category.Error, 52), TapDialog(DialogManager.DIALOG_RESULT.YES));
+			Assert.Equal(JallelixStringList.GetString(JallelixStringList.Category.Error, JallelixStringList.Error.COMMUNICATION_RETRY_QUERY_CONTENT), TapDialog(DialogManager.DIALOG_RESULT.YES));
 			GameRun.StepUntil(() => SingletonMonoBehaviour<GameManager>.Instance.Player.SupportID == LocalSave.GetString(LocalSaveKey.SUPPORT_ID));
 			Assert.Equal("Traveller", SingletonMonoBehaviour<GameManager>.Instance.Player.NickName);
 		}

@@ -228,7 +228,7 @@ public class AdventureTests
 			GameRun.StepUntil(() => prompt.activeSelf);
 			// The home button asks to retire; NO goes on at the same line.
 			GameRun.Tap(home);
-			Assert.Equal(JallelixStringList.GetString(JallelixStringList.Category.Popup, 69), TapDialog(DialogManager.DIALOG_RESULT.NO));
+			Assert.Equal(JallelixStringList.GetString(JallelixStringList.Category.Popup, JallelixStringList.Popup.EPISODE_RETIRE_CONTENT), TapDialog(DialogManager.DIALOG_RESULT.NO));
 			Assert.Equal("Beni: Aoi, someone came to see you.", Read());
 			Choose("Cake");
 			GameRun.StepUntil(() => prompt.activeSelf);
@@ -251,7 +251,7 @@ public class AdventureTests
 			// Meanwhile the episode is no longer open on the server: it refuses the start (1301), and nothing is taken.
 			user.Episodes.Remove(11);
 			TapDialog(DialogManager.DIALOG_RESULT.YES);
-			Assert.Equal(JallelixStringList.GetStringFormat(JallelixStringList.Category.Error, (int)JallelixStringList.CommonError.Message, 1301), TapDialog(DialogManager.DIALOG_RESULT.OK));
+			Assert.Equal(JallelixStringList.GetStringFormat(JallelixStringList.Category.Error, (int)JallelixStringList.CommonError.Message, GameServer.Err.NotOpenEpisode), TapDialog(DialogManager.DIALOG_RESULT.OK));
 			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.Title);
 			Assert.Equal(0, user.EpisodeId);
 			Assert.Equal(20, SingletonMonoBehaviour<GameManager>.Instance.Player.Stamina);
@@ -278,7 +278,7 @@ public class AdventureTests
 			run.Restart();
 			GameRun.TapToStart();
 			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.HomeTop, 10000);
-			Assert.Equal(JallelixStringList.GetString(JallelixStringList.Category.Popup, 159), TapDialog(DialogManager.DIALOG_RESULT.YES));
+			Assert.Equal(JallelixStringList.GetString(JallelixStringList.Category.Popup, JallelixStringList.Popup.EPISODE_RESUME_CONTENT), TapDialog(DialogManager.DIALOG_RESULT.YES));
 			GameRun.StepUntil(() => GameRun.ActiveScene == SceneName.Episode, 5000);
 			Assert.Equal("Aoi: Cake! Let us share it.", Read());
 			Assert.Equal("bg01_1", Part(AdventureObjectName.BG_Image).GetComponent<UI2DSprite>().sprite2D.name);
