@@ -131,7 +131,7 @@ public class GachaTests
 			TapDialogButton(1);
 			Gacha gacha = UnityEngine.Object.FindObjectOfType<Gacha>();
 			GameRun.StepUntil(() => gacha.NextSceneName == SceneName.CardTop);
-			Assert.Equal(50, GameServer.Points.Tickets(user));
+			Assert.Equal(GameServer.Start.Ticket, GameServer.Points.Tickets(user));
 		}
 	}
 
@@ -149,7 +149,7 @@ public class GachaTests
 			TapDialogButton(0);
 			GameRun.StepUntil(() => UnityEngine.Object.FindObjectOfType<DialogBase>() == null);
 			Assert.Equal(SceneName.Gacha, GameRun.ActiveScene);
-			Assert.Equal(50, GameServer.Points.Tickets(user));
+			Assert.Equal(GameServer.Start.Ticket, GameServer.Points.Tickets(user));
 			Assert.Equal(GameServer.Start.Cards.Length, user.Cards.Count);
 		}
 	}

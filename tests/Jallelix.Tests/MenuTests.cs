@@ -72,7 +72,7 @@ public class MenuTests
 			GameRun.Tap(apply.gameObject);
 			GameRun.StepUntil(() => dialog == null);
 
-			Assert.Equal(0.3f, LocalSave.GetFloat("BgmVolume"), 3);
+			Assert.Equal(0.3f, LocalSave.GetFloat(LocalSaveKey.BGM_VOLUME), 3);
 
 			// The player quits (Unity writes the preferences then; the engine stand-in's restart forgets what is not
 			// written) and starts again: the volume is back.
