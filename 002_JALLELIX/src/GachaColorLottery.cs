@@ -179,12 +179,12 @@ namespace JALLELIX
         public static COLOR_TYPE ConvertColor(int val, int idx)
         {
             // ビットの位置を算出
-            var r_pos = 3 << idx * 2;
+            var mask = 3 << idx * 2;
             // ビットの位置を計算
-            var n_pos = (val & r_pos) >> idx * 2;
+            var colorBits = (val & mask) >> idx * 2;
             
             // Example: val 0b0110 with idx 1 gives mask 0b1100, so the field is 1, which is BLUE.
-            return (COLOR_TYPE)n_pos;
+            return (COLOR_TYPE)colorBits;
         }
 
         //====================================================================================
@@ -193,9 +193,9 @@ namespace JALLELIX
         public static bool IsDoorContinue(int val, int idx)
         {
             // ビットの位置を算出
-            var r_pos = 3 << (idx * 2);
+            var mask = 3 << (idx * 2);
             // A stage counts as continuing whenever its two-bit field is non-zero.
-            var bContinue = (val & r_pos) != 0 ? true : false;
+            var bContinue = (val & mask) != 0 ? true : false;
             return bContinue;
         }
 

@@ -64,7 +64,7 @@ namespace JALLELIX {
 			}
 			// Decided from the single draw only, so the multi draw's labels follow the single
 			// draw's currency.
-			bool transFriend = GachaResponseRapper.IsFriendGacha(m_single_data);
+			bool isFriendGacha = GachaResponseRapper.IsFriendGacha(m_single_data);
 			// 単発ボタン初期化
 			if(m_SingleGachaButton != null) {
 				m_SingleGachaButton.gameObject.SetActive( m_single_data != null );
@@ -76,7 +76,7 @@ namespace JALLELIX {
 						credit = m_single_data.credit / m_single_data.play_count;
 					}
 					// テキスト設定
-					if(transFriend == true) {
+					if(isFriendGacha == true) {
 						m_SingleCreditLabel.text = string.Format( m_FriendPointCreditText, credit );
 					} else {
 						m_SingleCreditLabel.text = string.Format( m_JallelixTicketCreditText, credit );
@@ -89,7 +89,7 @@ namespace JALLELIX {
 				int credit = 0;
 				// For friend point draws the multi button reuses the single draw's data. The count
 				// is taken from the points the player can afford.
-				if(m_single_data != null && transFriend == true) {
+				if(m_single_data != null && isFriendGacha == true) {
 					play_count = CalcFriendMultiNum(m_single_data);
 					SetFriendButtonPlayCount(play_count);
 					credit = play_count * m_single_data.credit;
@@ -115,7 +115,7 @@ namespace JALLELIX {
 					}
 				}
 				if( m_MultiCreditLabel != null ) {
-					if(transFriend == true) {
+					if(isFriendGacha == true) {
 						m_MultiCreditLabel.text = string.Format( m_FriendPointCreditText, credit.ToString() );
 					} else {
 						m_MultiCreditLabel.text = string.Format( m_JallelixTicketCreditText, credit.ToString() );

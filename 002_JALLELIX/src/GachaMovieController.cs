@@ -40,7 +40,7 @@ namespace JALLELIX {
 
 		// ロッカーが開く
 		private void OpenProc() {
-			bool		is_animetion		= true;
+			bool		is_animation_end		= true;
 			int			play_count			= 1;
 			if(m_data != null) {
 				play_count	= m_data.GetPlayCount();
@@ -50,14 +50,14 @@ namespace JALLELIX {
 				GachaMovieBoxController		controller	= GetBoxController(count);
 				if(controller != null) {
 					if(controller.IsAnimation() == true) {
-						is_animetion	= false;
+						is_animation_end	= false;
 						break;
 					}
 				}
 			}
 
 			// アニメーションが終わったらダイアログ生成へ
-			if(is_animetion == true) {
+			if(is_animation_end == true) {
 				m_open_idx		= 0;
 				InitDialog(m_open_idx);
 				// From here m_open_idx is the index of the next card to show. DialogResult uses it

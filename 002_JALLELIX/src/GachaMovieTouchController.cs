@@ -130,15 +130,15 @@ namespace JALLELIX
 		}
 
 		private void OnTouchDoorEvent( GameObject sender ){
-			GachaColorLottery.COLOR_TYPE used_info = GachaColorLottery.COLOR_TYPE.NONE;
+			GachaColorLottery.COLOR_TYPE doorColor = GachaColorLottery.COLOR_TYPE.NONE;
 			// Ignores taps outside Touch, so repeated taps cannot open more than one door per
 			// fade.
 			if ( m_seq != SEQ.Touch ) return;
 			if ( null != TouchDoorEvent ) {
-				used_info = TouchDoorEvent();
+				doorColor = TouchDoorEvent();
 			}
 
-			if ( used_info == GachaColorLottery.COLOR_TYPE.NONE ) {
+			if ( doorColor == GachaColorLottery.COLOR_TYPE.NONE ) {
 				m_seq = SEQ.Last;
 			} else {
 				m_seq = SEQ.Move;
