@@ -58,8 +58,8 @@ namespace JALLELIX
             // 進化前のパネル
             beforePabel.Initialize(card, OnHoldedSmallCard);
             // 進化後のパネル
-            var card2 = new Data.Card(card.ID, card.EvolutionStep + 1);
-            afterPanel.Initialize(card2);
+            var evolvedCard = new Data.Card(card.ID, card.EvolutionStep + 1);
+            afterPanel.Initialize(evolvedCard);
 
             // 必要素材
             var necessaryMeterial = Singleton<JALLELIX.Data.Master>.Instance.GetEvolutionMatrialListFromCardDetailId(card.DetailID);

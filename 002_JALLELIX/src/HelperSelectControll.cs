@@ -78,7 +78,7 @@ namespace JALLELIX
 					otherHList[j] = tmp;
 				}
 
-				int ff = 0;
+				int friendCount = 0;
 				//フレンドから5体を常設助っ人の候補とする
 				//（※表示する助っ人はプレイヤークラスにHelperIDリストのメンバーにする）
 				foreach(JALLELIX.Data.Helper helper in friendHList)
@@ -87,22 +87,22 @@ namespace JALLELIX
 					// five friends ahead of up to five others.
 					SingletonMonoBehaviour<GameManager>.Instance.Player.HelperIDTmpList.Add(helper.ID);
 
-					ff ++;
-					if(ff >= 5)
+					friendCount ++;
+					if(friendCount >= 5)
 					{
 						break;
 					}
 				}
 
-				int oo = 0;
+				int otherCount = 0;
 				//フレンド以外から5体を常設助っ人の候補とする
 				//（※表示する助っ人はプレイヤークラスにHelperIDリストのメンバーにする）
 				foreach(JALLELIX.Data.Helper helper in otherHList)
 				{
 					SingletonMonoBehaviour<GameManager>.Instance.Player.HelperIDTmpList.Add(helper.ID);
 
-					oo ++;
-					if(oo >= 5)
+					otherCount ++;
+					if(otherCount >= 5)
 					{
 						break;
 					}
@@ -213,9 +213,9 @@ namespace JALLELIX
 			// Every plate must carry a UISpriteButton, since it is used here without a null check.
 			foreach(GameObject obj in helperObjList)
 			{
-				UISpriteButton damageCounterBt = obj.GetComponent<UISpriteButton>();
+				UISpriteButton plateButton = obj.GetComponent<UISpriteButton>();
 				//押せるようにする
-				damageCounterBt.Enable = flg;
+				plateButton.Enable = flg;
 			}
 
 			//タッチ妨害を有効に

@@ -394,8 +394,8 @@ namespace JALLELIX
 				// balloon animation from hidden.
 				animatorControll.Animator.enabled = false;
 				animatorControll.gameObject.SetActive(false);
-				UIWidget alpha = animatorControll.gameObject.GetComponent<UIWidget>();
-				alpha.alpha = 0f;
+				UIWidget widget = animatorControll.gameObject.GetComponent<UIWidget>();
+				widget.alpha = 0f;
 			}
 		}
 		

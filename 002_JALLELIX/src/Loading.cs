@@ -35,10 +35,10 @@ namespace JALLELIX
                     this.IsShowLoadCountProcess = false;
                     break;
                 case "Episode":
-                    EpisodeLoader FadeIn = go.AddComponent<EpisodeLoader>();
+                    EpisodeLoader episodeLoader = go.AddComponent<EpisodeLoader>();
                     ScenarioScriptsAdventure engine = go.AddComponent<ScenarioScriptsAdventure>();
                     engine.SetPreload(true);
-                    FadeIn.SetScripScriptEngine(engine);
+                    episodeLoader.SetScripScriptEngine(engine);
                     break;
                 default:
 	                // 致命的なエラーに付き強制遷移

@@ -151,20 +151,19 @@ namespace JALLELIX{
         /// </summary>
         private void SetReward(List<JALLELIX.Data.MissionPrize> prizeList){
             string iconName = "item_mini_heart";
-            int cardId = 0;
+            int rewardAmount = 0;
             foreach(JALLELIX.Data.MissionPrize prize in prizeList){
                 
                 switch((RewardCategory)prize.Category){
                 case RewardCategory.GameMoney:
                     rewardIconObj.SetActive(true);
                     iconName = "item_mini_money";
-                    // cardId holds the amount shown next to the icon, not a card id.
-                    cardId = prize.Amount;
+                    rewardAmount = prize.Amount;
                     break;
                 case RewardCategory.FriendPoint:
                     rewardIconObj.SetActive(true);
                     iconName = "item_mini_friend";
-                    cardId = prize.Amount;
+                    rewardAmount = prize.Amount;
                     break;
                 case RewardCategory.Card:
                     rewardIconObj.SetActive(true);
@@ -175,13 +174,13 @@ namespace JALLELIX{
                         //素材
                         iconName = "item_mini_Builder";
                     }
-                    cardId = prize.Amount;
+                    rewardAmount = prize.Amount;
 
                     break;
                 case RewardCategory.Item:
                     rewardIconObj.SetActive(true);
                     iconName = "item_mini_Evolution";
-                    cardId = prize.Amount;
+                    rewardAmount = prize.Amount;
                     break;
                 case RewardCategory.Costume:
                     iconName = "item_mini_costume";
@@ -193,12 +192,12 @@ namespace JALLELIX{
                 case RewardCategory.EpisodeUnLock:
                     iconName = "item_mini_episode";
                     rewardIconObj.SetActive(true);
-                    cardId = 0;
+                    rewardAmount = 0;
                     break;
                 case RewardCategory.JallelixTicket:
                     rewardIconObj.SetActive(true);
                     iconName = "item_mini_ticket";
-                    cardId = prize.Amount;
+                    rewardAmount = prize.Amount;
                     break;
                 default:
                     // An unknown category hides the icon, but a later prize in the loop can show
@@ -212,8 +211,8 @@ namespace JALLELIX{
                 rewardIconObj.GetComponent<UISprite>().spriteName = iconName;
                 // With an amount of 0, as for Costume or EpisodeUnLock, the label keeps whatever
                 // text it had before.
-                if(cardId > 0){
-                    rewardLabel.text = "x" + cardId;
+                if(rewardAmount > 0){
+                    rewardLabel.text = "x" + rewardAmount;
                 }
             }
 

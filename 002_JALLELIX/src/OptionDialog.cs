@@ -91,7 +91,7 @@ namespace JALLELIX
 			UILabel label = null;
 			// Going through decimal limits float truncation error, so a 0.3 slider step gives 3,
 			// which CalcVolumeValue may not.
-			var tmpvalue = (int)((decimal)value * 10);
+			var volumeLevel = (int)((decimal)value * 10);
 
 			// Matched against the slider GameObject names; any other name leaves the label null,
 			// so nothing is updated.
@@ -100,32 +100,32 @@ namespace JALLELIX
 			case "BGM":
 				// BGM is applied live; SE and Voice only play a sample at the new level, and
 				// saving happens on OK.
-				if (data.BgmVolume != tmpvalue)
+				if (data.BgmVolume != volumeLevel)
 				{
-					SingletonMonoBehaviour<AudioManager>.Instance.BgmVolume = tmpvalue / 10.0f;
+					SingletonMonoBehaviour<AudioManager>.Instance.BgmVolume = volumeLevel / 10.0f;
 				}
 				label = bgmValueLabel;
-				data.BgmVolume = tmpvalue;
+				data.BgmVolume = volumeLevel;
 				break;
 			case "SE":
-				if (data.SEVolume != tmpvalue)
+				if (data.SEVolume != volumeLevel)
 				{
-					SingletonMonoBehaviour<AudioManager>.Instance.PlaySE(AtomCueList.BGM_SE_VC.SE_OPTION, tmpvalue / 10.0f);
+					SingletonMonoBehaviour<AudioManager>.Instance.PlaySE(AtomCueList.BGM_SE_VC.SE_OPTION, volumeLevel / 10.0f);
 				}
 				label = seValueLabel;
-				data.SEVolume = tmpvalue;
+				data.SEVolume = volumeLevel;
 				break;
 			case "Voice":
-				if (data.VoiceVolume != tmpvalue)
+				if (data.VoiceVolume != volumeLevel)
 				{
-					SingletonMonoBehaviour<AudioManager>.Instance.PlaySE(AtomCueList.BGM_SE_VC.VC_OPTION, tmpvalue / 10.0f);
+					SingletonMonoBehaviour<AudioManager>.Instance.PlaySE(AtomCueList.BGM_SE_VC.VC_OPTION, volumeLevel / 10.0f);
 				}
 				label = voiceValueLabel;
-				data.VoiceVolume = tmpvalue;
+				data.VoiceVolume = volumeLevel;
 				break;
 			}
 
-			SetLabel(label, tmpvalue);
+			SetLabel(label, volumeLevel);
 		}
 
 		private void SetLabel(UILabel label, int value)

@@ -116,11 +116,11 @@ namespace JALLELIX
             this.commonMenu = GameObject.Find( "HeaderFooterRoot" ).GetComponent< CommonMenu >();
   
             // 前のシーンによって復帰データを入れる。
-            var tmpLastSceneName = SingletonMonoBehaviour<GameManager>.Instance.BeforeSceneName;
+            var beforeSceneName = SingletonMonoBehaviour<GameManager>.Instance.BeforeSceneName;
             // Restore data is kept only when returning from card select or card detail. Any other
             // entry starts in Top on reserve page 0.
-            if( tmpLastSceneName != "CardSelect" &&
-               tmpLastSceneName != "CardDetail" )
+            if( beforeSceneName != "CardSelect" &&
+               beforeSceneName != "CardDetail" )
             {
                 // 復帰データを作成する。
                 SingletonMonoBehaviour<GameManager>.Instance.Player.CardTopRestoreData.Mode = Mode.Top;
