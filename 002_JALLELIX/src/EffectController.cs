@@ -264,14 +264,14 @@ namespace JALLELIX
 
 				// First() throws when the side is empty. Every person tied at the highest
 				// ReloadCount is kept. For example, counts 2, 5, 5 select both people at 5.
-				var max_reload = members.OrderByDescending ( e => e.ReloadCount ).First ().ReloadCount;
-				targets = members.Where ( e => e.ReloadCount == max_reload );
+				var max_member_reload = members.OrderByDescending ( e => e.ReloadCount ).First ().ReloadCount;
+				targets = members.Where ( e => e.ReloadCount == max_member_reload );
 				break;
 
 			case EffectTarget.MaxReloadEnemys:
 
-				var max_reload2 = enemys.OrderByDescending ( e => e.ReloadCount ).First ().ReloadCount;
-				targets = enemys.Where ( e => e.ReloadCount == max_reload2 );
+				var max_enemy_reload = enemys.OrderByDescending ( e => e.ReloadCount ).First ().ReloadCount;
+				targets = enemys.Where ( e => e.ReloadCount == max_enemy_reload );
 				break;
 
 			case EffectTarget.ReloadRandomMember:

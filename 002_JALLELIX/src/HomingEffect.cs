@@ -174,10 +174,10 @@ namespace JALLELIX
 					angle = Mathf.Lerp(0,maxAngle,rate);
 					Vector3 direction = targetObj.transform.position + targetOffset - transform.position;
 					Quaternion q = Quaternion.LookRotation(direction);
-					float ward = Vector3.Angle(transform.forward, direction);
+					float angleToTarget = Vector3.Angle(transform.forward, direction);
 					//ターゲットまでの角度がangle以下だったらその角度に向けて回転して終了
 					float a = angle * Time.deltaTime;
-					if (ward < a) {
+					if (angleToTarget < a) {
 						transform.rotation = q;
 					} else {
 						//Quaternion.RotateTowards:現在の角度から目標の角度へ最大a度回転する

@@ -303,8 +303,8 @@ namespace JALLELIX {
 			// Every entity except the one just loaded is terminated and destroyed, so at most one
 			// character stays resident. Keys are collected first because the dictionary cannot
 			// change while it is being enumerated.
-			var enums = live2DEntitys.Where(_p => _p.Key != _formed_id);
-			foreach(KeyValuePair<string, Live2DEntity> _pair in enums) {
+			var otherEntities = live2DEntitys.Where(_p => _p.Key != _formed_id);
+			foreach(KeyValuePair<string, Live2DEntity> _pair in otherEntities) {
 				_pair.Value.Model.Terminate();
 				Destroy(_pair.Value.Model.gameObject);
 				removeList.Add(_pair.Key);
