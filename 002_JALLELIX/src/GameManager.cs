@@ -39,7 +39,7 @@ namespace JALLELIX
 		public string CurrentSceneName { get { return SceneManager.GetActiveScene().name; } }
 		public JALLELIX.Data.Player Player { get { return player; } }
 		private int mLastLoadLevel = -1;
-		public int LastSceneName { get { return mLastLoadLevel; } }
+		public int LastLoadLevel { get { return mLastLoadLevel; } }
 		public BattleData BattleData { get; set; }
 
 		private string mLoadingNextSceneName = string.Empty;
@@ -130,11 +130,11 @@ namespace JALLELIX
 
 			// A CriAtom is added on every Start, even when a CRIWARE object already exists.
 			// DontDestroyOnLoad keeps it alive across scenes.
-			CriAtom ca = obj.AddComponent<CriAtom>();
-			ca.dontDestroyOnLoad = true;
-			ca.dontRemoveExistsCueSheet = true;
+			CriAtom criAtom = obj.AddComponent<CriAtom>();
+			criAtom.dontDestroyOnLoad = true;
+			criAtom.dontRemoveExistsCueSheet = true;
 			UnityEngine.Object.DontDestroyOnLoad(obj);
-			ca.acfFile = "JALLELIX.acf";
+			criAtom.acfFile = "JALLELIX.acf";
 
 			// Init AudioManager
 			AudioManager.Instance.CriWare = obj;
@@ -220,7 +220,7 @@ namespace JALLELIX
 			if(string.IsNullOrEmpty(mLoadingNextSceneName))
 			{
 				// History is recorded only for direct loads. Going through the loading scene
-				// leaves BeforeSceneName and LastSceneName unchanged.
+				// leaves BeforeSceneName and LastLoadLevel unchanged.
 				BeforeSceneName = CurrentSceneName;
 				mLastLoadLevel = SceneManager.GetActiveScene().buildIndex;
 			}

@@ -211,10 +211,10 @@ namespace JALLELIX
                 sb.AppendLine(data);
             }
 
-            string[] tsp = type.ToString().Split('.');
+            string[] typeNameParts = type.ToString().Split('.');
             // The file is named after the type name without its namespace. For example,
             // JALLELIX.Data.Foo is saved as Foo.bin.
-            string typeName = tsp[tsp.Length - 1];
+            string typeName = typeNameParts[typeNameParts.Length - 1];
 
             string path = Application.temporaryCachePath + "/" + typeName + ".bin";
 
@@ -455,8 +455,8 @@ namespace JALLELIX
             if (_file_name == null)
             {
                 Type type = typeof(T);
-                string[] tsp = type.ToString().Split('.');
-                file_name = tsp[tsp.Length - 1];
+                string[] typeNameParts = type.ToString().Split('.');
+                file_name = typeNameParts[typeNameParts.Length - 1];
             }
             else
             {
