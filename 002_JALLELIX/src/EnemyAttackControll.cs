@@ -136,7 +136,7 @@ namespace JALLELIX
 				else
 				{
 					var pos = activeCamera.WorldToScreenPoint(_pin.transform.position);
-					var effectObj = GameObject.Instantiate(enemyAttackVFX) as GameObject;
+					var effectObj = GameObject.Instantiate(enemyAttackVFX);
 					JallelixUtility.SetParent(this.Controller<EnemyController>().gameObject, effectObj, true);
 					effectObj.transform.localPosition = this.Controller<UIRootController>().ScreenPosToNguiPanelPos(pos);
 					// Converted to screen space, then to the NGUI panel, and made relative to the
@@ -260,7 +260,7 @@ namespace JALLELIX
 				}
 				_pin.gameObject.SetActive(false);
 				var pos = activeCamera.WorldToScreenPoint(_pin.transform.position);
-				var effectObj = GameObject.Instantiate(vfxResource) as GameObject;
+				var effectObj = GameObject.Instantiate(vfxResource);
 				JallelixUtility.SetParent(this.Controller<EnemyController>().gameObject, effectObj, true);
 				effectObj.transform.localPosition = this.Controller<UIRootController>().ScreenPosToNguiPanelPos(pos);
 				effectObj.transform.localPosition -= this.Controller<EnemyController>().gameObject.transform.localPosition;

@@ -98,7 +98,7 @@ namespace JALLELIX
         private IEnumerator CreateEnemy(Api.Response.BattleEnemy _enemy, SuspendDataContext.SuspendPersonData _personData)
         {
             // The object is named after enemy_id, so two enemies with the same id share a name.
-            GameObject enemy_obj = Instantiate(SingletonMonoBehaviour<ResourceManager>.Instance.GetResource<GameObject>(Context.LoadEntity.EnemyTemplateName)) as GameObject;
+            GameObject enemy_obj = Instantiate(SingletonMonoBehaviour<ResourceManager>.Instance.GetResource<GameObject>(Context.LoadEntity.EnemyTemplateName));
             enemy_obj.name = _enemy.enemy_id.ToString();
 
             JallelixUtility.SetParent(gameObject, enemy_obj, true);

@@ -98,13 +98,13 @@ namespace JALLELIX
             base.Start();
 
             // ダメージラベルのVFXを生成
-            GameObject damage_label = Instantiate(SingletonMonoBehaviour<ResourceManager>.Instance.GetResource<GameObject>(Context.LoadEntity.DamageLabelVFXName)) as GameObject;
+            GameObject damage_label = Instantiate(SingletonMonoBehaviour<ResourceManager>.Instance.GetResource<GameObject>(Context.LoadEntity.DamageLabelVFXName));
             JallelixUtility.SetParent(gameObject, damage_label, true);
             DamageLabelAnimator = damage_label.GetComponent<DamageLabelAnimator>();
             damage_label.SetActive(false);
 
             //値表示用のVFXを準備
-            GameObject recovery_label = Instantiate(SingletonMonoBehaviour<ResourceManager>.Instance.GetResource<GameObject>(Context.LoadEntity.RecoverLabelVFXName)) as GameObject;
+            GameObject recovery_label = Instantiate(SingletonMonoBehaviour<ResourceManager>.Instance.GetResource<GameObject>(Context.LoadEntity.RecoverLabelVFXName));
             JallelixUtility.SetParent(gameObject, recovery_label, true);
             RecoveryLabelAnimator = recovery_label.GetComponent<RecoveryLabelAnimator>();
             recovery_label.SetActive(false);
@@ -134,7 +134,7 @@ namespace JALLELIX
 		public void Initialize(string _sprite_name, Vector3 _sprite_pos, BattleEnemy _enemy)
 		{
             // ENEMYのイメージ画像を生成
-            EnemySprite.sprite2D = Instantiate(SingletonMonoBehaviour<ResourceManager>.Instance.GetResource<Sprite>(_sprite_name + "@" + _sprite_name + ".png")) as Sprite;
+            EnemySprite.sprite2D = Instantiate(SingletonMonoBehaviour<ResourceManager>.Instance.GetResource<Sprite>(_sprite_name + "@" + _sprite_name + ".png"));
             EnemySprite.Snap();
 
             // HPの属性をsetする

@@ -235,7 +235,7 @@ namespace JALLELIX
 					episode.State = data.status;
 				
 					// オブジェクト生成
-					GameObject episodePlateObj	= Instantiate( this.episodePlatePrefab ) as GameObject;
+					GameObject episodePlateObj	= Instantiate( this.episodePlatePrefab );
 					// ペアレント指定
 					episodePlateObj.transform.parent = this.gridObj.transform;
 					// ポジション設定

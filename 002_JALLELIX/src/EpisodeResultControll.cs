@@ -210,7 +210,7 @@ namespace JALLELIX
 				break;
 			}
 
-			GameObject stamp = Instantiate(stampPrefabList[rank]) as GameObject;
+			GameObject stamp = Instantiate(stampPrefabList[rank]);
 			stamp.transform.parent = stampRootObj.transform;
 			stamp.transform.localPosition = Vector3.zero;
 			stamp.transform.localScale = Vector3.one;
@@ -464,7 +464,7 @@ namespace JALLELIX
 					reward.value = prize.value;
 					reward.amount = prize.amount;
 					
-					GameObject obj = Instantiate(rewardIconPrefab) as GameObject;
+					GameObject obj = Instantiate(rewardIconPrefab);
 					obj.GetComponent<RewardIcon>().Initialize(reward, true);
 					obj.transform.parent = presentGridObj.transform;
 					obj.transform.localPosition = Vector3.zero;

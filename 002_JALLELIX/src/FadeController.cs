@@ -59,7 +59,7 @@ namespace JALLELIX
 
 			// The indicator is built in Start, so ShowIndicator calls made before then find no
 			// entry and do nothing.
-			GameObject go = GameObject.Instantiate(this.connectingIndicatorPrefab) as GameObject;
+			GameObject go = GameObject.Instantiate(this.connectingIndicatorPrefab);
 			JallelixUtility.SetParent(this.gameObject, go, true);
 			go.transform.localPosition = Vector2.zero;
 			go.SetActive(false);

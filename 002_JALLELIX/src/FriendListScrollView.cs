@@ -109,7 +109,7 @@ namespace JALLELIX
 			{
 				for(int i=0;i<num;i++)
 				{
-					GameObject obj = GameObject.Instantiate(m_HelperPlatePrefab) as GameObject;
+					GameObject obj = GameObject.Instantiate(m_HelperPlatePrefab);
 					if(obj != null)
 					{
 						// Local position, scale and rotation are reset after parenting so each

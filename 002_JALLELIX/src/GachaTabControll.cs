@@ -145,7 +145,7 @@ namespace JALLELIX
 			if ( null != dict ) {
 				if (null!=dict.Keys) {
 					foreach( int key in dict.Keys ){
-						GameObject obj = GameObject.Instantiate( m_GachaPrefab ) as GameObject;
+						GameObject obj = GameObject.Instantiate( m_GachaPrefab );
 						if ( null != obj ) {
 							obj.transform.parent = null;
 							if ( null != m_ScrollGrid ) obj.transform.parent = m_ScrollGrid.transform;

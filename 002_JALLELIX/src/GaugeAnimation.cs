@@ -226,7 +226,7 @@ namespace JALLELIX
 		// フェーズを進める
 		private void nextPhase()
 		{
-			phase = (Phase)phase + 1;
+			phase = phase + 1;
 		}
 
 		// フェーズを設定する

@@ -121,7 +121,7 @@ namespace JALLELIX
 			//助っ人プレートを生成
 			foreach(JALLELIX.Data.Helper helper in displayHelper)
 			{
-				GameObject obj = (GameObject)Instantiate(helperPlatePrefab);
+				GameObject obj = Instantiate(helperPlatePrefab);
 				// Setting the parent keeps the world transform, so scale and position are reset
 				// afterwards to sit the plate in grid space.
 				obj.transform.parent = grid;

@@ -246,7 +246,7 @@ namespace JALLELIX
 		/// </summary>
 		private void Emitter(List<GameObject> list){
 			foreach(GameObject obj in list){
-				GameObject emit = GameObject.Instantiate(obj) as GameObject;
+				GameObject emit = GameObject.Instantiate(obj);
 				emit.transform.parent = transform.parent;
 				emit.transform.localScale = Vector3.one;
 				emit.transform.position = transform.position;

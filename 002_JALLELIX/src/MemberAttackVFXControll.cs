@@ -36,7 +36,7 @@ namespace JALLELIX
                 default:
                     // Every attack type currently takes this branch, loading the hit effect named
                     // by the load entity.
-                    vfxObj = GameObject.Instantiate(SingletonMonoBehaviour<ResourceManager>.Instance.GetResource<GameObject>(Context.LoadEntity.HitEffectName)) as GameObject;
+                    vfxObj = GameObject.Instantiate(SingletonMonoBehaviour<ResourceManager>.Instance.GetResource<GameObject>(Context.LoadEntity.HitEffectName));
                     break;
             }
             JallelixUtility.SetParent(gameObject, vfxObj);

@@ -161,7 +161,7 @@ namespace JALLELIX
 				GameObject obj = iteratorObj.Current;
 				UILabel label = iteratorLabel.Current;
 
-				GameObject icon = GameObject.Instantiate(iconPrefab) as GameObject;
+				GameObject icon = GameObject.Instantiate(iconPrefab);
 				icon.transform.parent = obj.transform;
 				icon.transform.localPosition = Vector3.zero;
 				icon.transform.localScale = Vector3.one;

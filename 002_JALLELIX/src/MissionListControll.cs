@@ -259,7 +259,7 @@ namespace JALLELIX
 
             foreach (Data.Mission mission in missionList)
             {
-                GameObject obj = (GameObject)Instantiate(infoPlatePrefab);
+                GameObject obj = Instantiate(infoPlatePrefab);
                 obj.transform.parent = grid;
                 obj.transform.localPosition = Vector3.zero;
                 obj.transform.localScale = Vector3.one;

@@ -86,7 +86,7 @@ namespace JALLELIX
 					break;
 				default:
 					// Each call adds a new icon under the grid; earlier icons are not removed.
-					iconObj = Instantiate(rewardIconPrefab) as GameObject;
+					iconObj = Instantiate(rewardIconPrefab);
 					iconObj.transform.parent = rewardIconGrid.transform;
 					iconObj.transform.localPosition = Vector3.zero;
 					iconObj.transform.localScale = Vector3.one;

@@ -12,8 +12,8 @@ namespace JALLELIX
         private const float FLICK_DEFAULT_SPEED = 20f;
 
         #region サウンド定数
-        protected int tapSEID = (int)AtomCueList.BGM_SE_VC.SE_MENU_ENTER;
-        protected int flickSEID = (int)AtomCueList.BGM_SE_VC.SE_MENU_FLICK;
+        protected int tapSEID = AtomCueList.BGM_SE_VC.SE_MENU_ENTER;
+        protected int flickSEID = AtomCueList.BGM_SE_VC.SE_MENU_FLICK;
         #endregion
 
         #region インスペクタ変数定義
