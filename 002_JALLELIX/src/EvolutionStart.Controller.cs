@@ -75,8 +75,7 @@ namespace JALLELIX
             // reapplied after sorting.
             this.cardIconListControl.Initialize(CardIconListControl.FilterType.EvolutionBaseSelect, Sort.GetSortDataList(false).Where(p =>
                 {
-                    bool result = true;
-                    return Master.Instance.IsNextEvolutionStep(p.DetailID) == result;
+                    return Master.Instance.IsNextEvolutionStep(p.DetailID);
                 })
                 .ToList());
         }
@@ -99,8 +98,7 @@ namespace JALLELIX
             {
                 this.cardIconListControl.Initialize(CardIconListControl.FilterType.EvolutionBaseSelect, Sort.GetSortDataList(false).Where(p =>
                     {
-                        bool result = true;
-                        return Master.Instance.IsNextEvolutionStep(p.DetailID) == result;
+                        return Master.Instance.IsNextEvolutionStep(p.DetailID);
                     })
                     .ToList());
             }

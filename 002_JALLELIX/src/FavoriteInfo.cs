@@ -233,18 +233,16 @@ namespace JALLELIX
 
 			callback = _callback;
 
-			int num = favoriteAddParam;
 			// Started by name, so it can be stopped by name; it runs only while this object is
 			// active.
-			StartCoroutine("CreateHeartEffectFromCharaCoroutine", num);
+			StartCoroutine("CreateHeartEffectFromCharaCoroutine", favoriteAddParam);
 		}
 		//------------------------------------
 		// ユーザーのLVを増やす
 		//------------------------------------
 		public void AddUserLV(int param)
 		{
-			int num = param;
-			StartCoroutine("CreateHeartEffectToUserLVCoroutine", num);
+			StartCoroutine("CreateHeartEffectToUserLVCoroutine", param);
 		}
 
 		//-- 好感度の増加演出

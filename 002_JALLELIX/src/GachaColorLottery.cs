@@ -195,8 +195,7 @@ namespace JALLELIX
             // ビットの位置を算出
             var mask = 3 << (idx * 2);
             // A stage counts as continuing whenever its two-bit field is non-zero.
-            var bContinue = (val & mask) != 0 ? true : false;
-            return bContinue;
+            return (val & mask) != 0 ? true : false;
         }
 
         //====================================================================================

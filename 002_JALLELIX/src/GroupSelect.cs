@@ -127,11 +127,8 @@ namespace JALLELIX
                 }
                 else
                 {
-                    // ストーリーファイルの情報
-                    MainStoryMaster _story_master = pre_story_master;
-                    
                     // シナリオ情報を格納
-                    SingletonMonoBehaviour<GameManager>.Instance.Player.SetScriptFileName(_story_master.file, "Battle", stage_data.story_no, stage_data.stage_name);
+                    SingletonMonoBehaviour<GameManager>.Instance.Player.SetScriptFileName(pre_story_master.file, "Battle", stage_data.story_no, stage_data.stage_name);
                     ChangeScene("Episode");
                 }
             }

@@ -150,8 +150,7 @@ namespace JALLELIX
 					// Vector2.
 					Vector3 targetPoint = targetObj.transform.position + targetOffset;
 					Vector2 distance = (transform.parent != null ? transform.parent.InverseTransformPoint(targetPoint) : targetPoint) - transform.localPosition;
-					float d = distance.magnitude;
-					if(d <= deathRange){
+					if(distance.magnitude <= deathRange){
 						// The effect snaps onto the target so the death emitters spawn exactly at
 						// the target point.
 						transform.position = targetObj.transform.position + targetOffset;

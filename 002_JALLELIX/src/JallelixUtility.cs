@@ -382,8 +382,7 @@ namespace JALLELIX
                         // bool.Parse throws.
                         if (!int.TryParse(value, out i))
                         {
-                            var tmp = bool.Parse(value);
-                            i = tmp ? 1 : 0;
+                            i = bool.Parse(value) ? 1 : 0;
                         }
                         _info.SetValue(ret, i != 0, null);
                     }
@@ -592,8 +591,7 @@ namespace JALLELIX
         public static T GetInstantiateObject<T>(string _bundle_name) where T : UnityEngine.Object
         {
             // If GetResource returns null, Instantiate throws.
-            T obj = UnityEngine.Object.Instantiate<T>(SingletonMonoBehaviour<ResourceManager>.Instance.GetResource<T>(_bundle_name));
-            return obj;
+            return UnityEngine.Object.Instantiate<T>(SingletonMonoBehaviour<ResourceManager>.Instance.GetResource<T>(_bundle_name));
         }
 
         #endregion Instantiate

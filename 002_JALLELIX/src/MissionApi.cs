@@ -13,8 +13,7 @@ namespace JALLELIX
 		public ApiRequest<JALLELIX.Api.Response.UserMission> GetMissionList()
 		{
 			// The list is per user, and rewards are claimed by mission id.
-			string path = GET_MISSION_LIST;
-			return GetRequest<JALLELIX.Api.Response.UserMission>(path);
+			return GetRequest<JALLELIX.Api.Response.UserMission>(GET_MISSION_LIST);
 		}
 
 		/// <summary>

@@ -166,8 +166,7 @@ public class NetworkManager:SingletonMonoBehaviour< NetworkManager >
 		Dictionary< string, string > headers = CreateHeader( uuid, session, method, entity );		
 		byte[] body = CreateBody( method, entity );
 
-        var result = new WWW( post_url, body, headers );
-        return result;
+        return new WWW( post_url, body, headers );
 	}
 
 }

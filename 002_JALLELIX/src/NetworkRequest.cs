@@ -157,8 +157,6 @@ public class NetworkRequest : CustomYieldInstruction, System.IDisposable
 			return null;
 		}
 
-		object result = SingletonMonoBehaviour<NetworkManager>.Instance.ObjectPacker.Unpack( type, www.bytes );
-		
-		return result; 
+		return SingletonMonoBehaviour<NetworkManager>.Instance.ObjectPacker.Unpack( type, www.bytes );
 	}
 }

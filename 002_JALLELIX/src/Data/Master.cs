@@ -756,8 +756,7 @@ namespace JALLELIX.Data
         {
             // First throws InvalidOperationException when no detail row has this card and
             // evolution step. Callers must pass a pair that exists.
-            CardDetailMaster card = cardDetailTable.Values.First(p => p.card_id == cardId && p.evolution_step == evolutionStep);
-            return card;
+            return cardDetailTable.Values.First(p => p.card_id == cardId && p.evolution_step == evolutionStep);
         }
 
         public int GetCardDetailID(int cardId, int evolutionStep)
