@@ -42,7 +42,7 @@ namespace JALLELIX
 		{
 			var enemyserifList = Singleton<Master>.Instance.GetSeriMasterFromEnemyID(_enemy_id);
 			// Uses the first line with serif type 1; First throws if the enemy has none.
-			this.StartEnterTalk(enemyserifList.Where(e => e.serif_type_id == 1).First().serif);
+			this.StartEnterTalk(enemyserifList.Where(e => e.serif_type_id == (int)EnemySerifType.BossSerif).First().serif);
 		}
 
 		public void StartEnterTalk(string _text)

@@ -84,14 +84,14 @@ namespace JALLELIX
 			Context.AddTask(new PlayAudio(Context, saveData.Bgm, PlayAudio.PlayType.BGM));
 			
 			// 背景
-			var bg = Context.ObjectTable.GetValue(2);
+			var bg = Context.ObjectTable.GetValue(AdventureObjectName.BG_Image);
 			Context.AddTask(new SetSpriteAsset(Context, bg, saveData.Bg, saveData.Bg));
 			Context.AddTask(new InitPos(Context, bg, Vector3.zero, true));
 
 			// ポスト
 
-            var postGo = AdventureContext.ObjectTable.GetValue(1200);
-			var postTextGo = AdventureContext.ObjectTable.GetValue(1202);
+            var postGo = AdventureContext.ObjectTable.GetValue(AdventureObjectName.Location);
+			var postTextGo = AdventureContext.ObjectTable.GetValue(AdventureObjectName.Location_Text);
 
             Context.AddTask(new InitPos(Context, postGo, AdventureContext.Setting.PostPos, true));
 			Context.AddTask(new SetText(Context, postTextGo, saveData.LocationText, string.Empty));
@@ -102,7 +102,7 @@ namespace JALLELIX
 			Context.AddTask(new CallCoroutine(Context, AdventureHandler.UIController, "ShowButton"));
 
 			// Enterポイント
-            var enterPointGo = Context.ObjectTable.GetValue(9999);
+            var enterPointGo = Context.ObjectTable.GetValue(AdventureObjectName.Fade_Image);
 			Context.AddTask(new InitPos(Context, enterPointGo, Vector3.zero, true));
 			Context.AddTask(new AlphaTo<float>(Context, enterPointGo, 0.0f, 1.0f / 6.0f, iTween.EaseType.linear, true));
 			

@@ -289,7 +289,7 @@ namespace JALLELIX
 
 					// Only a new prize of category 3 gets the card dialog. Every other prize just
 					// pops in.
-					if(reward.category == 3 && newList[openBoxStep]){
+					if(reward.category == (int)RewardCategory.Card && newList[openBoxStep]){
 						// 武器カードなら表示する
 						NewRewardDialogAppear();
 					}else{
@@ -444,10 +444,10 @@ namespace JALLELIX
 			clearType = (CLEAR_TYPE)data.result;
 		
 			switch(data.result){
-			case 1:
+			case (int)CLEAR_TYPE.GOOD:
 				clearType = CLEAR_TYPE.GOOD;
 				break;
-			case 2:
+			case (int)CLEAR_TYPE.VERY_GOOD:
 				clearType = CLEAR_TYPE.VERY_GOOD;
 				break;
 			default:

@@ -78,7 +78,7 @@ namespace JALLELIX
 
             // Category 1 materials are left out, so they get no icon and are neither counted nor
             // subtracted from the item list in ChangeScene.
-            this.materialList = materialData.Where(p => p.category != 1).ToList();
+            this.materialList = materialData.Where(p => p.category != (int)Data.Master.CategoryType.GameMoney).ToList();
 
             // Icons beyond the material count are left uninitialised, and every icon starts
             // hidden; the animation is expected to reveal them.

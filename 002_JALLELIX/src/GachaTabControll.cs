@@ -93,15 +93,15 @@ namespace JALLELIX
 			JallelixStringList.Category category_index = JallelixStringList.Category.Common;
 			// String table indices for the currency name and unit word: tab 1 uses 5 and 7, every
 			// other tab uses 4 and 6.
-			int asset_name_index = 4;
+			int asset_name_index = JallelixStringList.Common.GACHA_POSSESSION_JALLELIX_TITLE;
 			int number = JallelixTicket;
-			int digit_index = 6;
+			int digit_index = JallelixStringList.Common.GACHA_POSSESSION_JALLELIX_UNIT;
 
 			if(1 == _id){
 				category_index = JallelixStringList.Category.Common;
-				asset_name_index = 5;
+				asset_name_index = JallelixStringList.Common.GACHA_POSSESSION_FRIEND_TITLE;
 				number = FriendPoint;
-				digit_index = 7;
+				digit_index = JallelixStringList.Common.GACHA_POSSESSION_FRIEND_UNIT;
 			}
 
 			string categoryString = JallelixStringList.GetString(category_index, asset_name_index);//カテゴリ

@@ -528,8 +528,8 @@ namespace JALLELIX {
 			textureProperty.Texture = renderTexture;
 			textureProperty.UvRect = canvasSize;
 			IBaseProperty baseProperty = _target.GetComponent<IBaseProperty>();
-			baseProperty.Width = 1024;
-			baseProperty.Height = 1024;
+			baseProperty.Width = UI_TEXTURE_SIZE_W;
+			baseProperty.Height = UI_TEXTURE_SIZE_H;
 
 			return textureProperty;
 		}

@@ -89,7 +89,7 @@ namespace JALLELIX
 				break;
 			case State.Remove:
 				// Back to Disable with a zero total so the next AddDamage shows the label fresh.
-				Current = -1;
+				Current = (int)State.Disable;
 				Value = 0;
 				gameObject.SetActive(false);
 				break;

@@ -222,7 +222,7 @@ namespace JALLELIX
             // status goes to the detail view.
             gameObject.SetActive(false);
             // 報酬受取の場合はそちらに分岐
-            if (_mission.Status != 9)
+            if (_mission.Status != (int)MissionInfoPlate.STATUS.CLEAR)
             {
                 detailRoot.GetComponent<MissionDetailControll>().Open(_mission);
             }

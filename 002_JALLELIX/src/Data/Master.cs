@@ -875,7 +875,7 @@ namespace JALLELIX.Data
             }
             // Category 7 never gets a count suffix, and neither does an amount of zero or less.
             // Example: an item named Potion with amount 3 gives "Potionx3".
-            if(category  != 7 && amount > 0 )
+            if(category  != (int)RewardCategory.EpisodeUnLock && amount > 0 )
             {
                 reward = reward + "x" + amount.ToString();
             }
