@@ -63,7 +63,7 @@ namespace JALLELIX
                 }
             }
 
-            commonMenu.SetTitleLabel(11);
+            commonMenu.SetTitleLabel(JallelixStringList.Info.EVOLUTION_BASE_TITLE);
             this.Activate(isRestore);
         }
 

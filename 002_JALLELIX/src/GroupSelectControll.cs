@@ -99,7 +99,7 @@ namespace JALLELIX
 			ApiStartBattle += GameObject.Find("GroupSelect").GetComponent<GroupSelect>().ApiStartBattle;
 
 			 //共通ヘッダーの戻るボタンのタイトル表示
-			GameObject.Find("HeaderFooterRoot").GetComponent<CommonMenu>().SetTitleLabel(2);
+			GameObject.Find("HeaderFooterRoot").GetComponent<CommonMenu>().SetTitleLabel(JallelixStringList.Info.SORTIE_TEAM_TITLE);
 
 			mStep = STEP.INIT;
 		}

@@ -193,7 +193,7 @@ namespace JALLELIX
 			base.Start();
 
 			//ヘッダのタイトルを変更
-			GameObject.Find("HeaderFooterRoot").GetComponent<CommonMenu>().SetTitleLabel(28);
+			GameObject.Find("HeaderFooterRoot").GetComponent<CommonMenu>().SetTitleLabel(JallelixStringList.Info.HELPER_SELECT_TITLE);
 		}
 
 		private void BackButton(GameObject sender)

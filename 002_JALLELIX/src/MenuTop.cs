@@ -48,7 +48,7 @@ public class MenuTop : MetaSceneBehaviour
 	protected override void Start()
 	{
 		base.Start();
-        commonMenu.SetTitleLabel(19);
+        commonMenu.SetTitleLabel(JallelixStringList.Info.OTHER_TOP_TITLE);
 
 		controller = GameObject.Find("MetaUI").GetComponent<TransitionAnimationController>();
 		controller.Initialize();

@@ -100,7 +100,7 @@ public class MenuTopController : JallelixBehaviour
         base.Start();
 
         GameObject.Find("ScrollView").GetComponent<UIScrollView>().ResetPosition();
-        commonMenu.SetTitleLabel(19);
+        commonMenu.SetTitleLabel(JallelixStringList.Info.OTHER_TOP_TITLE);
 
         //バッジを判定
         var player = GameManager.Instance.Player;

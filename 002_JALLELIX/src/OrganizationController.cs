@@ -182,7 +182,7 @@ namespace JALLELIX
             switch ( this.mode ) {
             case OrganizationController.Mode.Top:
                 this.commonMenu.SetBackButtonActive( false );
-                this.commonMenu.SetTitleLabel( 4 );
+                this.commonMenu.SetTitleLabel( JallelixStringList.Info.ORGANIZATION_TOP_TITLE );
                 // Z takes the tween's y value here.
                 this.buttonsRoot.transform.localPosition = new Vector3( this.tweenButtonRootPosition.from.x,
                     this.tweenButtonRootPosition.from.y, this.tweenButtonRootPosition.from.y );
@@ -192,7 +192,7 @@ namespace JALLELIX
                 break;
             case OrganizationController.Mode.Edit:
                 this.commonMenu.SetBackButtonActive( true );
-                this.commonMenu.SetTitleLabel( 5 );
+                this.commonMenu.SetTitleLabel( JallelixStringList.Info.TEAM_ORGANIZATION_TITLE );
                 this.buttonsRoot.transform.localPosition = new Vector3( this.tweenButtonRootPosition.to.x,
                     this.tweenButtonRootPosition.to.y, this.tweenButtonRootPosition.to.y );
                 this.selectDeckController.transform.localPosition = new Vector3( this.tweenSelectDeckPosition.to.x, this.tweenSelectDeckPosition.to.y, this.tweenSelectDeckPosition.to.y );
@@ -370,7 +370,7 @@ namespace JALLELIX
             switch ( this.mode ) {
                 case Mode.Top:
                     this.commonMenu.SetBackButtonActive( false );
-                    this.commonMenu.SetTitleLabel( 4 );
+                    this.commonMenu.SetTitleLabel( JallelixStringList.Info.ORGANIZATION_TOP_TITLE );
                     // Top reverses the deck and reserve first. The button root follows from
                     // OnFinishedReservePosition.
                     this.tweenSelectDeckPosition.PlayReverse();
@@ -378,7 +378,7 @@ namespace JALLELIX
                     break;
                 case Mode.Edit:
                     this.commonMenu.SetBackButtonActive( true );
-                    this.commonMenu.SetTitleLabel( 5 );
+                    this.commonMenu.SetTitleLabel( JallelixStringList.Info.TEAM_ORGANIZATION_TITLE );
                     // Edit moves the deck and buttons first. The reserve slides in from
                     // OnFinishedButtonRootPosition.
                     this.tweenSelectDeckPosition.PlayForward();
