@@ -127,21 +127,21 @@ namespace JALLELIX
 						{
 						// Each known error shows its own message. ShowErrorDialog then sets the
 						// next scene to Title.
-						case 1007:	//ユーザーが存在しない
+						case Api.ErrorCode.INVALID_CLEAR_HASH:	//ユーザーが存在しない
 							{
 								yield return this.StartCoroutine(this.ShowErrorDialog(
 								                           JallelixStringList.GetStringFormat(
 								                           JallelixStringList.Category.Error, 54, req.ErrorCode)));
 							}
 							break;
-						case 1302:	//指定されたエピソードは存在しない
+						case Api.ErrorCode.FRAUD_EPISODE_ID:	//指定されたエピソードは存在しない
 							{
 								yield return this.StartCoroutine(this.ShowErrorDialog(
 								                           JallelixStringList.GetStringFormat(
 								                           JallelixStringList.Category.Error, 55, req.ErrorCode)));
 							}
 							break;
-						case 1303:	//このエピソードは既に終了している	
+						case Api.ErrorCode.EPISODE_DATA_FRAUD_STATUS:	//このエピソードは既に終了している	
 							{
 								yield return this.StartCoroutine(this.ShowErrorDialog(
 								                           JallelixStringList.GetStringFormat(

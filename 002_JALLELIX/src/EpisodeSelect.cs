@@ -365,7 +365,7 @@ namespace JALLELIX {
 				// calling retryCallback.
 				switch (req.ErrorCode) {
 					//スタミナ不足
-					case 112:
+					case Api.ErrorCode.USER_STAMINA_SHORTAGE:
 					
 					// Looks up the master entry for the selected episode and takes its stamina
 					// cost to show in the message. This assumes SelectedEpisodeID exists in the
@@ -385,7 +385,7 @@ namespace JALLELIX {
 
 					break;
 
-					case 900:
+					case Api.ErrorCode.CARD_NUM_LIMIT_OVER:
 					caption = JallelixStringList.GetString(JallelixStringList.Category.Error, (int)JallelixStringList.CommonError.CardReceiptErrorTitle);
 					message = JallelixStringList.GetString(JallelixStringList.Category.Error, (int)JallelixStringList.CommonError.CardReceiptErrorMessage);
                     dialog = SingletonMonoBehaviour<DialogManager>.Instance.AddDialog(
@@ -400,7 +400,7 @@ namespace JALLELIX {
 					
 					// Codes 1301–1303 all use the same dialog, which shows the code in the message
 					// and sends the player to Title when closed.
-					case 1301:
+					case Api.ErrorCode.NOT_OPEN_EPISODE:
 					// データ齟齬が検知されたエラーダイアログ type=1
                     caption = JallelixStringList.GetString(JallelixStringList.Category.Error, (int)JallelixStringList.CommonError.Title);
                     message = JallelixStringList.GetStringFormat(JallelixStringList.Category.Error, (int)JallelixStringList.CommonError.Message, req.ErrorCode);
@@ -414,7 +414,7 @@ namespace JALLELIX {
 							
 					break;
 					
-					case 1302:
+					case Api.ErrorCode.FRAUD_EPISODE_ID:
 					// データ齟齬が検知されたエラーダイアログ type=2
                     caption = JallelixStringList.GetString(JallelixStringList.Category.Error, (int)JallelixStringList.CommonError.Title);
                     message = JallelixStringList.GetStringFormat(JallelixStringList.Category.Error, (int)JallelixStringList.CommonError.Message, req.ErrorCode);
@@ -428,7 +428,7 @@ namespace JALLELIX {
 							
 					break;
 					
-					case 1303:
+					case Api.ErrorCode.EPISODE_DATA_FRAUD_STATUS:
 					// データ齟齬が検知されたエラーダイアログ type=3
                     caption = JallelixStringList.GetString(JallelixStringList.Category.Error, (int)JallelixStringList.CommonError.Title);
                     message = JallelixStringList.GetStringFormat(JallelixStringList.Category.Error, (int)JallelixStringList.CommonError.Message, req.ErrorCode);

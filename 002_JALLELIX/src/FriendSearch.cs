@@ -342,7 +342,7 @@ namespace JALLELIX
 				{
 					yield return SearchUserDataApiErrorRetry(1,4,string.Empty);
 				}
-				else if(error_code == 103)
+				else if(error_code == Api.ErrorCode.USER_NOT_FOUND)
 				{
 					yield return SearchUserDataApiErrorRetry(20,21,string.Empty);
 				}

@@ -639,7 +639,7 @@ namespace JALLELIX {
 					// 画面を呼び出す
 					m_seq = SEQ.None;
 					yield break;
-				} if(error_code == 301) {
+				} if(error_code == Api.ErrorCode.GACHA_EXECUTE) {
 					var head_id = 1;
 					var body_id = 2;
 					yield return ErrorApiCommon(head_id, body_id, error_code.ToString(), false);

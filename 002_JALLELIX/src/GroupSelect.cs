@@ -165,7 +165,7 @@ namespace JALLELIX
 
                 switch (error.error_code)
                 {
-                    case 112:   // スタミナ不足
+                    case Api.ErrorCode.USER_STAMINA_SHORTAGE:   // スタミナ不足
                         // The indexer throws if the stage is missing, unlike the TryGetValue used
                         // on success.
                         QuestStageMaster master = JALLELIX.Data.Master.Instance.QuestStageTable[SelectStageId];
@@ -176,7 +176,7 @@ namespace JALLELIX
                         buttonType = DialogManager.DIALOG_BUTTON_TYPE.YES_NO;
                         NextSceneName = "Shop";
                         break;
-                    case 900:   // カード上限超過
+                    case Api.ErrorCode.CARD_NUM_LIMIT_OVER:   // カード上限超過
                         caption = JallelixStringList.GetString(JallelixStringList.Category.Error, 43);
                         message = JallelixStringList.GetString(JallelixStringList.Category.Error, 44);
                         // This dialog closes itself through DialogClose, but CloseDialog is still
@@ -189,7 +189,7 @@ namespace JALLELIX
                         // After this error the player is sent back to ChapterSelect.
                         NextSceneName = "ChapterSelect";
                         break;
-                    case 1004: // 助っ人不正
+                    case Api.ErrorCode.FRAUD_USE_FRIEND: // 助っ人不正
                         // The helper list is cleared so that HelperSelect fetches it again.
                         SingletonMonoBehaviour<GameManager>.Instance.Player.ClearHelperList();
                         yield return req.DefaultError(this);
@@ -210,7 +210,7 @@ namespace JALLELIX
                 }
 
                 // Noを押したら遷移しないようにする
-                if (error.error_code == 112 && dialog.Result == DialogManager.DIALOG_RESULT.NO)
+                if (error.error_code == Api.ErrorCode.USER_STAMINA_SHORTAGE && dialog.Result == DialogManager.DIALOG_RESULT.NO)
                 {
                     NextSceneName = string.Empty;
                 }

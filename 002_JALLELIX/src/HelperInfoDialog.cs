@@ -250,7 +250,7 @@ namespace JALLELIX
 				yield return req;
 
 				// Error code 705 is treated the same as success and shows the completion text.
-				if (req.IsSuccess || req.ErrorCode == 705)
+				if (req.IsSuccess || req.ErrorCode == Api.ErrorCode.ALREADY_FRIEND_REQUESTED)
 				{
 					OnComplete();
 				}

@@ -77,7 +77,7 @@ namespace JALLELIX
                 // On timeout the callback re-runs the whole fetch.
                 yield return req.TimeOutError(this, ()=> { callback();});
             }
-            else if (req.ErrorCode == 900)
+            else if (req.ErrorCode == Api.ErrorCode.CARD_NUM_LIMIT_OVER)
             {
                 // カード上限チェック
                 string caption = JallelixStringList.GetString(JallelixStringList.Category.Error, 43);

@@ -708,8 +708,8 @@ namespace JALLELIX
 				{
 				// Codes 1003 and 1006 show a message with the code and then go to the title scene;
 				// any other server code gets the default error handling.
-				case 1003:
-				case 1006:
+				case Api.ErrorCode.FRAUD_STAGE_ID:
+				case Api.ErrorCode.INVALID_STAGE_ID:
 					message = JallelixStringList.GetStringFormat(JallelixStringList.Category.Error, 23, apiError.error_code);
 					caption = JallelixStringList.GetString(JallelixStringList.Category.Error, 22);
 					nextScene = "Title";
@@ -754,8 +754,8 @@ namespace JALLELIX
 				string nextScene = string.Empty;
 				switch (apiError.error_code)
 				{
-				case 1003:
-				case 1006:
+				case Api.ErrorCode.FRAUD_STAGE_ID:
+				case Api.ErrorCode.INVALID_STAGE_ID:
 					message = JallelixStringList.GetStringFormat(JallelixStringList.Category.Error, 23, apiError.error_code);
 					caption = JallelixStringList.GetString(JallelixStringList.Category.Error, 22);
 					nextScene = "Title";
@@ -815,7 +815,7 @@ namespace JALLELIX
 							() => { isRetry = true; },
 							() => {ChangeScene("Title"); this.gameObject.SetActive(false);});
 					}
-					else if (req.ErrorCode == 1101)
+					else if (req.ErrorCode == Api.ErrorCode.RECEIVED_LOGIN_BONUS)
 					{
 						// Error 1101 records today's game date without any bonus data, so the next
 						// visit on that date sends no request.

@@ -293,7 +293,7 @@ namespace JALLELIX
 				switch(req.ErrorCode)
 				{
 				//カードマスタIDとSKU IDのペアリングが取れなかった
-				case 900:
+				case Api.ErrorCode.CARD_NUM_LIMIT_OVER:
 					dialog = SingletonMonoBehaviour<DialogManager>.Instance.AddDialog(DialogManager.DIALOG_TYPE.CARD_RECEIPT_ERROR_2,DialogManager.DIALOG_BUTTON_TYPE.YES_NO,string.Empty,string.Empty,DialogClose);
 					
 					break;

@@ -96,30 +96,30 @@ namespace JALLELIX
 					switch( ErrorCode )
 					{
 						// メンテナンス中
-					case 10:
+					case Api.ErrorCode.MAINTENANCE_ERROR:
 						// These dialogs handle themselves; caption and message stay null so no
 						// common dialog follows, yet nextScene is still Title.
 						yield return behaviour.StartCoroutine( ShowMaintenanceDialog( behaviour ) );
 						break;
 						// バージョンが異なる
-					case 2200:
+					case Api.ErrorCode.VERSION_UP:
 						yield return behaviour.StartCoroutine( ShowVersionUpDialog( behaviour ) );
 						break;
 						// バイナリが不正
-					case 2201:
-					case 2202:
+					case Api.ErrorCode.EXIST_RESOURCE_LATEST_REVISION:
+					case Api.ErrorCode.EXIST_MASTER_LATEST_REVISION:
 						caption = JallelixStringList.GetString( JallelixStringList.Category.Error, 1 );						
 						message = JallelixStringList.GetStringFormat( JallelixStringList.Category.Error, 53, ErrorCode );
 						break; 
 						// その他　ゲームが続行不可能なエラー
-					case 20:
+					case Api.ErrorCode.BAN_USER_ERROR:
 						caption = JallelixStringList.GetString( JallelixStringList.Category.Error, 1 );
 						message = JallelixStringList.GetStringFormat( JallelixStringList.Category.Error, 7, ErrorCode );
 						break;
 
-					case 100:
-					case 102:
-					case 107:
+					case Api.ErrorCode.USER:
+					case Api.ErrorCode.USER_DATA:
+					case Api.ErrorCode.USER_CONNECTION:
 						caption = JallelixStringList.GetString( JallelixStringList.Category.Error, 1 );
 						message = JallelixStringList.GetStringFormat( JallelixStringList.Category.Error, 3, ErrorCode );
 						// On the Title scene a different message is shown, because the scene
@@ -129,16 +129,16 @@ namespace JALLELIX
 						}
 						break;
 
-					case 2100:
-					case 2101:
-					case 2102:
-					case 2103:
-					case 2104:
-					case 2105:
-					case 2106:
-					case 2000:
-					case 5000:
-					case 9000:
+					case Api.ErrorCode.HEADER_FAILED:
+					case Api.ErrorCode.HEADER_FAILED_UUID:
+					case Api.ErrorCode.HEADER_FAILED_OS:
+					case Api.ErrorCode.HEADER_FAILED_SESSION:
+					case Api.ErrorCode.HEADER_FAILED_VERSION:
+					case Api.ErrorCode.URL_FAILED:
+					case Api.ErrorCode.BODY_FAILED:
+					case Api.ErrorCode.MASTER_DATA_EMPTY:
+					case Api.ErrorCode.DB_UPDATE:
+					case Api.ErrorCode.FAILED_METHOD:
 						caption = JallelixStringList.GetString( JallelixStringList.Category.Error, 1 );
 						message = JallelixStringList.GetStringFormat( JallelixStringList.Category.Error, 5, ErrorCode );
 						if( SingletonMonoBehaviour< GameManager >.Instance.CurrentSceneName == "Title" ) {
