@@ -131,21 +131,21 @@ namespace JALLELIX
 							{
 								yield return this.StartCoroutine(this.ShowErrorDialog(
 								                           JallelixStringList.GetStringFormat(
-								                           JallelixStringList.Category.Error, 54, req.ErrorCode)));
+								                           JallelixStringList.Category.Error, JallelixStringList.Error.EPISODE_HUSH_ERROR_CONTENT, req.ErrorCode)));
 							}
 							break;
 						case Api.ErrorCode.FRAUD_EPISODE_ID:	//指定されたエピソードは存在しない
 							{
 								yield return this.StartCoroutine(this.ShowErrorDialog(
 								                           JallelixStringList.GetStringFormat(
-								                           JallelixStringList.Category.Error, 55, req.ErrorCode)));
+								                           JallelixStringList.Category.Error, JallelixStringList.Error.EPISODE_ID_ERROR_CONTENT, req.ErrorCode)));
 							}
 							break;
 						case Api.ErrorCode.EPISODE_DATA_FRAUD_STATUS:	//このエピソードは既に終了している	
 							{
 								yield return this.StartCoroutine(this.ShowErrorDialog(
 								                           JallelixStringList.GetStringFormat(
-								                           JallelixStringList.Category.Error, 56, req.ErrorCode)));
+								                           JallelixStringList.Category.Error, JallelixStringList.Error.EPISODE_STATUS_ERROR_CONTENT, req.ErrorCode)));
 							}
 							break;
 						default:
@@ -282,7 +282,7 @@ namespace JALLELIX
 		{
 			DialogBase dialog = SingletonMonoBehaviour<DialogManager>.Instance
 				.AddDialog(DialogManager.DIALOG_TYPE.COMMON, DialogManager.DIALOG_BUTTON_TYPE.OK,
-				           JallelixStringList.GetString(JallelixStringList.Category.Error, 22),
+				           JallelixStringList.GetString(JallelixStringList.Category.Error, JallelixStringList.Error.UNKNOWN_ERROR_CAPTION),
 				           error_msg);
 			while (dialog.IsFinished == false)
 			{

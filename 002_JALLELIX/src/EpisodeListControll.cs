@@ -339,8 +339,8 @@ namespace JALLELIX
 			// stamina for a cost of 10 opens the start dialog.
 			if( SingletonMonoBehaviour<GameManager>.Instance.Player.Stamina >= this.paymentStamina )
 			{
-				caption = JallelixStringList.GetString(JallelixStringList.Category.Popup, 64);		// エピソードを始めますか？
-				message = JallelixStringList.GetStringFormat(JallelixStringList.Category.Popup, 65, paymentStamina);		// スタミナ〇〇消費・・・
+				caption = JallelixStringList.GetString(JallelixStringList.Category.Popup, JallelixStringList.Popup.STAMINA_CONSUMPTION_CONFIRMATION_CAPTION);		// エピソードを始めますか？
+				message = JallelixStringList.GetStringFormat(JallelixStringList.Category.Popup, JallelixStringList.Popup.STAMINA_CONSUMPTION_CONFIRMATION_CONTENT, paymentStamina);		// スタミナ〇〇消費・・・
 				DialogBase dialog = SingletonMonoBehaviour<DialogManager>.Instance
 					.AddDialog(DialogManager.DIALOG_TYPE.COMMON, DialogManager.DIALOG_BUTTON_TYPE.YES_NO, caption,
 					           message, EpisodeStartConfirmDialogResult);
@@ -351,8 +351,8 @@ namespace JALLELIX
 			}
 			else
 			{
-				caption = JallelixStringList.GetString(JallelixStringList.Category.Popup, 66);		// スタミナが足りません！
-				message = JallelixStringList.GetStringFormat(JallelixStringList.Category.Popup, 67, paymentStamina);		// スタミナ〇〇消費・・・
+				caption = JallelixStringList.GetString(JallelixStringList.Category.Popup, JallelixStringList.Popup.STAMINA_SHORTAGE_CAPTION);		// スタミナが足りません！
+				message = JallelixStringList.GetStringFormat(JallelixStringList.Category.Popup, JallelixStringList.Popup.EPISODE_STAMINA_SHORTAGE_CONTENT, paymentStamina);		// スタミナ〇〇消費・・・
 				DialogBase dialog = SingletonMonoBehaviour<DialogManager>.Instance
 					.AddDialog(DialogManager.DIALOG_TYPE.COMMON, DialogManager.DIALOG_BUTTON_TYPE.YES_NO, caption,
 					           message, NoStaminaDialogResult);

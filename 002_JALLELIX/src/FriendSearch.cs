@@ -246,8 +246,8 @@ namespace JALLELIX
 
 			if(dialog_mng != null)
 			{
-				string title_text  = JallelixStringList.GetString(JallelixStringList.Category.Popup, 141);
-				string prompt_text = JallelixStringList.GetStringFormat(JallelixStringList.Category.Popup, 142, string.Empty);
+				string title_text  = JallelixStringList.GetString(JallelixStringList.Category.Popup, JallelixStringList.Popup.FRIEND_SEARCH_CAPTION);
+				string prompt_text = JallelixStringList.GetStringFormat(JallelixStringList.Category.Popup, JallelixStringList.Popup.FRIEND_ID_INPUT_CONTENT, string.Empty);
 				
 				// サーポートIDを入力するダイアログ.
 				m_input_dialog = dialog_mng.AddDialog( DialogManager.DIALOG_TYPE.INPUT_NAME, DialogManager.DIALOG_BUTTON_TYPE.OK, title_text, string.Empty, null, false ) as InputNameDialog;

@@ -459,8 +459,8 @@ namespace JALLELIX {
 					var dialog_mgr = DialogManager.Instance;
 
 					if(dialog_mgr != null){
-						var head_id = 72;
-						var body_id = 73;
+						var head_id = JallelixStringList.Popup.ARMAMENT_FRAME_OVER_CAPTION;
+						var body_id = JallelixStringList.Popup.ARMAMENT_FRAME_OVER_CONTENT;
 						var head_txt = JallelixStringList.GetString(JallelixStringList.Category.Popup, head_id);
 						var body_txt = JallelixStringList.GetString(JallelixStringList.Category.Popup, body_id);
 
@@ -803,10 +803,10 @@ namespace JALLELIX {
 			var title_str = string.Empty;
 			switch(type) {
 			case GachaType.JallelixTicket:
-				title_str = JallelixStringList.GetString(JallelixStringList.Category.Default, 21);
+				title_str = JallelixStringList.GetString(JallelixStringList.Category.Default, JallelixStringList.Default.WEBVIEW_EBICHIKE_GACHA_CAPTION);
 				break;
 			case GachaType.Friend:
-				title_str = JallelixStringList.GetString(JallelixStringList.Category.Default, 22);
+				title_str = JallelixStringList.GetString(JallelixStringList.Category.Default, JallelixStringList.Default.WEBVIEW_FRIEND_GACHA_CAPTION);
 				break;
 			}
 			

@@ -346,8 +346,8 @@ namespace JALLELIX
 			// link is never retried.
 			if (request.IsSuccess)
 			{
-				var title = JallelixStringList.GetString(JallelixStringList.Category.Popup, 56);
-				var message = JallelixStringList.GetString(JallelixStringList.Category.Popup, 179);
+				var title = JallelixStringList.GetString(JallelixStringList.Category.Popup, JallelixStringList.Popup.PRESENT_RECEIPT_CAPTION);
+				var message = JallelixStringList.GetString(JallelixStringList.Category.Popup, JallelixStringList.Popup.GET_DEEP_LINK_REWARD);
 				DialogBase dialog = SingletonMonoBehaviour<DialogManager>.Instance.AddDialog(DialogManager.DIALOG_TYPE.COMMON, DialogManager.DIALOG_BUTTON_TYPE.OK, title, message);
 
 				while (!dialog.IsFinished)

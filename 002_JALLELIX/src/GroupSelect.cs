@@ -143,7 +143,7 @@ namespace JALLELIX
             {
                 // A timeout or network failure always sends the player back to Title after OK is
                 // pressed.
-                var dialog = SingletonMonoBehaviour<DialogManager>.Instance.AddDialog(DialogManager.DIALOG_TYPE.COMMON, DialogManager.DIALOG_BUTTON_TYPE.OK, JallelixStringList.GetString(JallelixStringList.Category.Error, 1), JallelixStringList.GetString(JallelixStringList.Category.Error, 4));
+                var dialog = SingletonMonoBehaviour<DialogManager>.Instance.AddDialog(DialogManager.DIALOG_TYPE.COMMON, DialogManager.DIALOG_BUTTON_TYPE.OK, JallelixStringList.GetString(JallelixStringList.Category.Error, JallelixStringList.Error.COMMUNICATION_ERROR_CAPTION), JallelixStringList.GetString(JallelixStringList.Category.Error, JallelixStringList.Error.COMMUNICATION_RETRY_CONTENT));
                 while (!dialog.IsFinished)
                 {
                     yield return null;
@@ -169,23 +169,23 @@ namespace JALLELIX
                         // The indexer throws if the stage is missing, unlike the TryGetValue used
                         // on success.
                         QuestStageMaster master = JALLELIX.Data.Master.Instance.QuestStageTable[SelectStageId];
-                        message = JallelixStringList.GetStringFormat(JallelixStringList.Category.Error, 34, master.use_stamina);
-                        caption = JallelixStringList.GetString(JallelixStringList.Category.Error, 33);
+                        message = JallelixStringList.GetStringFormat(JallelixStringList.Category.Error, JallelixStringList.Error.EPISODE_STAMINA_SHORTAGE_CONTENT, master.use_stamina);
+                        caption = JallelixStringList.GetString(JallelixStringList.Category.Error, JallelixStringList.Error.STAMINA_SHORTAGE_CAPTION);
                         // Yes goes to Shop. No clears NextSceneName further down so the player
                         // stays here.
                         buttonType = DialogManager.DIALOG_BUTTON_TYPE.YES_NO;
                         NextSceneName = "Shop";
                         break;
                     case Api.ErrorCode.CARD_NUM_LIMIT_OVER:   // カード上限超過
-                        caption = JallelixStringList.GetString(JallelixStringList.Category.Error, 43);
-                        message = JallelixStringList.GetString(JallelixStringList.Category.Error, 44);
+                        caption = JallelixStringList.GetString(JallelixStringList.Category.Error, JallelixStringList.Error.ARMAMENT_FRAME_OVER_CAPTION);
+                        message = JallelixStringList.GetString(JallelixStringList.Category.Error, JallelixStringList.Error.ARMAMENT_FRAME_OVER_CONTENT);
                         // This dialog closes itself through DialogClose, but CloseDialog is still
                         // called below.
                         dialog = SingletonMonoBehaviour<DialogManager>.Instance.AddDialog(DialogManager.DIALOG_TYPE.CARD_RECEIPT_ERROR_2, DialogManager.DIALOG_BUTTON_TYPE.YES_NO, caption, message, DialogClose);
                         break;
                     case 1006:  // スタミナ全快チェック失敗
-                        message = JallelixStringList.GetString(JallelixStringList.Category.Error, 60);
-                        caption = JallelixStringList.GetString(JallelixStringList.Category.Error, 22);
+                        message = JallelixStringList.GetString(JallelixStringList.Category.Error, JallelixStringList.Error.QUEST_NOTHING_ERROR_CONTENT);
+                        caption = JallelixStringList.GetString(JallelixStringList.Category.Error, JallelixStringList.Error.UNKNOWN_ERROR_CAPTION);
                         // After this error the player is sent back to ChapterSelect.
                         NextSceneName = "ChapterSelect";
                         break;

@@ -80,8 +80,8 @@ namespace JALLELIX
             else if (req.ErrorCode == Api.ErrorCode.CARD_NUM_LIMIT_OVER)
             {
                 // カード上限チェック
-                string caption = JallelixStringList.GetString(JallelixStringList.Category.Error, 43);
-                string message = JallelixStringList.GetString(JallelixStringList.Category.Error, 44);
+                string caption = JallelixStringList.GetString(JallelixStringList.Category.Error, JallelixStringList.Error.ARMAMENT_FRAME_OVER_CAPTION);
+                string message = JallelixStringList.GetString(JallelixStringList.Category.Error, JallelixStringList.Error.ARMAMENT_FRAME_OVER_CONTENT);
                 var dialog = SingletonMonoBehaviour<DialogManager>.Instance.AddDialog(DialogManager.DIALOG_TYPE.CARD_RECEIPT_ERROR_2, DialogManager.DIALOG_BUTTON_TYPE.YES_NO, caption, message, DialogClose);
 
                 // The card-limit dialog has no retry, so the plates are not created after it.

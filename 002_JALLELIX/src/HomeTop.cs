@@ -508,8 +508,8 @@ namespace JALLELIX
 				//開く.
 				DialogBase dialog = SingletonMonoBehaviour<DialogManager>.Instance.AddDialog(DialogManager.DIALOG_TYPE.COMMON,
 						DialogManager.DIALOG_BUTTON_TYPE.YES_NO,
-						JallelixStringList.GetString(JallelixStringList.Category.Popup, 160),
-						JallelixStringList.GetString(JallelixStringList.Category.Popup, 161));
+						JallelixStringList.GetString(JallelixStringList.Category.Popup, JallelixStringList.Popup.BATTLE_RESUME_CAPTION),
+						JallelixStringList.GetString(JallelixStringList.Category.Popup, JallelixStringList.Popup.BATTLE_RESUME_CONTENT));
 				while(!dialog.IsFinished)
 				{
 					yield return null;
@@ -594,8 +594,8 @@ namespace JALLELIX
 				//開く.
 				DialogBase dialog = SingletonMonoBehaviour<DialogManager>.Instance.AddDialog(DialogManager.DIALOG_TYPE.COMMON,
 						DialogManager.DIALOG_BUTTON_TYPE.YES_NO,
-						JallelixStringList.GetString(JallelixStringList.Category.Popup, 158),
-						JallelixStringList.GetString(JallelixStringList.Category.Popup, 159));
+						JallelixStringList.GetString(JallelixStringList.Category.Popup, JallelixStringList.Popup.EPISODE_RESUME_CAPTION),
+						JallelixStringList.GetString(JallelixStringList.Category.Popup, JallelixStringList.Popup.EPISODE_RESUME_CONTENT));
 				while(!dialog.IsFinished)
 				{
 					yield return null;
@@ -710,8 +710,8 @@ namespace JALLELIX
 				// any other server code gets the default error handling.
 				case Api.ErrorCode.FRAUD_STAGE_ID:
 				case Api.ErrorCode.INVALID_STAGE_ID:
-					message = JallelixStringList.GetStringFormat(JallelixStringList.Category.Error, 23, apiError.error_code);
-					caption = JallelixStringList.GetString(JallelixStringList.Category.Error, 22);
+					message = JallelixStringList.GetStringFormat(JallelixStringList.Category.Error, JallelixStringList.Error.UNKNOWN_ERROR_CONTENT, apiError.error_code);
+					caption = JallelixStringList.GetString(JallelixStringList.Category.Error, JallelixStringList.Error.UNKNOWN_ERROR_CAPTION);
 					nextScene = "Title";
 					break;
 				default:
@@ -756,8 +756,8 @@ namespace JALLELIX
 				{
 				case Api.ErrorCode.FRAUD_STAGE_ID:
 				case Api.ErrorCode.INVALID_STAGE_ID:
-					message = JallelixStringList.GetStringFormat(JallelixStringList.Category.Error, 23, apiError.error_code);
-					caption = JallelixStringList.GetString(JallelixStringList.Category.Error, 22);
+					message = JallelixStringList.GetStringFormat(JallelixStringList.Category.Error, JallelixStringList.Error.UNKNOWN_ERROR_CONTENT, apiError.error_code);
+					caption = JallelixStringList.GetString(JallelixStringList.Category.Error, JallelixStringList.Error.UNKNOWN_ERROR_CAPTION);
 					nextScene = "Title";
 					break;
 				default:

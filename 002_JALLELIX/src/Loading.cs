@@ -11,8 +11,8 @@ namespace JALLELIX
         {
             base.Awake();
 
-            this.captionLabel.text = JallelixStringList.GetString(JallelixStringList.Category.Default, 32);
-            this.attentionMessage.text = JallelixStringList.GetString(JallelixStringList.Category.Default, 33);
+            this.captionLabel.text = JallelixStringList.GetString(JallelixStringList.Category.Default, JallelixStringList.Default.LOADING_CAPTION);
+            this.attentionMessage.text = JallelixStringList.GetString(JallelixStringList.Category.Default, JallelixStringList.Default.LOADING_ATTENTION);
 
             SingletonMonoBehaviour<AudioManager>.Instance.ClearVoiceCueSheet();
         }

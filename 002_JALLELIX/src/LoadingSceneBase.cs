@@ -80,7 +80,7 @@ namespace JALLELIX
 			this.counterLabel.text = string.Format("{0} / {1}", _count, _total);
 
 			// This overload shows a fixed string instead of a percentage.
-			this.percentageLabel.text = JallelixStringList.GetString(JallelixStringList.Category.Default,6);
+			this.percentageLabel.text = JallelixStringList.GetString(JallelixStringList.Category.Default,JallelixStringList.Default.SYNC_MASTER_TABLE);
 			this.gauge.CurrentValue = _gauge_value;
 			this.gauge.MaxValue = (int)_gauge_max;
 		}

@@ -233,8 +233,8 @@ public class MenuTopController : JallelixBehaviour
 		if (dialog_mgr != null) {
 			DialogManager.DIALOG_RESULT result = DialogManager.DIALOG_RESULT.NO;
             
-            int head_id = 152;
-            int body_id = 153;
+            int head_id = JallelixStringList.Popup.TAKEOVER_PASS_ISSUE_CAPTION;
+            int body_id = JallelixStringList.Popup.TAKEOVER_PASS_ISSUE_CONTENT;
             string head = JallelixStringList.GetString (JallelixStringList.Category.Popup, head_id);
             string body = JallelixStringList.GetString (JallelixStringList.Category.Popup, body_id);
 			dialog = dialog_mgr.AddDialog (DialogManager.DIALOG_TYPE.COMMON, DialogManager.DIALOG_BUTTON_TYPE.YES_NO, head, body);
@@ -288,8 +288,8 @@ public class MenuTopController : JallelixBehaviour
 					DialogManager dialog_mgr = SingletonMonoBehaviour<DialogManager>.Instance;
 
 					if (dialog_mgr != null) {
-                        int head_id = 154;
-                        int body_id = 155;
+                        int head_id = JallelixStringList.Popup.TAKEOVER_PASS_CONFIRMATION_CAPTION;
+                        int body_id = JallelixStringList.Popup.TAKEOVER_PASS_CONFIRMATION_CONTENT;
 						string head = JallelixStringList.GetString (JallelixStringList.Category.Popup, head_id);
 						string body = JallelixStringList.GetString (JallelixStringList.Category.Popup, body_id);
                        

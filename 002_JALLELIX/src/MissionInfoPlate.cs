@@ -115,21 +115,21 @@ namespace JALLELIX{
             if(_time >= 0){
                 remainTimeObj.SetActive(true);
                 if(!flg){
-                    before = JallelixStringList.GetString(JallelixStringList.Category.Popup,172);
+                    before = JallelixStringList.GetString(JallelixStringList.Category.Popup,JallelixStringList.Popup.MISSION_END_TIME_CONTENT);
                 }else{
-                    before = JallelixStringList.GetString(JallelixStringList.Category.Popup,173);
+                    before = JallelixStringList.GetString(JallelixStringList.Category.Popup,JallelixStringList.Popup.MISSION_RECEVING_CONTENT);
                 }
 
                 int day = _time /(60*60*24);
                 if(day > 0){
-                    after = JallelixStringList.GetStringFormat(JallelixStringList.Category.Popup,174,day);
+                    after = JallelixStringList.GetStringFormat(JallelixStringList.Category.Popup,JallelixStringList.Popup.MISSION_LAST_DAYS_CONTENT,day);
                 }else{
                     int hour = _time/(60*60);
                     if(hour > 0){
-                        after = JallelixStringList.GetStringFormat(JallelixStringList.Category.Popup,175,hour);
+                        after = JallelixStringList.GetStringFormat(JallelixStringList.Category.Popup,JallelixStringList.Popup.MISSION_LAST_HOURS_CONTENT,hour);
                     }else{
                         int min = _time/60;
-                        after = JallelixStringList.GetStringFormat(JallelixStringList.Category.Popup,176,min);
+                        after = JallelixStringList.GetStringFormat(JallelixStringList.Category.Popup,JallelixStringList.Popup.MISSION_LAST_MINUTES_CONTENT,min);
                     }
                 }
                 remainTimeObj.GetComponent<UILabel>().text = before + after;

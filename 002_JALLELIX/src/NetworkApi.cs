@@ -80,16 +80,16 @@ namespace JALLELIX
 
 				if( IsTimeOut )
 				{
-					caption = JallelixStringList.GetString( JallelixStringList.Category.Error, 1 );
-					message = JallelixStringList.GetString( JallelixStringList.Category.Error, 4 );
+					caption = JallelixStringList.GetString( JallelixStringList.Category.Error, JallelixStringList.Error.COMMUNICATION_ERROR_CAPTION );
+					message = JallelixStringList.GetString( JallelixStringList.Category.Error, JallelixStringList.Error.COMMUNICATION_RETRY_CONTENT );
 					// A timeout shows the same text as a network error but stays in the current
 					// scene.
 					nextScene = null;
 				}
 				else if( IsNetworkError )
 				{
-					caption = JallelixStringList.GetString( JallelixStringList.Category.Error, 1 );
-					message = JallelixStringList.GetString( JallelixStringList.Category.Error, 4 );
+					caption = JallelixStringList.GetString( JallelixStringList.Category.Error, JallelixStringList.Error.COMMUNICATION_ERROR_CAPTION );
+					message = JallelixStringList.GetString( JallelixStringList.Category.Error, JallelixStringList.Error.COMMUNICATION_RETRY_CONTENT );
 				}
 				else if( IsServerError )
 				{
@@ -108,24 +108,24 @@ namespace JALLELIX
 						// バイナリが不正
 					case Api.ErrorCode.EXIST_RESOURCE_LATEST_REVISION:
 					case Api.ErrorCode.EXIST_MASTER_LATEST_REVISION:
-						caption = JallelixStringList.GetString( JallelixStringList.Category.Error, 1 );						
-						message = JallelixStringList.GetStringFormat( JallelixStringList.Category.Error, 53, ErrorCode );
+						caption = JallelixStringList.GetString( JallelixStringList.Category.Error, JallelixStringList.Error.COMMUNICATION_ERROR_CAPTION );						
+						message = JallelixStringList.GetStringFormat( JallelixStringList.Category.Error, JallelixStringList.Error.NEW_RESOURCE_CONTENT, ErrorCode );
 						break; 
 						// その他　ゲームが続行不可能なエラー
 					case Api.ErrorCode.BAN_USER_ERROR:
-						caption = JallelixStringList.GetString( JallelixStringList.Category.Error, 1 );
-						message = JallelixStringList.GetStringFormat( JallelixStringList.Category.Error, 7, ErrorCode );
+						caption = JallelixStringList.GetString( JallelixStringList.Category.Error, JallelixStringList.Error.COMMUNICATION_ERROR_CAPTION );
+						message = JallelixStringList.GetStringFormat( JallelixStringList.Category.Error, JallelixStringList.Error.VIOLATION_USER_CONTENT, ErrorCode );
 						break;
 
 					case Api.ErrorCode.USER:
 					case Api.ErrorCode.USER_DATA:
 					case Api.ErrorCode.USER_CONNECTION:
-						caption = JallelixStringList.GetString( JallelixStringList.Category.Error, 1 );
-						message = JallelixStringList.GetStringFormat( JallelixStringList.Category.Error, 3, ErrorCode );
+						caption = JallelixStringList.GetString( JallelixStringList.Category.Error, JallelixStringList.Error.COMMUNICATION_ERROR_CAPTION );
+						message = JallelixStringList.GetStringFormat( JallelixStringList.Category.Error, JallelixStringList.Error.NOT_FOUND_USER_CONTENT, ErrorCode );
 						// On the Title scene a different message is shown, because the scene
 						// change below is skipped there.
 						if( SingletonMonoBehaviour< GameManager >.Instance.CurrentSceneName == "Title" ) {
-							message = JallelixStringList.GetStringFormat( JallelixStringList.Category.Error, 57, ErrorCode );
+							message = JallelixStringList.GetStringFormat( JallelixStringList.Category.Error, JallelixStringList.Error.TITLE_NOT_FOUND_USER_CONTENT, ErrorCode );
 						}
 						break;
 
@@ -139,18 +139,18 @@ namespace JALLELIX
 					case Api.ErrorCode.MASTER_DATA_EMPTY:
 					case Api.ErrorCode.DB_UPDATE:
 					case Api.ErrorCode.FAILED_METHOD:
-						caption = JallelixStringList.GetString( JallelixStringList.Category.Error, 1 );
-						message = JallelixStringList.GetStringFormat( JallelixStringList.Category.Error, 5, ErrorCode );
+						caption = JallelixStringList.GetString( JallelixStringList.Category.Error, JallelixStringList.Error.COMMUNICATION_ERROR_CAPTION );
+						message = JallelixStringList.GetStringFormat( JallelixStringList.Category.Error, JallelixStringList.Error.COMMUNICATION_FAILURE_CONTENT, ErrorCode );
 						if( SingletonMonoBehaviour< GameManager >.Instance.CurrentSceneName == "Title" ) {
-							message = JallelixStringList.GetStringFormat( JallelixStringList.Category.Error, 58, ErrorCode );
+							message = JallelixStringList.GetStringFormat( JallelixStringList.Category.Error, JallelixStringList.Error.TITLE_COMMUNICATION_FAILURE_CONTENT, ErrorCode );
 						}
 						break;
 
 					default:
-						caption = JallelixStringList.GetString( JallelixStringList.Category.Error, 22 );
-						message = JallelixStringList.GetStringFormat( JallelixStringList.Category.Error, 23, ErrorCode );
+						caption = JallelixStringList.GetString( JallelixStringList.Category.Error, JallelixStringList.Error.UNKNOWN_ERROR_CAPTION );
+						message = JallelixStringList.GetStringFormat( JallelixStringList.Category.Error, JallelixStringList.Error.UNKNOWN_ERROR_CONTENT, ErrorCode );
 						if( SingletonMonoBehaviour< GameManager >.Instance.CurrentSceneName == "Title" ) {
-							message = JallelixStringList.GetStringFormat( JallelixStringList.Category.Error, 59, ErrorCode );
+							message = JallelixStringList.GetStringFormat( JallelixStringList.Category.Error, JallelixStringList.Error.TITLE_UNKNOWN_ERROR_CONTENT, ErrorCode );
 						}
 						break;
 					}
@@ -200,8 +200,8 @@ namespace JALLELIX
 			// once.
 			if( dialog_mgr != null )
 			{
-				string caption = JallelixStringList.GetString( JallelixStringList.Category.Error, 1 );
-				string message = JallelixStringList.GetString( JallelixStringList.Category.Error, 52 );
+				string caption = JallelixStringList.GetString( JallelixStringList.Category.Error, JallelixStringList.Error.COMMUNICATION_ERROR_CAPTION );
+				string message = JallelixStringList.GetString( JallelixStringList.Category.Error, JallelixStringList.Error.COMMUNICATION_RETRY_QUERY_CONTENT );
 
 				DialogBase dialog = dialog_mgr.AddDialog( DialogManager.DIALOG_TYPE.COMMON,	DialogManager.DIALOG_BUTTON_TYPE.YES_NO, caption, message );
 				if( dialog != null )
@@ -292,8 +292,8 @@ namespace JALLELIX
 			DialogBase dialog = SingletonMonoBehaviour<DialogManager>.Instance.AddDialog( 
 																						DialogManager.DIALOG_TYPE.COMMON, 
 																						DialogManager.DIALOG_BUTTON_TYPE.OK, 
-																						JallelixStringList.GetString( JallelixStringList.Category.Error, 11 ), 
-																						JallelixStringList.GetString( JallelixStringList.Category.Error, 12 ) 
+																						JallelixStringList.GetString( JallelixStringList.Category.Error, JallelixStringList.Error.VERSION_UPGRADE_CAPTION ), 
+																						JallelixStringList.GetString( JallelixStringList.Category.Error, JallelixStringList.Error.VERSION_UPDATE_RINK_CONTENT ) 
 																					);
 			while( !dialog.IsFinished )
 			{
@@ -303,7 +303,7 @@ namespace JALLELIX
 			SingletonMonoBehaviour<DialogManager>.Instance.CloseDialog();
 
 			// ストアに飛ばす
-			Application.OpenURL( SingletonMonoBehaviour< GameManager >.Instance.JallelixHost.Address + JallelixStringList.GetString( JallelixStringList.Category.Default, 18 ) );
+			Application.OpenURL( SingletonMonoBehaviour< GameManager >.Instance.JallelixHost.Address + JallelixStringList.GetString( JallelixStringList.Category.Default, JallelixStringList.Default.PLATFORM_STORE_URL ) );
 		}
 	}
 
