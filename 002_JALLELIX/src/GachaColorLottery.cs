@@ -183,7 +183,7 @@ namespace JALLELIX
             // ビットの位置を計算
             var colorBits = (val & mask) >> idx * 2;
             
-            // Example: val 0b0110 with idx 1 gives mask 0b1100, so the field is 1, which is BLUE.
+            // Example: val 0b0110 with idx 1 gives mask 0b1100, so the field is 1, which is RED.
             return (COLOR_TYPE)colorBits;
         }
 

@@ -91,8 +91,8 @@ namespace JALLELIX
 
 			#region 消費リソース表示
 			JallelixStringList.Category category_index = JallelixStringList.Category.Common;
-			// String table indices for the currency name and unit word: tab 1 uses 5 and 7, every
-			// other tab uses 4 and 6.
+			// String table indices for the currency name and unit word: tab 1 uses the friend
+			// point's, every other tab the ticket's.
 			int asset_name_index = JallelixStringList.Common.GACHA_POSSESSION_JALLELIX_TITLE;
 			int number = JallelixTicket;
 			int digit_index = JallelixStringList.Common.GACHA_POSSESSION_JALLELIX_UNIT;
