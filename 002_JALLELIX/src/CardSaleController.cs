@@ -221,6 +221,8 @@ namespace JALLELIX
 
 			if (ConnectRequestCallback != null)
 			{
+				// Set before the request call, so a request that finishes at once still ends in Main.
+				m_seq = SEQ.Connect;
 				ConnectRequestCallback( card_ids,
 					() =>
 					{
@@ -232,9 +234,6 @@ namespace JALLELIX
 						// rebuilt before input is accepted again.
 						m_seq = SEQ.Main;
 					} );
-				// Set after the request call; if the request finishes at once, this overwrites the
-				// Main set by its callback and the screen stays in Connect.
-				m_seq = SEQ.Connect;
 			}
 		}
 
