@@ -222,9 +222,13 @@ namespace JALLELIX
                 type = EffectType.ReloadFixedIncrease;
             }
 
-            // GetEffectTargetInfo can return null for "なし", for pin filters or for an unknown
-            // filter, and info.Target then throws.
+            // GetEffectTargetInfo returns null for "なし", for pin filters or for an unknown
+            // filter: there is no one to reload, so no queue.
             EffectTargetInfo info = GetEffectTargetInfo ( _caster, Master.Instance.TargetTable[ _target_id ] );
+            if ( info == null )
+            {
+                return null;
+            }
 
             return new EffectQueue ( type ,  info.Target , info.Param , _source , BattleManager.Instance.BattleMaster )
                 { 
