@@ -218,11 +218,11 @@ namespace JALLELIX
 
         private void EndClose(Data.Mission _mission)
         {
-            // Status 9 is treated as a request waiting for its reward to be claimed. Every other
-            // status goes to the detail view.
+            // As on the plate, every status but NOT_CLEAR (CLEAR or FIX) waits for its reward to be
+            // claimed; NOT_CLEAR goes to the detail view.
             gameObject.SetActive(false);
             // 報酬受取の場合はそちらに分岐
-            if (_mission.Status != (int)MissionInfoPlate.STATUS.CLEAR)
+            if (_mission.Status == (int)MissionInfoPlate.STATUS.NOT_CLEAR)
             {
                 detailRoot.GetComponent<MissionDetailControll>().Open(_mission);
             }

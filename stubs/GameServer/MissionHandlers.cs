@@ -13,8 +13,8 @@ namespace GameServer
 	{
 		/// <summary>
 		/// Mission.status, as MissionInfoPlate.STATUS names them: 1 running; 9 reached, prize not
-		/// taken (the list opens its reward view for 9 only). Missions whose prize is taken, or whose
-		/// prerequisite's prize is not taken yet, are not listed.
+		/// taken (the list opens its reward view for any status but 1). Missions whose prize is
+		/// taken, or whose prerequisite's prize is not taken yet, are not listed.
 		/// </summary>
 		public const int Running = 1;
 		public const int Done = 9;
