@@ -165,6 +165,7 @@ namespace JALLELIX
 		private void UpdateTap()
 		{
 			// タップ位置に存在するオブジェクトを特定します
+			mTapData.CurrentTapBehaviour = null;
 			foreach( var pair in TargetCameras )
 			{
 				Camera cam = pair.Value.GetComponent<Camera>();
@@ -197,9 +198,9 @@ namespace JALLELIX
 					}
 				}
 
-				// This is assigned for every camera, so the camera with the highest priority key,
-				// iterated last by SortedList, decides the result, even when it hits nothing.
-				mTapData.CurrentTapBehaviour = tapBehaviour;
+				// SortedList iterates the highest priority key last, so its hit wins; a camera that
+				// hits nothing keeps a lower camera's hit.
+				if( tapBehaviour != null ) mTapData.CurrentTapBehaviour = tapBehaviour;
 			}
 
 			// より細かいイベント設定
