@@ -55,7 +55,7 @@ namespace JALLELIX
 
 		/// <summary>
 		/// Builds one reward icon under the grid and overwrites the header and body, so call it
-		/// before OpenDialog, which resets both labels from Header and Body.
+		/// after OpenDialog (AddDialog opens it), which sets both labels from Header and Body.
 		/// </summary>
 		public void SetRewardIcon( RewardBase reward, string title, string bodyFormat)
 		{
